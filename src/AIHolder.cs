@@ -1,0 +1,12 @@
+using UnityEngine;
+using Assets.Scripts.AIBehaveRuntime;
+using garvoVo.Logic.BVB.AI;
+using garvoVo.Logic.BVB.Model;
+
+/// <summary>
+/// Binds the generic AI holder to this game's AI and model types.
+/// </summary>
+public class AIHolder : AIHolderBase<IAIObject<IBVBAI,Game>,IBVBAI,Game>
+{
+
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A panel that is interactable only while no pointer is in use.
+/// </summary>
+public class ControllerPanel : Selectable
+{
+	private void Update()
+	{
+		// Skipped until the InputTypeHelper exists, keeping the last interactable state.
+		if ((bool)zfMonoBehaviourSingleton<InputTypeHelper>.Instance)
+		{
+			base.interactable = !zfMonoBehaviourSingleton<InputTypeHelper>.Instance.PointerActive;
+		}
+	}
+}

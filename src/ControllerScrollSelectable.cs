@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Lets the stick scroll a ScrollRect while this element is selected.
+/// </summary>
+public class ControllerScrollSelectable : ControllerSelectable
+{
+	public ScrollRect ScrollRect;
+
+	public Vector2 Speed = new Vector2(1f, 1f);
+
+	public void Update()
+	{
+		if (EventSystem.current.currentSelectedGameObject == base.gameObject)
+		{
+			float axis = Input.GetAxis("Horizontal");
+			float axis2 = Input.GetAxis("Vertical");
+			// The 0.2 dead zone ignores stick drift; movement is per frame, so speed depends on
+			// frame rate.
+			if (ScrollRect.horizontal && Math.Abs(axis) > 0.2f)
+			{
+				RectTransform content = ScrollRect.content;
+				// The offset is negated, so pushing right moves the content left and shows what
+				// lies to the right.
+				content.localPosition += new Vector3(0f - axis * Speed.x, 0f);
+			}
+			if (ScrollRect.vertical && Math.Abs(axis2) > 0.2f)
+			{
+				RectTransform content2 = ScrollRect.content;
+				content2.localPosition += new Vector3(0f, 0f - axis2 * Speed.y);
+			}
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Commands;
+using garvoVo.BaseLogic.BaseModel;
+using garvoVo.BaseLogic.MatchMaking;
+using garvoVo.Logic.BVB.Controller;
+using garvoVo.Logic.BVB.Model;
+
+
+public class DisplayStartGameCommand : DisplayStartGameCommandBase<Game, Player, Statistics>
+{
+    public DisplayStartGameCommand(bool local, GameType gameType, Guid[] aiplayers, List<PlayerIdNamePic> playerIdNamePics, Guid[] localplayers, Guid gameid, int turntimeminutes, IAdditionalGameData additionalGameData) : base(local, gameType, aiplayers, playerIdNamePics, localplayers, gameid, turntimeminutes, additionalGameData) { }
+
+    protected override GameData<Game, Player, Statistics> CreateGameData()
+    {
+        var bvbAdditionalData = (BVBAdditionalData)additionalGameData;
+        var gameData          = new GameData<Game, Player, Statistics>()
+        {
+            Data         = GameLogicController.CreateNewGame(gameType, gameId, turntimeminutes, this.PlayerIdNamePics, bvbAdditionalData.SetupRule, bvbAdditionalData.RandomSeed),
+            IsLocal      = local,
+            AiPlayers    = new List<Guid>(),
+            LocalPlayers = new List<Guid>()
+        };
+        return gameData;
+    }
+
+    protected override void InitAIs(Guid gameID) {
+        var gd = GameHolder._.Games[gameID];
+        // An AI is set up by its index in the sorted player list, so that list must already hold
+        // every AI id.
+        foreach (var curAIPlayer in gd.AiPlayers) { AIHolder._.InitAI(gd.Data.PlayerGuidsSorted.IndexOf(curAIPlayer), gd.Data, true); }
+    }
+}

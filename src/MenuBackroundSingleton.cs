@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Singleton that gives other scripts a single instance to reach; it adds no behaviour.
+/// </summary>
+public class MenuBackroundSingleton : zfMonoBehaviourSingleton<MenuBackroundSingleton>
+{
+
+}
