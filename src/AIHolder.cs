@@ -1,7 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.AIBehaveRuntime;
-using garvoVo.Logic.BVB.AI;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.AI;
+using ddNet.Logic.BVB.Model;
 
 /// <summary>
 /// Binds the generic AI holder to this game's AI and model types.

@@ -39,7 +39,7 @@ public class ActionIndicationController : zfMonoBehaviourSingleton<ActionIndicat
         Run.After(0.2f, () => {
             // The sound name comes from the enum name, e.g. "ActionBuyTile", so renaming enum
             // members means renaming the sound clips too.
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Action" + action.ToString());
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Action" + action.ToString());
         });
 
         // Sell and take goods share one animator and differ only by which banner is shown. Other

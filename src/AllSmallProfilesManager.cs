@@ -33,7 +33,7 @@ public class AllSmallProfilesManager : zfMonoBehaviourSingleton<AllSmallProfiles
             // Friend buttons are shown only outside the tutorial. Tutorial cards mark the AI
             // players and show no friend buttons.
             if (gameData.Data.MetaGameInfos.GameType != ddNet.BaseLogic.BaseModel.GameType.KI_TUTORIAL 
-                && !zfMonoBehaviourSingleton<MainGameScreenManager>.instance.InTutorial)
+                && !zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial)
             {
                 // The index is copied because the asynchronous callback runs after profileIndex
                 // has moved on.

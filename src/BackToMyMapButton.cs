@@ -11,7 +11,7 @@ public class BackToMyMapButton : MonoBehaviour, IPointerClickHandler
         zfMonoBehaviourSingleton<MapGenerator>.@_.Generate(zfMonoBehaviourSingleton<MainGameScreenManager>.@_.ActivePlayer);
 
         // The marker stays off during a take-goods bonus interaction.
-        if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.bonusInteraction != InteractionMode.TAKE_GOODS)
+        if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.bonusInteraction != InteractionScreenManager.BonusAction.TakeGoods)
             zfMonoBehaviourSingleton<MapGenerator>.@_.ActivateMarker();
     }
 }

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets._GarvoVoLibs.Net;
-using garvoVo.BaseLogic.garvoVoMessaging;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals.Chat;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals.Social;
-using garvoVo.BaseLogic.Profile;
-using garvoVo.Logic.Base.garvoVoMessaging;
+using Assets._DDNetLibs.Net;
+using ddNet.BaseLogic.ddNetMessaging;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.BaseLogic.Profile;
+using ddNet.Logic.Base.ddNetMessaging;
 using I2.Loc;
 using Promises;
 using UnityEngine;
@@ -306,7 +306,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
             {
                 switch (message.Notification.MessageType)
                 {
-                    case "garvoVo.Logic.Base.garvoVoMessaging.NotifyFriendRequest":
+                    case "ddNet.Logic.Base.ddNetMessaging.NotifyFriendRequest":
                         // Friend request notices are added after a profile fetch, so they can land
                         // below chat lines added later in this loop.
                         zfMonoBehaviourSingleton<ProfileRepo>.Instance.Friends(zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id)
@@ -334,7 +334,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
                                 }
                             });
                         break;
-                    case "garvoVo.BaseLogic.garvoVoMessaging.NotifyCustomTwoPlayerGameCreated":
+                    case "ddNet.BaseLogic.ddNetMessaging.NotifyCustomTwoPlayerGameCreated":
                         var notifyCustomTwoPlayerGameCreated = message.Notification as NotifyCustomTwoPlayerGameCreated;
                         // Invites the local user created are not shown in their own thread.
                         if (zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id == notifyCustomTwoPlayerGameCreated.CreatorID)
@@ -346,7 +346,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
                         // CustomGameClicked must be set before an invite from another player is
                         // shown here, since it is invoked without a null check. The flag is true
                         // when the invite's game prefix matches this game's.
-                        CustomGameClicked.Invoke(gameInviteNotification, message, zfMonoBehaviourSingleton<garvoVoIdentityManager>.Instance.GamePrefix == notifyCustomTwoPlayerGameCreated.GamePrefix);
+                        CustomGameClicked.Invoke(gameInviteNotification, message, zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.GamePrefix == notifyCustomTwoPlayerGameCreated.GamePrefix);
                         
                         
                         gameInviteNotification.transform.SetParent(MessagesContent);
@@ -354,7 +354,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
                         gameInviteNotification.transform.localPosition = new Vector3();
                         break;
                     default:
-                        _GarvoVoLibs.Db.Log("Notificationtype: " + message.Notification.MessageType + " unknown");
+                        _DDNetLibs.Db.Log("Notificationtype: " + message.Notification.MessageType + " unknown");
                         break;
 
                 }
@@ -456,7 +456,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
                              .Fail(signal =>
                              {
                                  string error = string.IsNullOrEmpty(signal.Error) ? "An error occured" : signal.Error;
-                                 MonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
+                                 zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
                                  zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(error, ScriptLocalization.Get("Ok"), () =>
                                  {
                                      zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.HideBlock();
@@ -475,7 +475,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
     public void NewCustomTwoPlayerGameCreaded(NotifyCustomTwoPlayerGameCreated msg)
     {
         var threadId = CalculateChatThreadIdForTwoUsers(
-            msg.CreatorID, zfMonoBehaviourSingleton<garvoVoIdentityManager>.Instance.garvoVoId);
+            msg.CreatorID, zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.ddNetId);
         if (chatThreads != null && chatThreads.ContainsKey(threadId))
         {
             chatThreads[threadId].ShowNewMessagesIndicator();    

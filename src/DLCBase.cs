@@ -1,10 +1,10 @@
 using System;
 using Assets;
-using Assets._GarvoVoLibs;
-using Assets._GarvoVoLibs.Net;
-using Assets._GarvoVoSharedScripts.IAP;
+using Assets._DDNetLibs;
+using Assets._DDNetLibs.Net;
+using Assets._DDNetSharedScripts.IAP;
 using Assets.Scripts.Network.Social;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals.Social;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
 using I2.Loc;
 using Promises;
 using UnityEngine;
@@ -38,7 +38,7 @@ public abstract class DLCBase : MonoBehaviour
 
     public void Init(IAPProduct product, string currentIAP)
     {
-        _GarvoVoLibs.Db.Log("Initializing Product: " + product.Sku);
+        _DDNetLibs.Db.Log("Initializing Product: " + product.Sku);
         this.product = product;
         // Rows are set up again with Init, so old listeners are removed first to keep a click from
         // firing twice.
@@ -62,7 +62,7 @@ public abstract class DLCBase : MonoBehaviour
         
         if (product.HasReceipt)
         {
-            _GarvoVoLibs.Db.Log("Product has receipt");
+            _DDNetLibs.Db.Log("Product has receipt");
             Price.text = string.Empty;
             if (currentIAP == product.Sku || currentIAP == "Active")
             {
@@ -78,7 +78,7 @@ public abstract class DLCBase : MonoBehaviour
         }
         else
         {
-            _GarvoVoLibs.Db.Log("Product has no receipt");
+            _DDNetLibs.Db.Log("Product has no receipt");
             Price.text = product.LocalizedPriceString;
             ButtonText.text = ScriptLocalization.Get("Buy");
             ActionButton.interactable = true;

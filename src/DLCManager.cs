@@ -1,8 +1,8 @@
 using Assets.Scripts.Logic_Extensions;
 using GalleLix.Util;
-using garvoVo.BaseLogic.Net;
-using garvoVo.BaseLogic.ReferenceBook;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic.Net;
+using ddNet.BaseLogic.ReferenceBook;
+using ddNet.Logic.BVB.Model;
 using Assets.Scripts.Connection;
 using UnityEngine.SceneManagement;
 

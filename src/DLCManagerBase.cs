@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Assets.Scripts.Network.Social;
-using Assets._GarvoVoLibs;
-using Assets._GarvoVoLibs.Net;
-using Assets._GarvoVoSharedScripts.IAP;
-using garvoVo.BaseLogic.BaseModel;
+using Assets._DDNetLibs;
+using Assets._DDNetLibs.Net;
+using Assets._DDNetSharedScripts.IAP;
+using ddNet.BaseLogic.BaseModel;
 using Promises;
 using UnityEngine;
 using UnityEngine.UI;
@@ -141,10 +141,10 @@ public abstract class DLCManagerBase<T, P, S> : zfMonoBehaviourSingleton<DLCMana
     /// </summary>
     public virtual void ShowDLC(IAPProductListResult products)
     {
-        _GarvoVoLibs.Db.Log(" void Init()   Done");
+        _DDNetLibs.Db.Log(" void Init()   Done");
         if (products.FreeProducts == null)
         {
-            _GarvoVoLibs.Db.Log("Freeproducts is null!");
+            _DDNetLibs.Db.Log("Freeproducts is null!");
         }
         // A null FreeProducts is only logged; the loop right after it still reads it.
         foreach (IAPProduct product1 in products.FreeProducts)

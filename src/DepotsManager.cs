@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using garvoVo.Logic.BVB.Model;
-using garvoVo.BaseLogic;
+using ddNet.Logic.BVB.Model;
+using ddNet.BaseLogic;
 using Promises;
 
 /// <summary>

@@ -1,5 +1,5 @@
-using garvoVo.Logic.BVB.Model;
-using garvoVo.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
+using ddNet.Logic.BVB.Controller;
 using Assets.Scripts.Commands;
 using System;
 using Promises;

@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.Commands;
-using garvoVo.BaseLogic;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic;
+using ddNet.Logic.BVB.Model;
 using Promises;
 
 public class DisplayReadyToPlayCommand : DisplayReadyToPlayCommandBase

@@ -1,5 +1,5 @@
 using Assets.Scripts.Commands;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.Model;
 using Promises;
 
 public class DisplayReloadGameCommand : DisplayReloadGameCommandBase<Game,Player,Statistics>  

@@ -4,12 +4,12 @@ using Assets.Scripts.Commands;
 using Assets.Scripts.Extensions;
 using Assets.Scripts.Logic_Extensions;
 using GalleLix.Util;
-using garvoVo.Logic.Base.garvoVoMessaging;
-using garvoVo.BaseLogic.Mechanics.Dice;
-using garvoVo.Logic.BVB.Controller;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.Base.ddNetMessaging;
+using ddNet.BaseLogic.Mechanics.Dice;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
 using UnityEngine;
-using _GarvoVoLibs;
+using _DDNetLibs;
 using Newtonsoft.Json.Converters;
 
 /// <summary>
@@ -21,7 +21,7 @@ public class DisplayReloadGameV2Command : DisplayReloadGameV2CommandBase<Game, P
         : base((Game)game, isLocal)
     {
     }
-    protected override void HandleReloadMessageManagerMessage(garvoVoMessageBase action)
+    protected override void HandleReloadMessageManagerMessage(ddNetMessageBase action)
     {
         // The manager is built lazily on the first message and then reused, so every later reload
         // message goes to the same instance bound to this game.
@@ -179,7 +179,7 @@ public class DisplayReloadGameV2Command : DisplayReloadGameV2CommandBase<Game, P
             {
                 // In auto single player the current player places the castle; otherwise the active
                 // local player does.
-                MessageManager._.InteractionChooseMapPlaceCastle(game.MetaGameInfos.GameType == garvoVo.BaseLogic.BaseModel.GameType.BvBAutoSinglePlayer ? game.CurrentPlayer : zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.Id, game.Players[game.CurrentPlayer].OptionalMapID);
+                MessageManager._.InteractionChooseMapPlaceCastle(game.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.BvBAutoSinglePlayer ? game.CurrentPlayer : zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.Id, game.Players[game.CurrentPlayer].OptionalMapID);
             }else
             MessageManager._.InteractionPlayerTurn(this.game.CurrentPlayer);
         }

@@ -4,10 +4,10 @@ using System.Linq;
 using Assets.Scripts.Commands;
 using Assets.Scripts.Logic_Extensions;
 using GalleLix.Util;
-using garvoVo.BaseLogic.BaseModel;
-using garvoVo.BaseLogic.MatchMaking;
-using garvoVo.Logic.BVB.Controller;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.BaseLogic.MatchMaking;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
 
 /// <summary>
 /// Creates a new local game from the replay data and starts it.

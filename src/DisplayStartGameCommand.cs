@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Commands;
-using garvoVo.BaseLogic.BaseModel;
-using garvoVo.BaseLogic.MatchMaking;
-using garvoVo.Logic.BVB.Controller;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.BaseLogic.MatchMaking;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
 
 
 public class DisplayStartGameCommand : DisplayStartGameCommandBase<Game, Player, Statistics>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.Model;
 using GalleLix.Util;
 using System;
 

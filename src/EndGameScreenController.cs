@@ -1,12 +1,12 @@
 using UnityEngine;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.Model;
 using Promises;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using System.IO;
-using Assets._GarvoVoLibs.Net.Net;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals;
+using Assets._DDNetLibs.Net.Net;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
 
 public class EndGameScreenController : zfMonoBehaviourSingleton<EndGameScreenController>
 {
@@ -149,15 +149,15 @@ public class EndGameScreenController : zfMonoBehaviourSingleton<EndGameScreenCon
 		// finished game.
 		zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.ToMainMenuClicked();
 
-		if(data.Data.MetaGameInfos.GameType == garvoVo.BaseLogic.BaseModel.GameType.ServersideMultiplayer ||
-		   data.Data.MetaGameInfos.GameType == garvoVo.BaseLogic.BaseModel.GameType.RealtimeMultiplayer)
+		if(data.Data.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.ServersideMultiplayer ||
+		   data.Data.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.RealtimeMultiplayer)
 		{
-			MessageManager.GameHub.ArchiveGame(new garvoVo.BaseLogic.garvoVoMessaging.Signals.GuidSignal(data.Data.Id));
+			MessageManager.GameHub.ArchiveGame(new ddNet.BaseLogic.ddNetMessaging.Signals.GuidSignal(data.Data.Id));
 
 			zfMonoBehaviourSingleton<GameHolderBase<Game,Player,Statistics>>.Instance.Games.Remove(data.Data.Id);
 		}
 
-		if(data.Data.MetaGameInfos.GameType == garvoVo.BaseLogic.BaseModel.GameType.HotseatMultiplayer)
+		if(data.Data.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.HotseatMultiplayer)
 		{
 			zfMonoBehaviourSingleton<GameHolderBase<Game,Player,Statistics>>.Instance.Games.Remove(data.Data.Id);
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using garvoVo.BaseLogic.Mechanics.ELO_Rating;
+using ddNet.BaseLogic.Mechanics.ELO_Rating;
 
 public class EndGameScreenManager : zfMonoBehaviourSingleton<EndGameScreenManager>
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Assets.Scripts.ConnectionHandling;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.Model;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,7 +49,7 @@ public class EndTurnButton : zfMonoBehaviourSingleton<EndTurnButton>
                 // At step 26 the button only closes the screen and does not ask the server to end
                 // the turn.
                 if (zfMonoBehaviourSingleton<MainGameScreenManager>._.TutorialStep == 26) {
-                    MonoBehaviourSingleton<SoundManager>.Instance.Play("ConfirmTurn");
+                    zfMonoBehaviourSingleton<SoundManager>.Instance.Play("ConfirmTurn");
                     zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide();
                     Deactivate();
                     return;
@@ -62,7 +62,7 @@ public class EndTurnButton : zfMonoBehaviourSingleton<EndTurnButton>
         // Outside those tutorial steps, the turn cannot end while animations are not allowed.
         if (!tutorialStepAdvanced && !zfMonoBehaviourSingleton<MainGameScreenManager>._.AllowAnimation) { return; }
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("ConfirmTurn");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("ConfirmTurn");
         zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide();
         Deactivate();
 

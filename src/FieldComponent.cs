@@ -1,5 +1,5 @@
 using UnityEngine;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.Model;
 using Promises;
 using Assets.Scripts.Commands.Collector;
 

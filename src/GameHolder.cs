@@ -1,6 +1,6 @@
 using Assets.Scripts.Logic_Extensions;
-using garvoVo.BaseLogic.garvoVoMessaging;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic.ddNetMessaging;
+using ddNet.Logic.BVB.Model;
 
 /// <summary>
 /// Binds the shared holder to this game's types.

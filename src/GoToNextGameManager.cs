@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using GalleLix.Util;
-using garvoVo.Logic.BVB.Model;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals.Games;
+using ddNet.Logic.BVB.Model;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -51,10 +51,10 @@ public class GoToNextGameManager : zfMonoBehaviourSingleton<GoToNextGameManager>
                     // Skips local and auto single player games, the current game, ended games,
                     // games not waiting on this player, and everything while in the tutorial.
                     if (kvp.Value.IsLocal) continue;
-                    if (kvp.Value.Data.MetaGameInfos.GameType == garvoVo.BaseLogic.BaseModel.GameType.BvBAutoSinglePlayer) continue;
+                    if (kvp.Value.Data.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.BvBAutoSinglePlayer) continue;
                     if (kvp.Key == GameHolder.Instance.CurrentGameGuid) continue;
 
-                    if (kvp.Value.Data.AwaitingInputFromPlayers.Contains(garvoVoIdentityManager.Instance.garvoVoId) == false) continue;
+                    if (kvp.Value.Data.AwaitingInputFromPlayers.Contains(ddNetIdentityManager.Instance.ddNetId) == false) continue;
                     if (MainGameScreenManager.Instance.InTutorial) continue;
                     if (kvp.Value.Data.MetaGameInfos.GameEnded) continue;
 
@@ -78,7 +78,7 @@ public class GoToNextGameManager : zfMonoBehaviourSingleton<GoToNextGameManager>
                 this.gameObject.transform.parent.gameObject.SetActive(true);
 
                 // Shows the first opponent found; throws if every player is the local user.
-                Player player = nextgame.Players.Values.First((Player player1) => player1.Id != garvoVoIdentityManager.Instance.garvoVoId);
+                Player player = nextgame.Players.Values.First((Player player1) => player1.Id != ddNetIdentityManager.Instance.ddNetId);
 
                 ProfilePicsRepo.Instance.GetProfilePic(player.ImageUrl).Done((GalleLix.Util.zfTuple<string, Texture2D> tuple) =>
                     {

@@ -1167,7 +1167,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                         break;
                 }
                 break;
-            case FieldColor.Knowlege:
+            case FieldColor.Knowledge:
                 SoundManager.Instance.Play("TileKnowledgeClick");
                 break;
             case FieldColor.Mine:

@@ -1,6 +1,6 @@
 using Assets.Scripts;
-using garvoVo.Logic.BVB.Controller;
-using garvoVo.Logic.BVB.Model;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
 
 /// <summary>
 /// Binds the shared intro logic to this game's types.

@@ -79,7 +79,7 @@ public class IrisController : zfMonoBehaviourSingleton<IrisController> {
 		float bladeTimer = 0f;
 
 		Go.to(shadow, .8f, new GoTweenConfig().colorProp("color", noShadow));
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("BoardComesUp");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("BoardComesUp");
 		// The board starts moving once the blades are 0.2 seconds into opening; both timers must
 		// reach 1 before the promise resolves.
 		while(timer < 1f || bladeTimer < 1f) {
@@ -138,7 +138,7 @@ public class IrisController : zfMonoBehaviourSingleton<IrisController> {
 		float timer = 0f;
 		float bladeTimer = 0f;
 
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("BoardComesUp");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("BoardComesUp");
 
 		Run.After(.5f, () => {
 			Go.to(shadow, .7f, new GoTweenConfig().colorProp("color", fullShadow));
@@ -168,7 +168,7 @@ public class IrisController : zfMonoBehaviourSingleton<IrisController> {
 
 		yield return new WaitForSeconds(.2f);
 		Go.to(shadow, .7f, new GoTweenConfig().colorProp("color", noShadow));
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("BoardComesUp");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("BoardComesUp");
 
 		while(timer < 1f || bladeTimer < 1f) {
 			if(bladeTimer < 1f) {

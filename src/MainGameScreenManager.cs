@@ -324,7 +324,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			GameData<Game, Player, Statistics> game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData();
 			if (game.LocalPlayers.Contains(player.Id)) {
 				ActiveLocalPlayer = player;
-				MonoBehaviourSingleton<SoundManager>.Instance.Play ("PlayersTurn");
+				zfMonoBehaviourSingleton<SoundManager>.Instance.Play ("PlayersTurn");
 
 				Db.LogWarning ("Switch Local Player to " + player.Id);
 				
@@ -345,7 +345,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		}
 		else 
 		{
-			MonoBehaviourSingleton<SoundManager>.Instance.Play ("PlayersTurn");
+			zfMonoBehaviourSingleton<SoundManager>.Instance.Play ("PlayersTurn");
 		}
 
 		Deferred def = new Deferred ();
@@ -419,7 +419,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			// Runs only after the loading screen has covered the view, so the HUD reset and
 			// clearing of the current game are not seen.
 			UpdateHUDInfos(true);
-			MonoBehaviourSingleton<SoundManager>.Instance.StopAllSounds();
+			zfMonoBehaviourSingleton<SoundManager>.Instance.StopAllSounds();
 			zfMonoBehaviourSingleton<AIHolderBase<IAIObject<IBVBAI, Game>, IBVBAI, Game>>.@_.ClearAIInstances();
 			zfMonoBehaviourSingleton<AchievementsManager>.Instance.UnlockQueuedAchievements(true, true);
 			// After this GetCurrentGameData is expected to return nothing, and the save and HUD
@@ -428,13 +428,13 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			zfMonoBehaviourSingleton<MessageManager>.@_.EmptyQueues();
 
 			if(toRunning == false) {
-				MonoBehaviourSingleton<SoundManager>.Instance.StopPlayingGameMusic();
+				zfMonoBehaviourSingleton<SoundManager>.Instance.StopPlayingGameMusic();
 				((MenuManager)zfMonoBehaviourSingleton<MenuScreenManagerBase<Game, Player, Statistics>>.Instance).AdditionalBackgrounds.SetActive(true);
 				zfMonoBehaviourSingleton<zfTransitionQueueManager>.Instance.Play ("ExitSideBars", delegate {
 					zfMonoBehaviourSingleton<MenuScreenManagerBase<Game, Player, Statistics>>.Instance.FullyLoaded(true);
 				});
 			} else { 
-				MonoBehaviourSingleton<SoundManager>.Instance.StopPlayingGameMusic();
+				zfMonoBehaviourSingleton<SoundManager>.Instance.StopPlayingGameMusic();
 				((MenuManager)zfMonoBehaviourSingleton<MenuScreenManagerBase<Game, Player, Statistics>>.Instance).AdditionalBackgrounds.SetActive(true);
 				zfMonoBehaviourSingleton<zfTransitionQueueManager>.Instance.Play ("ExitSideBars", delegate {
 					zfMonoBehaviourSingleton<MenuScreenManagerBase<Game, Player, Statistics>>.Instance.FullyLoaded(false);
@@ -448,7 +448,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	{
 		menuShown = false;
 		MenuTweener.StartTransition("Exit");
-		MonoBehaviourSingleton<SoundManager>.Instance.Play ("Click");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play ("Click");
 
 		zfMonoBehaviourSingleton<ReplayManager>.Instance.Pause();
 		// Only asks the message layer to leave. EndGame is expected to be reached through that
@@ -470,7 +470,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		BlockInteraction = true;
 		menuShown = false;
 		MenuTweener.StartTransition("Exit");
-		MonoBehaviourSingleton<SoundManager>.Instance.Play ("Click");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play ("Click");
 
 		zfMonoBehaviourSingleton<MessageManager>.Instance.RequestBackToMenu(false);
 
@@ -484,7 +484,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	{
 		// Opening the menu always closes the chat, so the two panels are never shown together.
 		if (menuShown == false) {
-			MonoBehaviourSingleton<SoundManager>.Instance.Play ("SlideOpenPlayerUI");
+			zfMonoBehaviourSingleton<SoundManager>.Instance.Play ("SlideOpenPlayerUI");
 			MenuTweener.StartTransition ("Enter");
 			menuShown = true;
 			if (ChatTweener != null) {
@@ -997,7 +997,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			return;
 		}
 
-		MonoBehaviourSingleton<SoundManager>.Instance.Play ("Click");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play ("Click");
 
 		if (chatShown == false) {
 			ChatTweener.StartTransition("Enter");

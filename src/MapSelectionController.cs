@@ -152,7 +152,7 @@ public class MapSelectionController : zfMonoBehaviourSingleton<MapSelectionContr
         for (int i = 0; i < map.Fields.Length; i ++)
         {
 			// Only grey fields can take the castle.
-			if (map.Fields[i] != null && map.Fields[i].FieldColor == FieldColor.Grey)
+			if (map.Fields[i] != null && map.Fields[i].FieldColor == FieldColor.Gray)
             {
                 highlights.Add(map.Fields[i].Id);
             }            
@@ -188,9 +188,9 @@ public class MapSelectionController : zfMonoBehaviourSingleton<MapSelectionContr
     {
         // fieldId indexes Fields directly, so it must be a valid index; -1 would throw before the
         // check below is reached.
-        if (chooseA && mapA.Fields[fieldId].FieldColor != FieldColor.Grey)
+        if (chooseA && mapA.Fields[fieldId].FieldColor != FieldColor.Gray)
             return;
-        if (!chooseA && mapB.Fields[fieldId].FieldColor != FieldColor.Grey)
+        if (!chooseA && mapB.Fields[fieldId].FieldColor != FieldColor.Gray)
             return;
 
         castlePosition = fieldId;

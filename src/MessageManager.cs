@@ -2,21 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using BaseLogic.ExceptionHandling;
-using garvoVo.BaseLogic.BaseController;
-using garvoVo.Logic.BVB.Controller;
-using garvoVo.Logic.BVB.Messages;
-using garvoVo.Logic.BVB.Messages.Messages;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic.BaseController;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Messages;
+using ddNet.Logic.BVB.Messages.Messages;
+using ddNet.Logic.BVB.Model;
 using JetBrains.Annotations;
-using Assets._GarvoVoSharedScripts.Helpers;
-using Assets._GarvoVoSharedScripts.MessageManagerNamespace;
+using Assets._DDNetSharedScripts.Helpers;
+using Assets._DDNetSharedScripts.MessageManagerNamespace;
 using Assets.Scripts.BVBHubs;
 using Assets.Scripts.Commands;
 using Assets.Scripts.ExceptionHandling;
-using Assets._GarvoVoLibs;
-using Assets._GarvoVoLibs.Net.SignalRHubs;
-using Assets._GarvoVoSharedScripts;
-using garvoVo.Logic.Base.garvoVoMessaging;
+using Assets._DDNetLibs;
+using Assets._DDNetLibs.Net.SignalRHubs;
+using Assets._DDNetSharedScripts;
+using ddNet.Logic.Base.ddNetMessaging;
 
 /// <summary>
 /// this message manager deals with the conversion of messages from the server system to clients.
@@ -30,7 +30,7 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
     /// Static hub shared by every instance. It stays null until SetSpecificGameReferences runs, so
     /// GetGameHub returns null before then.
     /// </summary>
-    public static garvoVoGameBVBHub GameHub;
+    public static ddNetGameBVBHub GameHub;
 
     #endregion
 
@@ -426,11 +426,11 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
 
         // The "bvb" prefix is given to both the identity manager and the connection. Keep the two
         // values the same.
-        garvoVoIdentityManager.Instance.SetGamePrefix("bvb");
+        ddNetIdentityManager.Instance.SetGamePrefix("bvb");
         // GameHub is assigned before SetConnection so the hub object passed in is the same one
         // GetGameHub returns.
-        GameHub = new garvoVoGameBVBHub();
-        SRManager._.SetConnection<garvoVoGameBVBHub>(messagesAssembly, "bvb", GameHub);
+        GameHub = new ddNetGameBVBHub();
+        SRManager._.SetConnection<ddNetGameBVBHub>(messagesAssembly, "bvb", GameHub);
 
         // Fills the shared holders with this game's typed singletons, so code that only knows the
         // base types reaches the right instances.

@@ -152,7 +152,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
     public virtual void InitLocalGame()
     {
-        MenuScreenManager.Instance.Tab = MenuScreenManager.MenuTab.NewGame3;
+        MenuManager.Instance.Tab = MenuManager.MenuTab.NewGame3;
         Clear();
 
         // The shuffle toggle restores the saved preference; 1 means on and any other value means
@@ -240,7 +240,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
     public virtual void InitCustomGame()
     {
-        MenuScreenManager.Instance.Tab = MenuScreenManager.MenuTab.NewGame3;
+        MenuManager.Instance.Tab = MenuManager.MenuTab.NewGame3;
         Clear();
         SuffleToggle.isOn = PPrefs.GetInt("Shuffle", 0) == 1;
         mode = GameManagerMode.Online;
@@ -366,7 +366,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
         if (!PlayButton.interactable)
             return;
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
 
         if (mode == GameManagerMode.Local)
         {
@@ -382,7 +382,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
     public virtual void LocalClicked()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         InitLocalGame();
 
         zfTransitionQueueManager.Instance.Play("MenuToLocal");
@@ -394,7 +394,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
     public virtual void CustomClicked()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         // Set-up and transition run only after the parental lock is passed, or at once when the
         // lock is off.
         Action onParentalPasssed = () =>
@@ -426,7 +426,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
         if (moving)
             return;
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Drop");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Drop");
         // A clicked player whose parent is a drop handler is seated, so the click unseats it: the
         // slot is emptied and Play is re-evaluated before any animation.
         PlayerDropHandler dropHandler = container.transform.parent.GetComponent<PlayerDropHandler>();
@@ -588,7 +588,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
     public void ToggleShuffle(bool value)
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
 
         if (value)
             PPrefs.SetInt("Shuffle", 1);

@@ -65,7 +65,7 @@ public class OneSignalInit : MonoBehaviour
                 if (GameHolder.Instance.CurrentGameGuid == Guid.Empty)
                 {
                     Debug.Log("OneSignal RunningClicked");
-                    MenuScreenManager.Instance.RunningClicked();
+                    MenuManager.Instance.RunningClicked();
                 }
                 else
                 {
@@ -84,7 +84,7 @@ public class OneSignalInit : MonoBehaviour
                 // hub calls need that state.
                 IntroManager.Instance.AfterStartAction = delegate 
                 {
-                    MenuScreenManager.Instance.PlayClicked();
+                    MenuManager.Instance.PlayClicked();
                     LoadingBlockerManager.Instance.ShowBlock(ScriptLocalization.Get("Loading"), ScriptLocalization.Get("Cancel"), delegate { cancel = true; LoadingBlockerManager.Instance.HideBlock(); });
 
                     MessageManager.GameHub.Game(
@@ -105,7 +105,7 @@ public class OneSignalInit : MonoBehaviour
                                 GameHolder.Instance.Games[gameid] = new GameData<Game, Player, Statistics>();
                                 GameHolder.Instance.Games[gameid].Data = signal.Game;
                                 LoadingBlockerManager.Instance.ShowBlock(ScriptLocalization.Get("Loading"));
-                                MenuScreenManager.Instance.ReloadGame(GameHolder.Instance.Games[gameid].Data);
+                                MenuManager.Instance.ReloadGame(GameHolder.Instance.Games[gameid].Data);
                             }
                         );
                 };

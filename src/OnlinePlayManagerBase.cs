@@ -237,9 +237,9 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
 
     public void GetOnlineGames()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
 
-        if (!MonoBehaviourSingleton<MenuScreenManagerBase<T, Q, R>>.Instance.CheckNetworkConnection())
+        if (!zfMonoBehaviourSingleton<MenuScreenManagerBase<T, Q, R>>.Instance.CheckNetworkConnection())
         {
             return;
         }

@@ -48,7 +48,7 @@ public class PlayerKnowledgeManager : zfMonoBehaviourSingleton<PlayerKnowledgeMa
                 sprite.transform.localScale = Vector3.zero;
                 sprite.sprite = zfMonoBehaviourSingleton<Prefabholder>._.Tiles2D[tileID];
                 sprite.GetComponent<TileInfoButton>().Setup(tileID);
-                MonoBehaviourSingleton<SoundManager>.Instance.Play("TilePlace");
+                zfMonoBehaviourSingleton<SoundManager>.Instance.Play("TilePlace");
                 // Overshoots to scale 8 over a quarter duration, then settles to the resting scale
                 // 6 over half a duration.
                 Go.to(sprite.transform, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.25f,
@@ -144,7 +144,7 @@ public class PlayerKnowledgeManager : zfMonoBehaviourSingleton<PlayerKnowledgeMa
                 // equal.
                 float startScale = knowledgeTrans.localScale.x;
 
-                MonoBehaviourSingleton<SoundManager>.Instance.Play("BannerVersus");
+                zfMonoBehaviourSingleton<SoundManager>.Instance.Play("BannerVersus");
 
                 Go.to(knowledgeTrans, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration, new GoTweenConfig().localPosition(targetPos).scale(startScale * 1.5f).setEaseType(GoEaseType.CubicInOut).onComplete((a) =>
                 {

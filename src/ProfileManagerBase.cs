@@ -847,7 +847,7 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
                 {
                     zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(I2.Loc.ScriptLocalization.Get("NameChangeTakenChanged"), I2.Loc.ScriptLocalization.Get("Ok"), () =>
                     {
-                        LoadingBlockerManager.instance.HideBlock();
+                        LoadingBlockerManager.Instance.HideBlock();
                     });
                     NameInputField.text = signal.DisplayName;
                 }
@@ -864,7 +864,7 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
                 SoundManager.Instance.Play("Error");
                 zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(message, I2.Loc.ScriptLocalization.Get("Ok"), () =>
                 {
-                    LoadingBlockerManager.instance.HideBlock();
+                    LoadingBlockerManager.Instance.HideBlock();
                 });
             }
         }).Fail(signal =>

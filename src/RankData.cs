@@ -48,7 +48,7 @@ public class RankData : MonoBehaviour
 
     public void Clicked()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         if (id == Guid.Empty)
             return;
 

@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using zFramework.Extension;
-using garvoVo.BaseLogic;
-using garvoVo.Logic.Base.garvoVoApiCommands;
-using garvoVo.BaseLogic.garvoVoApiCommands.Replys;
-using garvoVo.BaseLogic.garvoVoMessaging.Rest;
-using garvoVo.Logic.OBDANOR;
+using ddNet.BaseLogic;
+using ddNet.Logic.Base.ddNetApiCommands;
+using ddNet.BaseLogic.ddNetApiCommands.Replys;
+using ddNet.BaseLogic.ddNetMessaging.Rest;
+using ddNet.Logic.BVB;
 using I2.Loc;
 
 /// <summary>
@@ -117,7 +117,7 @@ public class ResetPasswordManager : zfMonoBehaviourSingleton<ResetPasswordManage
                 }
             }
         }).Fail(err =>  {
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
             // On a transport failure neither step is shown again and CancelAction is not called,
             // so only the blocker's button remains for the player.
             zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(err.ClientError, ScriptLocalization.Get("Ok"), () => {
@@ -181,7 +181,7 @@ public class ResetPasswordManager : zfMonoBehaviourSingleton<ResetPasswordManage
                         FocusManager.Instance.RevokeAllFocus(Step2Tweener.gameObject);
                     }
                 } else {
-                    MonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
+                    zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
                     zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(reply.Reply.ResetPasswordError, ScriptLocalization.Get("Ok"), () => {
                         // After a server-side rejection (for example a wrong code) step two is
                         // shown again with the typed values kept, so the player only corrects what

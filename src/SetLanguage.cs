@@ -17,7 +17,7 @@ public class SetLanguage : MonoBehaviour {
     }
 
     public void ApplyLanguage(bool value) {
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             var toggle = GetComponent<Toggle>();
             if(value) {
                 toggle.colors = new ColorBlock() {

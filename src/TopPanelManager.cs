@@ -4,10 +4,10 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using I2.Loc;
 using zFramework.Extension;
-using garvoVo.Logic.OBDANOR;
-using garvoVo.Logic.OBDANOR.Model;
-using garvoVo.BaseLogic.BaseModel;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals;
+using ddNet.Logic.BVB;
+using ddNet.Logic.BVB.Model;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
 /// <summary>
 /// Top bar: turn timer, message, matchmaking and connection indicators, and the victory and skip
 /// buttons. State decides what the timer and Escape do.
@@ -101,8 +101,8 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                     Guid? closestAwaitedPlayer;
                     // If the local player is awaited, the timer always counts down their own
                     // deadline, even when an opponent's is earlier.
-                    if (data.Data.AwaitingInputFromPlayers.Contains(zfMonoBehaviourSingleton<garvoVoIdentityManager>.Instance.garvoVoId)) {
-                        closestAwaitedPlayer = zfMonoBehaviourSingleton<garvoVoIdentityManager>.Instance.garvoVoId;
+                    if (data.Data.AwaitingInputFromPlayers.Contains(zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.ddNetId)) {
+                        closestAwaitedPlayer = zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.ddNetId;
                     } else {
                         // Otherwise the awaited player with the earliest due time is chosen;
                         // starting at MaxValue makes any real due time win.
@@ -126,7 +126,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                     // Due times are converted to UTC before subtracting the server clock, so a
                     // wrong device clock does not shift the countdown.
                     var remainingTime = data.Data.MetaGameInfos.PlayerDueTimes[closestAwaitedPlayer.Value].ToUniversalTime() - zfMonoBehaviourSingleton<ServerTimeHolder>.Instance.Time;
-                    if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data.AwaitingInputFromPlayers.Contains(zfMonoBehaviourSingleton<garvoVoIdentityManager>.Instance.garvoVoId)) {
+                    if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data.AwaitingInputFromPlayers.Contains(zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.ddNetId)) {
                         // Yellow means it is the local player's turn, green that the local player
                         // is waiting.
                         timer.color = Color.yellow;
@@ -140,7 +140,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                         // Victory is offered only when the opponent, not the local player, has run
                         // out of time, the game has not ended, no reload is running, and no claim
                         // was sent recently.
-                        if(!gameData.Data.AwaitingInputFromPlayers.Contains(zfMonoBehaviourSingleton<garvoVoIdentityManager>.Instance.garvoVoId) &&
+                        if(!gameData.Data.AwaitingInputFromPlayers.Contains(zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.ddNetId) &&
                            !zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.Reloading && !gameData.Data.MetaGameInfos.GameEnded && !HideVictory) {
                             SetVictoryState(true);
                         }
@@ -223,7 +223,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                 SetVictoryState(false);
                 // The skip button appears two seconds into a calculation; the delayed call runs
                 // even if the state has changed by then.
-                garvoVo.BaseLogic.Framework.Run.After(2f, new Action(() => {
+                ddNet.BaseLogic.Framework.Run.After(2f, new Action(() => {
                     SetSkipState(true);
                 }));
                 break;
@@ -252,7 +252,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
     }
 
     public void MatchMakerClicked() {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         MatchmakingSelectManager.@_.Init(false);
     }
 
@@ -276,7 +276,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
         // After a claim the button stays hidden for 120 seconds, giving the server time to end the
         // game before it can be offered again.
         HideVictory = true;
-        garvoVo.BaseLogic.Framework.Run.After( 120f, () => {
+        ddNet.BaseLogic.Framework.Run.After( 120f, () => {
             HideVictory = false;
         } );
         SetVictoryState(false);

@@ -9,7 +9,7 @@ public class WideScreenScaleController : zfMonoBehaviourSingleton<WideScreenScal
 
     void Start()
     {
-        if (ParameterHolder.instance.Prefix == "ins")
+        if (ParameterHolder.Instance.Prefix == "ins")
         {
             IsWideScreen = false;
         }

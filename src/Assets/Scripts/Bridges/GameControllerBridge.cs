@@ -1,8 +1,8 @@
 using System;
-using garvoVo.BaseLogic.BaseController;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals.Interactions;
-using garvoVo.Logic.BVB.Controller;
-using garvoVo.Logic.BVB.Model;
+using ddNet.BaseLogic.BaseController;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Interactions;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
 
 /// <summary>
 /// This class is only require once to make the loader heal about the method signatures

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Commands
     public RequestCompleteIntegerCommand(Guid playerId, int integer)
     {
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestCompleteIntegerSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.Integer = integer;
       this.signal.Integer = integer;
@@ -27,7 +27,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // Local games skip the queue, so no server message is ever built from this action.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }

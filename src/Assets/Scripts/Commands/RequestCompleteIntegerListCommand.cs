@@ -13,7 +13,7 @@ namespace Assets.Scripts.Commands
     public RequestCompleteIntegerListCommand(Guid playerId, List<int> list)
     {
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestCompleteIntegerListSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.List = list;
       // The signal keeps the same list reference, so changing the list before the turn is sent
@@ -28,7 +28,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // Local games never queue, so the list is only displayed.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }

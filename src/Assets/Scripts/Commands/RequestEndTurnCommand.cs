@@ -17,7 +17,7 @@ namespace Assets.Scripts.Commands
     public RequestEndTurnCommand(Guid playerId)
     {
       this.signal = new EndTurnSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       PlayerId = playerId;
     }
     private Guid PlayerId { get; set; }
@@ -26,13 +26,13 @@ namespace Assets.Scripts.Commands
       Promises.Deferred<Exception> deferred = new Promises.Deferred<Exception>();
       try
       {
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           // Rebuilt here rather than in the constructor so it carries the queue as it is now,
           // copied into a new list.
           this.signal = new EndTurnSignal()
           {
-            GameId = BVBGameHolder.Instance.CurrentGameGuid,
+            GameId = GameHolder.Instance.CurrentGameGuid,
             Signals = new List<IddNetSignal>(MessageManager.Instance.QueuedServerMessages)
           };
 

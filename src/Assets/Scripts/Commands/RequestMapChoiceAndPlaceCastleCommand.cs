@@ -12,7 +12,7 @@ namespace Assets.Scripts.Commands
     public RequestMapChoiceAndPlaceCastleCommand(Guid playerId, bool optionalMap, int castlefieldId)
     {
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestMapChoiceAndPlaceCastleSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.OptionalMap = optionalMap;
       this.signal.OptionalMap = optionalMap;
@@ -28,7 +28,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // Only online games queue the signal; local ones go straight to display.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }

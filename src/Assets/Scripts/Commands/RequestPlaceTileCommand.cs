@@ -16,7 +16,7 @@ namespace Assets.Scripts.Commands
     public RequestPlaceTileCommand(Guid playerId, int dieIndex, int playerTileStorageIndex, int targetFieldId)
     {
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestPlaceTileSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.DieIndex = dieIndex;
       this.signal.DieIndex = dieIndex;
@@ -35,7 +35,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // The signal is only queued in online games, so locally nothing reaches the server.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }

@@ -24,7 +24,7 @@ namespace Assets.Scripts.Commands
       // The game id is read when the command is built, not when it runs, so a game switch in
       // between keeps the old id.
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestSellGoodsSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.DieIndex = dieIndex;
       this.signal.DieIndex = dieIndex;
@@ -40,7 +40,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // Local games skip the queue; the sale is only displayed.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }

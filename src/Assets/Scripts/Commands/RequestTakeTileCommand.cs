@@ -16,7 +16,7 @@ namespace Assets.Scripts.Commands
     public RequestTakeTileCommand(Guid playerId, int dieIndex, int tileDepotIndex, int tileId, int playerTileStorageIndex, int tileSlotIndex)
     {
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestTakeTileSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.DieIndex = dieIndex;
       this.signal.DieIndex = dieIndex;
@@ -41,7 +41,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // Only online games queue the signal.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }

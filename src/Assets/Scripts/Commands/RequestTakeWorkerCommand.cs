@@ -12,7 +12,7 @@ namespace Assets.Scripts.Commands
     public RequestTakeWorkerCommand(Guid playerId, int dieIndex)
     {
       this.signal = new ddNet.Logic.BVB.Messages.Signals.RequestTakeWorkerSignal();
-      this.signal.GameId = BVBGameHolder.Instance.CurrentGameGuid;
+      this.signal.GameId = GameHolder.Instance.CurrentGameGuid;
       this.PlayerId = playerId;
       this.DieIndex = dieIndex;
       this.signal.DieIndex = dieIndex;
@@ -25,7 +25,7 @@ namespace Assets.Scripts.Commands
       try
       {
         // Local games skip the queue.
-        if (!BVBGameHolder.Instance.GetCurrentGameData().IsLocal)
+        if (!GameHolder.Instance.GetCurrentGameData().IsLocal)
         {
           MessageManager.Instance.QueuedServerMessages.Add(this.signal);
         }
