@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ChaosLogic.Util;
 
 [RequireComponent(typeof(ScrollRect))]
 public class AutoScroll : zfMonoBehaviourSingleton<AutoScroll> {

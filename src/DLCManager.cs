@@ -1,9 +1,6 @@
-using Assets.Scripts.Logic_Extensions;
 using GalleLix.Util;
 using ddNet.BaseLogic.Net;
-using ddNet.BaseLogic.ReferenceBook;
 using ddNet.Logic.BVB.Model;
-using Assets.Scripts.Connection;
 using UnityEngine.SceneManagement;
 
 public class DLC : DLCBase {

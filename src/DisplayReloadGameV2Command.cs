@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Commands;
-using Assets.Scripts.Extensions;
-using Assets.Scripts.Logic_Extensions;
 using GalleLix.Util;
 using ddNet.Logic.Base.ddNetMessaging;
 using ddNet.BaseLogic.Mechanics.Dice;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Commands;
-using Assets.Scripts.Logic_Extensions;
 using GalleLix.Util;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.MatchMaking;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Assets.Scripts.ConnectionHandling;
 using ddNet.Logic.BVB.Model;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ddNet.Logic.BVB.Model;
 using Promises;
-using Assets.Scripts.Commands.Collector;
 
 /// <summary>
 /// One board field: empty fields show a die you can select, while filled fields show a tile model

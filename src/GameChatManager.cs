@@ -6,7 +6,6 @@ using _DDNetLibs;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
 using System;
 using ddNet.BaseLogic.Profile;
-using _DDNetLibs.CUIControls;
 
 public class GameChatManager : zfMonoBehaviourSingleton<GameChatManager>
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.Logic_Extensions;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.Logic.BVB.Model;
 

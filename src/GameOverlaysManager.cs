@@ -1,5 +1,4 @@
 using _DDNetLibs;
-using ChaosLogic.Util;
 using ddNetAccountServices;
 using ddNet.BaseLogic.BaseModel;
 using I2.Loc;

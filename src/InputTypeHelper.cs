@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using SuperStarfighter;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -608,7 +608,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     }
 
 
-    public void ShowTakeGoods(int depotindex, int toIgnore)
+    public void ShowTakeGoods(int depotindex, int toIgnore = -1)
     {
         SetupInteraction(InteractionState.TakeGoods);
         HideDisplays();
@@ -619,7 +619,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
         confirm = InteractionDisplay.ShowTakeGoods(depotindex, toIgnore);
     }
 
-    public void ShowTakeTile(int depotindex, int tileindex, bool setDice, int playerstorageindex)
+    public void ShowTakeTile(int depotindex, int tileindex, bool setDice, int playerstorageindex = -1)
     {
         // Take Tile is blocked during SellGoods and PlaceTile bonuses and while a Take Goods
         // choice is open.
@@ -1116,7 +1116,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     /// AllowedColors limits which depots the TakeTile bonus may cycle to in ChangeDepot. It must
     /// not be null while that bonus is active.
     /// </summary>
-    public void SetupBonusAction(BonusAction action, List<FieldColor> colors)
+    public void SetupBonusAction(BonusAction action, List<FieldColor> colors = null)
     {
         bonusInteraction = action;
         AllowedColors = colors;

@@ -20,12 +20,9 @@ using ddNet.BaseLogic.Messaging.ddNetMessaging;
 using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
-using Assets.Scripts.Shared;
 using Assets.Scripts.AIBehaveRuntime;
 using ddNet.BaseLogic.Shared;
-using ComponentAce.Compression.Libs.zlib;
 using UnityEngine.UI;
-using Assets.Scripts.Menu;
 
 class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 {
@@ -188,7 +185,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	/// after that total has passed. Callers can chain on the promise to wait for the board to
 	/// finish appearing.
 	/// </summary>
-	public Promise SetupScene (bool load)
+	public Promise SetupScene (bool load = true)
 	{
 		Deferred def = new Deferred ();
 

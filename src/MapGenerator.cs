@@ -1,4 +1,3 @@
-using ChaosLogic.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using System.Linq;
 using TMPro;
 using ddNet.Logic.BVB.Controller;
 using ddNet.Logic.BVB.Model;
-using ddNet.UXComponents;
 using System;
 
 /// <summary>

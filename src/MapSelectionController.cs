@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ChaosLogic.Util;
 using ddNet.Logic.BVB.Controller;
 using ddNet.Logic.BVB.Model;
-using ddNet.UXComponents;
-using ddNet.Util;
 using Promises;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,8 +3,6 @@ using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.Base.ddNetMessaging;
 using UnityEngine;
 using SuperStarfighter;
-using DarkTonic.MasterAudio;
-using _DDNetSharedScripts.NoDestroyOnLoad;
 
 /// <summary>
 /// Holds handlers for queue, match and game start messages from the server. The singleton key is

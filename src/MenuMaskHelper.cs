@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using SuperStarfighter;
 using UnityEngine;
 using UnityEngine.UI;

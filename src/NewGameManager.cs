@@ -1,21 +1,17 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Shared;
 using UnityEngine.UI;
 using Assets.Scripts.AIBehaveRuntime;
 using ddNet.Logic.BVB.Model;
 using ddNet.Logic.BVB.AI;
 using System.Linq;
-using SimpleJSON;
 using System;
 using ddNet.BaseLogic.Profile;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
 using Assets._DDNetLibs.Net;
 using Promises;
-using ddNet.Logic.BVB.UI;
 using UnityEngine.EventSystems;
-using TweenEngine;
 
 public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 {

@@ -1,16 +1,10 @@
-using _DDNetLibs.Model;
-using Assets._DDNetLibs.Tools;
 using Assets.Scripts.BVBHubs;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
-using ddNet.BaseLogic.Enumerations;
 using ddNet.BaseLogic.Profile;
-using ddNet.BaseLogic.Utilities;
 using ddNet.Logic.BVB.Model;
-using Extensions;
 using I2.Loc;
 using Newtonsoft.Json.Linq;
-using OneSignalPush.MiniJSON;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters;

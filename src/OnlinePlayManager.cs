@@ -1,20 +1,15 @@
 using _DDNetLibs;
-using _DDNetLibs.Enumeration;
-using _DDNetLibs.Model;
 using Assets._DDNetLibs.Net;
-using Assets._DDNetLibs.Tools;
 using Assets.Scripts.BVBHubs;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
-using ddNet.BaseLogic.Enumerations;
 using ddNet.Logic.BVB.Model;
-using IF;
+using I2.Loc;
 using Promises;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Utilities;
 
 /// <summary>
 /// Loads the player's games from the server, rebuilds each one by replaying its turn steps and
@@ -194,6 +189,6 @@ public class OnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statistics>
             cgames.Add(customgamemessage);
         }
 
-        StartCoroutine(Fill(logicgames, friendlyGames: friendlygames, aigames: aggames, customgames: cgames, focusId: focusid));
+        StartCoroutine(Fill(logicgames, offlinegames: friendlygames, aigames: aggames, invitenotifications: cgames, focusguid: focusid));
     }
 }

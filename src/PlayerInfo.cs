@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Promises;
 using UnityEngine;
 using UnityEngine.UI;
-using ChaosLogic.Util;
-using ddNet.Common.Util;
 using ddNet.Logic.BVB;
 using ddNet.Logic.BVB.Model;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.PrivacyPolicy;
-using _DDNetLibs.ddNet;
-using ChaosLogic.Util;
 using ddNet.BaseLogic;
 using I2.Loc;
 using _DDNetLibs.Net.Social;

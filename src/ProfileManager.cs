@@ -1,9 +1,6 @@
-using _DDNetLibs.Enumeration;
-using _DDNetLibs.Model;
 using Assets.Scripts.BVBHubs;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Statistics;
-using ddNet.BaseLogic.Enumerations;
 using ddNet.Logic.BVB.Model;
 using Promises;
 using UnityEngine;

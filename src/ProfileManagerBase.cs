@@ -6,7 +6,6 @@ using ddNet.BaseLogic.ddNetMessaging.Signals;
 using Promises;
 using UnityEngine;
 using UnityEngine.UI;
-using ChaosLogic.Util;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Statistics;
 using ddNet.BaseLogic.BaseModel;

@@ -1,4 +1,3 @@
-using ChaosLogic.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using ddNet.Logic.BVB.AI;
 using ddNet.Logic.BVB.AI.Move;
 using ddNet.Logic.BVB.Model;
 using ddNet.Logic.BVB.BaseData;
-using ddNet.BaseLogic.BaseData;
 using ddNet.Logic.BVB.AI.Move.BVB_Moves;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using ChaosLogic.Util;
 using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using zFramework.Extension;
 using ddNet.BaseLogic;
 using ddNet.Logic.Base.ddNetApiCommands;
 using ddNet.BaseLogic.ddNetApiCommands.Replys;

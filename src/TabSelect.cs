@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using zFramework.Extension;
  
 /// <summary>
 /// Tab moves selection right, then down; Shift+Tab moves left, then up, using each Selectable's

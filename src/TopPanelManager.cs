@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using I2.Loc;
-using zFramework.Extension;
 using ddNet.Logic.BVB;
 using ddNet.Logic.BVB.Model;
 using ddNet.BaseLogic.BaseModel;

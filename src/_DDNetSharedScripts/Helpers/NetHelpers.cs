@@ -9,7 +9,6 @@ using ddNet.BaseLogic.ddNetApiCommands.Replys;
 using ddNet.Logic.Base.ddNetApiCommands;
 using Promises;
 using _DDNetSharedScripts.Helpers;
-using Assets._DDNetSharedScripts.Helpers;
 using Assets._DDNetLibs.Net;
 
 namespace _DDNetSharedScripts.Helpers

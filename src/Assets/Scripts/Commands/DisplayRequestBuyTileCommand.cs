@@ -1,4 +1,3 @@
-using Assets.Scripts.Util;
 using ddNet.Logic.BVB.Controller;
 using ddNet.Logic.BVB.Model;
 using System;

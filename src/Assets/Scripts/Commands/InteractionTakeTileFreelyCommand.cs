@@ -1,5 +1,6 @@
 using _DDNetLibs;
 using ddNet.Logic.BVB.Model;
+using Model = ddNet.Logic.BVB.Model;
 using Newtonsoft.Json;
 using Promises;
 using System;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using BestHTTP.JSON;
 
 namespace Assets._DDNetSharedScripts.IAP
 {

@@ -4,8 +4,6 @@ using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Admin;
 using ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Teasers;
-using _DDNetLibs.ddNet;
-using _DDNetLibs.ddNet;
 using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Admin;
 

@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// The start: builds the first scene, starts the server stand-in on loopback, runs the player
+/// loop and reads what a player does, one typed line at a time (see README).
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        int port = FreePort();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+        GameServer.Server.Start(port);
+        Scene.Build();
+        EngineLoop.Step();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!Run(line.Trim())) return 0;
+            if (Application.QuitRequested) { Console.WriteLine("application quit"); return 0; }
+        }
+        // No more input: keep the loop running on the wall clock, as a screen would.
+        while (!Application.QuitRequested)
+        {
+            EngineLoop.Step();
+            System.Threading.Thread.Sleep((int)(EngineLoop.FrameTime * 1000));
+        }
+        return 0;
+    }
+
+    /// <summary>Runs one typed line; false ends the program.</summary>
+    public static bool Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#")) return true;
+        var parts = line.Split(' ', 2);
+        string verb = parts[0], rest = parts.Length > 1 ? parts[1].Trim() : "";
+        Console.WriteLine("> " + line);
+        try
+        {
+            switch (verb)
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    EngineLoop.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    Report(EventSystem.Click(Need(rest)), "click " + rest);
+                    EngineLoop.Step();
+                    break;
+                case "key":
+                    Input.Press(rest);
+                    EngineLoop.Step();
+                    break;
+                case "type":
+                    var t = rest.Split(' ', 2);
+                    Report(EventSystem.Type(Need(t[0]), t.Length > 1 ? t[1] : ""), "type " + t[0]);
+                    EngineLoop.Step();
+                    break;
+                case "call":
+                    var c = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    var result = Scene.Call(c[0], c.Skip(1).ToArray());
+                    if (result != null) Console.WriteLine(result);
+                    EngineLoop.Step();
+                    break;
+                case "show":
+                    Console.Write(Scene.Show(Need(rest)));
+                    break;
+                default:
+                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, wait, show, quit)");
+                    break;
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+        }
+        return true;
+    }
+
+    static GameObject Need(string name)
+    {
+        var go = Scene.Find(name);
+        if (go == null) throw new ArgumentException("no object named " + name);
+        return go;
+    }
+
+    static void Report(bool done, string what)
+    {
+        if (!done) Console.WriteLine("refused: " + what);
+    }
+
+    static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does the engine's part of the first scene: one GameObject for each of the scene's managers,
+/// named after its main component, and the references between them that a scene would hold.
+/// </summary>
+public static class Scene
+{
+    static readonly Assembly game = typeof(MenuManager).Assembly;
+
+    /// <summary>The components that sit on their own GameObject in the scene besides the singletons.</summary>
+    static readonly Type[] extra = { typeof(OneSignalInit), typeof(DelayAnimation) };
+
+    public static List<GameObject> Roots = new List<GameObject>();
+
+    /// <summary>Builds the scene: every singleton manager of the game and the extra components, then wakes them.</summary>
+    public static void Build()
+    {
+        Roots.Clear();
+        var types = game.GetTypes()
+            .Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && IsSingleton(t))
+            .Concat(extra).Distinct().OrderBy(t => t.Name).ToList();
+        var made = new Dictionary<Type, Component>();
+        foreach (var t in types)
+        {
+            var go = new GameObject(t.Name);
+            go.SetActive(false);
+            if (t == typeof(DelayAnimation)) go.AddComponent<Animator>();
+            made[t] = go.AddComponent(t);
+            Roots.Add(go);
+        }
+        foreach (var c in made.Values) Wire(c, made);
+        foreach (var go in Roots) go.SetActive(true);
+    }
+
+    static bool IsSingleton(Type t)
+    {
+        for (var b = t.BaseType; b != null; b = b.BaseType)
+            if (b.IsGenericType && b.GetGenericTypeDefinition().Name.StartsWith("zfMonoBehaviourSingleton")) return true;
+        return false;
+    }
+
+    /// <summary>Sets each empty field of a scene component's type to the scene's component of that type.</summary>
+    static void Wire(Component c, Dictionary<Type, Component> made)
+    {
+        for (var t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                var match = made.Values.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m));
+                if (match != null) f.SetValue(c, match);
+            }
+    }
+
+    /// <summary>The live object of that name, active ones first.</summary>
+    public static GameObject Find(string name)
+    {
+        var all = EngineLoop.FindAll(name, true);
+        return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+    }
+
+    /// <summary>The live instance of the component type of that name.</summary>
+    public static Component FindComponent(string typeName)
+    {
+        var type = game.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+        if (type == null) return null;
+        return UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().FirstOrDefault();
+    }
+
+    /// <summary>Calls a public method of a live component with arguments parsed to its parameters' types.</summary>
+    public static object Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        var c = FindComponent(target.Substring(0, dot));
+        if (c == null) throw new ArgumentException("no live component " + target.Substring(0, dot));
+        var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+        if (m == null) throw new ArgumentException("no method " + target);
+        var ps = m.GetParameters();
+        var values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        return m.Invoke(c, values);
+    }
+
+    static object Parse(string s, Type t)
+    {
+        if (t == typeof(string)) return s;
+        if (t.IsEnum) return Enum.Parse(t, s, true);
+        if (t == typeof(Guid)) return Guid.Parse(s);
+        if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            var list = (IList)Activator.CreateInstance(t);
+            foreach (var part in s.Split(',', StringSplitOptions.RemoveEmptyEntries)) list.Add(Parse(part, t.GetGenericArguments()[0]));
+            return list;
+        }
+        return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>What is shown under that object: active or not, texts, sprite names, interactable.</summary>
+    public static string Show(GameObject go, int depth = 0)
+    {
+        var sb = new System.Text.StringBuilder();
+        string pad = new string(' ', depth * 2);
+        sb.Append(pad).Append(go.name).Append(go.activeSelf ? " [active]" : " [inactive]");
+        foreach (var t in go.GetComponents<Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
+        foreach (var t in go.GetComponents<TMPro.TMP_Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
+        foreach (var i in go.GetComponents<Image>()) if (i.sprite != null) sb.Append(" sprite=").Append(i.sprite.name);
+        foreach (var s in go.GetComponents<Selectable>()) sb.Append(" interactable=").Append(s.interactable);
+        foreach (var t in go.GetComponents<Toggle>()) sb.Append(" isOn=").Append(t.isOn);
+        sb.Append('\n');
+        if (go.activeSelf || depth == 0)
+            foreach (Transform child in go.transform) sb.Append(Show(child.gameObject, depth + 1));
+        return sb.ToString();
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using ddNet.BaseLogic.BaseModel;
+using Promises;
+using UnityEngine;
+
+namespace Assets.Scripts.Commands
+{
+    /// <summary>
+    /// Puts a game whose whole state is at hand back on screen and lets the player whose turn it
+    /// is act again.
+    /// </summary>
+    public abstract class DisplayReloadGameCommandBase<TGame, TPlayer, TStatistics> : ICommand
+        where TGame : IBaseGame<TGame, TPlayer, TStatistics>
+        where TPlayer : IBasePlayer<TPlayer, TStatistics>
+        where TStatistics : IGameStatistics
+    {
+        protected TGame game;
+        protected bool isLocal;
+
+        protected DisplayReloadGameCommandBase(TGame game, bool isLocal)
+        {
+            this.game = game;
+            this.isLocal = isLocal;
+        }
+
+        protected abstract void AdditonalSetup();
+
+        protected abstract Promise AdditionalStartGameAnimations();
+
+        public Promise<Exception> Execute()
+        {
+            var def = new Deferred<Exception>();
+            try
+            {
+                DoExecute(def);
+            }
+            catch (Exception ex)
+            {
+                def.Reject(ex);
+            }
+            return def.Promise();
+        }
+
+        private void DoExecute(Deferred<Exception> def)
+        {
+            var holder = GameHolderBase<TGame, TPlayer, TStatistics>.Instance;
+            GameData<TGame, TPlayer, TStatistics> data;
+            if (!holder.Games.TryGetValue(game.Id, out data))
+            {
+                data = new GameData<TGame, TPlayer, TStatistics> { IsLocal = isLocal };
+                holder.Games[game.Id] = data;
+            }
+            data.Data = game;
+            if (!isLocal && data.LocalPlayers.Count == 0 && game.Players.ContainsKey(AccountInformationHolder.Instance.Id))
+                data.LocalPlayers.Add(AccountInformationHolder.Instance.Id);
+            holder.CurrentGameGuid = game.Id;
+
+            AdditonalSetup();
+            ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);
+            MainGameScreenManager.Instance.gameObject.SetActive(true);
+            MainGameScreenManager.Instance.Tutorial = -1;
+            MainGameScreenManager.Instance.InitGameScreen(true, false, game.Id).Done(() =>
+            {
+                var bvbGame = (ddNet.Logic.BVB.Model.Game)(object)game;
+                foreach (var ai in data.AiPlayers)
+                    AIHolder._.InitAI(bvbGame.PlayerGuidsSorted.IndexOf(ai), bvbGame, true);
+                if (AIHolder._.AlwaysAI)
+                    AIHolder._.InitAIs(bvbGame);
+                zfTransitionQueueManager.Instance.Play("PlayStart");
+                AdditionalStartGameAnimations().Done(() =>
+                {
+                    MainGameScreenManager.Instance.Reloading = false;
+                    if (bvbGame.MetaGameInfos.GameEnded)
+                        MainGameScreenManager.Instance.DisplayEndGame();
+                    else
+                        MessageManager.Instance.InteractionPlayerTurn(bvbGame.CurrentPlayer);
+                    def.Resolve();
+                }).Fail(() => def.Reject());
+            });
+        }
+
+        public string MessageAsString()
+        {
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using Assets._DDNetLibs.Net.SignalRHubs;
+using Promises;
+
+namespace Assets._DDNetLibs.Net.Net
+{
+    /// <summary>
+    /// Achievements of the signed-in account (server hub "achievements").
+    /// Also reached as Net.Achievements.
+    /// </summary>
+    public class Achievements
+    {
+        protected Achievements() { }
+
+        private const string Hub = "achievements";
+
+        public static Promise<AchievementsReplySignal> MyAchievementsForGame(EmptySignal signal)
+        {
+            return ddNetSignalRHubRunner.Execute<AchievementsReplySignal, EmptySignal>(Hub, "MyAchievementsForGame", signal, Guid.NewGuid());
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
+using Assets._DDNetLibs.Net.SignalRHubs;
+using Promises;
+
+namespace Assets._DDNetLibs.Net.Net
+{
+    /// <summary>
+    /// The matchmaking queue of the signed-in account (server hub "matchmaking").
+    /// Also reached as Net.MatchMaking.
+    /// </summary>
+    public class MatchMaking
+    {
+        protected MatchMaking() { }
+
+        private const string Hub = "matchmaking";
+
+        public static Promise<MatchMakingRequestInfoSignal> MatchMakingRequestInfo(StringSignal signal)
+        {
+            return ddNetSignalRHubRunner.Execute<MatchMakingRequestInfoSignal, StringSignal>(Hub, "MatchMakingRequestInfo", signal, Guid.NewGuid());
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets._DDNetSharedScripts.IAP
+{
+	public enum IAPProductType
+	{
+		Consumable,
+		NonConsumable,
+		Subscription
+	}
+}

@@ -1,0 +1,8 @@
+using ddNet.Logic.BVB.Model;
+
+/// <summary>
+/// The statistics page for this game's statistics type (the scene holds this one).
+/// </summary>
+public class BVBStatisticsManager : StatisticsManager<Statistics>
+{
+}

@@ -1,0 +1,25 @@
+using System;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One chat line of the messages pane: the text and its local time, set apart when the local user
+/// wrote it (Own).
+/// </summary>
+public class ChatElement : MonoBehaviour
+{
+	public Text MessageText;
+	public Text TimeText;
+	public GameObject OwnMarker;
+
+	public bool Own { get; private set; }
+
+	public void Init(ChatThreadMessage message, Guid myId)
+	{
+		Own = message.Sender == myId;
+		MessageText.text = message.Message;
+		TimeText.text = message.TimeUTC.ToLocalTime().ToString("g");
+		OwnMarker.SetActive(Own);
+	}
+}

@@ -1,0 +1,9 @@
+namespace Net
+{
+    /// <summary>
+    /// The Social calls as reached through Net.Social.
+    /// </summary>
+    public class Social : Assets._DDNetLibs.Net.Net.Social
+    {
+    }
+}

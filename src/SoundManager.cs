@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the game's sounds by name. There is no audio output here: it keeps the last sound played,
+/// whether the game music runs, and the sound and music switches that the options toggles set
+/// (saved under "Sound" and "Music").
+/// </summary>
+public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
+{
+	public bool SoundOn = true;
+	public bool MusicOn = true;
+
+	public bool GameMusicPlaying { get; private set; }
+	public string LastPlayed { get; private set; }
+
+	protected override void Awake()
+	{
+		base.Awake();
+		SoundOn = PPrefs.GetInt("Sound", 1) == 1;
+		MusicOn = PPrefs.GetInt("Music", 1) == 1;
+	}
+
+	public void Play(string sound)
+	{
+		if (!SoundOn)
+		{
+			return;
+		}
+		LastPlayed = sound;
+	}
+
+	public void StopAllSounds()
+	{
+		LastPlayed = null;
+		GameMusicPlaying = false;
+	}
+
+	public void StopPlayingGameMusic()
+	{
+		GameMusicPlaying = false;
+	}
+
+	public void PlayGameMusic()
+	{
+		GameMusicPlaying = MusicOn;
+	}
+
+	public void ToggleSound(bool on)
+	{
+		SoundOn = on;
+		PPrefs.SetInt("Sound", on ? 1 : 0);
+		if (!on)
+		{
+			LastPlayed = null;
+		}
+	}
+
+	public void ToggleMusic(bool on)
+	{
+		MusicOn = on;
+		PPrefs.SetInt("Music", on ? 1 : 0);
+		if (!on)
+		{
+			GameMusicPlaying = false;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace ddNet.BaseLogic.BaseModel
+{
+    public enum GameState
+    {
+        InMenu,
+        InGame,
+        GameEnded,
+        Calculation,
+        Skip
+    }
+}

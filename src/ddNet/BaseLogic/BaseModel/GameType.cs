@@ -1,0 +1,20 @@
+namespace ddNet.BaseLogic.BaseModel
+{
+    public enum GameType
+    {
+        LocalGame,
+        HotseatMultiplayer,
+        BvBAutoSinglePlayer,
+        AgainstAi,
+        VsAi,
+        KI_TUTORIAL,
+        TUTORIAL,
+        ServersideMultiplayer,
+        RealtimeMultiplayer,
+        RealTimePvP,
+        TurnBasedPvP,
+        SimpleCustom,
+        Contest,
+        Replay
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ddNet.BaseLogic.BaseModel
+{
+    public interface IBasePlayerBase
+    {
+        Guid Id { get; set; }
+        string Name { get; set; }
+        string ImageUrl { get; set; }
+    }
+}

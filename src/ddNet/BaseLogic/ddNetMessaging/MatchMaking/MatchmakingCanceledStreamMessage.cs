@@ -1,0 +1,8 @@
+using ddNet.Logic.Base.ddNetMessaging;
+
+namespace ddNet.BaseLogic.ddNetMessaging.MatchMaking
+{
+    public class MatchmakingCanceledStreamMessage : ddNetMessageBase
+    {
+    }
+}

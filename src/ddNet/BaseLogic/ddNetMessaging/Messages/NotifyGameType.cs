@@ -1,0 +1,7 @@
+namespace ddNet.BaseLogic.ddNetMessaging.Messages
+{
+    public enum NotifyGameType
+    {
+        UnseenEndedGame, MyTurnGame, OtherTurnGame
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace ddNet.BaseLogic.ddNetMessaging.Signals.Chat
+{
+    public class ChatInGameSignal : IddNetSignal
+    {
+        public Guid GameId { get; set; }
+        public ChatThreadMessage ChatThreadMessage { get; set; }
+    }
+}

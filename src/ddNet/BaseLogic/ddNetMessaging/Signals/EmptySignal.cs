@@ -1,0 +1,6 @@
+namespace ddNet.BaseLogic.ddNetMessaging.Signals
+{
+    public class EmptySignal : IddNetSignal
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking
+{
+    public class JoinQueueSignal : IddNetSignal
+    {
+        public int GameRequestCount { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using ddNet.BaseLogic.BaseModel;
+
+namespace ddNet.BaseLogic.ddNetMessaging.Signals.Social
+{
+    public class ReplaysReplySignal : ReplySignal
+    {
+        public List<GameReplayData> Replays { get; set; } = new List<GameReplayData>();
+    }
+}

@@ -1,0 +1,14 @@
+namespace ddNet.BaseLogic.ddNetMessaging.Signals
+{
+    public class StringSignal : IddNetSignal
+    {
+        public string Value { get; set; }
+
+        public StringSignal() { }
+
+        public StringSignal(string value)
+        {
+            Value = value;
+        }
+    }
+}

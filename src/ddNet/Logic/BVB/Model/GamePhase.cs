@@ -1,0 +1,11 @@
+namespace ddNet.Logic.BVB.Model
+{
+    public enum GamePhase
+    {
+        Setup,
+        ChooseMap,
+        Running,
+        EndScoring,
+        Ended
+    }
+}

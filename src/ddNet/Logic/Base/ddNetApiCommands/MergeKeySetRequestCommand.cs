@@ -1,0 +1,6 @@
+namespace ddNet.Logic.Base.ddNetApiCommands
+{
+    public class MergeKeySetRequestCommand
+    {
+    }
+}

@@ -1,0 +1,369 @@
+// Stand-in for the game's server: the game hub (games, turns, moves, queue, chat in a game, statistics, ranking).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.BaseLogic.ddNetMessaging;
+using ddNet.BaseLogic.ddNetMessaging.MatchMaking;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Interactions;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Statistics;
+using ddNet.BaseLogic.MatchMaking;
+using ddNet.Logic.Base;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Messages;
+using ddNet.Logic.BVB.Messages.Messages;
+using ddNet.Logic.BVB.Messaging;
+using ddNet.Logic.BVB.Messaging.Responses;
+using ddNet.Logic.BVB.Model;
+
+namespace GameServer
+{
+    public class ServerGameHub
+    {
+        public const int TurnTimeInMinutes = 24 * 60;
+        private const int EloFactor = 32;
+        private readonly ServerState s;
+
+        public ServerGameHub(ServerState state)
+        {
+            s = state;
+        }
+
+        public object Handle(string method, object signal, ServerAccount me, string prefix)
+        {
+            switch (method)
+            {
+                case "Game":
+                    return new GameReplySignal<Game> { Game = Mine(me, ((GameSignal)signal).GameId).Game };
+                case "MyGames":
+                    return new MyGamesReplySignal<Game> { Games = GamesOf(me).Where(g => !me.Archived.Contains(g.Id)).Select(g => g.Game).ToList() };
+                case "MyGamesAsTurnSteps":
+                    return MyGamesAsTurnSteps(me);
+                case "MyRunningGamesWithMyTurnCount":
+                    return new IntegerSignal(GamesOf(me).Count(g => !g.IsEnded && g.Game.AwaitingInputFromPlayers.Contains(me.Id)));
+                case "ArchiveGame":
+                    return new BoolSignal(me.Archived.Add(((GuidSignal)signal).Guid));
+                case "EndGameBecauseOfDueTime":
+                    return EndBecauseOfDueTime(Mine(me, ((GuidSignal)signal).Guid));
+                case "Surrender":
+                    var surrender = (SurrenderSignal)signal;
+                    var surrendered = Mine(me, surrender.GameId);
+                    if (surrender.PlayerId != me.Id || surrendered.IsEnded) throw new ServerException("Cannot surrender this seat");
+                    TakeOver(surrendered, me.Id);
+                    return new GameCommandReplySignal { GameId = surrendered.Id, Success = true };
+                case "CustomGameReply":
+                    return CustomGameReply(me, (CustomGameReplySignal)signal);
+                case "JoinQueue":
+                    Enqueue(me, prefix, Math.Max(1, ((JoinQueueSignal)signal).GameRequestCount));
+                    return new BoolSignal(true);
+                case "FastQueue":
+                    if (((BoolSignal)signal).Value) Enqueue(me, prefix, 1);
+                    else LeaveQueue(me, prefix);
+                    return new BoolSignal(((BoolSignal)signal).Value);
+                case "ChatInGame":
+                    var chat = (ChatInGameSignal)signal;
+                    var chatGame = Mine(me, chat.GameId);
+                    chatGame.Chat.ChatMessages.Add(new ChatThreadMessage { ChatThreadId = chatGame.Chat.ChatThreadId, Sender = me.Id, Message = chat.ChatThreadMessage == null ? string.Empty : chat.ChatThreadMessage.Message, TimeUTC = DateTime.UtcNow });
+                    return new BoolSignal(true);
+                case "RequestChatThreadForGame":
+                    return new ChatThreadSignal { ChatThread = Mine(me, ((GuidSignal)signal).Guid).Chat };
+                case "Statistics":
+                    var stats = s.Account(((GuidSignal)signal).Guid).StatisticsFor(prefix);
+                    return new StatisticsReplySignal
+                    {
+                        GameStatistics = new Statistics
+                        {
+                            CurrentELOScore = stats.Elo, PlayedMatches = stats.Played, WonMatches = stats.Won, LostMatches = stats.Lost,
+                            PlayedFriendlyMatches = stats.FriendlyPlayed, WonFriendlyMatches = stats.FriendlyWon, LostFriendlyMatches = stats.FriendlyLost
+                        }
+                    };
+                case "Ranking":
+                    return Ranking(s.Account(((GuidSignal)signal).Guid), prefix);
+                case "EndTurn":
+                    var endTurn = (EndTurnSignal)signal;
+                    var moves = endTurn.Signals.ToList();
+                    moves.Add(endTurn);
+                    return Play(me, endTurn.GameId, moves);
+                case "RequestBuyTile":
+                case "RequestCompleteInteger":
+                case "RequestCompleteIntegerList":
+                case "RequestMapChoiceAndPlaceCastle":
+                case "RequestPlaceTile":
+                case "RequestSellGoods":
+                case "RequestTakeTile":
+                case "RequestTakeWorker":
+                    var move = (BVBGameSignal)signal;
+                    return Play(me, move.GameId, new List<IddNetSignal> { move });
+            }
+            throw new ServerException("Unknown method " + method);
+        }
+
+        private IEnumerable<ServerGame> GamesOf(ServerAccount me)
+        {
+            return s.Games.Values.Where(g => g.Started && g.Players.Contains(me.Id));
+        }
+
+        private ServerGame Mine(ServerAccount me, Guid gameId)
+        {
+            ServerGame game;
+            if (!s.Games.TryGetValue(gameId, out game) || !game.Players.Contains(me.Id)) throw new ServerException("Unknown game");
+            return game;
+        }
+
+        private MyGamesAsTurnStepsReply MyGamesAsTurnSteps(ServerAccount me)
+        {
+            var reply = new MyGamesAsTurnStepsReply { ServerTime = DateTime.UtcNow, UserId = me.Id };
+            foreach (var game in GamesOf(me).OrderBy(g => g.Created))
+            {
+                var steps = new GameAsTurnSteps { GameId = game.Id, AdditionalGameData = game.AdditionalData, TurnSteps = game.TurnSteps.ToList() };
+                if (game.IsEnded)
+                {
+                    if (!me.Archived.Contains(game.Id)) reply.UnarchivedEndedGames.Add(steps);
+                }
+                else if (game.AiPlayers.Contains(me.Id)) reply.GamesWithPlayerIsAi.Add(steps);
+                else reply.Games.Add(steps);
+            }
+            return reply;
+        }
+
+        /// <summary>Applies the moves to a copy of the game; only when all of them are accepted it becomes the game and goes to the other players.</summary>
+        private GameCommandReplySignal Play(ServerAccount me, Guid gameId, List<IddNetSignal> moves)
+        {
+            var game = Mine(me, gameId);
+            if (game.IsEnded) throw new ServerException("The game has ended");
+            if (!game.Game.AwaitingInputFromPlayers.Contains(me.Id)) throw new ServerException("It is not your turn");
+            var work = new Game(game.Game) { Copy = game.Game.Copy };
+            var messages = new List<GameMessageBase>();
+            foreach (var move in moves)
+            {
+                var message = SignalToMessage.Convert(move, game.Id, me.Id);
+                message.GamePrefix = game.Prefix;
+                try
+                {
+                    MessageApplier.Apply(work, message, new BVBDummyMessageManager());
+                }
+                catch (Exception e)
+                {
+                    throw new ServerException("Move " + message.GetType().Name + " refused: " + e.Message);
+                }
+                messages.Add(message);
+            }
+            game.Game = work;
+            foreach (var message in messages) Record(game, message, me.Id);
+            AfterMoves(game);
+            return new GameCommandReplySignal { GameId = game.Id, Success = true };
+        }
+
+        private void Record(ServerGame game, GameMessageBase message, Guid from)
+        {
+            game.TurnSteps.Add(message);
+            foreach (var player in game.Players)
+                if (player != from) s.Push(player, message);
+        }
+
+        /// <summary>Starts the turn clock of each player whose turn has just begun, and ends the game when the rules did.</summary>
+        private void AfterMoves(ServerGame game)
+        {
+            var meta = game.Game.MetaGameInfos;
+            var now = DateTime.UtcNow;
+            foreach (var player in game.Game.AwaitingInputFromPlayers)
+                if (!game.Awaited.Contains(player)) meta.PlayerDueTimes[player] = now.AddMinutes(game.AdditionalData.TurnTimeInMinutes);
+            game.Awaited.Clear();
+            game.Awaited.UnionWith(game.Game.AwaitingInputFromPlayers);
+            meta.NextTurnDueTime = game.Game.AwaitingInputFromPlayers.Count == 0 ? DateTime.MaxValue : game.Game.AwaitingInputFromPlayers.Min(p => meta.PlayerDueTimes[p]);
+            game.AdditionalData.PlayerDueTimes = new Dictionary<Guid, DateTime>(meta.PlayerDueTimes);
+            if (game.IsEnded && game.Ended == default(DateTime)) Finish(game);
+        }
+
+        private GameCommandReplySignal EndBecauseOfDueTime(ServerGame game)
+        {
+            var now = DateTime.UtcNow;
+            var late = game.IsEnded ? null : game.Game.AwaitingInputFromPlayers
+                .Where(p => !game.AiPlayers.Contains(p) && game.Game.MetaGameInfos.PlayerDueTimes.ContainsKey(p) && game.Game.MetaGameInfos.PlayerDueTimes[p] < now).ToList();
+            if (late == null || late.Count == 0) return new GameCommandReplySignal { GameId = game.Id, Success = false, Error = "No player is over time" };
+            foreach (var player in late) TakeOver(game, player);
+            return new GameCommandReplySignal { GameId = game.Id, Success = true };
+        }
+
+        /// <summary>The AI plays the seat from now on; every player of the game is told.</summary>
+        private void TakeOver(ServerGame game, Guid player)
+        {
+            var message = new NotifyAiTakeOverMessage { GameId = game.Id, PlayerId = player, GamePrefix = game.Prefix };
+            MessageApplier.Apply(game.Game, message, new BVBDummyMessageManager());
+            game.AiPlayers.Add(player);
+            Record(game, message, Guid.Empty);
+            AfterMoves(game);
+        }
+
+        private GameCommandReplySignal CustomGameReply(ServerAccount me, CustomGameReplySignal reply)
+        {
+            ServerGame game;
+            if (!s.Games.TryGetValue(reply.GameId, out game) || game.Started || !game.Players.Contains(me.Id) || game.InvitedBy == me.Id)
+                return new GameCommandReplySignal { GameId = reply.GameId, Success = false, Error = "No invitation to this game" };
+            if (reply.Accept)
+            {
+                Start(game);
+                foreach (var player in game.Players) s.Push(player, new StartGameStreamMessage { GameId = game.Id, GamePrefix = game.Prefix });
+            }
+            else
+            {
+                s.Games.Remove(game.Id);
+            }
+            return new GameCommandReplySignal { GameId = game.Id, Success = true };
+        }
+
+        private void Enqueue(ServerAccount me, string prefix, int count)
+        {
+            int requested;
+            me.QueueRequests.TryGetValue(prefix, out requested);
+            me.QueueRequests[prefix] = requested + count;
+            List<Guid> queue;
+            if (!s.Queue.TryGetValue(prefix, out queue)) s.Queue[prefix] = queue = new List<Guid>();
+            for (int i = 0; i < count; i++) queue.Add(me.Id);
+            s.Push(me.Id, new MatchMakingQueueJoinedStreamMessage { ServerTime = DateTime.UtcNow, RequestedGamesCount = me.QueueRequests[prefix], GamePrefix = prefix });
+            Match(prefix);
+        }
+
+        private void LeaveQueue(ServerAccount me, string prefix)
+        {
+            List<Guid> queue;
+            if (s.Queue.TryGetValue(prefix, out queue) && queue.RemoveAll(id => id == me.Id) > 0)
+                s.Push(me.Id, new MatchmakingCanceledStreamMessage { GamePrefix = prefix });
+            me.QueueRequests[prefix] = 0;
+        }
+
+        /// <summary>Pairs the two longest waiting accounts of the queue, as long as there are two different ones.</summary>
+        private void Match(string prefix)
+        {
+            var queue = s.Queue[prefix];
+            while (true)
+            {
+                if (queue.Count == 0) return;
+                var first = queue[0];
+                int second = queue.FindIndex(id => id != first);
+                if (second < 0) return;
+                var players = new List<Guid> { first, queue[second] };
+                queue.RemoveAt(second);
+                queue.RemoveAt(0);
+                foreach (var id in players) s.Accounts[id].QueueRequests[prefix] = Math.Max(0, s.Accounts[id].QueueRequests[prefix] - 1);
+                var game = Create(prefix, players, GameType.ServersideMultiplayer);
+                Start(game);
+                foreach (var id in players)
+                {
+                    s.Push(id, new MatchMakedGameCreatedStreamMessage { GameId = game.Id, GamePrefix = prefix });
+                    s.Push(id, new StartGameStreamMessage { GameId = game.Id, GamePrefix = prefix });
+                }
+            }
+        }
+
+        public ServerGame Create(string prefix, List<Guid> players, GameType type)
+        {
+            var id = Guid.NewGuid();
+            var game = new ServerGame
+            {
+                Id = id,
+                Prefix = prefix,
+                AdditionalData = new BVBAdditionalData
+                {
+                    GameId = id,
+                    GameType = type,
+                    SetupRule = SetupRule.Random,
+                    RandomSeed = s.Random.Next(),
+                    TurnTimeInMinutes = TurnTimeInMinutes,
+                    SortedPlayerNamePairs = players.Select(p => new PlayerIdNamePic { Id = p, Name = s.Accounts[p].DisplayName, ImageUrl = s.Accounts[p].ProfilePicUrl }).ToList(),
+                    PlayerDueTimes = new Dictionary<Guid, DateTime>()
+                }
+            };
+            game.Players.AddRange(players);
+            game.Chat.ChatThreadId = id.ToString();
+            game.Chat.Users.AddRange(players);
+            s.Games[id] = game;
+            return game;
+        }
+
+        /// <summary>Sets the game up the way every client does from the same data, then starts it.</summary>
+        public void Start(ServerGame game)
+        {
+            var data = game.AdditionalData;
+            game.Game = GameLogicController.CreateNewGame(data.GameType, data.GameId, data.TurnTimeInMinutes, data.SortedPlayerNamePairs, data.SetupRule, data.RandomSeed);
+            game.Game.NetworkGameInfos = new NetworkGameInfos { Version = 1, AdditionalGameData = data };
+            new GameLogicController().StartGame(game.Game, new BVBDummyMessageManager());
+            game.Started = true;
+            game.Created = DateTime.UtcNow;
+            AfterMoves(game);
+            Server.Log("game " + game.Id + " started for " + string.Join(", ", game.Players.Select(p => s.Accounts[p].DisplayName)));
+        }
+
+        /// <summary>Results, ratings, achievements and the replay of an ended game.</summary>
+        private void Finish(ServerGame game)
+        {
+            game.Ended = DateTime.UtcNow;
+            var best = game.Game.Players.Values.Max(p => p.Score);
+            var ranked = game.AdditionalData.GameType != GameType.Contest;
+            var elo = game.Players.ToDictionary(p => p, p => s.Accounts.ContainsKey(p) ? s.Accounts[p].StatisticsFor(game.Prefix).Elo : 1000);
+            foreach (var id in game.Players)
+            {
+                ServerAccount account;
+                if (!s.Accounts.TryGetValue(id, out account)) continue;
+                var stats = account.StatisticsFor(game.Prefix);
+                bool won = game.Game.Players.ContainsKey(id) && game.Game.Players[id].Score >= best;
+                if (ranked)
+                {
+                    stats.Played++;
+                    if (won) stats.Won++; else stats.Lost++;
+                    foreach (var other in game.Players.Where(o => o != id))
+                    {
+                        double expected = 1.0 / (1.0 + Math.Pow(10, (elo[other] - elo[id]) / 400.0));
+                        bool otherWon = game.Game.Players.ContainsKey(other) && game.Game.Players[other].Score >= best;
+                        double result = won == otherWon ? 0.5 : (won ? 1 : 0);
+                        stats.Elo += (int)Math.Round(EloFactor * (result - expected));
+                    }
+                }
+                else
+                {
+                    stats.FriendlyPlayed++;
+                    if (won) stats.FriendlyWon++; else stats.FriendlyLost++;
+                }
+                s.Award(account, game.Prefix, "PlayOnlineGame");
+                if (won) s.Award(account, game.Prefix, "WinOnlineGame");
+                account.Replays.Add(game.Id);
+            }
+            var replay = new GameReplayData
+            {
+                GameId = game.Id,
+                Version = 1,
+                PlayerOrder = game.AdditionalData.SortedPlayerNamePairs.Select(p => p.Id).ToList(),
+                GameStartTime = game.Created,
+                GameEndTime = game.Ended,
+                AdditionalGameData = game.AdditionalData,
+                TurnSteps = game.TurnSteps.ToList()
+            };
+            foreach (var player in game.AdditionalData.SortedPlayerNamePairs)
+                replay.PlayerDict[player.Id] = new GameReplayData.ReplayPlayer { Name = player.Name, ProfilePic = player.ImageUrl };
+            s.Replays[game.Id] = replay;
+            Server.Log("game " + game.Id + " ended");
+        }
+
+        private RankingReplySignal Ranking(ServerAccount account, string prefix)
+        {
+            var order = s.Accounts.Values.OrderByDescending(a => a.StatisticsFor(prefix).Elo).ThenBy(a => a.DisplayName).ToList();
+            var entries = order.Select((a, i) => new RankingEntry { Rank = i + 1, EloScore = a.StatisticsFor(prefix).Elo, DisplayName = a.DisplayName, AccountId = a.Id }).ToList();
+            int mine = order.IndexOf(account);
+            int elo = account.StatisticsFor(prefix).Elo;
+            return new RankingReplySignal
+            {
+                RankingInfo = new RankingInfo
+                {
+                    MyRank = mine + 1,
+                    MyRankName = "rank" + Math.Max(0, Math.Min(9, (elo - 900) / 100)),
+                    Top10 = entries.Take(10).ToList(),
+                    MySegment = entries.Skip(Math.Max(0, mine - 2)).Take(5).ToList()
+                }
+            };
+        }
+    }
+}

@@ -1,0 +1,218 @@
+// Stand-in for the game's server: profiles, friends, chat threads, persisted notifications and replays.
+using System;
+using System.Linq;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
+using ddNet.BaseLogic.ddNetMessaging.Signals.PrivacyPolicy;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.Logic.Base.ddNetMessaging;
+
+namespace GameServer
+{
+    public class ServerSocialHub
+    {
+        private const int MaxNameLength = 24;
+        private readonly ServerState s;
+
+        public ServerSocialHub(ServerState state)
+        {
+            s = state;
+        }
+
+        public object Handle(string method, object signal, ServerAccount me, string prefix)
+        {
+            switch (method)
+            {
+                case "ReportOnline":
+                    var game = ((StringSignal)signal).Value;
+                    if (!string.IsNullOrEmpty(game) && !me.Games.Contains(game)) me.Games.Add(game);
+                    return new BoolSignal(true);
+                case "Profile":
+                    return new ProfileReplySignal { Profile = s.Account(((GuidSignal)signal).Guid).Info() };
+                case "Friends":
+                    var owner = s.Account(((GuidSignal)signal).Guid);
+                    var friends = new FriendsReplySignal();
+                    foreach (var pair in owner.Friends) friends.Friends.Add(s.FriendInfoOf(s.Account(pair.Key), pair.Value));
+                    return friends;
+                case "PublishFriendRequest":
+                    return new BoolSignal(PublishFriendRequest(me, ((FriendInfoSignal)signal).FriendInfo.ddNetAccountID, prefix));
+                case "AnswerFriendRequest":
+                    return new BoolSignal(AnswerFriendRequest(me, (AnswerFriendRequestSignal)signal));
+                case "RemoveFriend":
+                    return new BoolSignal(RemoveFriend(me, ((GuidSignal)signal).Guid));
+                case "SearchForUsersWithDisplayName":
+                    var text = (((StringSignal)signal).Value ?? string.Empty).Trim();
+                    var users = new UsersReplySignal();
+                    if (text.Length > 0)
+                        users.Users = s.Accounts.Values.Where(a => a.DisplayName.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+                            .OrderBy(a => a.DisplayName).Take(20).Select(a => a.Info()).ToList();
+                    return users;
+                case "SetDisplayName":
+                case "SetProfileImage":
+                    return SetNameAndImage(me, (SetProfileNameAndImageSignal)signal, method == "SetDisplayName");
+                case "DeleteAccount":
+                    DeleteAccount(me);
+                    return new BoolSignal(true);
+                case "SignPrivacyPolicy":
+                    var policy = (SignPrivacyPolicySignal)signal;
+                    me.PrivacySigned = policy.AcceptEula && policy.AcceptPrivacyPolicy && policy.AcceptTermsOfUse;
+                    return new BoolSignal(me.PrivacySigned);
+                case "MyChatThreadInfosWithFriends":
+                    return ChatThreads(me);
+                case "RequestNotificationsThreadForUser":
+                    return new ChatThreadSignal { ChatThread = s.NotificationsOf(me.Id) };
+                case "ChatToUser":
+                    return ChatToUser(me, (ChatToUserSignal)signal);
+                case "MarkChatThreadRead":
+                    var read = (MarkChatThreadReadSignal)signal;
+                    me.ReadCounts[read.ChatThreadId] = read.ReadCount;
+                    return new BoolSignal(true);
+                case "RemovePersistedNotification":
+                    var remove = (RemovePersistedNotificationSignal)signal;
+                    int removed = s.NotificationsOf(me.Id).ChatMessages.RemoveAll(m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
+                    if (remove.CreatorID != Guid.Empty)
+                        removed += s.ThreadOf(me.Id, remove.CreatorID).ChatMessages.RemoveAll(m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
+                    return new BoolSignal(removed > 0);
+                case "Replays":
+                    var whose = (GuidAndPrefixSignal)signal;
+                    var replays = new ReplaysReplySignal();
+                    foreach (var id in s.Account(whose.Guid).Replays)
+                        if (s.Replays.ContainsKey(id) && (whose.GamePrefix == null || s.Games[id].Prefix == whose.GamePrefix)) replays.Replays.Add(s.Replays[id]);
+                    return replays;
+                case "ConcreteReplay":
+                    var replayId = ((GuidSignal)signal).Guid;
+                    if (!s.Replays.ContainsKey(replayId)) throw new ServerException("Unknown replay");
+                    return new ReplayReplySignal { Replay = s.Replays[replayId] };
+                case "RemoveReplayFromAccount":
+                    return new BoolSignal(me.Replays.Remove(((RemoveReplayFromAccountSignal)signal).ReplayId));
+            }
+            throw new ServerException("Unknown method social." + method);
+        }
+
+        private bool PublishFriendRequest(ServerAccount me, Guid otherId, string prefix)
+        {
+            ServerAccount other;
+            if (otherId == me.Id || !s.Accounts.TryGetValue(otherId, out other)) return false;
+            ServerFriendship mine, theirs;
+            me.Friends.TryGetValue(otherId, out mine);
+            other.Friends.TryGetValue(me.Id, out theirs);
+            if (mine != null && mine.AcceptedSelf) return true;
+            me.Friends[otherId] = new ServerFriendship { AcceptedSelf = true, AcceptedOther = theirs != null && theirs.AcceptedSelf };
+            other.Friends[me.Id] = new ServerFriendship { AcceptedSelf = theirs != null && theirs.AcceptedSelf, AcceptedOther = true };
+            if (theirs != null && theirs.AcceptedSelf)
+            {
+                s.Push(otherId, new NotifyFriendRequestAnswer { SenderId = me.Id, Accepted = true, GamePrefix = prefix });
+                return true;
+            }
+            var request = new NotifyFriendRequest { SenderId = me.Id, SenderName = me.DisplayName, SenderPicture = me.ProfilePicUrl, GamePrefix = prefix };
+            s.Persist(s.ThreadOf(me.Id, otherId), me.Id, request);
+            s.Push(otherId, request);
+            return true;
+        }
+
+        private bool AnswerFriendRequest(ServerAccount me, AnswerFriendRequestSignal answer)
+        {
+            ServerAccount other;
+            if (!s.Accounts.TryGetValue(answer.FriendId, out other)) return false;
+            s.ThreadOf(me.Id, other.Id).ChatMessages.RemoveAll(m => m.Notification is NotifyFriendRequest);
+            if (answer.Accept && !answer.Block)
+            {
+                me.Friends[other.Id] = new ServerFriendship { AcceptedSelf = true, AcceptedOther = other.Friends.ContainsKey(me.Id) && other.Friends[me.Id].AcceptedSelf };
+                other.Friends[me.Id] = new ServerFriendship { AcceptedSelf = me.Friends[other.Id].AcceptedOther, AcceptedOther = true };
+            }
+            else
+            {
+                me.Friends.Remove(other.Id);
+                other.Friends.Remove(me.Id);
+            }
+            s.Push(other.Id, new NotifyFriendRequestAnswer { SenderId = me.Id, Accepted = answer.Accept && !answer.Block });
+            return true;
+        }
+
+        private bool RemoveFriend(ServerAccount me, Guid otherId)
+        {
+            bool removed = me.Friends.Remove(otherId);
+            ServerAccount other;
+            if (s.Accounts.TryGetValue(otherId, out other)) other.Friends.Remove(me.Id);
+            if (removed) s.Push(otherId, new NotifyRemovedFromFriendList { SenderId = me.Id });
+            return removed;
+        }
+
+        private SetProfileNameAndImageReplySignal SetNameAndImage(ServerAccount me, SetProfileNameAndImageSignal signal, bool changeName)
+        {
+            var reply = new SetProfileNameAndImageReplySignal();
+            if (changeName)
+            {
+                var name = (signal.DisplayName ?? string.Empty).Trim();
+                if (name.Length == 0 || name.Length > MaxNameLength)
+                {
+                    reply.ErrorCode = "invalid";
+                    reply.DisplayName = me.DisplayName;
+                    return reply;
+                }
+                me.DisplayName = s.FreeName(name, me.Id);
+                reply.NameChanged = me.DisplayName != name;
+            }
+            if (!string.IsNullOrEmpty(signal.ProfilePicUrl)) me.ProfilePicUrl = signal.ProfilePicUrl;
+            reply.Done = true;
+            reply.DisplayName = me.DisplayName;
+            reply.ProfilePicUrl = me.ProfilePicUrl;
+            return reply;
+        }
+
+        private void DeleteAccount(ServerAccount me)
+        {
+            foreach (var other in me.Friends.Keys.ToList()) RemoveFriend(me, other);
+            foreach (var queue in s.Queue.Values) queue.RemoveAll(id => id == me.Id);
+            foreach (var token in s.Sessions.Where(pair => pair.Value == me.Id).Select(pair => pair.Key).ToList()) s.Sessions.Remove(token);
+            s.Accounts.Remove(me.Id);
+            Server.Log("deleted " + me.DisplayName);
+        }
+
+        private ChatThreadWithFriendInfosSignal ChatThreads(ServerAccount me)
+        {
+            var reply = new ChatThreadWithFriendInfosSignal();
+            var others = me.Friends.Keys.ToList();
+            foreach (var thread in s.Threads.Values)
+                if (thread.Users.Count == 2 && thread.Users.Contains(me.Id) && thread.ChatMessages.Count > 0)
+                {
+                    var other = thread.Users.First(u => u != me.Id);
+                    if (!others.Contains(other) && s.Accounts.ContainsKey(other)) others.Add(other);
+                }
+            foreach (var otherId in others)
+            {
+                var other = s.Account(otherId);
+                var thread = s.ThreadOf(me.Id, otherId);
+                int read;
+                me.ReadCounts.TryGetValue(thread.ChatThreadId, out read);
+                ServerFriendship friendship;
+                if (!me.Friends.TryGetValue(otherId, out friendship)) friendship = new ServerFriendship();
+                reply.ChatThreadWithFriendInfos.Add(new ChatThreadWithFriendInfo
+                {
+                    Marker = new ChatThreadMarker
+                    {
+                        ChatThreadId = thread.ChatThreadId,
+                        Users = thread.Users.ToList(),
+                        MessageCount = thread.ChatMessages.Count,
+                        ReadCount = read,
+                        LastMessageUTC = thread.ChatMessages.Count > 0 ? thread.ChatMessages.Last().TimeUTC : DateTime.MinValue
+                    },
+                    FriendInfo = s.FriendInfoOf(other, friendship),
+                    ChatThread = thread
+                });
+            }
+            return reply;
+        }
+
+        private ChatThreadMessageSignal ChatToUser(ServerAccount me, ChatToUserSignal signal)
+        {
+            var other = s.Account(signal.UserId);
+            var thread = s.ThreadOf(me.Id, other.Id);
+            var message = new ChatThreadMessage { ChatThreadId = thread.ChatThreadId, Sender = me.Id, Message = signal.Message == null ? string.Empty : signal.Message.Message, TimeUTC = DateTime.UtcNow };
+            thread.ChatMessages.Add(message);
+            me.ReadCounts[thread.ChatThreadId] = thread.ChatMessages.Count;
+            s.Push(other.Id, new NotifyNewChatMessage { ChatThreadId = thread.ChatThreadId, Msg = message });
+            return new ChatThreadMessageSignal { Message = message };
+        }
+    }
+}

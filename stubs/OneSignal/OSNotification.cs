@@ -1,0 +1,5 @@
+// Stand-in for OneSignal's OSNotification.
+public class OSNotification
+{
+    public OSNotificationPayload payload;
+}

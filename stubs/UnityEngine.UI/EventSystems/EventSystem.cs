@@ -1,0 +1,259 @@
+// Stand-in for Unity's UI library: the EventSystem with its selection, a plain input module and the input feed the start calls.
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : UIBehaviour
+    {
+        private static EventSystem s_Current;
+        private GameObject m_CurrentSelected;
+        private bool m_SelectionGuard;
+        private bool m_MovedLastFrame;
+
+        public bool sendNavigationEvents = true;
+        public int pixelDragThreshold = 10;
+
+        /// <summary>The scene's EventSystem; one is made when the scene has none, as every UI scene holds one.</summary>
+        public static EventSystem current
+        {
+            get
+            {
+                if (s_Current == null) s_Current = Object.FindObjectOfType<EventSystem>();
+                if (s_Current == null) s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
+                return s_Current;
+            }
+            set { s_Current = value; }
+        }
+
+        internal static EventSystem currentIfAny { get { return s_Current; } }
+        public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
+        public bool alreadySelecting { get { return m_SelectionGuard; } }
+
+        /// <summary>The object the pointer last pressed: what is under the pointer, as nothing is drawn.</summary>
+        public static GameObject PointerTarget { get; private set; }
+        private static GameObject s_LastClickTarget;
+        private static float s_LastClickTime;
+        private static int s_ClickCount;
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (s_Current == null) s_Current = this;
+        }
+
+        protected override void OnDisable()
+        {
+            if (s_Current == this) s_Current = null;
+            base.OnDisable();
+        }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            SetSelectedGameObject(selected, new BaseEventData(this));
+        }
+
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (m_SelectionGuard)
+            {
+                Debug.LogError("Attempting to select " + selected + "while already selecting an object.");
+                return;
+            }
+            m_SelectionGuard = true;
+            if (selected == m_CurrentSelected)
+            {
+                m_SelectionGuard = false;
+                return;
+            }
+            ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
+            m_CurrentSelected = selected;
+            ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
+            m_SelectionGuard = false;
+        }
+
+        public bool IsPointerOverGameObject()
+        {
+            return PointerTarget != null && PointerTarget.activeInHierarchy;
+        }
+
+        /// <summary>Nothing is drawn, so the pointer is over the object it last pressed and that object's parents.</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            if (!IsPointerOverGameObject()) return;
+            int i = 0;
+            for (var t = PointerTarget.transform; t != null; t = t.parent)
+            {
+                raycastResults.Add(new RaycastResult { gameObject = t.gameObject, index = i, depth = -i, screenPosition = eventData.position });
+                i++;
+            }
+        }
+
+        /// <summary>The input module's part: the selected object gets update, submit, cancel and move from the Input feed.</summary>
+        protected virtual void Update()
+        {
+            if (s_Current != this) return;
+            if (m_CurrentSelected != null) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.updateSelectedHandler);
+            if (!sendNavigationEvents || m_CurrentSelected == null) return;
+            if (Input.GetButtonDown("Submit")) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.submitHandler);
+            if (Input.GetButtonDown("Cancel")) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.cancelHandler);
+            var move = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
+            bool moving = Mathf.Abs(move.x) > 0.5f || Mathf.Abs(move.y) > 0.5f;
+            if (moving && !m_MovedLastFrame) SendMove(m_CurrentSelected, move);
+            m_MovedLastFrame = moving;
+        }
+
+        private bool SendMove(GameObject go, Vector2 move)
+        {
+            var data = new AxisEventData(this) { moveVector = move, moveDir = DetermineMoveDirection(move.x, move.y) };
+            return ExecuteEvents.Execute(go, data, ExecuteEvents.moveHandler);
+        }
+
+        public static MoveDirection DetermineMoveDirection(float x, float y)
+        {
+            if (new Vector2(x, y).sqrMagnitude < 0.6f * 0.6f) return MoveDirection.None;
+            if (Mathf.Abs(x) > Mathf.Abs(y)) return x > 0 ? MoveDirection.Right : MoveDirection.Left;
+            return y > 0 ? MoveDirection.Up : MoveDirection.Down;
+        }
+
+        // ---- Input feed: what a player does on screen, sent by the start and the tests ----
+
+        /// <summary>True when the object and its parents could take pointer input: active, and no parent CanvasGroup blocks it.</summary>
+        public static bool Reachable(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled)
+                {
+                    if (!g.interactable || !g.blocksRaycasts) return false;
+                    if (g.ignoreParentGroups) break;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>A pointer press and release on go: down, selection, up and click, sent up the hierarchy as Unity does.
+        /// Refused (false) when go is inactive, a parent CanvasGroup blocks it, its Selectable is not interactable or nothing handles the click.</summary>
+        public static bool Click(GameObject go, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
+        {
+            if (!Reachable(go)) return false;
+            var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
+            foreach (var target in new[] { go, clickHandler })
+            {
+                var sel = target != null ? target.GetComponent<Selectable>() : null;
+                if (sel != null && !sel.IsInteractable()) return false;
+            }
+            var es = current;
+            PointerTarget = go;
+            var data = new PointerEventData(es) { button = button, position = Input.mousePosition, pressPosition = Input.mousePosition, eligibleForClick = true, pointerId = -1 - (int)button };
+            data.pointerCurrentRaycast = data.pointerPressRaycast = new RaycastResult { gameObject = go, screenPosition = data.position };
+            data.pointerEnter = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerEnterHandler) ?? go;
+            if (ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject && !es.alreadySelecting) es.SetSelectedGameObject(null, data);
+            var pressed = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+            if (pressed == null) pressed = clickHandler;
+            float now = Time.unscaledTime;
+            s_ClickCount = pressed != null && pressed == s_LastClickTarget && now - s_LastClickTime < 0.3f ? s_ClickCount + 1 : 1;
+            s_LastClickTarget = pressed;
+            s_LastClickTime = now;
+            data.clickCount = s_ClickCount;
+            data.clickTime = now;
+            data.pointerPress = pressed;
+            data.rawPointerPress = go;
+            ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
+            bool clicked = pressed != null && pressed == clickHandler && ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
+            data.eligibleForClick = false;
+            data.pointerPress = null;
+            return clicked;
+        }
+
+        /// <summary>Submit (the gamepad A / Enter key) on go, or on the selected object when go is null.</summary>
+        public static bool Submit(GameObject go = null)
+        {
+            go = go ?? current.currentSelectedGameObject;
+            if (go == null || !go.activeInHierarchy) return false;
+            return ExecuteEvents.Execute(go, new BaseEventData(current), ExecuteEvents.submitHandler);
+        }
+
+        /// <summary>Cancel (the gamepad B / Escape key) on go, or on the selected object when go is null.</summary>
+        public static bool Cancel(GameObject go = null)
+        {
+            go = go ?? current.currentSelectedGameObject;
+            if (go == null || !go.activeInHierarchy) return false;
+            return ExecuteEvents.Execute(go, new BaseEventData(current), ExecuteEvents.cancelHandler);
+        }
+
+        /// <summary>A navigation move (stick or arrow keys) on go, or on the selected object when go is null.</summary>
+        public static bool Move(GameObject go, MoveDirection dir)
+        {
+            go = go ?? current.currentSelectedGameObject;
+            if (go == null || !go.activeInHierarchy || dir == MoveDirection.None) return false;
+            var v = dir == MoveDirection.Left ? Vector2.left : dir == MoveDirection.Right ? Vector2.right : dir == MoveDirection.Up ? Vector2.up : Vector2.down;
+            return current.SendMove(go, v);
+        }
+
+        /// <summary>Typed text: an InputField gets it as its new text and then ends editing (onValueChanged, onEndEdit);
+        /// a Slider takes it as its value, a Dropdown as an option index or option text. Refused like a click.</summary>
+        public static bool Type(GameObject go, string text)
+        {
+            if (!Reachable(go)) return false;
+            var field = go.GetComponent<InputField>();
+            if (field != null)
+            {
+                if (!field.IsInteractable() || field.readOnly) return false;
+                PointerTarget = go;
+                field.Select();
+                field.ActivateInputField();
+                field.TypeText(text);
+                field.DeactivateInputField();
+                return true;
+            }
+            var slider = go.GetComponent<Slider>();
+            float f;
+            if (slider != null && slider.IsInteractable() && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f))
+            {
+                slider.value = f;
+                return true;
+            }
+            var dropdown = go.GetComponent<Dropdown>();
+            if (dropdown != null && dropdown.IsInteractable())
+            {
+                int i;
+                if (!int.TryParse(text, out i)) i = dropdown.options.FindIndex(o => o.text == text);
+                if (i < 0 || i >= dropdown.options.Count) return false;
+                dropdown.value = i;
+                dropdown.Hide();
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>A drag from one object dropped on another: begin drag, drag, drop, end drag.</summary>
+        public static bool Drag(GameObject from, GameObject to)
+        {
+            if (!Reachable(from)) return false;
+            var es = current;
+            var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, position = Input.mousePosition, pressPosition = Input.mousePosition };
+            data.pointerPressRaycast = new RaycastResult { gameObject = from };
+            var dragged = ExecuteEvents.GetEventHandler<IDragHandler>(from);
+            if (dragged == null) return false;
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
+            data.pointerDrag = dragged;
+            data.rawPointerPress = from;
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.initializePotentialDrag);
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.beginDragHandler);
+            data.dragging = true;
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = to };
+            data.pointerEnter = to;
+            ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+            if (Reachable(to)) ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+            data.dragging = false;
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.endDragHandler);
+            PointerTarget = to;
+            return true;
+        }
+    }
+}
