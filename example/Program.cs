@@ -47,7 +47,7 @@ public static class Program
                 case "quit":
                     return false;
                 case "wait":
-                    EngineLoop.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    Scene.Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "click":
                     Report(EventSystem.Click(Need(rest)), "click " + rest);

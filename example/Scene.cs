@@ -36,7 +36,24 @@ public static class Scene
             Roots.Add(go);
         }
         foreach (var c in made.Values) Wire(c, made);
+        Get<InputTypeHelper>().Axes = new[] { "Horizontal", "Vertical" };
         foreach (var go in Roots) go.SetActive(true);
+    }
+
+    /// <summary>The scene's component of that type.</summary>
+    public static T Get<T>() where T : Component
+    {
+        return (T)FindComponent(typeof(T).Name);
+    }
+
+    /// <summary>Runs the loop for that much loop time, letting each frame's server replies land first.</summary>
+    public static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds; t += EngineLoop.FrameTime)
+        {
+            ddNet.BaseLogic.Net.ServerConnection.WaitForPending(2000);
+            EngineLoop.Step();
+        }
     }
 
     static bool IsSingleton(Type t)
@@ -52,7 +69,11 @@ public static class Scene
         for (var t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                // A scene holds serialized arrays, lists and strings empty, never null.
+                if (f.FieldType == typeof(string)) { f.SetValue(c, ""); continue; }
+                if (f.FieldType.IsArray) { f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0)); continue; }
+                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(f.FieldType)); continue; }
                 var match = made.Values.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m));
                 if (match != null) f.SetValue(c, match);
             }
