@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Does the engine's part of the first scene: one GameObject for each of the scene's managers,
 /// named after its main component, and the references between them that a scene would hold.
 /// </summary>
-public static class Scene
+public static partial class Scene
 {
     static readonly Assembly game = typeof(MenuManager).Assembly;
 
@@ -37,8 +37,18 @@ public static class Scene
         }
         foreach (var c in made.Values) Wire(c, made);
         Get<InputTypeHelper>().Axes = new[] { "Horizontal", "Vertical" };
+        ForLocalGame(); ForTurns(); ForBoard(); ForTutorials(); ForOnline(); ForAccount(); ForStore();
         foreach (var go in Roots) go.SetActive(true);
     }
+
+    // What each part of the scene adds: lists, prefabs and links that its jobs index (Scene.*.cs).
+    static partial void ForLocalGame();
+    static partial void ForTurns();
+    static partial void ForBoard();
+    static partial void ForTutorials();
+    static partial void ForOnline();
+    static partial void ForAccount();
+    static partial void ForStore();
 
     /// <summary>The scene's component of that type.</summary>
     public static T Get<T>() where T : Component
