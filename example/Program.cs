@@ -45,6 +45,9 @@ public static class Program
             switch (verb)
             {
                 case "quit":
+                    // The last frame sends OnApplicationQuit, as closing the window does.
+                    Application.Quit();
+                    EngineLoop.Step();
                     return false;
                 case "wait":
                     Scene.Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));

@@ -23,6 +23,10 @@ public static partial class Scene
     public static void Build()
     {
         Roots.Clear();
+        var camera = new GameObject("Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Roots.Add(camera);
         var types = game.GetTypes()
             .Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && IsSingleton(t))
             .Concat(extra).Distinct().OrderBy(t => t.Name).ToList();

@@ -67,6 +67,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
         set
         {
             tab = value;
+            Db.Log("Menu tab " + value);
             ShowPanels(true);
         }
     }
