@@ -62,6 +62,7 @@ public static partial class Scene
         for (float t = 0; t < seconds; t += EngineLoop.FrameTime)
         {
             ddNet.BaseLogic.Net.ServerConnection.WaitForPending(2000);
+            BestHTTP.HTTPRequest.WaitForPending(2000);
             EngineLoop.Step();
         }
     }
@@ -141,6 +142,7 @@ public static partial class Scene
         foreach (var t in go.GetComponents<Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var t in go.GetComponents<TMPro.TMP_Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var i in go.GetComponents<Image>()) if (i.sprite != null) sb.Append(" sprite=").Append(i.sprite.name);
+        foreach (var r in go.GetComponents<RawImage>()) if (r.texture != null) sb.Append(" texture=").Append(r.texture.width).Append('x').Append(r.texture.height);
         foreach (var s in go.GetComponents<Selectable>()) sb.Append(" interactable=").Append(s.interactable);
         foreach (var t in go.GetComponents<Toggle>()) sb.Append(" isOn=").Append(t.isOn);
         sb.Append('\n');

@@ -14,6 +14,8 @@ namespace BestHTTP
         static readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(20);
         static readonly TimeSpan RequestTimeout = TimeSpan.FromSeconds(60);
 
+        static int pending;
+
         readonly Uri uri;
         readonly OnRequestFinishedDelegate callback;
 
@@ -26,9 +28,18 @@ namespace BestHTTP
 
         public HTTPRequestStates State { get; private set; }
 
+        /// <summary>Not BestHTTP's: lets the start's loop-time waits block until every answer is posted to the loop or the time is up.</summary>
+        public static bool WaitForPending(int milliseconds)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(milliseconds);
+            while (Volatile.Read(ref pending) > 0 && DateTime.UtcNow < end) Thread.Sleep(1);
+            return Volatile.Read(ref pending) == 0;
+        }
+
         public HTTPRequest Send()
         {
             State = HTTPRequestStates.Processing;
+            Interlocked.Increment(ref pending);
             Task.Run(() => Run());
             return this;
         }
@@ -65,6 +76,7 @@ namespace BestHTTP
             }
             EngineLoop.Post(() =>
             {
+                Interlocked.Decrement(ref pending);
                 State = state;
                 if (error != null) Debug.Log("HTTPRequest " + uri + " failed: " + error);
                 if (callback != null) callback(this, response);

@@ -65,6 +65,11 @@ namespace GameServer
         private static void Answer(HttpListenerContext context)
         {
             var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
+            if (context.Request.HttpMethod == "GET" && path[0] == "content")
+            {
+                ServerContent.Answer(context, path);
+                return;
+            }
             if (context.Request.HttpMethod != "POST" || path.Length != 3 || path[0] != "hub")
             {
                 context.Response.StatusCode = 404;
