@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets._DDNetSharedScripts.IAP;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoreTests : Play
+{
+    public StoreTests()
+    {
+        Billing.Store.ClearReceipts();
+        Scene.Wait(5);
+    }
+
+    static List<DLC> OpenStore()
+    {
+        Do("call MenuManager.DLCClicked");
+        Scene.Wait(1);
+        return Scene.Find("DLCManager.Content").transform.Cast<Transform>().Select(t => t.GetComponent<DLC>()).ToList();
+    }
+
+    static string Shows(DLC row, string part)
+    {
+        return row.transform.Find("DLC." + part).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void TheStoreOpensFromTheMenuAndListsFreeAndAllProductsWithPreviewsAsNotOwned()
+    {
+        var rows = OpenStore();
+        Assert.True(Shown("MenuManager.DLCPanel"));
+        Assert.Equal(new[] { "Bonus Maps ", "Map Pack ", "Tile Set " }, rows.Select(r => Shows(r, "Name")));
+        Assert.Equal(new[] { "Free", "$1.99", "$2.99" }, rows.Select(r => Shows(r, "Price")));
+        Assert.All(rows, r => Assert.Equal(ScriptLocalization.Get("Buy"), Shows(r, "ButtonText")));
+        Assert.All(rows, r => Assert.Equal(64, r.transform.Find("DLC.Image").GetComponent<RawImage>().texture.width));
+        Assert.False(LoadingBlockerManager.Instance.Shown);
+    }
+
+    [Fact]
+    public void BuyLeavesAProductUnowned()
+    {
+        OpenStore();
+        Do("click DLC.ActionButton");
+        var rows = OpenStore();
+        Assert.Equal(3, rows.Count);
+        Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[0], "ButtonText"));
+        Assert.Equal("Free", Shows(rows[0], "Price"));
+    }
+
+    [Fact]
+    public void AProductOwnedByTheTestsOwnCallShowsActivateAndActivatingItShowsItActive()
+    {
+        Billing.Store.GiveReceipt("bvb.mappack");
+        IAPProduct owned = null;
+        Billing.Store.GetProducts(new Uri(WebServiceHelper.Instance.BaseUrlContent + "bvb-iap/products.json"))
+            .Done(products => owned = products.AllProducts.Single(p => p.HasReceipt));
+        var row = OpenStore()[1];
+        row.Init(owned, string.Empty);
+        Assert.Equal(ScriptLocalization.Get("Activate"), Shows(row, "ButtonText"));
+        Assert.Equal(string.Empty, Shows(row, "Price"));
+
+        row.ClickButton();
+        Scene.Wait(1);
+        var rows = Scene.Find("DLCManager.Content").transform.Cast<Transform>().Select(t => t.GetComponent<DLC>()).ToList();
+        Assert.Equal(3, rows.Count);
+        Assert.Equal(ScriptLocalization.Get("Active"), Shows(rows[1], "ButtonText"));
+        Assert.False(rows[1].transform.Find("DLC.ActionButton").GetComponent<Button>().interactable);
+        Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[2], "ButtonText"));
+        Billing.Store.ClearReceipts();
+    }
+}
