@@ -90,7 +90,7 @@ namespace GameServer
             var account = s.Accounts.Values.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, command.Email, StringComparison.OrdinalIgnoreCase));
             if (account == null) return new ResetPasswordApiReply { Done = false, ResetPasswordError = "No account with this e-mail address." };
             account.ResetToken = s.Random.Next(100000, 1000000).ToString();
-            Server.Log("password reset code for " + account.Email + ": " + account.ResetToken);
+            s.Mail(account.Email, "Your password reset code: " + account.ResetToken);
             return new ResetPasswordApiReply { Done = true };
         }
 

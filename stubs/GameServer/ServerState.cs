@@ -23,6 +23,8 @@ namespace GameServer
         /// <summary>Queued accounts in the order they asked, per game prefix.</summary>
         public readonly Dictionary<string, List<Guid>> Queue = new Dictionary<string, List<Guid>>();
         public readonly Random Random = new Random();
+        /// <summary>The mails the server would send, per address, oldest first.</summary>
+        public readonly Dictionary<string, List<string>> Mailbox = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 
         private readonly ServerAccountHub accountHub;
         private readonly ServerSocialHub socialHub;
@@ -122,6 +124,14 @@ namespace GameServer
             int i = 2;
             while (taken(name + i)) i++;
             return name + i;
+        }
+
+        public void Mail(string address, string text)
+        {
+            List<string> mails;
+            if (!Mailbox.TryGetValue(address, out mails)) Mailbox[address] = mails = new List<string>();
+            mails.Add(text);
+            Server.Log("mail to " + address + ": " + text);
         }
 
         public void Award(ServerAccount account, string prefix, string achievement)
