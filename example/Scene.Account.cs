@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>The account part of the scene: the panels, lists and prefabs that the profile, friends, chat, ranking and password-reset screens index.</summary>
 public static partial class Scene
@@ -9,8 +10,54 @@ public static partial class Scene
     {
         // The reset panel moves in and out with its own tweener; step two is a panel of its own.
         var reset = Get<ResetPasswordManager>();
-        reset.gameObject.AddComponent<zfUGUITweener>();
+        Need<zfUGUITweener>(reset.gameObject);
         SetField(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
+
+        // The yes/no prompt (asked twice before a profile is deleted) is a panel with a tweener and an image.
+        var yesNo = Get<YesNoActionPanelManager>();
+        Need<zfUGUITweener>(yesNo.gameObject);
+        Need<Image>(yesNo.gameObject);
+
+        // Profile: a friend or search result entry (prefab), the rank images, the picker panel, and
+        // the search results inside a scroll view.
+        var profile = Get<ProfileManager>();
+        var entry = Template<ProfileSmallButton>("ProfileSmallButton");
+        entry.Badges = new Assets._DDNetSharedScripts.UI.MenuScreen.BadgeTuple[0];
+        Clicks(entry.gameObject, "Clicked");
+        profile.ProfileSmallButtonPrefab = entry;
+        profile.RankImages = new Image[10];
+        for (int i = 0; i < profile.RankImages.Length; i++) profile.RankImages[i] = Child<Image>(profile, "ProfileManager.RankImages" + i);
+        profile.ProfilePickerTweener = Child<zfUGUITweener>(profile, "ProfileManager.ProfilePickerTweener");
+        var scroll = Child<ScrollRect>(profile, "ProfileManager.NewFriendsScroll");
+        profile.NewFriendsContent.SetParent(scroll.transform, false);
+
+        // The picture chooser builds its grid from rows of four pictures.
+        var row = new GameObject("PicRow");
+        row.SetActive(false);
+        for (int i = 0; i < 4; i++)
+        {
+            var cell = new GameObject("Pic" + i);
+            cell.transform.SetParent(row.transform, false);
+            cell.AddComponent<RawImage>();
+            cell.AddComponent<Button>();
+        }
+        Get<ProfilePicChooserManager>().PicRowPrefab = row;
+
+        // The leaderboard: ten top rows and five rows around the player, each a button.
+        var ranking = Get<RankingManager>();
+        ranking.Top10Ranks = Rows(ranking, "RankingManager.Top10Ranks", 10);
+        ranking.CloseRanks = Rows(ranking, "RankingManager.CloseRanks", 5);
+    }
+
+    static RankData[] Rows(Component parent, string name, int count)
+    {
+        var rows = new RankData[count];
+        for (int i = 0; i < count; i++)
+        {
+            var button = Child<Button>(parent, name + i);
+            rows[i] = button.gameObject.AddComponent<RankData>();
+        }
+        return rows;
     }
 
     /// <summary>A child of the component's object carrying a new component of that type.</summary>
@@ -19,6 +66,36 @@ public static partial class Scene
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>An inactive template (a prefab) carrying a new component of that type.</summary>
+    static T Template<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    static T Need<T>(GameObject go) where T : Component
+    {
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    /// <summary>A button on the object whose click calls that method of the object's scripts, as a scene's wiring does (kept by copies).</summary>
+    static void Clicks(GameObject go, string method)
+    {
+        Need<Button>(go);
+        go.AddComponent<AccountClick>().Method = method;
+    }
+
+    class AccountClick : MonoBehaviour
+    {
+        public string Method;
+
+        void Awake()
+        {
+            GetComponent<Button>().onClick.AddListener(() => SendMessage(Method));
+        }
     }
 
     static void SetField(object target, string field, object value)

@@ -101,7 +101,7 @@ public static partial class Scene
     {
         var type = game.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
         if (type == null) return null;
-        return UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().FirstOrDefault();
+        return UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().OrderBy(c => !c.gameObject.activeInHierarchy).FirstOrDefault();
     }
 
     /// <summary>Calls a public method of a live component with arguments parsed to its parameters' types.</summary>
@@ -141,6 +141,8 @@ public static partial class Scene
         foreach (var t in go.GetComponents<Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var t in go.GetComponents<TMPro.TMP_Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var i in go.GetComponents<Image>()) if (i.sprite != null) sb.Append(" sprite=").Append(i.sprite.name);
+        foreach (var i in go.GetComponents<RawImage>()) if (i.texture != null) sb.Append(" texture=").Append(i.texture.name);
+        foreach (var f in go.GetComponents<InputField>()) sb.Append(" input=\"").Append(f.text).Append('"');
         foreach (var s in go.GetComponents<Selectable>()) sb.Append(" interactable=").Append(s.interactable);
         foreach (var t in go.GetComponents<Toggle>()) sb.Append(" isOn=").Append(t.isOn);
         sb.Append('\n');

@@ -150,8 +150,14 @@ namespace GameServer
                     reply.DisplayName = me.DisplayName;
                     return reply;
                 }
-                me.DisplayName = s.FreeName(name, me.Id);
-                reply.NameChanged = me.DisplayName != name;
+                if (s.FreeName(name, me.Id) != name)
+                {
+                    reply.ErrorCode = "taken";
+                    reply.DisplayName = me.DisplayName;
+                    return reply;
+                }
+                me.DisplayName = name;
+                reply.NameChanged = name != signal.DisplayName;
             }
             if (!string.IsNullOrEmpty(signal.ProfilePicUrl)) me.ProfilePicUrl = signal.ProfilePicUrl;
             reply.Done = true;

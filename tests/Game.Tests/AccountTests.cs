@@ -2,7 +2,12 @@ using System;
 using System.Linq;
 using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.Shared;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.BaseLogic.Net;
+using ddNet.Logic.Base.ddNetMessaging;
 using ddNetAccountServices;
+using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -104,5 +109,178 @@ public class AccountTests : Play
         Do("click LoadingBlockerManager.Button");
         Assert.True(ResetPasswordManager.Instance.Shown);
         Assert.NotNull(SignIn(email, "old"));
+    }
+
+    // ---- profile, friends, ranking ----
+
+    static string NewName(string start)
+    {
+        return start + Guid.NewGuid().ToString("N").Substring(0, 6);
+    }
+
+    /// <summary>Another player's account, signed in on its own (not this client's) session.</summary>
+    static SessionInfo Other(string name)
+    {
+        SessionInfo session = null;
+        AccountService.Login(new LoginSignal { DisplayName = name }).Done(s => session = s);
+        Scene.Wait(0.1f);
+        return session;
+    }
+
+    /// <summary>Sends the calls that the action makes with the other player's session.</summary>
+    static void As(SessionInfo other, Action action)
+    {
+        var mine = ServerConnection.Token;
+        ServerConnection.Token = other.Token;
+        action();
+        ServerConnection.Token = mine;
+        Scene.Wait(0.2f);
+    }
+
+    static ServerAccount Me()
+    {
+        return Server.State.Accounts[AccountInformationHolder.Instance.Id];
+    }
+
+    static void OpenProfile()
+    {
+        Scene.Wait(3);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(1);
+    }
+
+    static string Input(string name)
+    {
+        return Scene.Find(name).GetComponent<InputField>().text;
+    }
+
+    static string Label(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void TheOwnProfileShowsItsStatisticsAndRating()
+    {
+        OpenProfile();
+        var stats = Me().StatisticsFor("bvb");
+        stats.Elo = 1234; stats.Played = 5; stats.Won = 3; stats.Lost = 2;
+        Do("call ProfileManager.StatisticsClicked");
+        Do("call ProfileManager.RankingClicked");
+        Scene.Wait(0.5f);
+        Assert.Equal(Me().DisplayName, Input("ProfileManager.NameInputField"));
+        Assert.Equal("1234", Label("ProfileManager.ELOText"));
+        Assert.Equal("3", Label("ProfileManager.GamesWonText"));
+        Assert.Equal("5", BVBStatisticsManager.Instance.Statistics.PlayedMatches.ToString());
+        Assert.Equal("Online now", Label("ProfileManager.LastOnlineData"));
+        Assert.True(Shown("ProfileManager.RankImages3"));
+        Assert.False(Shown("ProfileManager.RankImages1"));
+    }
+
+    [Fact]
+    public void TheNameAndPictureAreChanged()
+    {
+        OpenProfile();
+        var name = NewName("Neo");
+        Do("type ProfileManager.NameInputField " + name);
+        Do("call ProfileManager.ImageChosen bvb_3");
+        Scene.Wait(0.5f);
+        Assert.Equal(name, Me().DisplayName);
+        Assert.Equal("bvb_3", Me().ProfilePicUrl);
+        Assert.Equal("bvb_3", ProfileManager.Instance.ProfileImage.texture.name);
+        Assert.False(LoadingBlockerManager.Instance.Shown);
+    }
+
+    [Fact]
+    public void ANameAlreadyTakenIsRefused()
+    {
+        var taken = Other(NewName("Taken")).DisplayName;
+        OpenProfile();
+        var mine = Me().DisplayName;
+        Do("type ProfileManager.NameInputField " + taken);
+        Scene.Wait(0.5f);
+        Assert.Equal("This name is already taken.", LoadingBlockerManager.Instance.MessageText.text);
+        Assert.Equal(mine, Input("ProfileManager.NameInputField"));
+        Assert.Equal(mine, Me().DisplayName);
+    }
+
+    [Fact]
+    public void TheProfileIsDeletedAfterTwoConfirmations()
+    {
+        OpenProfile();
+        var id = Me().Id;
+        Do("call ProfileManager.DeleteProfile");
+        Do("call YesNoActionPanelManager.DoAction1");
+        Scene.Wait(0.5f);
+        Assert.True(Server.State.Accounts.ContainsKey(id));
+        Do("call YesNoActionPanelManager.DoAction1");
+        Scene.Wait(0.5f);
+        Assert.False(Server.State.Accounts.ContainsKey(id));
+        Assert.Null(ServerConnection.Token);
+    }
+
+    [Fact]
+    public void ALeaderboardRowOpensThatPlayersProfile()
+    {
+        var best = Other(NewName("Best"));
+        Server.State.Accounts[best.AccountId].StatisticsFor("bvb").Elo = 9000 + Server.State.Accounts.Count;
+        OpenProfile();
+        Do("call ProfileManager.RankingClicked");
+        Scene.Wait(0.5f);
+        Assert.Equal(best.DisplayName, Scene.Find("RankingManager.Top10Ranks0").GetComponent<RankData>().NameText.text);
+        Do("click RankingManager.Top10Ranks0");
+        Scene.Wait(0.5f);
+        Assert.Equal(best.AccountId, ProfileManager.Instance.ID);
+        Assert.Equal(best.DisplayName, Input("ProfileManager.NameInputField"));
+        Assert.True(Shown("ProfileManager.AddButton"));
+    }
+
+    [Fact]
+    public void AFoundPlayerIsAddedAndAcceptsAndThenRemovesTheFriendship()
+    {
+        var friend = Other(NewName("Pal"));
+        OpenProfile();
+        Do("type ProfileManager.SearchInputField " + friend.DisplayName);
+        Scene.Wait(0.5f);
+        Do("click ProfileSmallButton(Clone)");
+        Scene.Wait(0.5f);
+        Assert.Equal(friend.AccountId, ProfileManager.Instance.ID);
+        Do("call ProfileManager.AddFriendClicked");
+        Scene.Wait(0.5f);
+        Assert.Equal(friend.DisplayName + " (Pending Reply)", Scene.Find("ProfileSmallButton(Clone)").GetComponent<ProfileSmallButton>().Name.text);
+        var me = Me().Id;
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.AnswerFriendRequest(new AnswerFriendRequestSignal(true, false, me)));
+        Scene.Wait(1);
+        Assert.Equal(friend.DisplayName, Scene.Find("ProfileSmallButton(Clone)").GetComponent<ProfileSmallButton>().Name.text);
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.RemoveFriend(new GuidSignal(me)));
+        Scene.Wait(1);
+        Assert.Empty(Me().Friends);
+        Assert.True(Shown("ProfileManager.InfoFriends"));
+    }
+
+    [Fact]
+    public void AFriendRequestIsAcceptedOrRejected()
+    {
+        var first = Other(NewName("Ann"));
+        var second = Other(NewName("Bob"));
+        OpenProfile();
+        var me = Me().Id;
+        foreach (var other in new[] { first, second })
+            As(other, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        ProfileManager.Instance.LoadOwnProfile();
+        Scene.Wait(0.5f);
+        Do("click ProfileSmallButton(Clone)");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ProfileManager.AcceptButton"));
+        var asked = ProfileManager.Instance.ID;
+        Do("call ProfileManager.AcceptFriendship");
+        Scene.Wait(0.5f);
+        Assert.True(Me().Friends[asked].AcceptedSelf && Me().Friends[asked].AcceptedOther);
+        var rest = asked == first.AccountId ? second.AccountId : first.AccountId;
+        ProfileManager.Instance.Init(Server.State.Accounts[rest].Info(), false, false, true);
+        Do("call ProfileManager.RejectFriendship");
+        Scene.Wait(0.5f);
+        Assert.False(Me().Friends.ContainsKey(rest));
+        Assert.Contains(Server.State.Accounts[rest].Outbox, m => m.Type == typeof(NotifyFriendRequestAnswer).FullName);
     }
 }
