@@ -30,6 +30,7 @@ public static partial class Scene
         profile.ProfilePickerTweener = Child<zfUGUITweener>(profile, "ProfileManager.ProfilePickerTweener");
         var scroll = Child<ScrollRect>(profile, "ProfileManager.NewFriendsScroll");
         profile.NewFriendsContent.SetParent(scroll.transform, false);
+        scroll.content = (RectTransform)profile.NewFriendsContent;
 
         // The picture chooser builds its grid from rows of four pictures.
         var row = new GameObject("PicRow");
@@ -42,6 +43,14 @@ public static partial class Scene
             cell.AddComponent<Button>();
         }
         Get<ProfilePicChooserManager>().PicRowPrefab = row;
+
+        // Chat threads: a thread row (clicked to open it), a chat line and a friend request notice.
+        var chat = Get<ChatThreadsManager>();
+        var thread = Template<ChatThreadInfoObject>("ChatThreadInfoObject");
+        thread.gameObject.AddComponent<Image>();
+        chat.ChatThreadPrefab = thread;
+        chat.ChatElementPrefab = Template<ChatElement>("ChatElement");
+        chat.FriendNotificationPrefab = Template<FriendNotification>("FriendNotification");
 
         // The leaderboard: ten top rows and five rows around the player, each a button.
         var ranking = Get<RankingManager>();

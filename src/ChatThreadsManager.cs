@@ -430,6 +430,7 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
                     Init(signal.ChatThreadWithFriendInfos);
                 });
         });
+        zfMonoBehaviourSingleton<LPManager>.Instance.AddListener(typeof(NotifyNewChatMessage), (obj, args) => NewChatMessageReceived((NotifyNewChatMessage)args.Message));
     }
 
     /// <summary>

@@ -105,7 +105,9 @@ namespace GameServer
                 return true;
             }
             var request = new NotifyFriendRequest { SenderId = me.Id, SenderName = me.DisplayName, SenderPicture = me.ProfilePicUrl, GamePrefix = prefix };
-            s.Persist(s.ThreadOf(me.Id, otherId), me.Id, request);
+            var thread = s.ThreadOf(me.Id, otherId);
+            s.Persist(thread, me.Id, request);
+            me.ReadCounts[thread.ChatThreadId] = thread.ChatMessages.Count;
             s.Push(otherId, request);
             return true;
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.Shared;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
 using ddNet.BaseLogic.Net;
 using ddNet.Logic.Base.ddNetMessaging;
@@ -282,5 +283,61 @@ public class AccountTests : Play
         Scene.Wait(0.5f);
         Assert.False(Me().Friends.ContainsKey(rest));
         Assert.Contains(Server.State.Accounts[rest].Outbox, m => m.Type == typeof(NotifyFriendRequestAnswer).FullName);
+    }
+
+    // ---- chat ----
+
+    static void Say(SessionInfo from, Guid to, string text)
+    {
+        As(from, () => Assets._DDNetLibs.Net.Net.Social.ChatToUser(new ChatToUserSignal(to, new ChatThreadMessage { Message = text })));
+    }
+
+    static string[] Lines()
+    {
+        return ChatThreadsManager.Instance.MessagesContent.GetComponentsInChildren<ChatElement>().Select(e => e.MessageText.text).ToArray();
+    }
+
+    [Fact]
+    public void AChatWithAFriendIsReadAnsweredAndKeptUpToDate()
+    {
+        var friend = Other(NewName("Chatty"));
+        OpenProfile();
+        var me = Me().Id;
+        Say(friend, me, "hi");
+        Scene.Wait(1);
+        Assert.Equal("New message", NotificationsManager.Instance.Text.text);
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
+        Assert.True(Shown("MenuManager.NewChatMessageIndicator"));
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(0.5f);
+        Assert.False(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
+        Assert.Equal(new[] { "hi" }, Lines());
+        Do("type ChatThreadsManager.MessageInputField hello");
+        Say(friend, me, "how are you");
+        Scene.Wait(1);
+        Assert.Equal(new[] { "hi", "hello", "how are you" }, Lines());
+        var thread = Server.State.ThreadOf(me, friend.AccountId);
+        Assert.Equal(3, thread.ChatMessages.Count);
+        Assert.Equal(2, Me().ReadCounts[thread.ChatThreadId]);
+    }
+
+    [Fact]
+    public void AFriendRequestInTheThreadIsAccepted()
+    {
+        var friend = Other(NewName("Asker"));
+        OpenProfile();
+        var me = Me().Id;
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(0.5f);
+        Assert.Equal(friend.DisplayName + " wants to be your friend", Scene.Find("FriendNotification.MessageText").GetComponent<Text>().text);
+        Do("click FriendNotification.AcceptButton");
+        Scene.Wait(0.5f);
+        Assert.True(Me().Friends[friend.AccountId].AcceptedSelf);
+        Assert.True(Server.State.Accounts[friend.AccountId].Friends[me].AcceptedOther);
     }
 }
