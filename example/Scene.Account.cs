@@ -52,6 +52,25 @@ public static partial class Scene
         chat.ChatElementPrefab = Template<ChatElement>("ChatElement");
         chat.FriendNotificationPrefab = Template<FriendNotification>("FriendNotification");
 
+        // The privacy signer: its panel's tweener; each toggle re-checks the accept button, which accepts.
+        var privacy = Get<PrivacySignerManager>();
+        SetField(privacy, "Tweener", Need<zfUGUITweener>(privacy.gameObject));
+        foreach (var toggle in new[] { "EulaToggle", "PrivacyToggle", "TermsOfUseToggle" })
+            ((Toggle)GetField(privacy, toggle)).onValueChanged.AddListener(on => privacy.ToggleChange());
+        ((Button)GetField(privacy, "AcceptButton")).onClick.AddListener(privacy.AcceptClicked);
+
+        // The achievements list: one locked and one unlocked icon for each achievement the server awards.
+        var achievements = FindComponent("AchievementsDisplayManager");
+        var icons = new[] { "PlayOnlineGame", "WinOnlineGame" };
+        var holders = new Assets.Scripts.UIScripts.AchievementHolder[icons.Length];
+        for (int i = 0; i < icons.Length; i++)
+        {
+            holders[i] = new Assets.Scripts.UIScripts.AchievementHolder { Name = icons[i] };
+            holders[i].LockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Locked").gameObject;
+            holders[i].UnlockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Unlocked").gameObject;
+        }
+        SetField(achievements, "AchievementIconsList", holders);
+
         // The leaderboard: ten top rows and five rows around the player, each a button.
         var ranking = Get<RankingManager>();
         ranking.Top10Ranks = Rows(ranking, "RankingManager.Top10Ranks", 10);
@@ -105,6 +124,11 @@ public static partial class Scene
         {
             GetComponent<Button>().onClick.AddListener(() => SendMessage(Method));
         }
+    }
+
+    static object GetField(object target, string field)
+    {
+        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
     }
 
     static void SetField(object target, string field, object value)

@@ -340,4 +340,51 @@ public class AccountTests : Play
         Assert.True(Me().Friends[friend.AccountId].AcceptedSelf);
         Assert.True(Server.State.Accounts[friend.AccountId].Friends[me].AcceptedOther);
     }
+
+    // ---- privacy, achievements, account merge ----
+
+    [Fact]
+    public void ThePrivacyPolicyEulaAndTermsAreSignedOnceAllAreTicked()
+    {
+        OpenProfile();
+        Do("call PrivacySignerManager.Init true true true");
+        Do("click PrivacySignerManager.EulaToggle");
+        Do("click PrivacySignerManager.PrivacyToggle");
+        Do("click PrivacySignerManager.AcceptButton");
+        Scene.Wait(0.5f);
+        Assert.False(Me().PrivacySigned);
+        Do("click PrivacySignerManager.TermsOfUseToggle");
+        Do("click PrivacySignerManager.AcceptButton");
+        Scene.Wait(0.5f);
+        Assert.True(Me().PrivacySigned);
+    }
+
+    [Fact]
+    public void TheAchievementsListShowsTheEarnedOnes()
+    {
+        OpenProfile();
+        Server.State.Award(Me(), "bvb", "WinOnlineGame");
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(1);
+        Assert.True(Shown("Achievement.WinOnlineGame.Unlocked"));
+        Assert.False(Shown("Achievement.WinOnlineGame.Locked"));
+        Assert.True(Shown("Achievement.PlayOnlineGame.Locked"));
+    }
+
+    [Fact]
+    public void TheAccountMergeInfoNamesTheAccountAndItsKey()
+    {
+        OpenProfile();
+        MergeKeySetReplyHolder reply = new MergeKeySetReplyHolder();
+        _DDNetSharedScripts.Helpers.NetHelpers.AccountMergeInfos().Done(r => reply.Value = r);
+        Scene.Wait(0.5f);
+        Assert.Equal(Me().DisplayName, reply.Value.AccountMergeKeySet.AccountName);
+        Assert.Equal(Me().MergeKey, reply.Value.AccountMergeKeySet.Key);
+        Assert.Equal(8, reply.Value.AccountMergeKeySet.Key.Length);
+    }
+
+    class MergeKeySetReplyHolder
+    {
+        public ddNet.BaseLogic.ddNetApiCommands.Replys.MergeKeySetReply Value;
+    }
 }
