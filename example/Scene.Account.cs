@@ -8,6 +8,7 @@ public static partial class Scene
 {
     static partial void ForAccount()
     {
+        prefabs = null;
         // The reset panel moves in and out with its own tweener; step two is a panel of its own.
         var reset = Get<ResetPasswordManager>();
         Need<zfUGUITweener>(reset.gameObject);
@@ -33,8 +34,7 @@ public static partial class Scene
         scroll.content = (RectTransform)profile.NewFriendsContent;
 
         // The picture chooser builds its grid from rows of four pictures.
-        var row = new GameObject("PicRow");
-        row.SetActive(false);
+        var row = Template<RectTransform>("PicRow").gameObject;
         for (int i = 0; i < 4; i++)
         {
             var cell = new GameObject("Pic" + i);
@@ -58,6 +58,17 @@ public static partial class Scene
         foreach (var toggle in new[] { "EulaToggle", "PrivacyToggle", "TermsOfUseToggle" })
             ((Toggle)GetField(privacy, toggle)).onValueChanged.AddListener(on => privacy.ToggleChange());
         ((Button)GetField(privacy, "AcceptButton")).onClick.AddListener(privacy.AcceptClicked);
+
+        // In-game chat: one line prefab per seat (kept if another part of the scene made them).
+        var gameChat = Get<GameChatManager>();
+        if (gameChat.Player1ChatElement == null)
+        {
+            gameChat.Player1ChatElement = Template<GameChatElement>("GameChatElement1");
+            gameChat.Player2ChatElement = Template<GameChatElement>("GameChatElement2");
+            gameChat.Player3ChatElement = Template<GameChatElement>("GameChatElement3");
+            gameChat.Player4ChatElement = Template<GameChatElement>("GameChatElement4");
+            gameChat.Player5ChatElement = Template<GameChatElement>("GameChatElement5");
+        }
 
         // The achievements list: one locked and one unlocked icon for each achievement the server awards.
         var achievements = FindComponent("AchievementsDisplayManager");
@@ -96,11 +107,18 @@ public static partial class Scene
         return go.AddComponent<T>();
     }
 
-    /// <summary>An inactive template (a prefab) carrying a new component of that type.</summary>
+    static GameObject prefabs;
+
+    /// <summary>A template (a prefab) carrying a new component of that type: active itself, so that its copies are, but kept in an inactive holder.</summary>
     static T Template<T>(string name) where T : Component
     {
+        if (prefabs == null)
+        {
+            prefabs = new GameObject("AccountPrefabs");
+            prefabs.SetActive(false);
+        }
         var go = new GameObject(name);
-        go.SetActive(false);
+        go.transform.SetParent(prefabs.transform, false);
         return go.AddComponent<T>();
     }
 

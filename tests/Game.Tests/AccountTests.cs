@@ -387,4 +387,23 @@ public class AccountTests : Play
     {
         public ddNet.BaseLogic.ddNetApiCommands.Replys.MergeKeySetReply Value;
     }
+
+    [Fact]
+    public void InGameChatIsSentToTheGameAndMarkedWhileTheChatIsHidden()
+    {
+        var other = Other(NewName("Rival"));
+        OpenProfile();
+        var me = Me();
+        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
+        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(0.5f);
+        var game = Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
+        GameChatManager.Instance.Setup(me.DisplayName, game.Id, 0, true, me.Id);
+        Do("type GameChatManager.InputField gg");
+        Scene.Wait(0.5f);
+        Assert.Equal("gg", game.Chat.ChatMessages.Single().Message);
+        Assert.Equal(me.DisplayName + ": gg", GameChatManager.Instance.ContentTransform.GetComponentInChildren<GameChatElement>().ContentText.text);
+        GameChatManager.Instance.AddChat("wp", 1, other.DisplayName, true);
+        Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
+    }
 }
