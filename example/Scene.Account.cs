@@ -70,6 +70,30 @@ public static partial class Scene
             gameChat.Player5ChatElement = Template<GameChatElement>("GameChatElement5");
         }
 
+        // Awards in a game: six slots with shadows and counts, a big and a small sprite per colour,
+        // and the pop-up (kept if another part of the scene made them).
+        var awards = Get<AwardManager>();
+        if (((SpriteRenderer[])GetField(awards, "awardSlots")).Length == 0)
+        {
+            var slots = new SpriteRenderer[6];
+            var shadows = new SpriteRenderer[6];
+            var counts = new TMPro.TextMeshPro[6];
+            for (int i = 0; i < 6; i++)
+            {
+                slots[i] = Child<SpriteRenderer>(awards, "AwardManager.awardSlots" + i);
+                shadows[i] = Child<SpriteRenderer>(awards, "AwardManager.awardShadows" + i);
+                counts[i] = Child<TMPro.TextMeshPro>(slots[i], "AwardManager.awardTexts" + i);
+            }
+            awards.bigAwardSprites = Sprites("AwardBig", 6);
+            awards.smallAwardSprites = Sprites("AwardSmall", 6);
+            SetField(awards, "awardSlots", slots);
+            SetField(awards, "awardShadows", shadows);
+            SetField(awards, "awardTexts", counts);
+            var info = Child<AwardInfo>(awards, "AwardManager.info");
+            SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
+            SetField(awards, "info", info);
+        }
+
         // The achievements list: one locked and one unlocked icon for each achievement the server awards.
         var achievements = FindComponent("AchievementsDisplayManager");
         var icons = new[] { "PlayOnlineGame", "WinOnlineGame" };
@@ -86,6 +110,15 @@ public static partial class Scene
         var ranking = Get<RankingManager>();
         ranking.Top10Ranks = Rows(ranking, "RankingManager.Top10Ranks", 10);
         ranking.CloseRanks = Rows(ranking, "RankingManager.CloseRanks", 5);
+    }
+
+    /// <summary>Blank sprites named name0, name1 ... (missing art).</summary>
+    static Sprite[] Sprites(string name, int count)
+    {
+        var sprites = new Sprite[count];
+        for (int i = 0; i < count; i++)
+            sprites[i] = Sprite.Create(new Texture2D(2, 2) { name = name + i }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+        return sprites;
     }
 
     static RankData[] Rows(Component parent, string name, int count)

@@ -406,4 +406,27 @@ public class AccountTests : Play
         GameChatManager.Instance.AddChat("wp", 1, other.DisplayName, true);
         Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
     }
+
+    [Fact]
+    public void AnAwardEarnedInAGameTakesItsSlotAfterThePopUp()
+    {
+        var players = new System.Collections.Generic.List<ddNet.Logic.BVB.Model.Player> { new ddNet.Logic.BVB.Model.Player(Guid.NewGuid(), "A", null), new ddNet.Logic.BVB.Model.Player(Guid.NewGuid(), "B", null) };
+        var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.LocalGame, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
+        var second = game.Players[game.PlayerGuidsSorted[1]];
+        game.CompletionBonuses[0].Add(game.PlayerGuidsSorted[0]);
+        AwardManager.Instance.Init();
+        AwardManager.Instance.UpdateData(second, game);
+        var slot = Scene.Find("AwardManager.awardSlots1").GetComponent<SpriteRenderer>();
+        Assert.Equal("AwardBig1", slot.sprite.name);
+        second.BigBonuses.Add(ddNet.Logic.BVB.Model.FieldColor.Mine);
+        game.CompletionBonuses[2].Add(second.Id);
+        bool done = false;
+        AwardManager.Instance.AddAward(ddNet.Logic.BVB.Model.FieldColor.Mine, game, true, second.Id).Done(() => done = true);
+        Scene.Wait(0.1f);
+        Assert.Equal(Color.blue, Scene.Find("AwardManager.info").GetComponentsInChildren<Image>(true).First(i => i.name == "AwardInfo.banner").color);
+        Scene.Wait(5);
+        Assert.True(done);
+        Assert.Equal("AwardBig2", Scene.Find("AwardManager.awardSlots2").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
+    }
 }
