@@ -33,6 +33,27 @@ public static partial class Scene
         profile.NewFriendsContent.SetParent(scroll.transform, false);
         scroll.content = (RectTransform)profile.NewFriendsContent;
 
+        // The small profile card of a player in a game: its rank images, and the add button's icon.
+        var small = Get<BVBSmallProfileManager>();
+        small.RankImages = new Image[10];
+        for (int i = 0; i < small.RankImages.Length; i++) small.RankImages[i] = Child<Image>(small, "BVBSmallProfileManager.RankImages" + i);
+        Child<Image>(small.AddButton, "BVBSmallProfileManager.AddButtonIcon");
+
+        // The row of player cards in a game (kept if another part of the scene made them).
+        var cards = Get<AllSmallProfilesManager>();
+        if (cards.SmallProfiles.Length == 0)
+        {
+            cards.SmallProfiles = new SmallProfileIndependent[4];
+            for (int c = 0; c < cards.SmallProfiles.Length; c++)
+            {
+                var card = cards.SmallProfiles[c] = Child<SmallProfileIndependent>(cards, "AllSmallProfilesManager.SmallProfiles" + c);
+                card.RankImages = new Image[10];
+                for (int i = 0; i < card.RankImages.Length; i++) card.RankImages[i] = Child<Image>(card, "SmallProfileIndependent.RankImages" + i);
+                Child<Image>(card.AddButton, "SmallProfileIndependent.AddButtonIcon");
+                card.gameObject.SetActive(false);
+            }
+        }
+
         // The picture chooser builds its grid from rows of four pictures.
         var row = Template<RectTransform>("PicRow").gameObject;
         for (int i = 0; i < 4; i++)

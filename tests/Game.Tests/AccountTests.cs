@@ -429,4 +429,42 @@ public class AccountTests : Play
         Assert.Equal("AwardBig2", Scene.Find("AwardManager.awardSlots2").GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
     }
+
+    [Fact]
+    public void ThePlayersCardInAGameShowsTheirStatisticsAndSendsAFriendRequest()
+    {
+        var other = Other(NewName("Card"));
+        Server.State.Accounts[other.AccountId].StatisticsFor("bvb").Won = 4;
+        OpenProfile();
+        Do("call BVBSmallProfileManager.Init false false " + other.AccountId + " " + other.DisplayName + " bvb_1 false true false");
+        Scene.Wait(0.5f);
+        Assert.Equal("4", Label("BVBSmallProfileManager.GamesWonText"));
+        Assert.True(Shown("BVBSmallProfileManager.RankImages1"));
+        Assert.True(Shown("BVBSmallProfileManager.AddButtonIcon"));
+        Do("call BVBSmallProfileManager.AddFriendClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Me().Friends[other.AccountId].AcceptedSelf);
+    }
+
+    [Fact]
+    public void TheCardsOfAnOnlineGameShowEachPlayer()
+    {
+        var other = Other(NewName("Seat"));
+        Server.State.Accounts[other.AccountId].StatisticsFor("bvb").Played = 7;
+        OpenProfile();
+        var me = Me();
+        var players = new System.Collections.Generic.List<ddNet.Logic.BVB.Model.Player> { new ddNet.Logic.BVB.Model.Player(me.Id, me.DisplayName, null), new ddNet.Logic.BVB.Model.Player(other.AccountId, other.DisplayName, "bvb_4") };
+        var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.TurnBasedPvP, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
+        GameHolder.Instance.Games[game.Id] = new GameData<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics> { Data = game, LocalPlayers = { me.Id } };
+        GameHolder.Instance.CurrentGameGuid = game.Id;
+        Do("call AllSmallProfilesManager.UpdateData");
+        Scene.Wait(0.5f);
+        var card = AllSmallProfilesManager.Instance.SmallProfiles[1];
+        Assert.Equal(other.DisplayName, card.Name.text);
+        Assert.Equal("7", card.GamesPlayedText.text);
+        Assert.Equal("bvb_4", card.ProfileImage.texture.name);
+        Assert.True(card.AddButton.interactable);
+        Assert.False(AllSmallProfilesManager.Instance.SmallProfiles[0].AddButton.interactable);
+        Assert.False(Shown("AllSmallProfilesManager.SmallProfiles2"));
+    }
 }
