@@ -92,6 +92,13 @@ public static partial class Scene
     /// <summary>The live object of that name, active ones first.</summary>
     public static GameObject Find(string name)
     {
+        // "NAME/N": the Nth child of that object (entries made from one prefab share a name).
+        int slash = name.LastIndexOf('/'), n;
+        if (slash > 0 && int.TryParse(name.Substring(slash + 1), out n))
+        {
+            var parent = Find(name.Substring(0, slash));
+            return parent != null && n < parent.transform.childCount ? parent.transform.GetChild(n).gameObject : null;
+        }
         var all = EngineLoop.FindAll(name, true);
         return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
     }
