@@ -74,18 +74,19 @@ public static partial class Scene
         var interaction = Get<InteractionScreenManager>();
         LocalBuild(interaction);
         foreach (var manager in new Component[] { Get<DepotsManager>(), Get<PlayerMarketManager>(), Get<AwardManager>(), Get<Player3DSpaceDataManager>(), Get<PlayerOrderMarkersManager>(),
-            Get<RoundInfoManager>(), Get<BlackTilesManager>(), Get<PlayerInfoController>(), Get<PlayerKnowledgeManager>(), Get<PlayerTileStorageManager>(), Get<IrisController>() })
+            Get<RoundInfoManager>(), Get<BlackTilesManager>(), Get<PlayerInfoController>(), Get<PlayerKnowledgeManager>(), Get<PlayerTileStorageManager>(), Get<IrisController>(),
+            Get<EndGameScreenController>(), Get<MapSelectionController>(), Get<TurnAllertController>(), Get<TileInfoController>() })
             LocalBuild(manager);
+        // The next-game button sits in a holder that it hides when offline.
+        var next = Get<GoToNextGameManager>().gameObject;
+        var holder = new GameObject("GoToNextGameManager.Holder");
+        holder.SetActive(false);
+        next.transform.SetParent(holder.transform, false);
+        Roots[Roots.IndexOf(next)] = holder;
+        ((GameObject)LocalGet(Get<MapSelectionController>(), "confimButton")).AddComponent<zfUGUITweener>();
         var depots = (DepotComponent[])LocalGet(Get<DepotsManager>(), "depots");
         for (int i = 0; i < depots.Length; i++) LocalSet(depots[i], "Index", i);
         foreach (var r in (SpriteRenderer[])LocalGet(Get<BlackTilesManager>(), "blackTileSpriteRenderers")) LocalChild(r.gameObject, r.name + ".Mark");
-        // A stored tile's image sits on a slot that carries the tile's info button.
-        foreach (PlayerInfo info in (PlayerInfo[])LocalGet(Get<PlayerInfoController>(), "playerInfo"))
-            foreach (var image in (Image[])LocalGet(info, "TileStorages"))
-            {
-                var slot = LocalChild(info.gameObject, image.name + "Slot", typeof(TileInfoButton));
-                image.transform.SetParent(slot.transform, false);
-            }
         prefabs.TradeGoods2D = Array.ConvertAll(Enumerable.Range(0, 7).ToArray(), g => LocalBlank<Sprite>(g < 6 ? "Good" + g : "NoGood"));
         prefabs.MiniMapFull = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapFull " + (FieldColor)c));
         prefabs.MiniMapEmpty = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapEmpty " + (FieldColor)c));
@@ -106,7 +107,8 @@ public static partial class Scene
         { "PlayerInfoController.playerBackground", 4 }, { "PlayerInfoController.playerInfo", 3 }, { "PlayerInfoController.playerColor", 4 },
         { "PlayerInfo.Dice", 2 }, { "PlayerInfo.Map", 37 }, { "PlayerInfo.TradeGoods", 3 }, { "PlayerInfo.TradeGoodAmounts", 3 }, { "PlayerInfo.TileStorages", 3 },
         { "PlayerKnowledgeManager.knowledgeSpriteRenderers", 8 }, { "PlayerTileStorageManager.tileImages", 3 },
-        { "IrisController.blades", 6 }, { "InteractionScreen.diceImage", 2 },
+        { "IrisController.blades", 6 }, { "InteractionScreen.diceImage", 2 }, { "MapSelectionController.colorVariants", 4 }, { "TurnAllertController.playerColors", 4 },
+        { "EndGameScreenController.playerColors", 4 }, { "EndGameScreenController.playerColors_banner", 4 }, { "EndGameScreenController.players", 4 },
     };
 
     /// <summary>Components that the scripts GetComponent on beside the one a field names (Type or Component.field).</summary>
@@ -114,8 +116,12 @@ public static partial class Scene
     {
         { "InteractionScreen", new[] { typeof(CanvasGroup) } }, { "PlayerInfo", new[] { typeof(zfUGUITweener) } },
         { "DepotComponent.Slots", new[] { typeof(Image) } }, { "DepotComponent.AnimTiles", new[] { typeof(CanvasGroup) } },
+        { "PlayerTileStorageManager.tileImages", new[] { typeof(CanvasGroup) } },
         { "BlackTilesManager.blackTileSpriteRenderers", new[] { typeof(TileInfoButton) } }, { "PlayerKnowledgeManager.knowledgeSpriteRenderers", new[] { typeof(TileInfoButton) } },
     };
+
+    /// <summary>Stored tiles' images: each sits on a slot that carries the tile's info button.</summary>
+    static readonly string[] localOnSlots = { "PlayerInfo.TileStorages", "PlayerTileStorageManager.tileImages" };
 
     /// <summary>
     /// The scene's objects behind a component's empty serialized fields: for a game-script type a
@@ -156,7 +162,7 @@ public static partial class Scene
             blank.name = name;
             return blank;
         }
-        var go = LocalChild(owner.gameObject, name);
+        var go = Array.IndexOf(localOnSlots, key) >= 0 ? LocalChild(LocalChild(owner.gameObject, name + "Slot", typeof(TileInfoButton)), name) : LocalChild(owner.gameObject, name);
         if (type == typeof(GameObject)) return go;
         var part = go.GetComponent(type) ?? go.AddComponent(type);
         Type[] extra;
