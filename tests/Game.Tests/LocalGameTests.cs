@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using ddNet.Logic.BVB.AI;
+using ddNet.Logic.BVB.Model;
+using UnityEngine.UI;
+using Xunit;
+
+public class LocalGameTests : Play
+{
+    static Button PlayButton { get { return BVBNewGameManager.Instance.PlayButton; } }
+
+    /// <summary>The new-game screen with the local profile seated; then an AI seated beside it.</summary>
+    static void SeatLocalAndAI()
+    {
+        Scene.Wait(5);
+        Do("call BVBNewGameManager.LocalClicked");
+        Scene.Wait(1);
+        Do("click BVBNewGameManager.PlayerContainer/1");
+        Scene.Wait(1);
+    }
+
+    static void StartGame(int mapMode)
+    {
+        SeatLocalAndAI();
+        Do("call BVBNewGameManager.SetCustomMap " + mapMode);
+        Do("call BVBNewGameManager.PlayClicked");
+        Scene.Wait(3);
+    }
+
+    static FieldComponent BoardField(int id)
+    {
+        return MapGenerator.Instance.Fields.Single(f => f.FieldId == id);
+    }
+
+    [Fact]
+    public void ALocalAndAnAISeatStartAGameAndItsBoardIsBuilt()
+    {
+        StartGame(2);
+        var data = GameHolder.Instance.GetCurrentGameData();
+        Assert.True(data.IsLocal);
+        Assert.Equal(2, data.Data.Players.Count);
+        Assert.Single(data.AiPlayers);
+        Assert.Single(data.LocalPlayers);
+        Assert.Equal("Computer Easy", data.Data.Players[data.AiPlayers[0]].Name);
+        Assert.IsType<TreeSearchAI>(AIHolder.Instance.SelectedAI(data.Data.PlayerGuidsSorted.IndexOf(data.AiPlayers[0])).AI);
+        Assert.False(Shown("MenuManager"));
+        Assert.True(Shown("MainGameScreenManager"));
+        // The depots hold a slot per player; the local player sees the standard map to choose from.
+        Assert.True(Shown("DepotsManager.depots0/4"));
+        Assert.False(Shown("DepotsManager.depots0/5"));
+        Assert.True(MapSelectionController.Instance.Active);
+        Assert.Equal(37, MapGenerator.Instance.Fields.Count);
+        Assert.Equal(FieldColor.Castle, BoardField(0).field.FieldColor);
+    }
+
+    [Fact]
+    public void AMapChoiceReachesTheModelAndTheBoardAndTheAIChoosesItsOwn()
+    {
+        StartGame(2);
+        Do("call MapSelectionController.SelectMap false");
+        Scene.Wait(3);
+        Do("call MapSelectionController.SelectField 24");
+        Do("call MapSelectionController.Confirm");
+        Scene.Wait(5);
+        var data = GameHolder.Instance.GetCurrentGameData();
+        var local = data.Data.Players[data.LocalPlayers[0]];
+        Assert.Equal(local.OptionalMapID, local.Map.Id);
+        Assert.Equal(0, local.Map.Fields[24].TileId);
+        Assert.Equal(FieldColor.Knowledge, BoardField(0).field.FieldColor);
+        Assert.Equal("Tile0 Castle(Clone)", BoardField(24).transform.GetChild(1).name);
+
+        // The local setup turn ends; the AI seat chooses through its AI and the first phase begins.
+        Do("call EndTurnButton.EndTurn");
+        Scene.Wait(10);
+        var ai = data.Data.Players[data.AiPlayers[0]];
+        Assert.NotNull(ai.Map);
+        Assert.Single(ai.Map.Fields, f => f != null && f.TileId == 0);
+        Assert.Equal(GamePhase.Running, data.Data.GamePhase);
+        Assert.Equal("Tile0 Castle(Clone)", BoardField(24).transform.GetChild(1).name);
+    }
+
+    [Fact]
+    public void PlayStaysDisabledWithOneSeat()
+    {
+        Scene.Wait(5);
+        Do("call BVBNewGameManager.LocalClicked");
+        Scene.Wait(1);
+        Assert.False(PlayButton.interactable);
+        Do("call BVBNewGameManager.PlayClicked");
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+
+        Do("click BVBNewGameManager.PlayerContainer/1");
+        Scene.Wait(1);
+        Assert.True(PlayButton.interactable);
+        // A click on the seated AI unseats it.
+        Do("click BVBNewGameManager.DropHandlers1/1");
+        Scene.Wait(1);
+        Assert.False(PlayButton.interactable);
+    }
+
+    [Theory]
+    [InlineData(0, SetupRule.InAppOrder)]
+    [InlineData(1, SetupRule.Random)]
+    [InlineData(2, SetupRule.Choice)]
+    public void TheMapModeGivesTheSetupRule(int mapMode, SetupRule rule)
+    {
+        SeatLocalAndAI();
+        Do("call BVBNewGameManager.SetCustomMap " + mapMode);
+        Do("call BVBNewGameManager.PlayClicked");
+        Assert.Equal(rule, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
+    }
+}
