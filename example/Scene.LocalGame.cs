@@ -33,6 +33,9 @@ public static partial class Scene
             newGame.DropHandlers[i] = seat.GetComponent<PlayerDropHandler>();
             newGame.PlayerSlots.Add(seat.transform);
         }
+        // Prefabs replace the blank placeholders of their fields.
+        UnityEngine.Object.DestroyImmediate(newGame.MenuPlayerDragPrefab);
+        UnityEngine.Object.DestroyImmediate(newGame.MenuPlayerCopyDragPrefab);
         newGame.MenuPlayerDragPrefab = LocalPrefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
         newGame.MenuPlayerCopyDragPrefab = LocalPrefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
 
@@ -44,7 +47,6 @@ public static partial class Scene
 
         // The board: a prefab per field colour, die and tile; blank sprites and materials for their art.
         var prefabs = Get<Prefabholder>();
-        var colors = (FieldColor[])Enum.GetValues(typeof(FieldColor));
         prefabs.Fields = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalPrefab("Field " + (FieldColor)c, typeof(FieldComponent)));
         prefabs.DiceSpritePrefabs = Array.ConvertAll(Enumerable.Range(1, 6).ToArray(), d =>
         {
@@ -58,22 +60,24 @@ public static partial class Scene
         prefabs.Tiles2D = Array.ConvertAll(BoardData.Tiles, t => LocalBlank<Sprite>("Tile" + t.Id));
         prefabs.DepletedTiles2D = Array.ConvertAll(BoardData.Tiles, t => LocalBlank<Sprite>("DepletedTile" + t.Id));
         prefabs.Dice2D = Array.ConvertAll(Enumerable.Range(1, 6).ToArray(), d => LocalBlank<Sprite>("Die" + d));
+        prefabs.TradeGoods2D = Array.ConvertAll(Enumerable.Range(0, 7).ToArray(), g => LocalBlank<Sprite>(g < 6 ? "Good" + g : "NoGood"));
+        prefabs.MiniMapFull = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapFull " + (FieldColor)c));
+        prefabs.MiniMapEmpty = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapEmpty " + (FieldColor)c));
 
         var map = Get<MapGenerator>();
         LocalSet(map, "playerColors", Array.ConvertAll(Enumerable.Range(0, 4).ToArray(), i => LocalBlank<Material>("PlayerColor" + i)));
         LocalSet(map, "regionBannerBg", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("Banner " + (FieldColor)c)));
         LocalSet(map, "toggle", LocalChild(map.gameObject, "MapGenerator.toggle", typeof(BannerToggle)).GetComponent<BannerToggle>());
         // A banner: its second child shows the colour, its third the region's value.
+        UnityEngine.Object.DestroyImmediate(map.bannerPrefab);
         map.bannerPrefab = LocalPrefab("Banner");
         LocalChild(map.bannerPrefab, "Banner.Pole");
         LocalChild(map.bannerPrefab, "Banner.Background", typeof(SpriteRenderer));
         LocalChild(map.bannerPrefab, "Banner.Value", typeof(TextMeshPro));
         map.bannerPrefab.AddComponent<BannerBillboard>();
 
-        // The action panel, in both layouts.
-        var interaction = Get<InteractionScreenManager>();
-        LocalBuild(interaction);
-        foreach (var manager in new Component[] { Get<DepotsManager>(), Get<PlayerMarketManager>(), Get<AwardManager>(), Get<Player3DSpaceDataManager>(), Get<PlayerOrderMarkersManager>(),
+        // The game screen's parts: the action panel (both layouts), depots, market, awards, dice, ...
+        foreach (var manager in new Component[] { Get<InteractionScreenManager>(), Get<DepotsManager>(), Get<PlayerMarketManager>(), Get<AwardManager>(), Get<Player3DSpaceDataManager>(), Get<PlayerOrderMarkersManager>(),
             Get<RoundInfoManager>(), Get<BlackTilesManager>(), Get<PlayerInfoController>(), Get<PlayerKnowledgeManager>(), Get<PlayerTileStorageManager>(), Get<IrisController>(),
             Get<EndGameScreenController>(), Get<MapSelectionController>(), Get<TurnAllertController>(), Get<TileInfoController>() })
             LocalBuild(manager);
@@ -83,13 +87,12 @@ public static partial class Scene
         holder.SetActive(false);
         next.transform.SetParent(holder.transform, false);
         Roots[Roots.IndexOf(next)] = holder;
+        // The map choice's confirm button moves in and out.
         ((GameObject)LocalGet(Get<MapSelectionController>(), "confimButton")).AddComponent<zfUGUITweener>();
+        // Each depot knows its index; each black-market tile has a mark as its first child.
         var depots = (DepotComponent[])LocalGet(Get<DepotsManager>(), "depots");
         for (int i = 0; i < depots.Length; i++) LocalSet(depots[i], "Index", i);
         foreach (var r in (SpriteRenderer[])LocalGet(Get<BlackTilesManager>(), "blackTileSpriteRenderers")) LocalChild(r.gameObject, r.name + ".Mark");
-        prefabs.TradeGoods2D = Array.ConvertAll(Enumerable.Range(0, 7).ToArray(), g => LocalBlank<Sprite>(g < 6 ? "Good" + g : "NoGood"));
-        prefabs.MiniMapFull = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapFull " + (FieldColor)c));
-        prefabs.MiniMapEmpty = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapEmpty " + (FieldColor)c));
     }
 
     /// <summary>How many elements the board's scripts index in each serialized array (Component.field).</summary>
