@@ -46,8 +46,8 @@ public class LocalGameTests : Play
         Assert.False(Shown("MenuManager"));
         Assert.True(Shown("MainGameScreenManager"));
         // The depots hold a slot per player; the local player sees the standard map to choose from.
-        Assert.True(Shown("DepotsManager.depots0/4"));
-        Assert.False(Shown("DepotsManager.depots0/5"));
+        Assert.True(Shown("DepotComponent.Slots1"));
+        Assert.False(Shown("DepotComponent.Slots2"));
         Assert.True(MapSelectionController.Instance.Active);
         Assert.Equal(37, MapGenerator.Instance.Fields.Count);
         Assert.Equal(FieldColor.Castle, BoardField(0).field.FieldColor);
