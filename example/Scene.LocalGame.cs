@@ -76,8 +76,8 @@ public static partial class Scene
         LocalChild(map.bannerPrefab, "Banner.Value", typeof(TextMeshPro));
         map.bannerPrefab.AddComponent<BannerBillboard>();
 
-        // The game screen's parts: the action panel (both layouts), depots, market, awards, dice, ...
-        foreach (var manager in new Component[] { Get<InteractionScreenManager>(), Get<DepotsManager>(), Get<PlayerMarketManager>(), Get<AwardManager>(), Get<Player3DSpaceDataManager>(), Get<PlayerOrderMarkersManager>(),
+        // The game screen's parts: the action panel (both layouts), depots, market, dice (awards: Scene.Account.cs), ...
+        foreach (var manager in new Component[] { Get<InteractionScreenManager>(), Get<DepotsManager>(), Get<PlayerMarketManager>(), Get<Player3DSpaceDataManager>(), Get<PlayerOrderMarkersManager>(),
             Get<RoundInfoManager>(), Get<BlackTilesManager>(), Get<PlayerInfoController>(), Get<PlayerKnowledgeManager>(), Get<PlayerTileStorageManager>(), Get<IrisController>(),
             Get<EndGameScreenController>(), Get<MapSelectionController>(), Get<TurnAllertController>(), Get<TileInfoController>() })
             LocalBuild(manager);
@@ -101,7 +101,6 @@ public static partial class Scene
         { "DepotsManager.depots", 6 }, { "DepotComponent.Slots", 4 }, { "DepotComponent.Tiles", 4 }, { "DepotComponent.AnimTiles", 4 },
         { "DepotComponent.TradeGoods", 6 }, { "DepotComponent.TradeGoodCount", 6 },
         { "PlayerMarketManager.tradegoodSprites", 3 }, { "PlayerMarketManager.animSprites", 3 }, { "PlayerMarketManager.soldMarkers", 6 }, { "PlayerMarketManager.tradegoodTexts", 4 },
-        { "AwardManager.awardSlots", 6 }, { "AwardManager.awardShadows", 6 }, { "AwardManager.awardTexts", 6 }, { "AwardManager.bigAwardSprites", 6 }, { "AwardManager.smallAwardSprites", 6 },
         { "AwardInfo.playerColors", 4 },
         { "Player3DSpaceDataManager.DiceAnimation", 2 }, { "Player3DSpaceDataManager.Dice", 2 }, { "Player3DSpaceDataManager.DiceMaterial", 2 }, { "Player3DSpaceDataManager.DiceRotations", 6 }, { "Player3DSpaceDataManager.Effect", 2 },
         { "PlayerOrderMarkersManager.positions", 7 }, { "PlayerOrderMarkersManager.markers", 4 }, { "PlayerOrderMarkersManager.shadows", 4 },
