@@ -1,0 +1,207 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using ddNet.Logic.BVB.BaseData;
+using ddNet.Logic.BVB.Model;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Scene content for playing turns to the end of a game (issue 4): the game screen's displays, the
+// board's prefabs and the AI seats. Each list is set only where the scene holds none yet.
+public static partial class Scene
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>Inactive holder of this part's prefabs: its children are active templates that never run.</summary>
+    static Transform prefabs;
+
+    static partial void ForTurns()
+    {
+        var holder = new GameObject("TurnsPrefabs");
+        holder.SetActive(false);
+        prefabs = holder.transform;
+
+        // The AI levels of the new-game screen: prefab i + 1 carries the AI of level i + 1.
+        var ai = Get<AIHolder>();
+        if (ai.AIPrefabs.Length == 0)
+            ai.AIPrefabs = new[] { Prefab("RandomAI", typeof(RandomAI)), Prefab("EasyAI", typeof(EasyAI)), Prefab("NormalAI", typeof(EasyAI)) };
+        ai.AIPrefabs[2].GetComponent<EasyAI>().DifficultyLevel = ddNet.Logic.BVB.AI.TreeSearchAI.DIFFICULTY_LEVEL.MEDIUM;
+
+        // The board: one field prefab per colour, die markers, tile models and the 2D art.
+        int tiles = BoardData.Tiles.Length;
+        var ph = Get<Prefabholder>();
+        Fill(ph, "Fields", 6, i => Prefab("Field" + i, typeof(FieldComponent)));
+        foreach (var f in ph.Fields) Child(f.GetComponent<FieldComponent>(), "DiceHolder");
+        Fill(ph, "DiceSpritePrefabs", 7, i => { var d = Prefab("Die" + i, typeof(SpriteRenderer), typeof(EmptyFieldSelector)); Under(d, "Selection"); return d; });
+        Fill(ph, "Tiles3D", tiles, i => Prefab("Tile" + i));
+        Fill(ph, "KnowledgeTiles", 6, i => Prefab("Knowledge" + i));
+        Fill(ph, "KnowledgeBlackTiles", 6, i => Prefab("KnowledgeBlack" + i));
+        Fill(ph, "Tiles2D", tiles); Fill(ph, "DepletedTiles2D", 8); Fill(ph, "Dice2D", 7); Fill(ph, "TradeGoods2D", 7);
+        Fill(ph, "MiniMapFull", 6); Fill(ph, "MiniMapEmpty", 6);
+
+        var map = Get<MapGenerator>();
+        Fill(map, "playerColors", 4); Fill(map, "regionBannerBg", 6);
+        Fill(map, "toggle", 1);
+        if (map.bannerPrefab.GetComponentInChildren<SpriteRenderer>(true) == null)
+        {
+            map.bannerPrefab = Prefab("Banner");
+            Under(map.bannerPrefab, "Pole"); Under(map.bannerPrefab, "Background", typeof(SpriteRenderer)); Under(map.bannerPrefab, "Value", typeof(TMPro.TextMeshPro));
+            map.bannerPrefab.AddComponent<BannerBillboard>();
+        }
+
+        // The turn-action screen and its displays.
+        var ism = Get<InteractionScreenManager>();
+        Fill(ism, "interaction169", 1, typeof(CanvasGroup)); Fill(ism, "interaction43", 1, typeof(CanvasGroup));
+        Fill(ism, "storageTweener", 1); Under(Field<zfUGUITweener>(ism, "storageTweener").gameObject, "Storage");
+        Fill(ism, "tileStorages", 3);
+        foreach (var name in new[] { "interaction169", "interaction43" })
+        {
+            var screen = Field<InteractionScreen>(ism, name);
+            Fill(screen, "confimButton", 1); Fill(screen, "bonusImage", 6); Fill(screen, "diceImage", 2, typeof(Button));
+            Fill(screen, "sellGoodsDisplay", 1); Fill(screen, "takeTileDisplay", 1); Fill(screen, "takeGoodsDisplay", 1); Fill(screen, "buyTileDisplay", 1);
+            screen.GetType().GetField("is169", Fields).SetValue(screen, name == "interaction169");
+            var sell = Field<SellGoodsDisplay>(screen, "sellGoodsDisplay");
+            Fill(sell, "tradeGoods", 3); Fill(sell, "tradeGoodsAmounts", 3);
+            var take = Field<TakeTilesDisplay>(screen, "takeTileDisplay");
+            Fill(take, "slots", 4, typeof(Image)); Fill(take, "tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(take, "navigation", 2);
+            var goods = Field<TakeGoodsDisplay>(screen, "takeGoodsDisplay");
+            Fill(goods, "depotGoods", 6); Fill(goods, "depotGoodCount", 6); Fill(goods, "depotBlock", 6); Fill(goods, "depotAdd", 6);
+            Fill(goods, "ownedGoods", 3); Fill(goods, "ownedGoodsAmounts", 3); Fill(goods, "navigation", 2);
+            var buy = Field<BuyTileDisplay>(screen, "buyTileDisplay");
+            Fill(buy, "slots", 8); Fill(buy, "blacktiles", 8, typeof(TileInfoButton));
+        }
+
+        // The depots, the round's goods, the black market, the players' boards and markers.
+        var depots = Get<DepotsManager>();
+        Fill(depots, "depots", 6);
+        var all = Field<DepotComponent[]>(depots, "depots");
+        for (int i = 0; i < all.Length; i++)
+        {
+            all[i].GetType().GetField("Index", Fields).SetValue(all[i], i);
+            Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
+            Fill(all[i], "TradeGoods", 6); Fill(all[i], "TradeGoodCount", 6);
+        }
+        var round = Get<RoundInfoManager>();
+        Fill(round, "tradeGoods", 5); Fill(round, "tradeGoodShadows", 5);
+        var black = Get<BlackTilesManager>();
+        Fill(black, "blackTileSpriteRenderers", 8, typeof(TileInfoButton)); Fill(black, "animSpriteRenderers", 8);
+        foreach (var r in Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers")) Under(r.gameObject, "Marker");
+        var market = Get<PlayerMarketManager>();
+        Fill(market, "tradegoodSprites", 3); Fill(market, "animSprites", 3); Fill(market, "soldMarkers", 6); Fill(market, "tradegoodTexts", 4);
+        var awards = Get<AwardManager>();
+        Fill(awards, "awardSlots", 6); Fill(awards, "awardShadows", 6); Fill(awards, "awardTexts", 6);
+        Fill(awards, "bigAwardSprites", 6); Fill(awards, "smallAwardSprites", 6); Fill(awards, "info", 1);
+        Fill(Field<AwardInfo>(awards, "info"), "playerColors", 4);
+        var space = Get<Player3DSpaceDataManager>();
+        Fill(space, "DiceAnimation", 2); Fill(space, "Dice", 2); Fill(space, "DiceMaterial", 2); Fill(space, "DiceRotations", 7); Fill(space, "Effect", 2);
+        var order = Get<PlayerOrderMarkersManager>();
+        Fill(order, "positions", 7); Fill(order, "markers", 4); Fill(order, "shadows", 4);
+        var info = Get<PlayerInfoController>();
+        Fill(info, "playerBackground", 4); Fill(info, "playerInfo", 3, typeof(zfUGUITweener), typeof(TileInfoButton)); Fill(info, "playerColor", 4); Fill(info, "localPlayerInfo", 1, typeof(zfUGUITweener), typeof(TileInfoButton));
+        foreach (var p in Field<PlayerInfo[]>(info, "playerInfo").Append(Field<PlayerInfo>(info, "localPlayerInfo"))) PlayerInfoParts(p);
+        Fill(Get<PlayerTileStorageManager>(), "tileImages", 3, typeof(CanvasGroup));
+        foreach (var img in Field<Image[]>(Get<PlayerTileStorageManager>(), "tileImages")) img.transform.parent.gameObject.AddComponent<TileInfoButton>();
+        Fill(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
+
+        // The button that jumps to the next online game sits in its own container, hidden offline.
+        var next = Get<GoToNextGameManager>();
+        if (next.transform.parent == null)
+            next.transform.SetParent(new GameObject("GoToNextGameButton").transform, false);
+
+        // Tweeners and the end screen.
+        var main = FindComponent("MainGameScreenManager");
+        Fill(main, "MenuTweener", 1); Fill(main, "ChatTweener", 1);
+        Fill(Get<TurnAllertController>(), "tween", 1); Fill(Get<TurnAllertController>(), "playerColors", 4);
+        Fill(Get<MapSelectionController>(), "selectionTween", 1); Fill(Get<MapSelectionController>(), "colorVariants", 4);
+        var end = Get<EndGameScreenController>();
+        Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4); Fill(end, "players", 4);
+        foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
+        foreach (var p in Field<EndGamePlayer[]>(end, "players")) { Fill(p, "Awards", 6); Fill(p, "AwardText", 6); }
+    }
+
+    static void PlayerInfoParts(PlayerInfo p)
+    {
+        Fill(p, "Dice", 2); Fill(p, "Map", PlayerMap.Width * PlayerMap.Width); Fill(p, "SmallInfoTween", 1); Fill(p, "TradeGoods", 3); Fill(p, "TradeGoodAmounts", 3); Fill(p, "TileStorages", 3);
+    }
+
+    /// <summary>An active template under the inactive prefab holder, with those components.</summary>
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(prefabs, false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static GameObject Under(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(parent.name + "." + name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, Fields).GetValue(owner);
+    }
+
+    /// <summary>A null game-script field gets a child carrying that script.</summary>
+    static void Child(Component owner, string field)
+    {
+        Fill(owner, field, 1);
+    }
+
+    /// <summary>
+    /// Sets a scene field that is null or empty: a component or GameObject gets a child of the owner
+    /// named Owner.field (an array: n of them, Owner.field.i) with that component and the extra ones;
+    /// sprites and materials get blank assets, values their defaults.
+    /// </summary>
+    static void Fill(Component owner, string field, int n, params Type[] extra)
+    {
+        Fill(owner, field, n, null, extra);
+    }
+
+    static void Fill(Component owner, string field, int n, Func<int, GameObject> make, params Type[] extra)
+    {
+        var f = owner.GetType().GetField(field, Fields);
+        for (var t = owner.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, Fields | BindingFlags.DeclaredOnly);
+        var current = f.GetValue(owner);
+        bool isArray = f.FieldType.IsArray;
+        if (current != null && !(current is Array a && a.Length == 0)) return;
+        var type = isArray ? f.FieldType.GetElementType() : f.FieldType;
+        string baseName = owner.GetType().Name + "." + field;
+        Func<int, object> one = i =>
+        {
+            string name = isArray ? baseName + "." + i : baseName;
+            if (make != null) return Pick(make(i), type);
+            if (type == typeof(Color) || type == typeof(Vector3)) return Activator.CreateInstance(type);
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            {
+                var asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
+            var go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            foreach (var e in extra) go.AddComponent(e);
+            return Pick(go, type);
+        };
+        if (isArray)
+        {
+            var arr = Array.CreateInstance(type, n);
+            for (int i = 0; i < n; i++) arr.SetValue(one(i), i);
+            f.SetValue(owner, arr);
+        }
+        else
+            f.SetValue(owner, one(0));
+    }
+
+    static object Pick(GameObject go, Type type)
+    {
+        if (type == typeof(GameObject)) return go;
+        if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+        return go.GetComponent(type) ?? go.AddComponent(type);
+    }
+}
