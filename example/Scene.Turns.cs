@@ -28,6 +28,25 @@ public static partial class Scene
             ai.AIPrefabs = new[] { Prefab("RandomAI", typeof(RandomAI)), Prefab("EasyAI", typeof(EasyAI)), Prefab("NormalAI", typeof(EasyAI)) };
         ai.AIPrefabs[2].GetComponent<EasyAI>().DifficultyLevel = ddNet.Logic.BVB.AI.TreeSearchAI.DIFFICULTY_LEVEL.MEDIUM;
 
+        // The seats and player entries of the new-game screen, where local games start (both of the
+        // scene's new-game managers share them, as the seats look themselves up through the singleton).
+        var newGames = UnityEngine.Object.FindObjectsOfType<NewGameManager>(true);
+        if (newGames.All(n => n.DropHandlers.Length == 0))
+        {
+            var drag = Prefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
+            var copy = Prefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
+            var first = newGames.First(n => n.GetType() == typeof(BVBNewGameManager));
+            Fill(first, "DropHandlers", 4);
+            foreach (var n in newGames)
+            {
+                n.DropHandlers = first.DropHandlers;
+                n.PlayerContainer = first.PlayerContainer;
+                n.PlayerSlots = first.DropHandlers.Select(d => d.transform).ToList();
+                n.MenuPlayerDragPrefab = drag;
+                n.MenuPlayerCopyDragPrefab = copy;
+            }
+        }
+
         // The board: one field prefab per colour, die markers, tile models and the 2D art.
         int tiles = BoardData.Tiles.Length;
         var ph = Get<Prefabholder>();
@@ -58,7 +77,8 @@ public static partial class Scene
         foreach (var name in new[] { "interaction169", "interaction43" })
         {
             var screen = Field<InteractionScreen>(ism, name);
-            Fill(screen, "confimButton", 1); Fill(screen, "bonusImage", 6); Fill(screen, "diceImage", 2, typeof(Button));
+            Fill(screen, "confimButton", 1); Fill(screen, "bonusImage", 8, typeof(TileInfoButton));
+            Need<Button>(Field<Image>(screen, "buyDepotImage").gameObject); Fill(screen, "diceImage", 2, typeof(Button));
             Fill(screen, "sellGoodsDisplay", 1); Fill(screen, "takeTileDisplay", 1); Fill(screen, "takeGoodsDisplay", 1); Fill(screen, "buyTileDisplay", 1);
             screen.GetType().GetField("is169", Fields).SetValue(screen, name == "interaction169");
             var sell = Field<SellGoodsDisplay>(screen, "sellGoodsDisplay");
@@ -109,11 +129,16 @@ public static partial class Scene
         if (next.transform.parent == null)
             next.transform.SetParent(new GameObject("GoToNextGameButton").transform, false);
 
+        // The yes/no question (surrender, leaving) slides in and blocks what lies under it.
+        Need<zfUGUITweener>(Get<YesNoActionPanelManager>().gameObject); Need<Image>(Get<YesNoActionPanelManager>().gameObject);
+
         // Tweeners and the end screen.
         var main = FindComponent("MainGameScreenManager");
         Fill(main, "MenuTweener", 1); Fill(main, "ChatTweener", 1);
         Fill(Get<TurnAllertController>(), "tween", 1); Fill(Get<TurnAllertController>(), "playerColors", 4);
         Fill(Get<MapSelectionController>(), "selectionTween", 1); Fill(Get<MapSelectionController>(), "colorVariants", 4);
+        var confirmCastle = Field<GameObject>(Get<MapSelectionController>(), "confimButton");
+        if (confirmCastle.GetComponent<zfUGUITweener>() == null) confirmCastle.AddComponent<zfUGUITweener>();
         var end = Get<EndGameScreenController>();
         Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4); Fill(end, "players", 4);
         foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
@@ -132,6 +157,11 @@ public static partial class Scene
         go.transform.SetParent(prefabs, false);
         foreach (var t in components) go.AddComponent(t);
         return go;
+    }
+
+    static void Need<T>(GameObject go) where T : Component
+    {
+        if (go.GetComponent<T>() == null) go.AddComponent<T>();
     }
 
     static GameObject Under(GameObject parent, string name, params Type[] components)

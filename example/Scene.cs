@@ -89,11 +89,13 @@ public static partial class Scene
             }
     }
 
-    /// <summary>The live object of that name, active ones first.</summary>
+    /// <summary>The live object of that name, active ones first; NAME#n is the n-th of them (from 1).</summary>
     public static GameObject Find(string name)
     {
-        var all = EngineLoop.FindAll(name, true);
-        return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+        int hash = name.LastIndexOf('#'), n;
+        int skip = hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0 ? n - 1 : 0;
+        var all = EngineLoop.FindAll(skip > 0 ? name.Substring(0, hash) : name, true);
+        return all.Where(g => g.activeInHierarchy).Concat(all.Where(g => !g.activeInHierarchy)).Skip(skip).FirstOrDefault();
     }
 
     /// <summary>The live instance of the component type of that name.</summary>
