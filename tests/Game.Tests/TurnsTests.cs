@@ -79,6 +79,18 @@ public class TurnsTests : Play
         Assert.Equal(1f, Scene.Find("EndGameScreenController.mainWindow").GetComponent<UnityEngine.CanvasGroup>().alpha);
     }
 
+    /// <summary>Puts a tile from storage slot 0 on a field, as the place-tile screen does.</summary>
+    static void PlaceFromStorage(int tile, int field)
+    {
+        Me.TileIDsStorage[0] = tile;
+        Me.Workers = 6;
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 0");
+        Do("call InteractionScreenManager.SelectEmptyField " + field);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(5);
+    }
+
     static int Dice(int die) { return Me.Dice[die]; }
 
     /// <summary>A depot slot holding a tile that die 0 reaches with the player's workers (the exact depot first).</summary>
@@ -102,11 +114,13 @@ public class TurnsTests : Play
     }
 
     [Fact]
-    public void ATileIsTakenFromADepotIntoStorage()
+    public void ATileIsTakenFromADepotIntoAFullStorageWithATurnedDie()
     {
         StartLocalGame(true);
         Me.Workers = 3;
-        var (depot, slot) = ReachableTile();
+        Me.TileIDsStorage = new[] { 4, 4, 4 };
+        int depot = (Dice(0) + 1) % 6, slot = 0;
+        if (Current.Data.TileDepots[depot].TileIDs[slot] == -1) Current.Data.TileDepots[depot].TileIDs[slot] = 2;
         int tile = Current.Data.TileDepots[depot].TileIDs[slot];
         Do("call MainGameScreenManager.InitTakeTile " + depot);
         Do("call InteractionScreenManager.SelectTile " + slot);
@@ -114,6 +128,8 @@ public class TurnsTests : Play
         Scene.Wait(3);
         Assert.Equal(tile, Me.TileIDsStorage[0]);
         Assert.Equal(-1, Current.Data.TileDepots[depot].TileIDs[slot]);
+        Assert.Equal(depot, Dice(0));
+        Assert.Equal(2, Me.Workers);
         Assert.Equal("Prefabholder.Tiles2D." + tile, Scene.Find("PlayerTileStorageManager.tileImages.0").GetComponent<UnityEngine.UI.Image>().sprite.name);
     }
 
@@ -153,5 +169,106 @@ public class TurnsTests : Play
         Scene.Wait(2);
         Assert.Equal(workers, Me.Workers);
         Assert.Equal(Me.Id, Current.Data.CurrentPlayer);
+    }
+
+    [Fact]
+    public void ATilePlacedOnTheMapCompletesItsRegion()
+    {
+        StartLocalGame(true);
+        // Field 16 of the standard map is a mine of its own beside the castle.
+        PlaceFromStorage(4, 16);
+        Assert.Equal(4, Me.Map.Fields[16].TileId);
+        Assert.Equal(-1, Me.TileIDsStorage[0]);
+        Assert.True(Me.Score > 0);
+        Assert.Equal(Me.Score.ToString(), Scene.Find("Player3DSpaceDataManager.Score").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Contains(MapGenerator.Instance.Fields, f => f.FieldId == 16 && f.field.TileId == 4);
+    }
+
+    [Fact]
+    public void GoodsAreSoldWorkersTakenAndABlackMarketTileBought()
+    {
+        StartLocalGame(true);
+        Me.TradegoodsTypes[0] = Dice(0);
+        Me.TradegoodsAmounts[0] = 2;
+        int silverlings = Me.Silverlings, workers = Me.Workers;
+        Do("call MainGameScreenManager.InitSellGoods 0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(0, Me.TradegoodsAmounts[0]);
+        Assert.Equal(silverlings + 1, Me.Silverlings);
+        Assert.Equal(2 * 3, (int)Me.Score);
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(workers + 2, Me.Workers);
+        Me.Silverlings = 2;
+        int tile = Current.Data.CentralDepot.TileIDs[0];
+        Do("call MainGameScreenManager.InitBuyTile");
+        Do("call InteractionScreenManager.SelectBuyTile 0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(tile, Me.TileIDsStorage[0]);
+        Assert.Equal(0, Me.Silverlings);
+        Assert.True(Me.UsedSilverlings);
+        Assert.True(EndTurnButton.Instance.Active);
+    }
+
+    [Fact]
+    public void BonusActionsOfCastleWarehouseCarpenterCityHallAndShip()
+    {
+        StartLocalGame(true);
+        // Castle (39, reached over a tower on 31): a free action with no die, here workers.
+        Me.Map.PlaceTile(31, 13, 0);
+        PlaceFromStorage(0, 39);
+        Assert.Equal(InteractionScreenManager.BonusAction.Castle, InteractionScreenManager.Instance.bonusInteraction);
+        int workers = Me.Workers;
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(workers + 2, Me.Workers);
+        // Warehouse (17): sell goods freely, answered with a number.
+        Me.DiceAvailable = new[] { true, true };
+        Me.TradegoodsTypes[1] = 3;
+        Me.TradegoodsAmounts[1] = 1;
+        PlaceFromStorage(6, 17);
+        Assert.Equal(InteractionScreenManager.BonusAction.SellGoods, InteractionScreenManager.Instance.bonusInteraction);
+        Do("call InteractionScreenManager.SelectGood 1");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(0, Me.TradegoodsAmounts[1]);
+        // Carpenter (30, beside the tower): take a building freely, answered with a list.
+        Me.DiceAvailable = new[] { true, true };
+        Current.Data.TileDepots[2].TileIDs[0] = 8;
+        PlaceFromStorage(7, 30);
+        Assert.Equal(InteractionScreenManager.BonusAction.TakeTile, InteractionScreenManager.Instance.bonusInteraction);
+        Do("call InteractionScreenManager.SelectDepot 2");
+        Do("call InteractionScreenManager.SelectTile 0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Contains(8, Me.TileIDsStorage);
+        // City hall (37): place a tile freely; the mine goes on 16.
+        Me.DiceAvailable = new[] { true, true };
+        Me.TileIDsStorage = new[] { -1, 4, -1 };
+        PlaceFromStorage(12, 37);
+        Assert.Equal(InteractionScreenManager.BonusAction.PlaceTile, InteractionScreenManager.Instance.bonusInteraction);
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 1");
+        Do("call InteractionScreenManager.SelectEmptyField 16");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(5);
+        Assert.Equal(4, Me.Map.Fields[16].TileId);
+        // Ship (25): take the goods of a depot; the full storage leaves the new kind behind.
+        Me.DiceAvailable = new[] { true, true };
+        Current.Data.GoodsDepots = new int[6, 6];
+        Current.Data.GoodsDepots[0, 0] = 1;
+        Current.Data.GoodsDepots[0, 5] = 2;
+        Me.TradegoodsTypes = new[] { 5, 1, 2 };
+        Me.TradegoodsAmounts = new[] { 1, 1, 1 };
+        PlaceFromStorage(2, 25);
+        Scene.Wait(3);
+        Assert.Equal(InteractionState.TakeGoods, InteractionScreenManager.Instance.interactionState);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(new[] { 3, 1, 1 }, Me.TradegoodsAmounts);
+        Assert.Equal(1, Current.Data.GoodsDepots[0, 0]);
     }
 }
