@@ -271,4 +271,72 @@ public class TurnsTests : Play
         Assert.Equal(new[] { 3, 1, 1 }, Me.TradegoodsAmounts);
         Assert.Equal(1, Current.Data.GoodsDepots[0, 0]);
     }
+
+    [Fact]
+    public void TheTurnIsUndoneAndASurrenderedSeatEndsTheGame()
+    {
+        StartLocalGame(true);
+        int workers = Me.Workers;
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(workers + 2, Me.Workers);
+        Do("call MainGameScreenManager.RevertToLastStadium");
+        Scene.Wait(3);
+        Assert.Equal(workers, Me.Workers);
+        Assert.True(Me.DiceAvailable.All(a => a));
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Scene.Wait(1);
+        Do("call YesNoActionPanelManager.DoAction1");
+        WaitForEnd();
+        Assert.True(Me.DroppedOut);
+        Assert.Equal(GamePhase.Ended, Current.Data.GamePhase);
+        Assert.Equal(Current.AiPlayers[0].ToString(), Current.Data.PlayerGuidsSorted.OrderBy(id => Current.Data.Players[id].DroppedOut).First().ToString());
+    }
+
+    [Fact]
+    public void TheEndScreenLeadsBackToTheMenu()
+    {
+        StartLocalGame(true);
+        GameLogicController.EndPhase(Current.Data, MessageManager.Instance);
+        Scene.Wait(10);
+        Assert.Equal(1f, Scene.Find("EndGameScreenController.mainWindow").GetComponent<UnityEngine.CanvasGroup>().alpha);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(5);
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
+
+    [Fact]
+    public void TheGameIsLeftToTheMenu()
+    {
+        StartLocalGame(true);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
+
+    [Fact]
+    public void KnowledgeSixKeepsTheDepotsOpenAfterTheDiceAndBuysFromThem()
+    {
+        StartLocalGame(true);
+        Me.DiceAvailable = new[] { false, false };
+        var main = Scene.FindComponent("MainGameScreenManager");
+        main.GetType().GetField("EndTurn").SetValue(main, true);
+        Do("call MainGameScreenManager.InitTakeTile 0");
+        Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
+        Me.CollectedKnowledge.Add(6);
+        Me.Silverlings = 2;
+        var (depot, slot) = ReachableTile();
+        int tile = Current.Data.TileDepots[depot].TileIDs[slot];
+        Do("call MainGameScreenManager.InitTakeTile " + depot);
+        Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
+        Assert.True(InteractionScreenManager.Instance.BuyFromDepot);
+        Do("call InteractionScreenManager.SelectTile " + slot);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(tile, Me.TileIDsStorage[0]);
+        Assert.Equal(0, Me.Silverlings);
+    }
 }
