@@ -25,8 +25,10 @@ public static partial class Scene
         // The AI levels of the new-game screen: prefab i + 1 carries the AI of level i + 1.
         var ai = Get<AIHolder>();
         if (ai.AIPrefabs.Length == 0)
+        {
             ai.AIPrefabs = new[] { Prefab("RandomAI", typeof(RandomAI)), Prefab("EasyAI", typeof(EasyAI)), Prefab("NormalAI", typeof(EasyAI)) };
-        ai.AIPrefabs[2].GetComponent<EasyAI>().DifficultyLevel = ddNet.Logic.BVB.AI.TreeSearchAI.DIFFICULTY_LEVEL.MEDIUM;
+            ai.AIPrefabs[2].GetComponent<EasyAI>().DifficultyLevel = ddNet.Logic.BVB.AI.TreeSearchAI.DIFFICULTY_LEVEL.MEDIUM;
+        }
 
         // The seats and player entries of the new-game screen, where local games start (both of the
         // scene's new-game managers share them, as the seats look themselves up through the singleton).
@@ -51,8 +53,14 @@ public static partial class Scene
         int tiles = BoardData.Tiles.Length;
         var ph = Get<Prefabholder>();
         Fill(ph, "Fields", 6, i => Prefab("Field" + i, typeof(FieldComponent)));
-        foreach (var f in ph.Fields) Child(f.GetComponent<FieldComponent>(), "DiceHolder");
-        Fill(ph, "DiceSpritePrefabs", 7, i => { var d = Prefab("Die" + i, typeof(SpriteRenderer), typeof(EmptyFieldSelector)); Under(d, "Selection"); return d; });
+        Fill(ph, "DiceSpritePrefabs", 7, i =>
+        {
+            // The die's first child is its selection marker.
+            var d = Prefab("Die" + i);
+            Under(d, "Selection");
+            d.AddComponent<SpriteRenderer>(); d.AddComponent<EmptyFieldSelector>();
+            return d;
+        });
         Fill(ph, "Tiles3D", tiles, i => Prefab("Tile" + i));
         Fill(ph, "KnowledgeTiles", 6, i => Prefab("Knowledge" + i));
         Fill(ph, "KnowledgeBlackTiles", 6, i => Prefab("KnowledgeBlack" + i));
@@ -72,11 +80,13 @@ public static partial class Scene
         // The turn-action screen and its displays.
         var ism = Get<InteractionScreenManager>();
         Fill(ism, "interaction169", 1, typeof(CanvasGroup)); Fill(ism, "interaction43", 1, typeof(CanvasGroup));
-        Fill(ism, "storageTweener", 1); Under(Field<zfUGUITweener>(ism, "storageTweener").gameObject, "Storage");
+        Fill(ism, "storageTweener", 1);
+        if (Field<zfUGUITweener>(ism, "storageTweener").transform.childCount == 0) Under(Field<zfUGUITweener>(ism, "storageTweener").gameObject, "Storage");
         Fill(ism, "tileStorages", 3);
         foreach (var name in new[] { "interaction169", "interaction43" })
         {
             var screen = Field<InteractionScreen>(ism, name);
+            if (screen == null) continue;
             Fill(screen, "confimButton", 1); Fill(screen, "bonusImage", 8, typeof(TileInfoButton));
             Need<Button>(Field<Image>(screen, "buyDepotImage").gameObject); Fill(screen, "diceImage", 2, typeof(Button));
             Fill(screen, "sellGoodsDisplay", 1); Fill(screen, "takeTileDisplay", 1); Fill(screen, "takeGoodsDisplay", 1); Fill(screen, "buyTileDisplay", 1);
@@ -106,7 +116,7 @@ public static partial class Scene
         Fill(round, "tradeGoods", 5); Fill(round, "tradeGoodShadows", 5);
         var black = Get<BlackTilesManager>();
         Fill(black, "blackTileSpriteRenderers", 8, typeof(TileInfoButton)); Fill(black, "animSpriteRenderers", 8);
-        foreach (var r in Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers")) Under(r.gameObject, "Marker");
+        foreach (var r in Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers")) if (r.transform.childCount == 0) Under(r.gameObject, "Marker");
         var market = Get<PlayerMarketManager>();
         Fill(market, "tradegoodSprites", 3); Fill(market, "animSprites", 3); Fill(market, "soldMarkers", 6); Fill(market, "tradegoodTexts", 4);
         var awards = Get<AwardManager>();
@@ -121,7 +131,7 @@ public static partial class Scene
         Fill(info, "playerBackground", 4); Fill(info, "playerInfo", 3, typeof(zfUGUITweener), typeof(TileInfoButton)); Fill(info, "playerColor", 4); Fill(info, "localPlayerInfo", 1, typeof(zfUGUITweener), typeof(TileInfoButton));
         foreach (var p in Field<PlayerInfo[]>(info, "playerInfo").Append(Field<PlayerInfo>(info, "localPlayerInfo"))) PlayerInfoParts(p);
         Fill(Get<PlayerTileStorageManager>(), "tileImages", 3, typeof(CanvasGroup));
-        foreach (var img in Field<Image[]>(Get<PlayerTileStorageManager>(), "tileImages")) img.transform.parent.gameObject.AddComponent<TileInfoButton>();
+        foreach (var img in Field<Image[]>(Get<PlayerTileStorageManager>(), "tileImages")) Need<TileInfoButton>(img.transform.parent.gameObject);
         Fill(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
         // The button that jumps to the next online game sits in its own container, hidden offline.
@@ -177,12 +187,6 @@ public static partial class Scene
         return (T)owner.GetType().GetField(name, Fields).GetValue(owner);
     }
 
-    /// <summary>A null game-script field gets a child carrying that script.</summary>
-    static void Child(Component owner, string field)
-    {
-        Fill(owner, field, 1);
-    }
-
     /// <summary>
     /// Sets a scene field that is null or empty: a component or GameObject gets a child of the owner
     /// named Owner.field (an array: n of them, Owner.field.i) with that component and the extra ones;
@@ -195,6 +199,8 @@ public static partial class Scene
 
     static void Fill(Component owner, string field, int n, Func<int, GameObject> make, params Type[] extra)
     {
+        if (owner == null)
+            return;
         var f = owner.GetType().GetField(field, Fields);
         for (var t = owner.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, Fields | BindingFlags.DeclaredOnly);
         var current = f.GetValue(owner);

@@ -56,11 +56,15 @@ public class TurnsTests : Play
         Assert.Equal(Me.Id, Current.Data.CurrentPlayer);
     }
 
+    static float EndScreenAlpha { get { return Scene.Find("EndGameScreenController.mainWindow").GetComponent<UnityEngine.CanvasGroup>().alpha; } }
+
+    /// <summary>Until the game has ended and its end screen is shown.</summary>
     static void WaitForEnd()
     {
         for (int i = 0; i < 120 && !Current.Data.MetaGameInfos.GameEnded; i++)
             Scene.Wait(10);
-        Scene.Wait(10);
+        for (int i = 0; i < 60 && EndScreenAlpha < 1f; i++)
+            Scene.Wait(1);
     }
 
     [Fact]
@@ -76,7 +80,7 @@ public class TurnsTests : Play
         foreach (var player in Current.Data.Players.Values)
             Assert.Contains("Score [active] text=\"" + player.Score + "\"", shown);
         Assert.False(Shown("EndGameScreenController.players.2"));
-        Assert.Equal(1f, Scene.Find("EndGameScreenController.mainWindow").GetComponent<UnityEngine.CanvasGroup>().alpha);
+        Assert.Equal(1f, EndScreenAlpha);
     }
 
     /// <summary>Puts a tile from storage slot 0 on a field, as the place-tile screen does.</summary>
@@ -299,8 +303,8 @@ public class TurnsTests : Play
     {
         StartLocalGame(true);
         GameLogicController.EndPhase(Current.Data, MessageManager.Instance);
-        Scene.Wait(10);
-        Assert.Equal(1f, Scene.Find("EndGameScreenController.mainWindow").GetComponent<UnityEngine.CanvasGroup>().alpha);
+        WaitForEnd();
+        Assert.Equal(1f, EndScreenAlpha);
         Do("call EndGameScreenController.QuitClicked");
         Scene.Wait(5);
         Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
