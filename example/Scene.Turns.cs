@@ -90,7 +90,7 @@ public static partial class Scene
             Fill(screen, "confimButton", 1); Fill(screen, "bonusImage", 8, typeof(TileInfoButton));
             Need<Button>(Field<Image>(screen, "buyDepotImage").gameObject); Fill(screen, "diceImage", 2, typeof(Button));
             Fill(screen, "sellGoodsDisplay", 1); Fill(screen, "takeTileDisplay", 1); Fill(screen, "takeGoodsDisplay", 1); Fill(screen, "buyTileDisplay", 1);
-            screen.GetType().GetField("is169", Fields).SetValue(screen, name == "interaction169");
+            Set(screen, "is169", name == "interaction169");
             var sell = Field<SellGoodsDisplay>(screen, "sellGoodsDisplay");
             Fill(sell, "tradeGoods", 3); Fill(sell, "tradeGoodsAmounts", 3);
             var take = Field<TakeTilesDisplay>(screen, "takeTileDisplay");
@@ -102,13 +102,21 @@ public static partial class Scene
             Fill(buy, "slots", 8); Fill(buy, "blacktiles", 8, typeof(TileInfoButton));
         }
 
+        // The four 3D actions start their screens when clicked; black-market tiles and own goods too.
+        foreach (var state in new[] { InteractionState.TakeWorker, InteractionState.SellGoods, InteractionState.TakeTile, InteractionState.PlaceTile })
+        {
+            var action = Field<Transform>(ism, state + "Highlight").gameObject;
+            if (action.GetComponent<ActionTriggerComponent3D>() == null)
+                Set(action.AddComponent<ActionTriggerComponent3D>(), "interactionType", state);
+        }
+
         // The depots, the round's goods, the black market, the players' boards and markers.
         var depots = Get<DepotsManager>();
         Fill(depots, "depots", 6);
         var all = Field<DepotComponent[]>(depots, "depots");
         for (int i = 0; i < all.Length; i++)
         {
-            all[i].GetType().GetField("Index", Fields).SetValue(all[i], i);
+            Set(all[i], "Index", i);
             Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
             Fill(all[i], "TradeGoods", 6); Fill(all[i], "TradeGoodCount", 6);
         }
@@ -116,9 +124,21 @@ public static partial class Scene
         Fill(round, "tradeGoods", 5); Fill(round, "tradeGoodShadows", 5);
         var black = Get<BlackTilesManager>();
         Fill(black, "blackTileSpriteRenderers", 8, typeof(TileInfoButton)); Fill(black, "animSpriteRenderers", 8);
-        foreach (var r in Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers")) if (r.transform.childCount == 0) Under(r.gameObject, "Marker");
+        var blackTiles = Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers");
+        for (int i = 0; i < blackTiles.Length; i++)
+        {
+            if (blackTiles[i].transform.childCount == 0) Under(blackTiles[i].gameObject, "Marker");
+            if (blackTiles[i].GetComponent<BlackMarketTrigger>() == null) Set(blackTiles[i].gameObject.AddComponent<BlackMarketTrigger>(), "Index", i);
+        }
         var market = Get<PlayerMarketManager>();
-        Fill(market, "tradegoodSprites", 3); Fill(market, "animSprites", 3); Fill(market, "soldMarkers", 6); Fill(market, "tradegoodTexts", 4);
+        Fill(market, "tradegoodSprites", 3, typeof(BlackMarketTrigger));
+        var ownGoods = Field<SpriteRenderer[]>(market, "tradegoodSprites");
+        for (int i = 0; i < ownGoods.Length; i++)
+        {
+            var trigger = ownGoods[i].GetComponent<BlackMarketTrigger>();
+            if (trigger != null) { Set(trigger, "isTradeGood", true); Set(trigger, "Index", i); }
+        }
+        Fill(market, "animSprites", 3); Fill(market, "soldMarkers", 6); Fill(market, "tradegoodTexts", 4);
         var awards = Get<AwardManager>();
         Fill(awards, "awardSlots", 6); Fill(awards, "awardShadows", 6); Fill(awards, "awardTexts", 6);
         Fill(awards, "bigAwardSprites", 6); Fill(awards, "smallAwardSprites", 6); Fill(awards, "info", 1);
@@ -180,6 +200,11 @@ public static partial class Scene
         go.transform.SetParent(parent.transform, false);
         foreach (var t in components) go.AddComponent(t);
         return go;
+    }
+
+    static void Set(object owner, string name, object value)
+    {
+        owner.GetType().GetField(name, Fields).SetValue(owner, value);
     }
 
     static T Field<T>(object owner, string name)

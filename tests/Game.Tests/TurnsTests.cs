@@ -142,10 +142,10 @@ public class TurnsTests : Play
     {
         StartLocalGame(true);
         int round = Current.Data.CurrentRoundIndex;
-        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("click InteractionScreenManager.TakeWorkerHighlight");
         Do("call InteractionScreenManager.Confirm");
         Scene.Wait(3);
-        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("click InteractionScreenManager.TakeWorkerHighlight");
         Do("call InteractionScreenManager.Confirm");
         Scene.Wait(3);
         Assert.True(EndTurnButton.Instance.Active);
@@ -195,7 +195,7 @@ public class TurnsTests : Play
         Me.TradegoodsTypes[0] = Dice(0);
         Me.TradegoodsAmounts[0] = 2;
         int silverlings = Me.Silverlings, workers = Me.Workers;
-        Do("call MainGameScreenManager.InitSellGoods 0");
+        Do("click PlayerMarketManager.tradegoodSprites.0");
         Do("call InteractionScreenManager.Confirm");
         Scene.Wait(3);
         Assert.Equal(0, Me.TradegoodsAmounts[0]);
@@ -207,8 +207,7 @@ public class TurnsTests : Play
         Assert.Equal(workers + 2, Me.Workers);
         Me.Silverlings = 2;
         int tile = Current.Data.CentralDepot.TileIDs[0];
-        Do("call MainGameScreenManager.InitBuyTile");
-        Do("call InteractionScreenManager.SelectBuyTile 0");
+        Do("click BlackTilesManager.blackTileSpriteRenderers.0");
         Do("call InteractionScreenManager.Confirm");
         Scene.Wait(3);
         Assert.Equal(tile, Me.TileIDsStorage[0]);
