@@ -172,7 +172,12 @@ public static partial class Scene
         var end = Get<EndGameScreenController>();
         Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4); Fill(end, "players", 4);
         foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
-        foreach (var p in Field<EndGamePlayer[]>(end, "players")) { Fill(p, "Awards", 6); Fill(p, "AwardText", 6); }
+        foreach (var p in Field<EndGamePlayer[]>(end, "players"))
+        {
+            Fill(p, "Awards", 6); Fill(p, "AwardText", 6);
+            var row = p;
+            Field<Button>(p, "ShowMapButton").onClick.AddListener(() => row.ShowPlayerMap());
+        }
     }
 
     static void PlayerInfoParts(PlayerInfo p)

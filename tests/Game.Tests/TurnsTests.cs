@@ -304,6 +304,14 @@ public class TurnsTests : Play
         GameLogicController.EndPhase(Current.Data, MessageManager.Instance);
         WaitForEnd();
         Assert.Equal(1f, EndScreenAlpha);
+        // Each row shows its player's final board.
+        Do("click EndGamePlayer.ShowMapButton#2");
+        Scene.Wait(10);
+        Assert.Equal(0f, EndScreenAlpha);
+        Assert.Equal(Current.Data.PlayerGuidsSorted.Single(id => Current.Data.Players[id].Score == float.Parse(Scene.Find("EndGamePlayer.Score#2").GetComponent<UnityEngine.UI.Text>().text)), PlayerInfoController.Instance.currentPlayer);
+        Do("call EndGameScreenController.ShowScore");
+        Scene.Wait(3);
+        Assert.Equal(1f, EndScreenAlpha);
         Do("call EndGameScreenController.QuitClicked");
         Scene.Wait(5);
         Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
