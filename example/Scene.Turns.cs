@@ -170,13 +170,16 @@ public static partial class Scene
         var confirmCastle = Field<GameObject>(Get<MapSelectionController>(), "confimButton");
         if (confirmCastle.GetComponent<zfUGUITweener>() == null) confirmCastle.AddComponent<zfUGUITweener>();
         var end = Get<EndGameScreenController>();
-        Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4); Fill(end, "players", 4);
+        Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4);
+        bool rows = Field<EndGamePlayer[]>(end, "players").Length == 0;
+        Fill(end, "players", 4);
         foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
+        // Each row's map button shows that player's final board.
         foreach (var p in Field<EndGamePlayer[]>(end, "players"))
         {
             Fill(p, "Awards", 6); Fill(p, "AwardText", 6);
             var row = p;
-            Field<Button>(p, "ShowMapButton").onClick.AddListener(() => row.ShowPlayerMap());
+            if (rows) Field<Button>(p, "ShowMapButton").onClick.AddListener(() => row.ShowPlayerMap());
         }
     }
 
