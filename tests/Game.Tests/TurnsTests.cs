@@ -179,8 +179,15 @@ public class TurnsTests : Play
     public void ATilePlacedOnTheMapCompletesItsRegion()
     {
         StartLocalGame(true);
-        // Field 16 of the standard map is a mine of its own beside the castle.
-        PlaceFromStorage(4, 16);
+        // Field 16 of the standard map is a mine of its own beside the castle; its die on the board is clicked.
+        Me.TileIDsStorage[0] = 4;
+        Me.Workers = 6;
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 0");
+        var die = MapGenerator.Instance.Fields.Single(f => f.FieldId == 16).DiceHolder.GetChild(0).gameObject;
+        Assert.True(UnityEngine.EventSystems.EventSystem.Click(die));
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(5);
         Assert.Equal(4, Me.Map.Fields[16].TileId);
         Assert.Equal(-1, Me.TileIDsStorage[0]);
         Assert.True(Me.Score > 0);
@@ -272,6 +279,7 @@ public class TurnsTests : Play
         Do("call InteractionScreenManager.Confirm");
         Scene.Wait(3);
         Assert.Equal(new[] { 3, 1, 1 }, Me.TradegoodsAmounts);
+        Assert.Equal("3", Scene.Find("PlayerMarketManager.tradegoodTexts.0").GetComponent<TMPro.TMP_Text>().text);
         Assert.Equal(1, Current.Data.GoodsDepots[0, 0]);
     }
 
