@@ -10,6 +10,15 @@ public class TurnsTests : Play
 {
     static GameData<Game, Player, Statistics> Current { get { return GameHolder.Instance.GetCurrentGameData(); } }
 
+    /// <summary>Clicks the first live player entry of the new-game screen that matches, seated or in the roster.</summary>
+    static void ClickEntry(bool seated, bool ai)
+    {
+        var entry = UnityEngine.Object.FindObjectsOfType<MenuPlayer>()
+            .First(p => p.AI == ai && (p.transform.parent.GetComponent<PlayerDropHandler>() != null) == seated);
+        Assert.True(UnityEngine.EventSystems.EventSystem.Click(entry.gameObject));
+        Scene.Wait(1);
+    }
+
     /// <summary>A local game from the new-game screen: the own profile against the first computer level, or two computers.</summary>
     static void StartLocalGame(bool withLocalPlayer)
     {
@@ -19,13 +28,10 @@ public class TurnsTests : Play
         Scene.Wait(1);
         if (!withLocalPlayer)
         {
-            Do("click MenuPlayerDrag(Clone)");
-            Scene.Wait(1);
-            Do("click MenuPlayerCopyDrag(Clone)#2");
-            Scene.Wait(1);
+            ClickEntry(true, false);
+            ClickEntry(false, true);
         }
-        Do("click MenuPlayerCopyDrag(Clone)#2");
-        Scene.Wait(1);
+        ClickEntry(false, true);
         Do("call NewGameManager.PlayClicked");
         Scene.Wait(5);
         if (withLocalPlayer)
