@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ddNet.Logic.BVB.BaseData;
 using ddNet.Logic.BVB.Controller;
 using ddNet.Logic.BVB.Model;
 using Xunit;
@@ -103,7 +102,7 @@ public class TurnsTests : Play
 
     static int Dice(int die) { return Me.Dice[die]; }
 
-    /// <summary>A depot slot holding a tile that die 0 reaches with the player's workers (the exact depot first).</summary>
+    /// <summary>A depot slot holding a tile, the depots nearest to die 0 first.</summary>
     static (int depot, int slot) ReachableTile()
     {
         var game = Current.Data;
