@@ -41,7 +41,7 @@ public static partial class Scene
         }
         foreach (var c in made.Values) Wire(c, made);
         Get<InputTypeHelper>().Axes = new[] { "Horizontal", "Vertical" };
-        ForLocalGame(); ForTurns(); ForBoard(); ForTutorials(); ForOnline(); ForAccount(); ForStore();
+        ForTurns(); ForLocalGame(); ForBoard(); ForTutorials(); ForOnline(); ForAccount(); ForStore();
         foreach (var go in Roots) go.SetActive(true);
     }
 
@@ -94,7 +94,7 @@ public static partial class Scene
             }
     }
 
-    /// <summary>The live object of that name, active ones first.</summary>
+    /// <summary>The live object of that name, active ones first; NAME#n is the n-th of them (from 1).</summary>
     public static GameObject Find(string name)
     {
         // "NAME/N": the Nth child of that object (entries made from one prefab share a name).
@@ -104,8 +104,10 @@ public static partial class Scene
             var parent = Find(name.Substring(0, slash));
             return parent != null && n < parent.transform.childCount ? parent.transform.GetChild(n).gameObject : null;
         }
-        var all = EngineLoop.FindAll(name, true);
-        return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+        int hash = name.LastIndexOf('#');
+        int skip = hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0 ? n - 1 : 0;
+        var all = EngineLoop.FindAll(skip > 0 ? name.Substring(0, hash) : name, true);
+        return all.Where(g => g.activeInHierarchy).Concat(all.Where(g => !g.activeInHierarchy)).Skip(skip).FirstOrDefault();
     }
 
     /// <summary>The live instance of the component type of that name.</summary>

@@ -1,0 +1,267 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using ddNet.Logic.BVB.BaseData;
+using ddNet.Logic.BVB.Model;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Scene content for playing turns to the end of a game (issue 4): the game screen's displays, the
+// board's prefabs and the AI seats. Each list is set only where the scene holds none yet.
+public static partial class Scene
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>Inactive holder of this part's prefabs: its children are active templates that never run.</summary>
+    static Transform turnPrefabs;
+
+    static partial void ForTurns()
+    {
+        var holder = new GameObject("TurnsPrefabs");
+        holder.SetActive(false);
+        turnPrefabs = holder.transform;
+
+        // The AI levels of the new-game screen: prefab i + 1 carries the AI of level i + 1.
+        var ai = Get<AIHolder>();
+        if (ai.AIPrefabs.Length == 0)
+        {
+            ai.AIPrefabs = new[] { Prefab("RandomAI", typeof(RandomAI)), Prefab("EasyAI", typeof(EasyAI)), Prefab("NormalAI", typeof(EasyAI)) };
+            ai.AIPrefabs[2].GetComponent<EasyAI>().DifficultyLevel = ddNet.Logic.BVB.AI.TreeSearchAI.DIFFICULTY_LEVEL.MEDIUM;
+        }
+
+        // The seats and player entries of the new-game screen, where local games start (both of the
+        // scene's new-game managers share them, as the seats look themselves up through the singleton).
+        var newGames = UnityEngine.Object.FindObjectsOfType<NewGameManager>(true);
+        if (newGames.All(n => n.DropHandlers.Length == 0))
+        {
+            var drag = Prefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
+            var copy = Prefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
+            var first = newGames.First(n => n.GetType() == typeof(BVBNewGameManager));
+            Fill(first, "DropHandlers", 4);
+            foreach (var n in newGames)
+            {
+                n.DropHandlers = first.DropHandlers;
+                n.PlayerContainer = first.PlayerContainer;
+                n.PlayerSlots = first.DropHandlers.Select(d => d.transform).ToList();
+                n.MenuPlayerDragPrefab = drag;
+                n.MenuPlayerCopyDragPrefab = copy;
+            }
+        }
+
+        // The board: one field prefab per colour, die markers, tile models and the 2D art.
+        int tiles = BoardData.Tiles.Length;
+        var ph = Get<Prefabholder>();
+        Fill(ph, "Fields", 6, i => Prefab("Field" + i, typeof(FieldComponent)));
+        Fill(ph, "DiceSpritePrefabs", 7, i =>
+        {
+            // The die's first child is its selection marker.
+            var d = Prefab("Die" + i);
+            Under(d, "Selection");
+            d.AddComponent<SpriteRenderer>(); d.AddComponent<EmptyFieldSelector>();
+            return d;
+        });
+        Fill(ph, "Tiles3D", tiles, i => Prefab("Tile" + i));
+        Fill(ph, "KnowledgeTiles", 6, i => Prefab("Knowledge" + i));
+        Fill(ph, "KnowledgeBlackTiles", 6, i => Prefab("KnowledgeBlack" + i));
+        Fill(ph, "Tiles2D", tiles); Fill(ph, "DepletedTiles2D", 8); Fill(ph, "Dice2D", 7); Fill(ph, "TradeGoods2D", 7);
+        Fill(ph, "MiniMapFull", 6); Fill(ph, "MiniMapEmpty", 6);
+
+        var map = Get<MapGenerator>();
+        Fill(map, "playerColors", 4); Fill(map, "regionBannerBg", 6);
+        Fill(map, "toggle", 1);
+        if (map.bannerPrefab.GetComponentInChildren<SpriteRenderer>(true) == null)
+        {
+            map.bannerPrefab = Prefab("Banner");
+            Under(map.bannerPrefab, "Pole"); Under(map.bannerPrefab, "Background", typeof(SpriteRenderer)); Under(map.bannerPrefab, "Value", typeof(TMPro.TextMeshPro));
+            map.bannerPrefab.AddComponent<BannerBillboard>();
+        }
+
+        // The turn-action screen and its displays.
+        var ism = Get<InteractionScreenManager>();
+        Fill(ism, "interaction169", 1, typeof(CanvasGroup)); Fill(ism, "interaction43", 1, typeof(CanvasGroup));
+        Fill(ism, "storageTweener", 1);
+        if (Field<zfUGUITweener>(ism, "storageTweener").transform.childCount == 0) Under(Field<zfUGUITweener>(ism, "storageTweener").gameObject, "Storage");
+        Fill(ism, "tileStorages", 3);
+        foreach (var name in new[] { "interaction169", "interaction43" })
+        {
+            var screen = Field<InteractionScreen>(ism, name);
+            if (screen == null) continue;
+            Fill(screen, "confimButton", 1); Fill(screen, "bonusImage", 8, typeof(TileInfoButton));
+            Need<Button>(Field<Image>(screen, "buyDepotImage").gameObject); Fill(screen, "diceImage", 2, typeof(Button));
+            Fill(screen, "sellGoodsDisplay", 1); Fill(screen, "takeTileDisplay", 1); Fill(screen, "takeGoodsDisplay", 1); Fill(screen, "buyTileDisplay", 1);
+            Set(screen, "is169", name == "interaction169");
+            var sell = Field<SellGoodsDisplay>(screen, "sellGoodsDisplay");
+            Fill(sell, "tradeGoods", 3); Fill(sell, "tradeGoodsAmounts", 3);
+            var take = Field<TakeTilesDisplay>(screen, "takeTileDisplay");
+            Fill(take, "slots", 4, typeof(Image)); Fill(take, "tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(take, "navigation", 2);
+            var goods = Field<TakeGoodsDisplay>(screen, "takeGoodsDisplay");
+            Fill(goods, "depotGoods", 6); Fill(goods, "depotGoodCount", 6); Fill(goods, "depotBlock", 6); Fill(goods, "depotAdd", 6);
+            Fill(goods, "ownedGoods", 3); Fill(goods, "ownedGoodsAmounts", 3); Fill(goods, "navigation", 2);
+            var buy = Field<BuyTileDisplay>(screen, "buyTileDisplay");
+            Fill(buy, "slots", 8); Fill(buy, "blacktiles", 8, typeof(TileInfoButton));
+        }
+
+        // The four 3D actions start their screens when clicked; black-market tiles and own goods too.
+        foreach (var state in new[] { InteractionState.TakeWorker, InteractionState.SellGoods, InteractionState.TakeTile, InteractionState.PlaceTile })
+        {
+            var action = Field<Transform>(ism, state + "Highlight").gameObject;
+            if (action.GetComponent<ActionTriggerComponent3D>() == null)
+                Set(action.AddComponent<ActionTriggerComponent3D>(), "interactionType", state);
+        }
+
+        // The depots, the round's goods, the black market, the players' boards and markers.
+        var depots = Get<DepotsManager>();
+        Fill(depots, "depots", 6);
+        var all = Field<DepotComponent[]>(depots, "depots");
+        for (int i = 0; i < all.Length; i++)
+        {
+            Set(all[i], "Index", i);
+            Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
+            Fill(all[i], "TradeGoods", 6); Fill(all[i], "TradeGoodCount", 6);
+        }
+        var round = Get<RoundInfoManager>();
+        Fill(round, "tradeGoods", 5); Fill(round, "tradeGoodShadows", 5);
+        var black = Get<BlackTilesManager>();
+        Fill(black, "blackTileSpriteRenderers", 8, typeof(TileInfoButton)); Fill(black, "animSpriteRenderers", 8);
+        var blackTiles = Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers");
+        for (int i = 0; i < blackTiles.Length; i++)
+        {
+            if (blackTiles[i].transform.childCount == 0) Under(blackTiles[i].gameObject, "Marker");
+            if (blackTiles[i].GetComponent<BlackMarketTrigger>() == null) Set(blackTiles[i].gameObject.AddComponent<BlackMarketTrigger>(), "Index", i);
+        }
+        var market = Get<PlayerMarketManager>();
+        Fill(market, "tradegoodSprites", 3, typeof(BlackMarketTrigger));
+        var ownGoods = Field<SpriteRenderer[]>(market, "tradegoodSprites");
+        for (int i = 0; i < ownGoods.Length; i++)
+        {
+            var trigger = ownGoods[i].GetComponent<BlackMarketTrigger>();
+            if (trigger != null) { Set(trigger, "isTradeGood", true); Set(trigger, "Index", i); }
+        }
+        Fill(market, "animSprites", 3); Fill(market, "soldMarkers", 6); Fill(market, "tradegoodTexts", 4);
+        var space = Get<Player3DSpaceDataManager>();
+        Fill(space, "DiceAnimation", 2); Fill(space, "Dice", 2); Fill(space, "DiceMaterial", 2); Fill(space, "DiceRotations", 7); Fill(space, "Effect", 2);
+        var order = Get<PlayerOrderMarkersManager>();
+        Fill(order, "positions", 7); Fill(order, "markers", 4); Fill(order, "shadows", 4);
+        var info = Get<PlayerInfoController>();
+        Fill(info, "playerBackground", 4); Fill(info, "playerInfo", 3, typeof(zfUGUITweener), typeof(TileInfoButton)); Fill(info, "playerColor", 4); Fill(info, "localPlayerInfo", 1, typeof(zfUGUITweener), typeof(TileInfoButton));
+        foreach (var p in Field<PlayerInfo[]>(info, "playerInfo").Append(Field<PlayerInfo>(info, "localPlayerInfo"))) PlayerInfoParts(p);
+        Fill(Get<PlayerTileStorageManager>(), "tileImages", 3, typeof(CanvasGroup));
+        foreach (var img in Field<Image[]>(Get<PlayerTileStorageManager>(), "tileImages")) Need<TileInfoButton>(img.transform.parent.gameObject);
+        Fill(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
+
+        // The button that jumps to the next online game sits in its own container, hidden offline.
+        var next = Get<GoToNextGameManager>();
+        if (next.transform.parent == null)
+            next.transform.SetParent(new GameObject("GoToNextGameButton").transform, false);
+
+        // The yes/no question (surrender, leaving) slides in and blocks what lies under it.
+        Need<zfUGUITweener>(Get<YesNoActionPanelManager>().gameObject); Need<Image>(Get<YesNoActionPanelManager>().gameObject);
+
+        // Tweeners and the end screen.
+        var main = FindComponent("MainGameScreenManager");
+        Fill(main, "MenuTweener", 1); Fill(main, "ChatTweener", 1);
+        Fill(Get<TurnAllertController>(), "tween", 1); Fill(Get<TurnAllertController>(), "playerColors", 4);
+        Fill(Get<MapSelectionController>(), "selectionTween", 1); Fill(Get<MapSelectionController>(), "colorVariants", 4);
+        var confirmCastle = Field<GameObject>(Get<MapSelectionController>(), "confimButton");
+        if (confirmCastle.GetComponent<zfUGUITweener>() == null) confirmCastle.AddComponent<zfUGUITweener>();
+        var end = Get<EndGameScreenController>();
+        Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4);
+        bool rows = Field<EndGamePlayer[]>(end, "players").Length == 0;
+        Fill(end, "players", 4);
+        foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
+        // Each row's map button shows that player's final board.
+        foreach (var p in Field<EndGamePlayer[]>(end, "players"))
+        {
+            Fill(p, "Awards", 6); Fill(p, "AwardText", 6);
+            var row = p;
+            if (rows) Field<Button>(p, "ShowMapButton").onClick.AddListener(() => row.ShowPlayerMap());
+        }
+    }
+
+    static void PlayerInfoParts(PlayerInfo p)
+    {
+        Fill(p, "Dice", 2); Fill(p, "Map", PlayerMap.Width * PlayerMap.Width); Fill(p, "SmallInfoTween", 1); Fill(p, "TradeGoods", 3); Fill(p, "TradeGoodAmounts", 3); Fill(p, "TileStorages", 3);
+    }
+
+    /// <summary>An active template under the inactive prefab holder, with those components.</summary>
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(turnPrefabs, false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static GameObject Under(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(parent.name + "." + name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static void Set(object owner, string name, object value)
+    {
+        owner.GetType().GetField(name, Fields).SetValue(owner, value);
+    }
+
+    static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, Fields).GetValue(owner);
+    }
+
+    /// <summary>
+    /// Sets a scene field that is null or empty: a component or GameObject gets a child of the owner
+    /// named Owner.field (an array: n of them, Owner.field.i) with that component and the extra ones;
+    /// sprites and materials get blank assets, values their defaults.
+    /// </summary>
+    static void Fill(Component owner, string field, int n, params Type[] extra)
+    {
+        Fill(owner, field, n, null, extra);
+    }
+
+    static void Fill(Component owner, string field, int n, Func<int, GameObject> make, params Type[] extra)
+    {
+        if (owner == null)
+            return;
+        var f = owner.GetType().GetField(field, Fields);
+        for (var t = owner.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, Fields | BindingFlags.DeclaredOnly);
+        var current = f.GetValue(owner);
+        bool isArray = f.FieldType.IsArray;
+        if (current != null && !(current is Array a && a.Length == 0)) return;
+        var type = isArray ? f.FieldType.GetElementType() : f.FieldType;
+        string baseName = owner.GetType().Name + "." + field;
+        Func<int, object> one = i =>
+        {
+            string name = isArray ? baseName + "." + i : baseName;
+            if (make != null) return Pick(make(i), type);
+            if (type == typeof(Color) || type == typeof(Vector3)) return Activator.CreateInstance(type);
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            {
+                var asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
+            var go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            foreach (var e in extra) go.AddComponent(e);
+            return Pick(go, type);
+        };
+        if (isArray)
+        {
+            var arr = Array.CreateInstance(type, n);
+            for (int i = 0; i < n; i++) arr.SetValue(one(i), i);
+            f.SetValue(owner, arr);
+        }
+        else
+            f.SetValue(owner, one(0));
+    }
+
+    static object Pick(GameObject go, Type type)
+    {
+        if (type == typeof(GameObject)) return go;
+        if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+        return go.GetComponent(type) ?? go.AddComponent(type);
+    }
+}

@@ -1,0 +1,366 @@
+using System;
+using System.Linq;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
+using Xunit;
+
+/// <summary>Playing turns to the end of a game: the new-game screen starts it, the typed lines play it.</summary>
+public class TurnsTests : Play
+{
+    static GameData<Game, Player, Statistics> Current { get { return GameHolder.Instance.GetCurrentGameData(); } }
+
+    /// <summary>Clicks the first live player entry of the new-game screen that matches, seated or in the roster.</summary>
+    static void ClickEntry(bool seated, bool ai)
+    {
+        var entry = UnityEngine.Object.FindObjectsOfType<MenuPlayer>()
+            .First(p => p.AI == ai && (p.transform.parent.GetComponent<PlayerDropHandler>() != null) == seated);
+        Assert.True(UnityEngine.EventSystems.EventSystem.Click(entry.gameObject));
+        Scene.Wait(1);
+    }
+
+    /// <summary>A local game from the new-game screen: the own profile against the first computer level, or two computers.</summary>
+    static void StartLocalGame(bool withLocalPlayer)
+    {
+        Scene.Wait(5);
+        Do("call OptionsManager.SetSpeed 1");
+        Do("call NewGameManager.LocalClicked");
+        Scene.Wait(1);
+        if (!withLocalPlayer)
+        {
+            ClickEntry(true, false);
+            ClickEntry(false, true);
+        }
+        ClickEntry(false, true);
+        Do("call NewGameManager.PlayClicked");
+        Scene.Wait(5);
+        if (withLocalPlayer)
+        {
+            // The castle goes on the centre of the standard map, then the map choice ends the turn.
+            Do("call MapSelectionController.SelectField 24");
+            Do("call MapSelectionController.Confirm");
+            Scene.Wait(3);
+            Do("call EndTurnButton.EndTurn");
+            WaitForLocalTurn();
+        }
+    }
+
+    static Player Me { get { return Current.Data.Players[Current.LocalPlayers[0]]; } }
+
+    /// <summary>A field or property of the game screen (its class is internal to the scripts).</summary>
+    static T Screen<T>(string name)
+    {
+        var main = Scene.FindComponent("MainGameScreenManager");
+        var f = main.GetType().GetField(name);
+        return (T)(f != null ? f.GetValue(main) : main.GetType().GetProperty(name).GetValue(main));
+    }
+
+    static void WaitForLocalTurn()
+    {
+        for (int i = 0; i < 300 && !(Current.Data.CurrentPlayer == Me.Id && Screen<bool>("MyTurn") && !Screen<bool>("BlockInteraction")); i++)
+            Scene.Wait(1);
+        Assert.Equal(Me.Id, Current.Data.CurrentPlayer);
+    }
+
+    static float EndScreenAlpha { get { return Scene.Find("EndGameScreenController.mainWindow").GetComponent<UnityEngine.CanvasGroup>().alpha; } }
+
+    /// <summary>Until the game has ended and its end screen is shown.</summary>
+    static void WaitForEnd()
+    {
+        for (int i = 0; i < 120 && !Current.Data.MetaGameInfos.GameEnded; i++)
+            Scene.Wait(10);
+        for (int i = 0; i < 60 && EndScreenAlpha < 1f; i++)
+            Scene.Wait(1);
+    }
+
+    [Fact]
+    public void AGameOfComputerSeatsRunsToItsEndScreen()
+    {
+        StartLocalGame(false);
+        Assert.Empty(Current.LocalPlayers);
+        Assert.Equal(2, Current.AiPlayers.Count);
+        WaitForEnd();
+        Assert.Equal(GamePhase.Ended, Current.Data.GamePhase);
+        // The end screen ranks both seats with their final scores.
+        var shown = Scene.Show(Scene.Find("EndGameScreenController"));
+        foreach (var player in Current.Data.Players.Values)
+            Assert.Contains("Score [active] text=\"" + player.Score + "\"", shown);
+        Assert.False(Shown("EndGameScreenController.players.2"));
+        Assert.Equal(1f, EndScreenAlpha);
+    }
+
+    /// <summary>Puts a tile from storage slot 0 on a field, as the place-tile screen does.</summary>
+    static void PlaceFromStorage(int tile, int field)
+    {
+        Me.TileIDsStorage[0] = tile;
+        Me.Workers = 6;
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 0");
+        Do("call InteractionScreenManager.SelectEmptyField " + field);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(5);
+    }
+
+    static int Dice(int die) { return Me.Dice[die]; }
+
+    /// <summary>A depot slot holding a tile, the depots nearest to die 0 first.</summary>
+    static (int depot, int slot) ReachableTile()
+    {
+        var game = Current.Data;
+        return Enumerable.Range(0, 6).OrderBy(d => GameComponentController.DieSteps(Dice(0), d))
+            .SelectMany(d => Enumerable.Range(0, game.TileDepots[d].TileIDs.Length).Select(s => (d, s)))
+            .First(x => game.TileDepots[x.Item1].TileIDs[x.Item2] != -1);
+    }
+
+    [Fact]
+    public void TheDiceOfTheRoundAreThrownAndShown()
+    {
+        StartLocalGame(true);
+        Assert.True(Me.DiceAvailable.All(a => a));
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Scene.Wait(1);
+        Assert.Same(Prefabholder.Instance.Dice2D[Dice(0)], Scene.Find("InteractionScreen.diceImage.0").GetComponent<UnityEngine.UI.Image>().sprite);
+        Assert.Same(Prefabholder.Instance.Dice2D[Dice(1)], Scene.Find("InteractionScreen.diceImage.1").GetComponent<UnityEngine.UI.Image>().sprite);
+    }
+
+    [Fact]
+    public void ATileIsTakenFromADepotIntoAFullStorageWithATurnedDie()
+    {
+        StartLocalGame(true);
+        Me.Workers = 3;
+        Me.TileIDsStorage = new[] { 4, 4, 4 };
+        int depot = (Dice(0) + 1) % 6, slot = 0;
+        if (Current.Data.TileDepots[depot].TileIDs[slot] == -1) Current.Data.TileDepots[depot].TileIDs[slot] = 2;
+        int tile = Current.Data.TileDepots[depot].TileIDs[slot];
+        Do("call MainGameScreenManager.InitTakeTile " + depot);
+        Do("call InteractionScreenManager.SelectTile " + slot);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(tile, Me.TileIDsStorage[0]);
+        Assert.Equal(-1, Current.Data.TileDepots[depot].TileIDs[slot]);
+        Assert.Equal(depot, Dice(0));
+        Assert.Equal(2, Me.Workers);
+        Assert.Same(Prefabholder.Instance.Tiles2D[tile], Scene.Find("PlayerTileStorageManager.tileImages.0").GetComponent<UnityEngine.UI.Image>().sprite);
+    }
+
+    [Fact]
+    public void TheTurnEndsAndPassesOnUntilTheNextRound()
+    {
+        StartLocalGame(true);
+        int round = Current.Data.CurrentRoundIndex;
+        Do("click InteractionScreenManager.TakeWorkerHighlight");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Do("click InteractionScreenManager.TakeWorkerHighlight");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.True(EndTurnButton.Instance.Active);
+        Do("call EndTurnButton.EndTurn");
+        WaitForLocalTurn();
+        Assert.NotEqual(round, Current.Data.CurrentRoundIndex);
+        Assert.True(Me.DiceAvailable.All(a => a));
+    }
+
+    [Fact]
+    public void AnActionIsRefusedWhileInteractionIsBlockedOrOnAnotherPlayersTurn()
+    {
+        StartLocalGame(true);
+        int workers = Me.Workers;
+        var main = Scene.FindComponent("MainGameScreenManager");
+        main.GetType().GetField("BlockInteraction").SetValue(main, true);
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
+        main.GetType().GetField("BlockInteraction").SetValue(main, false);
+        main.GetType().GetField("MyTurn").SetValue(main, false);
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
+        // The rules refuse a move of a player whose turn it is not, and ask the current player again.
+        GameLogicController.RequestTakeWorker(Current.Data, Current.AiPlayers[0], MessageManager.Instance, 0);
+        Scene.Wait(2);
+        Assert.Equal(workers, Me.Workers);
+        Assert.Equal(Me.Id, Current.Data.CurrentPlayer);
+    }
+
+    [Fact]
+    public void ATilePlacedOnTheMapCompletesItsRegion()
+    {
+        StartLocalGame(true);
+        // Field 16 of the standard map is a mine of its own beside the castle; its die on the board is clicked.
+        Me.TileIDsStorage[0] = 4;
+        Me.Workers = 6;
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 0");
+        var die = MapGenerator.Instance.Fields.Single(f => f.FieldId == 16).DiceHolder.GetChild(0).gameObject;
+        Assert.True(UnityEngine.EventSystems.EventSystem.Click(die));
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(5);
+        Assert.Equal(4, Me.Map.Fields[16].TileId);
+        Assert.Equal(-1, Me.TileIDsStorage[0]);
+        Assert.True(Me.Score > 0);
+        Assert.Equal(Me.Score.ToString(), Scene.Find("Player3DSpaceDataManager.Score").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Contains(MapGenerator.Instance.Fields, f => f.FieldId == 16 && f.field.TileId == 4);
+    }
+
+    [Fact]
+    public void GoodsAreSoldWorkersTakenAndABlackMarketTileBought()
+    {
+        StartLocalGame(true);
+        Me.TradegoodsTypes[0] = Dice(0);
+        Me.TradegoodsAmounts[0] = 2;
+        int silverlings = Me.Silverlings, workers = Me.Workers;
+        Do("click PlayerMarketManager.tradegoodSprites.0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(0, Me.TradegoodsAmounts[0]);
+        Assert.Equal(silverlings + 1, Me.Silverlings);
+        Assert.Equal(2 * 3, (int)Me.Score);
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(workers + 2, Me.Workers);
+        Me.Silverlings = 2;
+        int tile = Current.Data.CentralDepot.TileIDs[0];
+        Do("click BlackTilesManager.blackTileSpriteRenderers.0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(tile, Me.TileIDsStorage[0]);
+        Assert.Equal(0, Me.Silverlings);
+        Assert.True(Me.UsedSilverlings);
+        Assert.True(EndTurnButton.Instance.Active);
+    }
+
+    [Fact]
+    public void BonusActionsOfCastleWarehouseCarpenterCityHallAndShip()
+    {
+        StartLocalGame(true);
+        // Castle (39, reached over a tower on 31): a free action with no die, here workers.
+        Me.Map.PlaceTile(31, 13, 0);
+        PlaceFromStorage(0, 39);
+        Assert.Equal(InteractionScreenManager.BonusAction.Castle, InteractionScreenManager.Instance.bonusInteraction);
+        int workers = Me.Workers;
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(workers + 2, Me.Workers);
+        // Warehouse (17): sell goods freely, answered with a number.
+        Me.DiceAvailable = new[] { true, true };
+        Me.TradegoodsTypes[1] = 3;
+        Me.TradegoodsAmounts[1] = 1;
+        PlaceFromStorage(6, 17);
+        Assert.Equal(InteractionScreenManager.BonusAction.SellGoods, InteractionScreenManager.Instance.bonusInteraction);
+        Do("call InteractionScreenManager.SelectGood 1");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(0, Me.TradegoodsAmounts[1]);
+        // Carpenter (30, beside the tower): take a building freely, answered with a list.
+        Me.DiceAvailable = new[] { true, true };
+        Current.Data.TileDepots[2].TileIDs[0] = 8;
+        PlaceFromStorage(7, 30);
+        Assert.Equal(InteractionScreenManager.BonusAction.TakeTile, InteractionScreenManager.Instance.bonusInteraction);
+        Do("call InteractionScreenManager.SelectDepot 2");
+        Do("call InteractionScreenManager.SelectTile 0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Contains(8, Me.TileIDsStorage);
+        // City hall (37): place a tile freely; the mine goes on 16.
+        Me.DiceAvailable = new[] { true, true };
+        Me.TileIDsStorage = new[] { -1, 4, -1 };
+        PlaceFromStorage(12, 37);
+        Assert.Equal(InteractionScreenManager.BonusAction.PlaceTile, InteractionScreenManager.Instance.bonusInteraction);
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 1");
+        Do("call InteractionScreenManager.SelectEmptyField 16");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(5);
+        Assert.Equal(4, Me.Map.Fields[16].TileId);
+        // Ship (25): take the goods of a depot; the full storage leaves the new kind behind.
+        Me.DiceAvailable = new[] { true, true };
+        Current.Data.GoodsDepots = new int[6, 6];
+        Current.Data.GoodsDepots[0, 0] = 1;
+        Current.Data.GoodsDepots[0, 5] = 2;
+        Me.TradegoodsTypes = new[] { 5, 1, 2 };
+        Me.TradegoodsAmounts = new[] { 1, 1, 1 };
+        PlaceFromStorage(2, 25);
+        Scene.Wait(3);
+        Assert.Equal(InteractionState.TakeGoods, InteractionScreenManager.Instance.interactionState);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(new[] { 3, 1, 1 }, Me.TradegoodsAmounts);
+        Assert.Equal("3", Scene.Find("PlayerMarketManager.tradegoodTexts.0").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal(1, Current.Data.GoodsDepots[0, 0]);
+    }
+
+    [Fact]
+    public void TheTurnIsUndoneAndASurrenderedSeatEndsTheGame()
+    {
+        StartLocalGame(true);
+        int workers = Me.Workers;
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(workers + 2, Me.Workers);
+        Do("call MainGameScreenManager.RevertToLastStadium");
+        Scene.Wait(3);
+        Assert.Equal(workers, Me.Workers);
+        Assert.True(Me.DiceAvailable.All(a => a));
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Scene.Wait(1);
+        Do("call YesNoActionPanelManager.DoAction1");
+        WaitForEnd();
+        Assert.True(Me.DroppedOut);
+        Assert.Equal(GamePhase.Ended, Current.Data.GamePhase);
+        Assert.Equal(Current.AiPlayers[0].ToString(), Current.Data.PlayerGuidsSorted.OrderBy(id => Current.Data.Players[id].DroppedOut).First().ToString());
+    }
+
+    [Fact]
+    public void TheEndScreenLeadsBackToTheMenu()
+    {
+        StartLocalGame(true);
+        GameLogicController.EndPhase(Current.Data, MessageManager.Instance);
+        WaitForEnd();
+        Assert.Equal(1f, EndScreenAlpha);
+        // Each row shows its player's final board.
+        Do("click EndGamePlayer.ShowMapButton#2");
+        Scene.Wait(10);
+        Assert.Equal(0f, EndScreenAlpha);
+        Assert.Equal(Current.Data.PlayerGuidsSorted.Single(id => Current.Data.Players[id].Score == float.Parse(Scene.Find("EndGamePlayer.Score#2").GetComponent<UnityEngine.UI.Text>().text)), PlayerInfoController.Instance.currentPlayer);
+        Do("call EndGameScreenController.ShowScore");
+        Scene.Wait(3);
+        Assert.Equal(1f, EndScreenAlpha);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(5);
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
+
+    [Fact]
+    public void TheGameIsLeftToTheMenu()
+    {
+        StartLocalGame(true);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
+
+    [Fact]
+    public void KnowledgeSixKeepsTheDepotsOpenAfterTheDiceAndBuysFromThem()
+    {
+        StartLocalGame(true);
+        Me.DiceAvailable = new[] { false, false };
+        var main = Scene.FindComponent("MainGameScreenManager");
+        main.GetType().GetField("EndTurn").SetValue(main, true);
+        Do("call MainGameScreenManager.InitTakeTile 0");
+        Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
+        Me.CollectedKnowledge.Add(6);
+        Me.Silverlings = 2;
+        var (depot, slot) = ReachableTile();
+        int tile = Current.Data.TileDepots[depot].TileIDs[slot];
+        Do("call MainGameScreenManager.InitTakeTile " + depot);
+        Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
+        Assert.True(InteractionScreenManager.Instance.BuyFromDepot);
+        Do("call InteractionScreenManager.SelectTile " + slot);
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(3);
+        Assert.Equal(tile, Me.TileIDsStorage[0]);
+        Assert.Equal(0, Me.Silverlings);
+    }
+}
