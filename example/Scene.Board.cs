@@ -11,6 +11,7 @@ public static partial class Scene
     static partial void ForBoard()
     {
         BoardOptions();
+        BoardNavigation();
     }
 
     /// <summary>Options: language toggles, animation speed, sound and music switches, the quit button.</summary>
@@ -52,6 +53,76 @@ public static partial class Scene
         // The quit prompt moves in and out and catches clicks while shown.
         BoardNeed<zfUGUITweener>(Get<YesNoActionPanelManager>().gameObject);
         BoardNeed<Image>(Get<YesNoActionPanelManager>().gameObject);
+    }
+
+    /// <summary>
+    /// Gamepad and keyboard navigation in the menu: the button hints, the options' focus chain, the
+    /// options tab button that hands focus into its panel, Tab between the options.
+    /// Setting: GAME_CONTROLLER=1 makes this a controller build (InputTypeHelper.EnableControllerInput).
+    /// </summary>
+    static void BoardNavigation()
+    {
+        var input = Get<InputTypeHelper>();
+        input.EnableControllerInput = Environment.GetEnvironmentVariable("GAME_CONTROLLER") == "1";
+        // The pointer rests mid-screen, as a desktop's does when the game starts; stick input takes over from it.
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+
+        var hint = BoardChild(input.canvas.gameObject, "ControllerTooltip");
+        hint.AddComponent<UnityEngine.UI.Extensions.TextPic>().text = "[LB] [RB] Switch tab  [A] Select  [B] Back";
+        var tooltip = hint.AddComponent<ControllerTooltip>();
+        tooltip.XboxIcons = new[] { BoardIcon("[LB]"), BoardIcon("[RB]"), BoardIcon("[A]"), BoardIcon("[B]") };
+        tooltip.SwitchIcons = new[] { BoardIcon("[L]"), BoardIcon("[R]"), BoardIcon("[B]"), BoardIcon("[A]") };
+        var pointerHint = BoardChild(input.canvas.gameObject, "HideWithController");
+        pointerHint.AddComponent<HideWithController>();
+        pointerHint.AddComponent<Text>().text = "Click to select";
+
+        var menu = Get<MenuManager>();
+        var options = menu.OptionsPanel;
+        options.AddComponent<TabSelect>();
+        string[] names = { "SetLanguage.English", "SetLanguage.German", "SpeedNormal", "SpeedFast" };
+        var items = new ControllerSelectable[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            var go = Find(names[i]);
+            items[i] = go.AddComponent<ControllerSelectable>();
+            // The focus frame: its placeholder child, shown while the toggle has focus.
+            var focus = go.AddComponent<ActivateOnFocus>();
+            focus.Focus.name = names[i] + ".Focus";
+            focus.Focus.SetActive(false);
+            items[i].Focus = focus;
+            // B leaves the options for the play tab, focus on its ranked button.
+            go.AddComponent<ActionOnCancel>().Action = () => { menu.PlayClicked(); NewGameManager._.SetFocus(); };
+        }
+        // A two by two grid: languages above, speeds below.
+        var grid = items[0].gameObject.AddComponent<ExplicitAngularSelection>();
+        grid.selectables = new[] { null, items[1], items[2], null };
+        items[1].SetNavigation(down: items[3], left: items[0]);
+        items[2].SetNavigation(up: items[0], right: items[3]);
+        items[3].SetNavigation(up: items[1], left: items[2]);
+        // The keyboard's Tab follows the toggles' own navigation.
+        var toggles = Array.ConvertAll(items, x => x.GetComponent<Selectable>());
+        for (int i = 0; i < toggles.Length; i++)
+        {
+            toggles[i].navigation = new Navigation { mode = Navigation.Mode.Explicit };
+            NavigationHelper.Set(toggles[i], right: i % 2 == 0 ? toggles[i + 1] : null, down: i < 2 ? toggles[i + 2] : null,
+                left: i % 2 == 1 ? toggles[i - 1] : null, up: i >= 2 ? toggles[i - 2] : null);
+        }
+
+        // The options tab of the menu's tab bar (behind the panels): a click or A opens the options and hands focus to the first toggle.
+        var tab = BoardChild(menu.gameObject, "OptionsTab");
+        tab.transform.SetAsFirstSibling();
+        tab.AddComponent<Button>().onClick.AddListener(menu.OptionsClicked);
+        tab.AddComponent<ControllerSelectable>();
+        var handOn = tab.AddComponent<SelectOnSubmit>();
+        UnityEngine.Object.DestroyImmediate(handOn.Selectable.gameObject);
+        handOn.Selectable = toggles[0];
+        BoardNeed<ControllerSelectable>(NewGameManager._.EnterRankedGameButton);
+        BoardNeed<ControllerSelectable>(NewGameManager._.ExitRankedGameButton);
+    }
+
+    static UnityEngine.UI.Extensions.TextPic.IconName BoardIcon(string name)
+    {
+        return new UnityEngine.UI.Extensions.TextPic.IconName { name = name, scale = Vector2.one };
     }
 
     static GameObject BoardChild(GameObject parent, string name)
