@@ -91,7 +91,12 @@ public static partial class Scene
             focus.Focus.SetActive(false);
             items[i].Focus = focus;
             // B leaves the options for the play tab, focus on its ranked button.
-            go.AddComponent<ActionOnCancel>().Action = () => { menu.PlayClicked(); NewGameManager._.SetFocus(); };
+            go.AddComponent<ActionOnCancel>().Action = () =>
+            {
+                FocusManager._.RevokeAllFocusInChildren(options);
+                menu.PlayClicked();
+                NewGameManager._.SetFocus();
+            };
         }
         // A two by two grid: languages above, speeds below.
         var grid = items[0].gameObject.AddComponent<ExplicitAngularSelection>();

@@ -1,5 +1,7 @@
 using I2.Loc;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class BoardTests : Play
@@ -72,5 +74,98 @@ public class BoardTests : Play
         Scene.Wait(1);
         Assert.False(Application.QuitRequested);
         Assert.False(YesNoActionPanelManager._.Active);
+    }
+
+    static bool Focused(string name)
+    {
+        return Shown(name + ".Focus") && EventSystem.current.currentSelectedGameObject == Scene.Find(name);
+    }
+
+    // Job 6: stick, A, B and bumpers in the menu of a controller build.
+    [Fact]
+    public void AControllerMovesFocusThroughTheOptionsSelectsAndLeaves()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("click OptionsTab");
+        Assert.True(Shown("MenuManager.OptionsPanel"));
+        Do("key Down");
+        Scene.Wait(0.2f);
+        Assert.True(Shown("ControllerTooltip"));
+        Assert.False(Shown("HideWithController"));
+        Assert.True(Focused("SpeedNormal"));
+        Do("key Right");
+        Scene.Wait(0.2f);
+        Assert.True(Focused("SpeedFast"));
+        Assert.False(Shown("SpeedNormal.Focus"));
+        Do("key JoystickButton0");
+        Assert.True(Scene.Find("SpeedFast").GetComponent<Toggle>().isOn);
+        Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);
+        Do("key JoystickButton1");
+        Scene.Wait(0.2f);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
+        Do("key RightBumper");
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+    }
+
+    [Fact]
+    public void FocusMovesToTheVisibleRankedButtonWhenTheFocusedOneHides()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("key Down");
+        NewGameManager._.SetFocus();
+        Scene.Wait(0.1f);
+        Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
+        NewGameManager._.EnterRankedClicked();
+        Scene.Wait(0.1f);
+        Assert.Equal(NewGameManager._.ExitRankedGameButton, EventSystem.current.currentSelectedGameObject);
+    }
+
+    [Fact]
+    public void AHigherPriorityRequestKeepsFocusUntilRevoked()
+    {
+        Scene.Wait(1);
+        var low = Scene.Find("SpeedNormal");
+        var high = Scene.Find("SetLanguage.German");
+        FocusManager._.RequestFocus(high, 1);
+        FocusManager._.RequestFocus(low);
+        Assert.Equal(high, FocusManager._.GetPrioritisedGameObject());
+        FocusManager._.RevokeFocus(high, 1);
+        Assert.Equal(low, FocusManager._.GetPrioritisedGameObject());
+    }
+
+    [Fact]
+    public void InPointerModeTabWalksTheTogglesAndTheStickTakesOver()
+    {
+        Scene.Wait(5);
+        Assert.True(InputTypeHelper._.PointerActive);
+        Do("call MenuManager.OptionsClicked");
+        Do("click SetLanguage.English");
+        Do("key Tab");
+        Assert.Equal(Scene.Find("SetLanguage.German"), EventSystem.current.currentSelectedGameObject);
+        Do("key Down");
+        Scene.Wait(0.1f);
+        Assert.False(InputTypeHelper._.PointerActive);
+        Assert.True(Shown("ControllerTooltip"));
+    }
+
+    [Fact]
+    public void SubmitClicksOnlyAnInteractableButton()
+    {
+        Scene.Wait(1);
+        int clicks = 0;
+        var button = new GameObject("Target").AddComponent<Button>();
+        button.onClick.AddListener(() => clicks++);
+        var go = new GameObject("Submit");
+        var submit = go.AddComponent<ClickButtonOnSubmit>();
+        submit.Button = button;
+        button.interactable = false;
+        EventSystem.Submit(go);
+        Assert.Equal(0, clicks);
+        submit.RequireInteractable = false;
+        EventSystem.Submit(go);
+        Assert.Equal(1, clicks);
     }
 }
