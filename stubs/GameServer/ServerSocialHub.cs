@@ -105,7 +105,9 @@ namespace GameServer
                 return true;
             }
             var request = new NotifyFriendRequest { SenderId = me.Id, SenderName = me.DisplayName, SenderPicture = me.ProfilePicUrl, GamePrefix = prefix };
-            s.Persist(s.ThreadOf(me.Id, otherId), me.Id, request);
+            var thread = s.ThreadOf(me.Id, otherId);
+            s.Persist(thread, me.Id, request);
+            me.ReadCounts[thread.ChatThreadId] = thread.ChatMessages.Count;
             s.Push(otherId, request);
             return true;
         }
@@ -150,8 +152,14 @@ namespace GameServer
                     reply.DisplayName = me.DisplayName;
                     return reply;
                 }
-                me.DisplayName = s.FreeName(name, me.Id);
-                reply.NameChanged = me.DisplayName != name;
+                if (s.FreeName(name, me.Id) != name)
+                {
+                    reply.ErrorCode = "taken";
+                    reply.DisplayName = me.DisplayName;
+                    return reply;
+                }
+                me.DisplayName = name;
+                reply.NameChanged = name != signal.DisplayName;
             }
             if (!string.IsNullOrEmpty(signal.ProfilePicUrl)) me.ProfilePicUrl = signal.ProfilePicUrl;
             reply.Done = true;

@@ -1,0 +1,470 @@
+using System;
+using System.Linq;
+using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
+using ddNet.BaseLogic.Shared;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.BaseLogic.Net;
+using ddNet.Logic.Base.ddNetMessaging;
+using ddNetAccountServices;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AccountTests : Play
+{
+    static string NewEmail()
+    {
+        return "p" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.com";
+    }
+
+    /// <summary>Registers an account with an e-mail address and password; resolves with the server's reply.</summary>
+    static SessionInfo SignIn(string email, string password)
+    {
+        SessionInfo session = null;
+        AccountService.Login(new LoginSignal { Email = email, Password = password, DisplayName = "Mailer" }).Done(s => session = s);
+        Scene.Wait(0.1f);
+        return session;
+    }
+
+    static void TypeAddress(string email)
+    {
+        var parts = email.Split('@', '.');
+        Do("type ResetPasswordManager.EmailTextField1 " + parts[0]);
+        Do("type ResetPasswordManager.EmailTextField2 " + parts[1]);
+        Do("type ResetPasswordManager.EmailTextField3 " + parts[2]);
+    }
+
+    static void TypeCode(string code, string password, string repeat)
+    {
+        Do("type ResetPasswordManager.CodeTextField " + code);
+        Do("type ResetPasswordManager.PasswordTextField " + password);
+        Do("type ResetPasswordManager.RepeatTextField " + repeat);
+    }
+
+    static bool Red(string label)
+    {
+        return Scene.Find(label).GetComponent<Text>().color == Color.red;
+    }
+
+    [Fact]
+    public void AForgottenPasswordIsResetWithTheMailedCode()
+    {
+        var email = NewEmail();
+        SignIn(email, "old");
+        ResetPasswordManager.Instance.Init(() => { });
+        TypeAddress(email);
+        Do("call ResetPasswordManager.RequestCode");
+        Scene.Wait(0.5f);
+        Assert.True(ResetPasswordManager.Instance.Shown);
+        var code = GameServer.Server.State.Mailbox[email].Last().Split(' ').Last();
+        TypeCode(code, "new", "new");
+        Do("call ResetPasswordManager.ResetPassword");
+        Scene.Wait(0.5f);
+        Assert.True(LoginPanel.Instance.Shown);
+        Assert.Null(SignIn(email, "old"));
+        Assert.NotNull(SignIn(email, "new"));
+    }
+
+    [Fact]
+    public void AMalformedAddressIsMarkedAndNoCodeIsRequested()
+    {
+        ResetPasswordManager.Instance.Init(() => { });
+        Do("type ResetPasswordManager.EmailTextField1 a@b");
+        Do("call ResetPasswordManager.RequestCode");
+        Scene.Wait(0.5f);
+        Assert.True(Red("ResetPasswordManager.EmailLabel"));
+        Assert.True(ResetPasswordManager.Instance.Shown);
+        Assert.False(LoadingBlockerManager.Instance.Shown);
+    }
+
+    [Fact]
+    public void AnEmptyCodeAndPasswordsThatDifferAreMarked()
+    {
+        ResetPasswordManager.Instance.Init(() => { });
+        TypeAddress(NewEmail());
+        TypeCode("", "one", "two");
+        Do("call ResetPasswordManager.ResetPassword");
+        Assert.True(Red("ResetPasswordManager.CodeLabel"));
+        Assert.False(Red("ResetPasswordManager.PasswordLabel"));
+        Assert.True(Red("ResetPasswordManager.RepeatLabel"));
+        Assert.True(ResetPasswordManager.Instance.Shown);
+    }
+
+    [Fact]
+    public void AWrongCodeIsRefusedByTheServer()
+    {
+        var email = NewEmail();
+        SignIn(email, "old");
+        ResetPasswordManager.Instance.Init(() => { });
+        TypeAddress(email);
+        Do("call ResetPasswordManager.RequestCode");
+        Scene.Wait(0.5f);
+        var code = GameServer.Server.State.Mailbox[email].Last().Split(' ').Last();
+        TypeCode(code == "123456" ? "654321" : "123456", "new", "new");
+        Do("call ResetPasswordManager.ResetPassword");
+        Scene.Wait(0.5f);
+        Assert.Equal("The code is not valid.", LoadingBlockerManager.Instance.MessageText.text);
+        Do("click LoadingBlockerManager.Button");
+        Assert.True(ResetPasswordManager.Instance.Shown);
+        Assert.NotNull(SignIn(email, "old"));
+    }
+
+    // ---- profile, friends, ranking ----
+
+    static string NewName(string start)
+    {
+        return start + Guid.NewGuid().ToString("N").Substring(0, 6);
+    }
+
+    /// <summary>Another player's account, signed in on its own (not this client's) session.</summary>
+    static SessionInfo Other(string name)
+    {
+        SessionInfo session = null;
+        AccountService.Login(new LoginSignal { DisplayName = name }).Done(s => session = s);
+        Scene.Wait(0.1f);
+        return session;
+    }
+
+    /// <summary>Sends the calls that the action makes with the other player's session.</summary>
+    static void As(SessionInfo other, Action action)
+    {
+        var mine = ServerConnection.Token;
+        ServerConnection.Token = other.Token;
+        action();
+        ServerConnection.Token = mine;
+        Scene.Wait(0.2f);
+    }
+
+    static ServerAccount Me()
+    {
+        return Server.State.Accounts[AccountInformationHolder.Instance.Id];
+    }
+
+    static void OpenProfile()
+    {
+        Scene.Wait(3);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(1);
+    }
+
+    static string Input(string name)
+    {
+        return Scene.Find(name).GetComponent<InputField>().text;
+    }
+
+    static string Label(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void TheOwnProfileShowsItsStatisticsAndRating()
+    {
+        OpenProfile();
+        var stats = Me().StatisticsFor("bvb");
+        stats.Elo = 1234; stats.Played = 5; stats.Won = 3; stats.Lost = 2;
+        Do("call ProfileManager.StatisticsClicked");
+        Do("call ProfileManager.RankingClicked");
+        Scene.Wait(0.5f);
+        Assert.Equal(Me().DisplayName, Input("ProfileManager.NameInputField"));
+        Assert.Equal("1234", Label("ProfileManager.ELOText"));
+        Assert.Equal("3", Label("ProfileManager.GamesWonText"));
+        Assert.Equal("5", BVBStatisticsManager.Instance.Statistics.PlayedMatches.ToString());
+        Assert.Equal("Online now", Label("ProfileManager.LastOnlineData"));
+        Assert.True(Shown("ProfileManager.RankImages3"));
+        Assert.False(Shown("ProfileManager.RankImages1"));
+    }
+
+    [Fact]
+    public void TheNameAndPictureAreChanged()
+    {
+        OpenProfile();
+        var name = NewName("Neo");
+        Do("type ProfileManager.NameInputField " + name);
+        Do("call ProfileManager.ImageChosen bvb_3");
+        Scene.Wait(0.5f);
+        Assert.Equal(name, Me().DisplayName);
+        Assert.Equal("bvb_3", Me().ProfilePicUrl);
+        Assert.Equal("bvb_3", ProfileManager.Instance.ProfileImage.texture.name);
+        Assert.False(LoadingBlockerManager.Instance.Shown);
+    }
+
+    [Fact]
+    public void ANameAlreadyTakenIsRefused()
+    {
+        var taken = Other(NewName("Taken")).DisplayName;
+        OpenProfile();
+        var mine = Me().DisplayName;
+        Do("type ProfileManager.NameInputField " + taken);
+        Scene.Wait(0.5f);
+        Assert.Equal("This name is already taken.", LoadingBlockerManager.Instance.MessageText.text);
+        Assert.Equal(mine, Input("ProfileManager.NameInputField"));
+        Assert.Equal(mine, Me().DisplayName);
+    }
+
+    [Fact]
+    public void TheProfileIsDeletedAfterTwoConfirmations()
+    {
+        OpenProfile();
+        var id = Me().Id;
+        Do("call ProfileManager.DeleteProfile");
+        Do("call YesNoActionPanelManager.DoAction1");
+        Scene.Wait(0.5f);
+        Assert.True(Server.State.Accounts.ContainsKey(id));
+        Do("call YesNoActionPanelManager.DoAction1");
+        Scene.Wait(0.5f);
+        Assert.False(Server.State.Accounts.ContainsKey(id));
+        Assert.Null(ServerConnection.Token);
+    }
+
+    [Fact]
+    public void ALeaderboardRowOpensThatPlayersProfile()
+    {
+        var best = Other(NewName("Best"));
+        Server.State.Accounts[best.AccountId].StatisticsFor("bvb").Elo = 9000 + Server.State.Accounts.Count;
+        OpenProfile();
+        Do("call ProfileManager.RankingClicked");
+        Scene.Wait(0.5f);
+        Assert.Equal(best.DisplayName, Scene.Find("RankingManager.Top10Ranks0").GetComponent<RankData>().NameText.text);
+        Do("click RankingManager.Top10Ranks0");
+        Scene.Wait(0.5f);
+        Assert.Equal(best.AccountId, ProfileManager.Instance.ID);
+        Assert.Equal(best.DisplayName, Input("ProfileManager.NameInputField"));
+        Assert.True(Shown("ProfileManager.AddButton"));
+    }
+
+    [Fact]
+    public void AFoundPlayerIsAddedAndAcceptsAndThenRemovesTheFriendship()
+    {
+        var friend = Other(NewName("Pal"));
+        OpenProfile();
+        Do("type ProfileManager.SearchInputField " + friend.DisplayName);
+        Scene.Wait(0.5f);
+        Do("click ProfileSmallButton(Clone)");
+        Scene.Wait(0.5f);
+        Assert.Equal(friend.AccountId, ProfileManager.Instance.ID);
+        Do("call ProfileManager.AddFriendClicked");
+        Scene.Wait(0.5f);
+        Assert.Equal(friend.DisplayName + " (Pending Reply)", Scene.Find("ProfileSmallButton(Clone)").GetComponent<ProfileSmallButton>().Name.text);
+        var me = Me().Id;
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.AnswerFriendRequest(new AnswerFriendRequestSignal(true, false, me)));
+        Scene.Wait(1);
+        Assert.Equal(friend.DisplayName, Scene.Find("ProfileSmallButton(Clone)").GetComponent<ProfileSmallButton>().Name.text);
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.RemoveFriend(new GuidSignal(me)));
+        Scene.Wait(1);
+        Assert.Empty(Me().Friends);
+        Assert.True(Shown("ProfileManager.InfoFriends"));
+    }
+
+    [Fact]
+    public void AFriendRequestIsAcceptedOrRejected()
+    {
+        var first = Other(NewName("Ann"));
+        var second = Other(NewName("Bob"));
+        OpenProfile();
+        var me = Me().Id;
+        foreach (var other in new[] { first, second })
+            As(other, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        ProfileManager.Instance.LoadOwnProfile();
+        Scene.Wait(0.5f);
+        Do("click ProfileSmallButton(Clone)");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ProfileManager.AcceptButton"));
+        var asked = ProfileManager.Instance.ID;
+        Do("call ProfileManager.AcceptFriendship");
+        Scene.Wait(0.5f);
+        Assert.True(Me().Friends[asked].AcceptedSelf && Me().Friends[asked].AcceptedOther);
+        var rest = asked == first.AccountId ? second.AccountId : first.AccountId;
+        ProfileManager.Instance.Init(Server.State.Accounts[rest].Info(), false, false, true);
+        Do("call ProfileManager.RejectFriendship");
+        Scene.Wait(0.5f);
+        Assert.False(Me().Friends.ContainsKey(rest));
+        Assert.Contains(Server.State.Accounts[rest].Outbox, m => m.Type == typeof(NotifyFriendRequestAnswer).FullName);
+    }
+
+    // ---- chat ----
+
+    static void Say(SessionInfo from, Guid to, string text)
+    {
+        As(from, () => Assets._DDNetLibs.Net.Net.Social.ChatToUser(new ChatToUserSignal(to, new ChatThreadMessage { Message = text })));
+    }
+
+    static string[] Lines()
+    {
+        return ChatThreadsManager.Instance.MessagesContent.GetComponentsInChildren<ChatElement>().Select(e => e.MessageText.text).ToArray();
+    }
+
+    [Fact]
+    public void AChatWithAFriendIsReadAnsweredAndKeptUpToDate()
+    {
+        var friend = Other(NewName("Chatty"));
+        OpenProfile();
+        var me = Me().Id;
+        Say(friend, me, "hi");
+        Scene.Wait(1);
+        Assert.Equal("New message", NotificationsManager.Instance.Text.text);
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
+        Assert.True(Shown("MenuManager.NewChatMessageIndicator"));
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(0.5f);
+        Assert.False(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
+        Assert.Equal(new[] { "hi" }, Lines());
+        Do("type ChatThreadsManager.MessageInputField hello");
+        Say(friend, me, "how are you");
+        Scene.Wait(1);
+        Assert.Equal(new[] { "hi", "hello", "how are you" }, Lines());
+        var thread = Server.State.ThreadOf(me, friend.AccountId);
+        Assert.Equal(3, thread.ChatMessages.Count);
+        Assert.Equal(2, Me().ReadCounts[thread.ChatThreadId]);
+    }
+
+    [Fact]
+    public void AFriendRequestInTheThreadIsAccepted()
+    {
+        var friend = Other(NewName("Asker"));
+        OpenProfile();
+        var me = Me().Id;
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(0.5f);
+        Assert.Equal(friend.DisplayName + " wants to be your friend", Scene.Find("FriendNotification.MessageText").GetComponent<Text>().text);
+        Do("click FriendNotification.AcceptButton");
+        Scene.Wait(0.5f);
+        Assert.True(Me().Friends[friend.AccountId].AcceptedSelf);
+        Assert.True(Server.State.Accounts[friend.AccountId].Friends[me].AcceptedOther);
+    }
+
+    // ---- privacy, achievements, account merge ----
+
+    [Fact]
+    public void ThePrivacyPolicyEulaAndTermsAreSignedOnceAllAreTicked()
+    {
+        OpenProfile();
+        Do("call PrivacySignerManager.Init true true true");
+        Do("click PrivacySignerManager.EulaToggle");
+        Do("click PrivacySignerManager.PrivacyToggle");
+        Do("click PrivacySignerManager.AcceptButton");
+        Scene.Wait(0.5f);
+        Assert.False(Me().PrivacySigned);
+        Do("click PrivacySignerManager.TermsOfUseToggle");
+        Do("click PrivacySignerManager.AcceptButton");
+        Scene.Wait(0.5f);
+        Assert.True(Me().PrivacySigned);
+    }
+
+    [Fact]
+    public void TheAchievementsListShowsTheEarnedOnes()
+    {
+        OpenProfile();
+        Server.State.Award(Me(), "bvb", "WinOnlineGame");
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(1);
+        Assert.True(Shown("Achievement.WinOnlineGame.Unlocked"));
+        Assert.False(Shown("Achievement.WinOnlineGame.Locked"));
+        Assert.True(Shown("Achievement.PlayOnlineGame.Locked"));
+    }
+
+    [Fact]
+    public void TheAccountMergeInfoNamesTheAccountAndItsKey()
+    {
+        OpenProfile();
+        MergeKeySetReplyHolder reply = new MergeKeySetReplyHolder();
+        _DDNetSharedScripts.Helpers.NetHelpers.AccountMergeInfos().Done(r => reply.Value = r);
+        Scene.Wait(0.5f);
+        Assert.Equal(Me().DisplayName, reply.Value.AccountMergeKeySet.AccountName);
+        Assert.Equal(Me().MergeKey, reply.Value.AccountMergeKeySet.Key);
+        Assert.Equal(8, reply.Value.AccountMergeKeySet.Key.Length);
+    }
+
+    class MergeKeySetReplyHolder
+    {
+        public ddNet.BaseLogic.ddNetApiCommands.Replys.MergeKeySetReply Value;
+    }
+
+    [Fact]
+    public void InGameChatIsSentToTheGameAndMarkedWhileTheChatIsHidden()
+    {
+        var other = Other(NewName("Rival"));
+        OpenProfile();
+        var me = Me();
+        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
+        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(0.5f);
+        var game = Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
+        GameChatManager.Instance.Setup(me.DisplayName, game.Id, 0, true, me.Id);
+        Do("type GameChatManager.InputField gg");
+        Scene.Wait(0.5f);
+        Assert.Equal("gg", game.Chat.ChatMessages.Single().Message);
+        Assert.Equal(me.DisplayName + ": gg", GameChatManager.Instance.ContentTransform.GetComponentInChildren<GameChatElement>().ContentText.text);
+        GameChatManager.Instance.AddChat("wp", 1, other.DisplayName, true);
+        Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
+    }
+
+    [Fact]
+    public void AnAwardEarnedInAGameTakesItsSlotAfterThePopUp()
+    {
+        var players = new System.Collections.Generic.List<ddNet.Logic.BVB.Model.Player> { new ddNet.Logic.BVB.Model.Player(Guid.NewGuid(), "A", null), new ddNet.Logic.BVB.Model.Player(Guid.NewGuid(), "B", null) };
+        var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.LocalGame, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
+        var second = game.Players[game.PlayerGuidsSorted[1]];
+        game.CompletionBonuses[0].Add(game.PlayerGuidsSorted[0]);
+        AwardManager.Instance.Init();
+        AwardManager.Instance.UpdateData(second, game);
+        var slot = Scene.Find("AwardManager.awardSlots1").GetComponent<SpriteRenderer>();
+        Assert.Equal("AwardBig1", slot.sprite.name);
+        second.BigBonuses.Add(ddNet.Logic.BVB.Model.FieldColor.Mine);
+        game.CompletionBonuses[2].Add(second.Id);
+        bool done = false;
+        AwardManager.Instance.AddAward(ddNet.Logic.BVB.Model.FieldColor.Mine, game, true, second.Id).Done(() => done = true);
+        Scene.Wait(0.1f);
+        Assert.Equal(Color.blue, Scene.Find("AwardManager.info").GetComponentsInChildren<Image>(true).First(i => i.name == "AwardInfo.banner").color);
+        Scene.Wait(5);
+        Assert.True(done);
+        Assert.Equal("AwardBig2", Scene.Find("AwardManager.awardSlots2").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
+    }
+
+    [Fact]
+    public void ThePlayersCardInAGameShowsTheirStatisticsAndSendsAFriendRequest()
+    {
+        var other = Other(NewName("Card"));
+        Server.State.Accounts[other.AccountId].StatisticsFor("bvb").Won = 4;
+        OpenProfile();
+        Do("call BVBSmallProfileManager.Init false false " + other.AccountId + " " + other.DisplayName + " bvb_1 false true false");
+        Scene.Wait(0.5f);
+        Assert.Equal("4", Label("BVBSmallProfileManager.GamesWonText"));
+        Assert.True(Shown("BVBSmallProfileManager.RankImages1"));
+        Assert.True(Shown("BVBSmallProfileManager.AddButtonIcon"));
+        Do("call BVBSmallProfileManager.AddFriendClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Me().Friends[other.AccountId].AcceptedSelf);
+    }
+
+    [Fact]
+    public void TheCardsOfAnOnlineGameShowEachPlayer()
+    {
+        var other = Other(NewName("Seat"));
+        Server.State.Accounts[other.AccountId].StatisticsFor("bvb").Played = 7;
+        OpenProfile();
+        var me = Me();
+        var players = new System.Collections.Generic.List<ddNet.Logic.BVB.Model.Player> { new ddNet.Logic.BVB.Model.Player(me.Id, me.DisplayName, null), new ddNet.Logic.BVB.Model.Player(other.AccountId, other.DisplayName, "bvb_4") };
+        var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.TurnBasedPvP, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
+        GameHolder.Instance.Games[game.Id] = new GameData<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics> { Data = game, LocalPlayers = { me.Id } };
+        GameHolder.Instance.CurrentGameGuid = game.Id;
+        Do("call AllSmallProfilesManager.UpdateData");
+        Scene.Wait(0.5f);
+        var card = AllSmallProfilesManager.Instance.SmallProfiles[1];
+        Assert.Equal(other.DisplayName, card.Name.text);
+        Assert.Equal("7", card.GamesPlayedText.text);
+        Assert.Equal("bvb_4", card.ProfileImage.texture.name);
+        Assert.True(card.AddButton.interactable);
+        Assert.False(AllSmallProfilesManager.Instance.SmallProfiles[0].AddButton.interactable);
+        Assert.False(Shown("AllSmallProfilesManager.SmallProfiles2"));
+    }
+}
