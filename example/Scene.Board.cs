@@ -12,6 +12,57 @@ public static partial class Scene
     {
         BoardOptions();
         BoardNavigation();
+        BoardViews();
+    }
+
+    /// <summary>
+    /// The game screen's views: a click on a player's panel views that player's board (their own
+    /// panel brings the view back), the back-to-my-map button, the map's rotate and reset buttons,
+    /// the help/history buttons, the cameras.
+    /// </summary>
+    static void BoardViews()
+    {
+        var info = Get<PlayerInfoController>();
+        foreach (var panel in info.GetComponentsInChildren<PlayerInfo>(true))
+            BoardNeed<Button>(panel.gameObject).onClick.AddListener(panel.ClickPlayer);
+        BoardChild(info.gameObject, "BackToMyMapButton").AddComponent<BackToMyMapButton>();
+
+        var rotate = Get<RotateMapController>();
+        foreach (var kind in new[] { "CW", "CCW", "Reset" })
+        {
+            var button = BoardChild(rotate.gameObject, "RotateMapButton." + kind).AddComponent<RotateMapButton>();
+            typeof(RotateMapButton).GetField(kind == "Reset" ? "Reset" : "CW", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, kind != "CCW");
+        }
+
+        // The main camera frames the board for the screen's aspect; the map camera zooms.
+        var camera = Camera.main != null ? Camera.main.gameObject : null;
+        if (camera != null && camera.GetComponent<CameraController>() == null)
+        {
+            var framing = camera.AddComponent<CameraController>();
+            framing.wideScreen = Get<WideScreenScaleController>();
+            framing.CamPos169 = new Vector3(41, 112, -122);
+            framing.CamPos43 = new Vector3(56, 157, -170);
+        }
+        var mapCamera = BoardChild(rotate.gameObject, "OrthographicCameraController");
+        mapCamera.AddComponent<Camera>().orthographic = true;
+        mapCamera.AddComponent<OrthographicCameraController>();
+
+        // The game screen's layers follow the screen's aspect; the label over the board follows the board.
+        var wide = Get<WideScreenScaleController>();
+        var ui = BoardChild(wide.gameObject, "FullScreenUI");
+        ((RectTransform)ui.transform).sizeDelta = new Vector2(1920, 1080);
+        ui.AddComponent<FullScreenUI>().wideScreen = wide;
+        var layer = BoardChild(ui, "FullScreenUILayer");
+        layer.transform.localPosition = new Vector3(0, 0, 100);
+        layer.AddComponent<FullScreenUILayer>().wideScreen = wide;
+        BoardChild(ui, "ScaleAxisHelper").AddComponent<ScaleAxisHelper>().wideScreen = wide;
+        var label = BoardChild(ui, "Follow3dObject");
+        BoardChild(label, "Follow3dObject.Label");
+        var follow = label.AddComponent<Follow3dObject>();
+        follow.ObjectToFollow = Find("RotateMapController.mapTransform").transform;
+        follow.ObjectCanvas = ui.AddComponent<Canvas>();
+        UnityEngine.Object.DestroyImmediate(Find("Follow3dObject.ObjectToFollow"));
+        UnityEngine.Object.DestroyImmediate(Find("Follow3dObject.ObjectCanvas"));
     }
 
     /// <summary>Options: language toggles, animation speed, sound and music switches, the quit button.</summary>

@@ -157,6 +157,9 @@ public static partial class Scene
         foreach (var f in go.GetComponents<InputField>()) sb.Append(" input=\"").Append(f.text).Append('"');
         foreach (var s in go.GetComponents<Selectable>()) sb.Append(" interactable=").Append(s.interactable);
         foreach (var t in go.GetComponents<Toggle>()) sb.Append(" isOn=").Append(t.isOn);
+        // How the board and the cameras are turned and framed.
+        if (go.transform.localEulerAngles != Vector3.zero) sb.Append(" rotation=").Append(go.transform.localEulerAngles);
+        foreach (var c in go.GetComponents<Camera>()) sb.Append(c.orthographic ? " size=" + c.orthographicSize : " position=" + go.transform.localPosition);
         sb.Append('\n');
         if (go.activeSelf || depth == 0)
             foreach (Transform child in go.transform) sb.Append(Show(child.gameObject, depth + 1));

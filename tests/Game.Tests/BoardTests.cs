@@ -168,4 +168,54 @@ public class BoardTests : Play
         EventSystem.Submit(go);
         Assert.Equal(1, clicks);
     }
+
+    static float MapAngle { get { return Scene.Find("RotateMapController.mapTransform").transform.localEulerAngles.y; } }
+
+    // Job 4: the board turns one step each way and back; cameras and layers follow the screen.
+    [Fact]
+    public void TheBoardTurnsResetsAndTheViewsFollowTheScreen()
+    {
+        Scene.Wait(5);
+        Do("click RotateMapButton.CW");
+        Scene.Wait(3);
+        Assert.Equal(60f, MapAngle, 1);
+        Do("click RotateMapButton.CCW");
+        Scene.Wait(3);
+        Do("click RotateMapButton.CCW");
+        Scene.Wait(3);
+        Assert.Equal(300f, MapAngle, 1);
+        Do("click RotateMapButton.Reset");
+        Scene.Wait(3);
+        Assert.Equal(0f, Mathf.DeltaAngle(0f, MapAngle), 1);
+        Do("call OrthographicCameraController.Zoom 0.5");
+        var map = Scene.Find("OrthographicCameraController").GetComponent<Camera>();
+        Assert.Equal(17.76846f * 1080 / 1920 * 0.5f, map.orthographicSize, 3);
+        try
+        {
+            Screen.width = 1024;
+            Screen.height = 768;
+            Scene.Wait(0.1f);
+            Assert.Equal(new Vector3(56, 157, -170), Camera.main.transform.localPosition);
+            Assert.Equal(17.76846f * 768 / 1024 * 0.5f, map.orthographicSize, 3);
+            Assert.Equal(1024f / 768 / 2.8f, Scene.Find("FullScreenUI").transform.localScale.x, 3);
+            Assert.Equal(-258f / (1024f / 768), Scene.Find("ScaleAxisHelper").transform.localPosition.z, 2);
+        }
+        finally
+        {
+            Screen.width = 1920;
+            Screen.height = 1080;
+        }
+    }
+
+    [Fact]
+    public void AClickIsRefusedWhileTheBoardStillTurns()
+    {
+        Scene.Wait(5);
+        Do("click RotateMapButton.CW");
+        Scene.Wait(0.5f);
+        Assert.True(RotateMapController._.Rotating);
+        Do("click RotateMapButton.CW");
+        Scene.Wait(3);
+        Assert.Equal(60f, MapAngle, 1);
+    }
 }
