@@ -12,7 +12,75 @@ public static partial class Scene
     {
         BoardOptions();
         BoardNavigation();
+        BoardHistory();
         BoardViews();
+        BoardTileInfo();
+    }
+
+    /// <summary>
+    /// The round history: a panel per seat (made like the game screen's player panels), the round
+    /// slider that picks the round shown, the close button.
+    /// </summary>
+    static void BoardHistory()
+    {
+        var history = Get<HistoryManager>();
+        const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        BoardNeed<zfUGUITweener>(history.gameObject);
+        var panel = (PlayerInfo)typeof(PlayerInfoController).GetField("localPlayerInfo", own).GetValue(Get<PlayerInfoController>());
+        var seats = new PlayerInfo[4];
+        for (int i = 0; i < seats.Length; i++)
+        {
+            seats[i] = UnityEngine.Object.Instantiate(panel, history.transform);
+            seats[i].name = "HistoryManager.playerInfos." + i;
+        }
+        typeof(HistoryManager).GetField("playerInfos", own).SetValue(history, seats);
+        history.roundSlider.wholeNumbers = true;
+        history.roundSlider.onValueChanged.AddListener(value => history.OnRoundSliderChanged());
+        BoardChild(history.gameObject, "HistoryManager.Close").AddComponent<Button>().onClick.AddListener(history.Hide);
+    }
+
+    /// <summary>
+    /// The tile information panel: its copies-left counters each in their own frame, the glossary
+    /// of tiles, the animal pools, its close button; the help overlay and the help/history buttons.
+    /// </summary>
+    static void BoardTileInfo()
+    {
+        var tileInfo = Get<TileInfoController>();
+        const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        foreach (var counter in new[] { "ressourceText", "blackRessourceText" })
+        {
+            var text = (Text)typeof(TileInfoController).GetField(counter, own).GetValue(tileInfo);
+            text.transform.SetParent(BoardChild(tileInfo.gameObject, "TileInfoController." + counter + ".Frame").transform, false);
+        }
+        var content = (RectTransform)typeof(TileInfoController).GetField("GlossarContent", own).GetValue(tileInfo);
+        var glossary = new TileInfoButton[ddNet.Logic.BVB.BaseData.BoardData.Tiles.Length];
+        for (int i = 0; i < glossary.Length; i++)
+        {
+            glossary[i] = BoardChild(content.gameObject, "TileInfoButton.Glossary." + i).AddComponent<TileInfoButton>();
+            glossary[i].leftClick = true;
+            glossary[i].Setup(i);
+        }
+        typeof(TileInfoController).GetField("glossar", own).SetValue(tileInfo, glossary);
+        var animals = (CanvasGroup)typeof(TileInfoController).GetField("animalInfo", own).GetValue(tileInfo);
+        var pools = new AnimalPool[4];
+        for (int i = 0; i < pools.Length; i++)
+        {
+            var animal = (ddNet.Logic.BVB.Model.AnimalType)(i + 1);
+            pools[i] = BoardChild(animals.gameObject, "AnimalPool." + animal).AddComponent<AnimalPool>();
+            typeof(AnimalPool).GetField("type", own).SetValue(pools[i], animal);
+            foreach (Transform counter in pools[i].transform) counter.name = counter.name.Replace("AnimalPool.", "AnimalPool." + animal + ".");
+        }
+        typeof(TileInfoController).GetField("animalPools", own).SetValue(tileInfo, pools);
+        BoardChild(tileInfo.gameObject, "TileInfoController.Close").AddComponent<Button>().onClick.AddListener(tileInfo.Hide);
+
+        var help = Get<HelpOverlay>();
+        BoardNeed<Button>(Find("MainGameScreenManager.helpOverlayButton")).onClick.AddListener(help.Show);
+        BoardChild(help.gameObject, "HelpOverlay.Close").AddComponent<Button>().onClick.AddListener(help.Hide);
+        foreach (var kind in new[] { MetaButtonTrigger.ButtonType.Help, MetaButtonTrigger.ButtonType.History, MetaButtonTrigger.ButtonType.Undo })
+        {
+            var trigger = BoardChild(Find("MainGameScreenManager"), "MetaButtonTrigger." + kind).AddComponent<MetaButtonTrigger>();
+            typeof(MetaButtonTrigger).GetField("type", own).SetValue(trigger, kind);
+        }
     }
 
     /// <summary>

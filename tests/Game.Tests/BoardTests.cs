@@ -1,3 +1,4 @@
+using System.Linq;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -217,5 +218,111 @@ public class BoardTests : Play
         Do("click RotateMapButton.CW");
         Scene.Wait(3);
         Assert.Equal(60f, MapAngle, 1);
+    }
+
+    static object GameScreen(string name)
+    {
+        var main = Scene.FindComponent("MainGameScreenManager");
+        return main.GetType().GetProperty(name).GetValue(main);
+    }
+
+    static void SetScreen(string name, object value)
+    {
+        var main = Scene.FindComponent("MainGameScreenManager");
+        main.GetType().GetProperty(name).SetValue(main, value);
+    }
+
+    /// <summary>A local game against the computer, up to the local player's first action.</summary>
+    static GameData<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics> StartLocalGame()
+    {
+        Scene.Wait(5);
+        foreach (var line in new[] { "call OptionsManager.SetSpeed 1", "call BVBNewGameManager.LocalClicked", "wait 1", "click BVBNewGameManager.PlayerContainer/1", "wait 1",
+            "call BVBNewGameManager.PlayClicked", "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "call MapSelectionController.SelectField 24",
+            "call MapSelectionController.Confirm", "wait 3", "call EndTurnButton.EndTurn" })
+            Do(line);
+        var game = GameHolder.Instance.GetCurrentGameData();
+        for (int i = 0; i < 60 && !(bool)GameScreen("AllowGameAction"); i++)
+            Scene.Wait(1);
+        Assert.True((bool)GameScreen("AllowGameAction"), game.Data.GamePhase + " " + game.Data.CurrentPlayer + " " + string.Join(",", game.LocalPlayers) + " " + string.Join("; ", EngineLoop.Errors.Select(e => e.Message)));
+        return game;
+    }
+
+    static string Text(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    // Job 1: another player's board and back.
+    [Fact]
+    public void APlayersPanelShowsTheirBoardAndTheOwnPanelComesBack()
+    {
+        var game = StartLocalGame();
+        var other = game.Data.Players.Values.First(p => p.Id != game.LocalPlayers[0]);
+        Do("click PlayerInfoController.playerInfo0");
+        Scene.Wait(3);
+        Assert.True(PlayerInfoController._.ViewOtherPlayer);
+        Assert.False((bool)GameScreen("AllowGameAction"));
+        Assert.Equal(other.Name, Text("CallToActionController.callToActionText"));
+        Do("click PlayerInfoController.localPlayerInfo");
+        Scene.Wait(3);
+        Assert.False(PlayerInfoController._.ViewOtherPlayer);
+        Assert.True((bool)GameScreen("AllowGameAction"));
+        PlayerInfoController._.SwitchToPlayer(other.Id, game.Data);
+        Scene.Wait(3);
+        Assert.Equal(other.Id, PlayerInfoController._.currentPlayer);
+        Assert.Contains("PlayerName [active] text=\"" + other.Name, Scene.Show(Scene.Find("PlayerInfoController.localPlayerInfo")));
+    }
+
+    // Job 2: a tile's information with the copies left, the glossary, the help overlay.
+    [Fact]
+    public void TileInformationShowsCopiesLeftAndTheGlossaryLeadsOn()
+    {
+        var game = StartLocalGame();
+        Do("call TileInfoController.ShowTileInfo 6");
+        Scene.Wait(1);
+        Assert.Equal("TileTitle_" + game.Data.AllTiles[6].Color + "_" + game.Data.AllTiles[6].BuildingType, Text("TileInfoController.Title"));
+        Assert.Equal(game.Data.BuildingTilePool.Count(t => t == 6).ToString(), Text("TileInfoController.ressourceText"));
+        Assert.Equal(game.Data.BlackTilePool.Count(t => t == 14).ToString(), Text("TileInfoController.blackRessourceText"));
+        Do("click TileInfoButton.Glossary.55");
+        Scene.Wait(1);
+        Assert.False(Shown("TileInfoController.ressourceText"));
+        Assert.Equal(game.Data.PastureTilePool.Count(t => t == 58).ToString(), Text("AnimalPool.Cow.pool3"));
+        Do("click TileInfoController.Close");
+        Scene.Wait(1);
+        Assert.False(Scene.Find("TileInfoController.canvas").GetComponent<CanvasGroup>().interactable);
+        Do("click MainGameScreenManager.helpOverlayButton");
+        Scene.Wait(1);
+        Assert.Equal(1f, Scene.Find("HelpOverlay.canvas").GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void ATileClickIsRefusedWhileTheBoardTurnsUnlessTheTutorialAsksForIt()
+    {
+        StartLocalGame();
+        Do("click RotateMapButton.CW");
+        Do("call TileInfoController.ShowTileInfo 6");
+        Scene.Wait(0.5f);
+        Assert.Equal("", Text("TileInfoController.Title"));
+        SetScreen("Tutorial", 1);
+        SetScreen("TutorialStep", 4);
+        Do("call TileInfoController.ShowTileInfo 6");
+        Assert.NotEqual("", Text("TileInfoController.Title"));
+    }
+
+    // Job 3: the round history.
+    [Fact]
+    public void TheHistoryShowsEachSeatAtTheChosenRound()
+    {
+        var game = StartLocalGame();
+        Do("click MetaButtonTrigger.History");
+        Scene.Wait(1);
+        Assert.True(HistoryManager._.Shown);
+        Assert.Equal("1", Text("HistoryManager.roundText"));
+        Assert.Equal(game.Data.PlayerGuidsSorted.Select(id => game.Data.Players[id].Name), new[] { 0, 1 }.Select(i => Scene.Find("HistoryManager.playerInfos." + i).GetComponentsInChildren<Text>().First(t => t.name == "PlayerInfo.PlayerName").text));
+        Assert.False(Shown("HistoryManager.playerInfos.2"));
+        Do("type HistoryManager.roundSlider 0");
+        Assert.Equal("1", Text("HistoryManager.roundText"));
+        Do("click HistoryManager.Close");
+        Assert.False(HistoryManager._.Shown);
     }
 }
