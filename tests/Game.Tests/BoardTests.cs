@@ -324,5 +324,10 @@ public class BoardTests : Play
         Assert.Equal("1", Text("HistoryManager.roundText"));
         Do("click HistoryManager.Close");
         Assert.False(HistoryManager._.Shown);
+        var flag = Scene.Find("BannerToggle.toggleOn").GetComponent<SpriteRenderer>();
+        bool banners = flag.enabled;
+        Do("click MapGenerator.toggle");
+        Scene.Wait(1);
+        Assert.NotEqual(banners, flag.enabled);
     }
 }
