@@ -240,6 +240,24 @@ public static partial class Scene
         var handOn = tab.AddComponent<SelectOnSubmit>();
         UnityEngine.Object.DestroyImmediate(handOn.Selectable.gameObject);
         handOn.Selectable = toggles[0];
+        // The yes/no prompt takes focus in a controller build: A answers yes, B no.
+        var prompt = Get<YesNoActionPanelManager>();
+        var answer = BoardNeed<ControllerSelectable>(prompt.gameObject);
+        answer.OnA.AddListener(prompt.DoAction1);
+        answer.OnB.AddListener(prompt.DoAction2);
+
+        // The credits scroll by themselves and the stick scrolls them (the credits' scroll view).
+        var credits = Get<AutoScroll>();
+        credits.CycleTime = 10f;
+        var scroll = credits.GetComponent<ScrollRect>();
+        scroll.content = (RectTransform)BoardChild(credits.gameObject, "AutoScroll.Content").transform;
+        var stick = credits.gameObject.AddComponent<ControllerScrollSelectable>();
+        UnityEngine.Object.DestroyImmediate(stick.ScrollRect.gameObject);
+        stick.ScrollRect = scroll;
+        var creditsTab = BoardChild(menu.gameObject, "CreditsTab");
+        creditsTab.transform.SetAsFirstSibling();
+        creditsTab.AddComponent<Button>().onClick.AddListener(() => { menu.CreditsClicked(); credits.StartScrolling(); stick.RequestFocus(); });
+
         BoardNeed<ControllerSelectable>(NewGameManager._.EnterRankedGameButton);
         BoardNeed<ControllerSelectable>(NewGameManager._.ExitRankedGameButton);
     }

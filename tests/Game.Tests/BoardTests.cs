@@ -330,4 +330,44 @@ public class BoardTests : Play
         Scene.Wait(1);
         Assert.NotEqual(banners, flag.enabled);
     }
+
+    [Fact]
+    public void AControllerAnswersTheQuitPromptWithBAndA()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("key Down");
+        Do("key Escape");
+        Scene.Wait(0.5f);
+        Assert.True(YesNoActionPanelManager._.Active);
+        Assert.Equal(YesNoActionPanelManager._.gameObject, EventSystem.current.currentSelectedGameObject);
+        Do("key JoystickButton1");
+        Scene.Wait(1);
+        Assert.False(YesNoActionPanelManager._.Active);
+        Assert.False(Application.QuitRequested);
+        Do("key Escape");
+        Scene.Wait(0.5f);
+        Do("key JoystickButton0");
+        Scene.Wait(1);
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void TheCreditsScrollByThemselvesUntilTheStickTakesOver()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("key Down");
+        Do("click CreditsTab");
+        Scene.Wait(2);
+        var scroll = AutoScroll._.GetComponent<ScrollRect>();
+        var content = scroll.content;
+        Assert.True(Shown("MenuManager.CreditsPanel"));
+        Assert.Equal(AutoScroll._.gameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.True(scroll.normalizedPosition.y < 1f);
+        Do("key Down");
+        var moved = content.localPosition;
+        Scene.Wait(1);
+        Assert.Equal(moved, content.localPosition);
+    }
 }
