@@ -73,6 +73,9 @@ public static partial class Scene
         typeof(TileInfoController).GetField("animalPools", own).SetValue(tileInfo, pools);
         BoardChild(tileInfo.gameObject, "TileInfoController.Close").AddComponent<Button>().onClick.AddListener(tileInfo.Hide);
 
+        // A click beside the turn actions puts the action screen away.
+        BoardChild(Get<InteractionScreenManager>().gameObject, "HideInteractionButton").AddComponent<HideInteractionButton>();
+
         var help = Get<HelpOverlay>();
         BoardNeed<Button>(Find("MainGameScreenManager.helpOverlayButton")).onClick.AddListener(help.Show);
         BoardChild(help.gameObject, "HelpOverlay.Close").AddComponent<Button>().onClick.AddListener(help.Hide);
