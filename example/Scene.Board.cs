@@ -130,10 +130,10 @@ public static partial class Scene
         var label = BoardChild(ui, "Follow3dObject");
         BoardChild(label, "Follow3dObject.Label");
         var follow = label.AddComponent<Follow3dObject>();
+        UnityEngine.Object.DestroyImmediate(follow.ObjectToFollow.gameObject);
+        UnityEngine.Object.DestroyImmediate(follow.ObjectCanvas.gameObject);
         follow.ObjectToFollow = Find("RotateMapController.mapTransform").transform;
         follow.ObjectCanvas = ui.AddComponent<Canvas>();
-        UnityEngine.Object.DestroyImmediate(Find("Follow3dObject.ObjectToFollow"));
-        UnityEngine.Object.DestroyImmediate(Find("Follow3dObject.ObjectCanvas"));
     }
 
     /// <summary>Options: language toggles, animation speed, sound and music switches, the quit button.</summary>

@@ -177,6 +177,8 @@ public class BoardTests : Play
     public void TheBoardTurnsResetsAndTheViewsFollowTheScreen()
     {
         Scene.Wait(5);
+        // The label over the board shrinks with the camera's distance to it.
+        Assert.Equal(50f / Vector3.Distance(Camera.main.transform.position, Vector3.zero), Scene.Find("Follow3dObject").transform.localScale.x, 3);
         Do("click RotateMapButton.CW");
         Scene.Wait(3);
         Assert.Equal(60f, MapAngle, 1);
