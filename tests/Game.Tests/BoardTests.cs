@@ -1,0 +1,375 @@
+using System.Linq;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class BoardTests : Play
+{
+    // Job 5: language, animation speed, sound and music, quit.
+    [Fact]
+    public void OptionsSetLanguageSpeedSoundAndQuit()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.OptionsClicked");
+        try
+        {
+            Do("click SetLanguage.German");
+            Assert.Equal("Abbrechen", ScriptLocalization.Get("Cancel"));
+            Assert.False(Scene.Find("SetLanguage.English").GetComponent<UnityEngine.UI.Toggle>().isOn);
+        }
+        finally
+        {
+            LocalizationManager.CurrentLanguage = "English";
+        }
+        Do("click SpeedFast");
+        Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);
+        Do("click MainGameScreenManager.GameFxToggle");
+        Do("click MainGameScreenManager.GameMusicToggle");
+        Assert.False(SoundManager._.SoundOn);
+        Assert.False(SoundManager._.MusicOn);
+        Do("call ExitGameButton.OnClick");
+        Scene.Wait(1);
+        Do("call YesNoActionPanelManager.DoAction1");
+        Scene.Wait(1);
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void TheSavedSpeedAndSwitchesComeBackInANewScene()
+    {
+        Scene.Wait(1);
+        OptionsManager._.SetSpeed(1);
+        SoundManager._.ToggleSound(false);
+        EngineLoop.Reset();
+        Scene.Build();
+        EngineLoop.Step();
+        ParameterHolder._.GUIMovementDuration = 1f;
+        OptionsManager._.SetSpeed(-1);
+        Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);
+        Assert.False(SoundManager._.SoundOn);
+        Assert.False(Scene.Find("MainGameScreenManager.GameFxToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
+        Assert.True(Scene.Find("SpeedFast").GetComponent<UnityEngine.UI.Toggle>().isOn);
+    }
+
+    [Fact]
+    public void AnUnknownLanguageKeepsTheCurrentOne()
+    {
+        Scene.Wait(1);
+        var go = new GameObject("SetLanguage.Klingon");
+        go.AddComponent<UnityEngine.UI.Toggle>();
+        var set = go.AddComponent<SetLanguage>();
+        set.Language = "Klingon";
+        set.ApplyLanguage(true);
+        Assert.Equal("English", LocalizationManager.CurrentLanguage);
+    }
+
+    [Fact]
+    public void DecliningTheQuitPromptKeepsTheGameRunning()
+    {
+        Scene.Wait(5);
+        Do("call ExitGameButton.OnClick");
+        Scene.Wait(1);
+        Do("call YesNoActionPanelManager.DoAction2");
+        Scene.Wait(1);
+        Assert.False(Application.QuitRequested);
+        Assert.False(YesNoActionPanelManager._.Active);
+    }
+
+    static bool Focused(string name)
+    {
+        return Shown(name + ".Focus") && EventSystem.current.currentSelectedGameObject == Scene.Find(name);
+    }
+
+    // Job 6: stick, A, B and bumpers in the menu of a controller build.
+    [Fact]
+    public void AControllerMovesFocusThroughTheOptionsSelectsAndLeaves()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("click OptionsTab");
+        Assert.True(Shown("MenuManager.OptionsPanel"));
+        Do("key Down");
+        Scene.Wait(0.2f);
+        Assert.True(Shown("ControllerTooltip"));
+        Assert.False(Shown("HideWithController"));
+        Assert.True(Focused("SpeedNormal"));
+        Do("key Right");
+        Scene.Wait(0.2f);
+        Assert.True(Focused("SpeedFast"));
+        Assert.False(Shown("SpeedNormal.Focus"));
+        Do("key JoystickButton0");
+        Assert.True(Scene.Find("SpeedFast").GetComponent<Toggle>().isOn);
+        Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);
+        Do("key JoystickButton1");
+        Scene.Wait(0.2f);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
+        Do("key RightBumper");
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+    }
+
+    [Fact]
+    public void FocusMovesToTheVisibleRankedButtonWhenTheFocusedOneHides()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("key Down");
+        NewGameManager._.SetFocus();
+        Scene.Wait(0.1f);
+        Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
+        NewGameManager._.EnterRankedClicked();
+        Scene.Wait(0.1f);
+        Assert.Equal(NewGameManager._.ExitRankedGameButton, EventSystem.current.currentSelectedGameObject);
+    }
+
+    [Fact]
+    public void AHigherPriorityRequestKeepsFocusUntilRevoked()
+    {
+        Scene.Wait(1);
+        var low = Scene.Find("SpeedNormal");
+        var high = Scene.Find("SetLanguage.German");
+        FocusManager._.RequestFocus(high, 1);
+        FocusManager._.RequestFocus(low);
+        Assert.Equal(high, FocusManager._.GetPrioritisedGameObject());
+        FocusManager._.RevokeFocus(high, 1);
+        Assert.Equal(low, FocusManager._.GetPrioritisedGameObject());
+    }
+
+    [Fact]
+    public void InPointerModeTabWalksTheTogglesAndTheStickTakesOver()
+    {
+        Scene.Wait(5);
+        Assert.True(InputTypeHelper._.PointerActive);
+        Do("call MenuManager.OptionsClicked");
+        Do("click SetLanguage.English");
+        Do("key Tab");
+        Assert.Equal(Scene.Find("SetLanguage.German"), EventSystem.current.currentSelectedGameObject);
+        Do("key Down");
+        Scene.Wait(0.1f);
+        Assert.False(InputTypeHelper._.PointerActive);
+        Assert.True(Shown("ControllerTooltip"));
+    }
+
+    [Fact]
+    public void SubmitClicksOnlyAnInteractableButton()
+    {
+        Scene.Wait(1);
+        int clicks = 0;
+        var button = new GameObject("Target").AddComponent<Button>();
+        button.onClick.AddListener(() => clicks++);
+        var go = new GameObject("Submit");
+        var submit = go.AddComponent<ClickButtonOnSubmit>();
+        submit.Button = button;
+        button.interactable = false;
+        EventSystem.Submit(go);
+        Assert.Equal(0, clicks);
+        submit.RequireInteractable = false;
+        EventSystem.Submit(go);
+        Assert.Equal(1, clicks);
+    }
+
+    static float MapAngle { get { return Scene.Find("RotateMapController.mapTransform").transform.localEulerAngles.y; } }
+
+    // Job 4: the board turns one step each way and back; cameras and layers follow the screen.
+    [Fact]
+    public void TheBoardTurnsResetsAndTheViewsFollowTheScreen()
+    {
+        Scene.Wait(5);
+        // The label over the board shrinks with the camera's distance to it.
+        Assert.Equal(50f / Vector3.Distance(Camera.main.transform.position, Vector3.zero), Scene.Find("Follow3dObject").transform.localScale.x, 3);
+        Do("click RotateMapButton.CW");
+        Scene.Wait(3);
+        Assert.Equal(60f, MapAngle, 1);
+        Do("click RotateMapButton.CCW");
+        Scene.Wait(3);
+        Do("click RotateMapButton.CCW");
+        Scene.Wait(3);
+        Assert.Equal(300f, MapAngle, 1);
+        Do("click RotateMapButton.Reset");
+        Scene.Wait(3);
+        Assert.Equal(0f, Mathf.DeltaAngle(0f, MapAngle), 1);
+        Do("call OrthographicCameraController.Zoom 0.5");
+        var map = Scene.Find("OrthographicCameraController").GetComponent<Camera>();
+        Assert.Equal(17.76846f * 1080 / 1920 * 0.5f, map.orthographicSize, 3);
+        try
+        {
+            Screen.width = 1024;
+            Screen.height = 768;
+            Scene.Wait(0.1f);
+            Assert.Equal(new Vector3(56, 157, -170), Camera.main.transform.localPosition);
+            Assert.Equal(17.76846f * 768 / 1024 * 0.5f, map.orthographicSize, 3);
+            Assert.Equal(1024f / 768 / 2.8f, Scene.Find("FullScreenUI").transform.localScale.x, 3);
+            Assert.Equal(-258f / (1024f / 768), Scene.Find("ScaleAxisHelper").transform.localPosition.z, 2);
+        }
+        finally
+        {
+            Screen.width = 1920;
+            Screen.height = 1080;
+        }
+    }
+
+    [Fact]
+    public void AClickIsRefusedWhileTheBoardStillTurns()
+    {
+        Scene.Wait(5);
+        Do("click RotateMapButton.CW");
+        Scene.Wait(0.5f);
+        Assert.True(RotateMapController._.Rotating);
+        Do("click RotateMapButton.CW");
+        Scene.Wait(3);
+        Assert.Equal(60f, MapAngle, 1);
+    }
+
+    static object GameScreen(string name)
+    {
+        var main = Scene.FindComponent("MainGameScreenManager");
+        return main.GetType().GetProperty(name).GetValue(main);
+    }
+
+    static void SetScreen(string name, object value)
+    {
+        var main = Scene.FindComponent("MainGameScreenManager");
+        main.GetType().GetProperty(name).SetValue(main, value);
+    }
+
+    /// <summary>A local game against the computer, up to the local player's first action.</summary>
+    static GameData<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics> StartLocalGame()
+    {
+        Scene.Wait(5);
+        foreach (var line in new[] { "call OptionsManager.SetSpeed 1", "call BVBNewGameManager.LocalClicked", "wait 1", "click BVBNewGameManager.PlayerContainer/1", "wait 1",
+            "call BVBNewGameManager.PlayClicked", "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "call MapSelectionController.SelectField 24",
+            "call MapSelectionController.Confirm", "wait 3", "call EndTurnButton.EndTurn" })
+            Do(line);
+        var game = GameHolder.Instance.GetCurrentGameData();
+        for (int i = 0; i < 60 && !(bool)GameScreen("AllowGameAction"); i++)
+            Scene.Wait(1);
+        Assert.True((bool)GameScreen("AllowGameAction"), game.Data.GamePhase + " " + game.Data.CurrentPlayer + " " + string.Join(",", game.LocalPlayers) + " " + string.Join("; ", EngineLoop.Errors.Select(e => e.Message)));
+        return game;
+    }
+
+    static string Text(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    // Job 1: another player's board and back.
+    [Fact]
+    public void APlayersPanelShowsTheirBoardAndTheOwnPanelComesBack()
+    {
+        var game = StartLocalGame();
+        var other = game.Data.Players.Values.First(p => p.Id != game.LocalPlayers[0]);
+        Do("click PlayerInfoController.playerInfo0");
+        Scene.Wait(3);
+        Assert.True(PlayerInfoController._.ViewOtherPlayer);
+        Assert.False((bool)GameScreen("AllowGameAction"));
+        Assert.Equal(other.Name, Text("CallToActionController.callToActionText"));
+        Do("click PlayerInfoController.localPlayerInfo");
+        Scene.Wait(3);
+        Assert.False(PlayerInfoController._.ViewOtherPlayer);
+        Assert.True((bool)GameScreen("AllowGameAction"));
+        PlayerInfoController._.SwitchToPlayer(other.Id, game.Data);
+        Scene.Wait(3);
+        Assert.Equal(other.Id, PlayerInfoController._.currentPlayer);
+        Assert.Contains("PlayerName [active] text=\"" + other.Name, Scene.Show(Scene.Find("PlayerInfoController.localPlayerInfo")));
+    }
+
+    // Job 2: a tile's information with the copies left, the glossary, the help overlay.
+    [Fact]
+    public void TileInformationShowsCopiesLeftAndTheGlossaryLeadsOn()
+    {
+        var game = StartLocalGame();
+        Do("call TileInfoController.ShowTileInfo 6");
+        Scene.Wait(1);
+        Assert.Equal("TileTitle_" + game.Data.AllTiles[6].Color + "_" + game.Data.AllTiles[6].BuildingType, Text("TileInfoController.Title"));
+        Assert.Equal(game.Data.BuildingTilePool.Count(t => t == 6).ToString(), Text("TileInfoController.ressourceText"));
+        Assert.Equal(game.Data.BlackTilePool.Count(t => t == 14).ToString(), Text("TileInfoController.blackRessourceText"));
+        Do("click TileInfoButton.Glossary.55");
+        Scene.Wait(1);
+        Assert.False(Shown("TileInfoController.ressourceText"));
+        Assert.Equal(game.Data.PastureTilePool.Count(t => t == 58).ToString(), Text("AnimalPool.Cow.pool3"));
+        Do("click TileInfoController.Close");
+        Scene.Wait(1);
+        Assert.False(Scene.Find("TileInfoController.canvas").GetComponent<CanvasGroup>().interactable);
+        Do("click MainGameScreenManager.helpOverlayButton");
+        Scene.Wait(1);
+        Assert.Equal(1f, Scene.Find("HelpOverlay.canvas").GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void ATileClickIsRefusedWhileTheBoardTurnsUnlessTheTutorialAsksForIt()
+    {
+        StartLocalGame();
+        Do("click RotateMapButton.CW");
+        Do("call TileInfoController.ShowTileInfo 6");
+        Scene.Wait(0.5f);
+        Assert.Equal("", Text("TileInfoController.Title"));
+        SetScreen("Tutorial", 1);
+        SetScreen("TutorialStep", 4);
+        Do("call TileInfoController.ShowTileInfo 6");
+        Assert.NotEqual("", Text("TileInfoController.Title"));
+    }
+
+    // Job 3: the round history.
+    [Fact]
+    public void TheHistoryShowsEachSeatAtTheChosenRound()
+    {
+        var game = StartLocalGame();
+        Do("click MetaButtonTrigger.History");
+        Scene.Wait(1);
+        Assert.True(HistoryManager._.Shown);
+        Assert.Equal("1", Text("HistoryManager.roundText"));
+        Assert.Equal(game.Data.PlayerGuidsSorted.Select(id => game.Data.Players[id].Name), new[] { 0, 1 }.Select(i => Scene.Find("HistoryManager.playerInfos." + i).GetComponentsInChildren<Text>().First(t => t.name == "PlayerInfo.PlayerName").text));
+        Assert.False(Shown("HistoryManager.playerInfos.2"));
+        Do("type HistoryManager.roundSlider 0");
+        Assert.Equal("1", Text("HistoryManager.roundText"));
+        Do("click HistoryManager.Close");
+        Assert.False(HistoryManager._.Shown);
+        var flag = Scene.Find("BannerToggle.toggleOn").GetComponent<SpriteRenderer>();
+        bool banners = flag.enabled;
+        Do("click MapGenerator.toggle");
+        Scene.Wait(1);
+        Assert.NotEqual(banners, flag.enabled);
+    }
+
+    [Fact]
+    public void AControllerAnswersTheQuitPromptWithBAndA()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("key Down");
+        Do("key Escape");
+        Scene.Wait(0.5f);
+        Assert.True(YesNoActionPanelManager._.Active);
+        Assert.Equal(YesNoActionPanelManager._.gameObject, EventSystem.current.currentSelectedGameObject);
+        Do("key JoystickButton1");
+        Scene.Wait(1);
+        Assert.False(YesNoActionPanelManager._.Active);
+        Assert.False(Application.QuitRequested);
+        Do("key Escape");
+        Scene.Wait(0.5f);
+        Do("key JoystickButton0");
+        Scene.Wait(1);
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void TheCreditsScrollByThemselvesUntilTheStickTakesOver()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        Do("key Down");
+        Do("click CreditsTab");
+        Scene.Wait(2);
+        var scroll = AutoScroll._.GetComponent<ScrollRect>();
+        var content = scroll.content;
+        Assert.True(Shown("MenuManager.CreditsPanel"));
+        Assert.Equal(AutoScroll._.gameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.True(scroll.normalizedPosition.y < 1f);
+        Do("key Down");
+        var moved = content.localPosition;
+        Scene.Wait(1);
+        Assert.Equal(moved, content.localPosition);
+    }
+}
