@@ -260,7 +260,7 @@ public class BoardTests : Play
     {
         var game = StartLocalGame();
         var other = game.Data.Players.Values.First(p => p.Id != game.LocalPlayers[0]);
-        Do("click PlayerInfoController.playerInfo0");
+        Do("click PlayerInfoController.playerInfo.0");
         Scene.Wait(3);
         Assert.True(PlayerInfoController._.ViewOtherPlayer);
         Assert.False((bool)GameScreen("AllowGameAction"));
