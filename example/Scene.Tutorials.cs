@@ -39,7 +39,13 @@ public static partial class Scene
         Many(prefabs, "KnowledgeBlackTiles", 6, i => Prefab("KnowledgeBlack" + i));
 
         var map = Get<MapGenerator>();
-        if (map.bannerPrefab == null) map.bannerPrefab = Prefab("Banner", null, typeof(SpriteRenderer), typeof(TMPro.TextMeshPro));
+        if (map.bannerPrefab == null || map.bannerPrefab.name == "MapGenerator.bannerPrefab")
+        {
+            // A region banner: its pole, its background and its value.
+            map.bannerPrefab = Prefab("Banner");
+            Child<SpriteRenderer>(map.bannerPrefab.transform, "Background");
+            Child<TMPro.TextMeshPro>(map.bannerPrefab.transform, "Value");
+        }
         Many(map, "playerColors", 4); Many(map, "regionBannerBg", 6);
         Many(Get<DepotsManager>(), "depots", 6);
         Many(Get<RoundInfoManager>(), "tradeGoods", 5); Many(Get<RoundInfoManager>(), "tradeGoodShadows", 5);
@@ -54,6 +60,7 @@ public static partial class Scene
         Many(order, "positions", 4); Many(order, "markers", 4); Many(order, "shadows", 4);
         var infos = Get<PlayerInfoController>();
         Many(infos, "playerBackground", 4); Many(infos, "playerInfo", 4); Many(infos, "playerColor", 4);
+        Many(Get<GameOverlaysManager>(), "StartPlayerNameTexts", 4); Many(Get<GameOverlaysManager>(), "StartPlayerImages", 4);
         Many(Get<IrisController>(), "blades", 6);
         var end = Get<EndGameScreenController>();
         Many(end, "playerColors", 4); Many(end, "playerColors_banner", 4); Many(end, "players", 4);
@@ -63,6 +70,16 @@ public static partial class Scene
         Holders(Get<PlayerTileStorageManager>(), "tileImages", typeof(TileInfoButton));
         Many(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
+        // The next-game button sits in a panel of its own, which it shows and hides.
+        var next = Get<GoToNextGameManager>();
+        if (next.transform.parent == null)
+        {
+            var panel = new GameObject("GoToNextGameManager.panel");
+            panel.SetActive(false);
+            next.transform.SetParent(panel.transform, false);
+            Roots.Add(panel);
+        }
+
         foreach (var c in Roots.SelectMany(r => r.GetComponents<MonoBehaviour>()).Where(c => c.GetType().Assembly == game).ToList()) Complete(c);
     }
 
@@ -71,12 +88,20 @@ public static partial class Scene
     {
         { typeof(DepotComponent), c => { Many(c, "Slots", 4, typeof(Image)); Many(c, "Tiles", 4); Many(c, "AnimTiles", 4, typeof(CanvasGroup)); Many(c, "TradeGoods", 6); Many(c, "TradeGoodCount", 6); } },
         { typeof(PlayerInfo), c => { With(c, typeof(zfUGUITweener)); Many(c, "Dice", 2); Many(c, "Map", 49); Many(c, "TradeGoods", 3); Many(c, "TradeGoodAmounts", 3); Many(c, "TileStorages", 3); Holders(c, "TileStorages", typeof(TileInfoButton)); } },
+        { typeof(MapSelectionController), c => On(c, "confimButton", typeof(zfUGUITweener)) },
         { typeof(InteractionScreen), c => { With(c, typeof(CanvasGroup)); Many(c, "bonusImage", 8, typeof(TileInfoButton)); Many(c, "diceImage", 2, typeof(Button)); } },
     };
 
     static void With(Component c, params Type[] types)
     {
         foreach (var t in types) if (c.GetComponent(t) == null) c.gameObject.AddComponent(t);
+    }
+
+    /// <summary>Adds these components to the object of a field.</summary>
+    static void On(Component owner, string field, params Type[] types)
+    {
+        var value = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+        With(value as Component ?? ((GameObject)value).transform, types);
     }
 
     /// <summary>Puts each element of an array field in a slot object with these components.</summary>
@@ -94,18 +119,17 @@ public static partial class Scene
         return (T)go.AddComponent(type ?? typeof(T));
     }
 
-    /// <summary>A prefab of that name with these components, as the scene's assets hold it (a child per null type).</summary>
+    /// <summary>A prefab of that name with these components and one child, as the scene's assets hold it.</summary>
     static GameObject Prefab(string name, params Type[] types)
     {
         var go = new GameObject(name);
         go.transform.SetParent(templates.transform, false);
+        new GameObject(name + ".child").transform.SetParent(go.transform, false);
         foreach (var t in types)
         {
-            if (t == null) { new GameObject(name + ".child").transform.SetParent(go.transform, false); continue; }
             var c = go.AddComponent(t);
             if (c is MonoBehaviour) Complete(c);
         }
-        if (go.transform.childCount == 0) new GameObject(name + ".child").transform.SetParent(go.transform, false);
         return go;
     }
 
