@@ -70,6 +70,8 @@ public static partial class Scene
         Holders(Get<PlayerTileStorageManager>(), "tileImages", typeof(TileInfoButton));
         Many(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
+        With(Get<YesNoActionPanelManager>(), typeof(zfUGUITweener));
+
         // The next-game button sits in a panel of its own, which it shows and hides.
         var next = Get<GoToNextGameManager>();
         if (next.transform.parent == null)
