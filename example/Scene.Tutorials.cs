@@ -91,6 +91,8 @@ public static partial class Scene
         { typeof(DepotComponent), c => { Many(c, "Slots", 4, typeof(Image)); Many(c, "Tiles", 4); Many(c, "AnimTiles", 4, typeof(CanvasGroup)); Many(c, "TradeGoods", 6); Many(c, "TradeGoodCount", 6); } },
         { typeof(PlayerInfo), c => { With(c, typeof(zfUGUITweener)); Many(c, "Dice", 2); Many(c, "Map", 49); Many(c, "TradeGoods", 3); Many(c, "TradeGoodAmounts", 3); Many(c, "TileStorages", 3); Holders(c, "TileStorages", typeof(TileInfoButton)); } },
         { typeof(MapSelectionController), c => On(c, "confimButton", typeof(zfUGUITweener)) },
+        { typeof(TakeTilesDisplay), c => { Many(c, "slots", 4); Many(c, "tiles", 4); Many(c, "navigation", 6); } },
+        { typeof(InteractionScreenManager), c => Many(c, "tileStorages", 3) },
         { typeof(InteractionScreen), c => { With(c, typeof(CanvasGroup)); Many(c, "bonusImage", 8, typeof(TileInfoButton)); Many(c, "diceImage", 2, typeof(Button)); } },
     };
 
@@ -183,7 +185,7 @@ public static partial class Scene
 
     /// <summary>
     /// Gives each empty serialized field of one of the game's component types its own child object
-    /// with that component (as the scene's prefab would hold it), and so on for the new component.
+    /// with that component and one child (as the scene's prefab would hold it), and so on for the new component.
     /// </summary>
     static void Complete(Component c)
     {
@@ -194,6 +196,7 @@ public static partial class Scene
                 if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.GetValue(c) != null
                     || ft.Assembly != game || !typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                 var part = Child<Component>(c.transform, c.GetType().Name + "." + f.Name, ft);
+                new GameObject(part.name + ".child").transform.SetParent(part.transform, false);
                 f.SetValue(c, part);
                 Complete(part);
             }

@@ -62,7 +62,8 @@ namespace ddNet.Logic.BVB.Controller
                 return;
             }
             game.CurrentPlayer = game.PlayerOrder[0];
-            if (game.SetupRule != SetupRule.None && game.SetupRule != SetupRule.Simple && game.Players.Values.Any(p => p.Map == null))
+            // A tutorial's steps are scripted on the standard map, so it offers no map choice.
+            if (game.SetupRule != SetupRule.None && game.SetupRule != SetupRule.Simple && game.MetaGameInfos.GameType != GameType.TUTORIAL && game.Players.Values.Any(p => p.Map == null))
             {
                 game.GamePhase = GamePhase.ChooseMap;
                 mm.DisplayChangePhase(GamePhase.ChooseMap);

@@ -28,10 +28,15 @@ namespace Assets.Scripts.AIBehaveRuntime
         private readonly Dictionary<int, TAIObject> instances = new Dictionary<int, TAIObject>();
         private readonly Dictionary<int, int> instancePrefabs = new Dictionary<int, int>();
 
+        /// <summary>
+        /// The seat's AI; a seat that no game start has set up (a tutorial's) gets its selected AI
+        /// here, initialized without a game.
+        /// </summary>
         public TAIObject SelectedAI(int playernumber)
         {
             TAIObject ai;
-            instances.TryGetValue(playernumber, out ai);
+            if (!instances.TryGetValue(playernumber, out ai) && (ai = GetOrCreate(playernumber)) != null)
+                ai.Init(playernumber);
             return ai;
         }
 
