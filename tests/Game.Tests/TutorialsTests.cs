@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using Assets.Scripts.AIBehaveRuntime;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.Logic.BVB.Model;
+using UnityEngine.UI;
+using Xunit;
+
+public class TutorialsTests : Play
+{
+    static string Text(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    static void StartTutorial(int entry)
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.TutorialClicked");
+        Do("click Tutorial" + entry);
+        Scene.Wait(10);
+    }
+
+    static void Next(int times)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Do("click TutorialManager.NextButton");
+            Scene.Wait(2);
+        }
+    }
+
+    [Fact]
+    public void TheFirstTutorialLeadsThroughItsStepsAndCanBeLeftToTheMenu()
+    {
+        StartTutorial(1);
+        var game = GameHolder.Instance.GetCurrentGameData();
+        Assert.Equal(GameType.TUTORIAL, game.Data.MetaGameInfos.GameType);
+        Assert.Equal(2, game.AiPlayers.Count);
+        Assert.Equal("Tutorial_000", Text("TutorialManager.TopLeftText"));
+        Assert.True(Shown("TutorialManager.SkipButton"));
+
+        Next(7);
+        Assert.Equal("Tutorial_008", Text("TutorialManager.BotRightText"));
+        Assert.False(Shown("TutorialManager.NextButton"));
+        // The step waits for the take-tile action: another action is refused, this one goes on.
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
+        Do("call MainGameScreenManager.InitTakeTile");
+        Scene.Wait(1);
+        Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
+        Assert.Equal("Tutorial_009", Text("TutorialManager.TopRightText"));
+
+        Do("call TutorialManager.EndOfTutorial");
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void TheSecondAndThirdTutorialsStartOnTheirFirstStep()
+    {
+        StartTutorial(2);
+        Assert.Equal("Tutorial_100", Text("TutorialManager.TopLeftText"));
+        Do("click TutorialManager.SkipButton");
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Do("call MenuManager.TutorialClicked");
+        Do("click Tutorial3");
+        Scene.Wait(10);
+        Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
+    }
+
+    [Fact]
+    public void TheGameSetupWaitsForTheTutorialToMoveOn()
+    {
+        StartTutorial(1);
+        var game = GameHolder.Instance.GetCurrentGameData().Data;
+        Assert.Empty(MapGenerator.Instance.Fields);
+        Next(1);
+        Assert.NotEmpty(MapGenerator.Instance.Fields);
+        Assert.Equal(GamePhase.Running, game.GamePhase);
+    }
+}
