@@ -68,11 +68,15 @@ public static class Program
                     if (result != null) Console.WriteLine(result);
                     EngineLoop.Step();
                     break;
+                case "focus":
+                    EngineLoop.SetFocus(rest != "off");
+                    EngineLoop.Step();
+                    break;
                 case "show":
                     Console.Write(Scene.Show(Need(rest)));
                     break;
                 default:
-                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, wait, show, quit)");
+                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, focus, wait, show, quit)");
                     break;
             }
         }

@@ -25,7 +25,6 @@ public static partial class Scene
         // Prefabs: active objects under an inactive holder, so their clones are active.
         templates = new GameObject("Prefabs.Tutorials");
         templates.SetActive(false);
-        Roots.Add(templates);
         var ai = Get<AIHolder>();
         if (ai.AIPrefabs.Length == 0) ai.AIPrefabs = new[] { Prefab("EasyAI", typeof(EasyAI)) };
 
@@ -71,6 +70,10 @@ public static partial class Scene
         Many(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
         With(Get<YesNoActionPanelManager>(), typeof(zfUGUITweener));
+
+        // An entry of the running games list.
+        var online = Get<OnlinePlayManager>();
+        if (online.RunningGamePrefab.GetComponent<RunningGame>() == null) online.RunningGamePrefab = Prefab("RunningGame", typeof(RunningGame));
 
         // The next-game button sits in a panel of its own, which it shows and hides.
         var next = Get<GoToNextGameManager>();

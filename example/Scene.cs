@@ -96,12 +96,12 @@ public static partial class Scene
         return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
     }
 
-    /// <summary>The live instance of the component type of that name.</summary>
+    /// <summary>The live instance of the component type of that name, active ones first.</summary>
     public static Component FindComponent(string typeName)
     {
         var type = game.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
         if (type == null) return null;
-        return UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().FirstOrDefault();
+        return UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().OrderBy(c => !c.gameObject.activeInHierarchy).FirstOrDefault();
     }
 
     /// <summary>Calls a public method of a live component with arguments parsed to its parameters' types.</summary>

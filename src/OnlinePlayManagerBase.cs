@@ -254,8 +254,9 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
     }
 
     /// <summary>
-    /// Entries are added in this order: online games, invitations, offline games, AI games. One
-    /// entry is added per frame so a long list does not stall a single frame.
+    /// Entries are added in this order: online games, invitations, offline games, AI games, games
+    /// saved on this device. One entry is added per frame so a long list does not stall a single
+    /// frame.
     /// </summary>
     public IEnumerator Fill(List<T> onlinegames, List<T> offlinegames, List<T> aigames, List<NotifyCustomTwoPlayerGameCreated> invitenotifications, Guid focusguid)
     {
@@ -283,6 +284,7 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
             AddGame(game, focusguid);
             yield return null;
         }
+        yield return ReadAllGames();
 
         // The scroll reset is delayed so it runs after the layout has taken in the new children.
         Run.After(0.1f, () => RunningGamesRect.normalizedPosition = new Vector2(1, 1));

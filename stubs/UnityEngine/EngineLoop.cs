@@ -74,6 +74,12 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
+        /// <summary>The application gains or loses focus (the player switches away): OnApplicationFocus to every active script.</summary>
+        public static void SetFocus(bool focus)
+        {
+            foreach (var mb in s_Behaviours.ToArray()) if (mb.isActiveAndEnabled) CallByName(mb, "OnApplicationFocus", focus);
+        }
+
         static bool s_QuitSent;
         static GameObject s_MouseDownOn;
 

@@ -81,4 +81,46 @@ public class TutorialsTests : Play
         Assert.NotEmpty(MapGenerator.Instance.Fields);
         Assert.Equal(GamePhase.Running, game.GamePhase);
     }
+
+    /// <summary>A hot-seat game of two players seated on the new-game screen.</summary>
+    static Game StartHotSeat()
+    {
+        Scene.Wait(5);
+        var seats = new[] { "Anna", "Ben" }.Select(name =>
+        {
+            var seat = new UnityEngine.GameObject(name).AddComponent<MenuPlayer>();
+            seat.Init(true, false, 0, name, null, "pic");
+            return seat;
+        }).ToArray();
+        MenuManager.Instance.StartLocalGame(seats);
+        Scene.Wait(15);
+        return GameHolder.Instance.GetCurrentGameData().Data;
+    }
+
+    static string SavePath(Game game)
+    {
+        return System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "games", game.Id + ".gam");
+    }
+
+    [Fact]
+    public void ALocalGameIsSavedWhenLeftAndReopensFromTheRunningGames()
+    {
+        var game = StartHotSeat();
+        Assert.Equal(GameType.HotseatMultiplayer, game.MetaGameInfos.GameType);
+        Do("focus off");
+        Assert.True(System.IO.File.Exists(SavePath(game)));
+        System.IO.File.Delete(SavePath(game));
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Assert.True(System.IO.File.Exists(SavePath(game)));
+
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(10);
+        var entry = UnityEngine.Object.FindObjectOfType<RunningGame>();
+        Assert.Equal(game.Id, entry.game.Id);
+        Do("call RunningGame.Clicked");
+        Scene.Wait(15);
+        Assert.Equal(game.Id, GameHolder.Instance.CurrentGameGuid);
+        Assert.False(Shown("MenuManager"));
+    }
 }
