@@ -13,6 +13,13 @@ public class TutorialsTests : Play
         return Scene.Find(name).GetComponent<Text>().text;
     }
 
+    /// <summary>A field of the game screen's manager.</summary>
+    static T GameScreen<T>(string field)
+    {
+        var screen = Scene.FindComponent("MainGameScreenManager");
+        return (T)screen.GetType().GetField(field).GetValue(screen);
+    }
+
     static void StartTutorial(int entry)
     {
         Scene.Wait(5);
@@ -102,11 +109,26 @@ public class TutorialsTests : Play
         return System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "games", game.Id + ".gam");
     }
 
+    /// <summary>Each seat takes the standard map with its castle in the centre.</summary>
+    static void ChooseMaps(Game game)
+    {
+        for (int i = 0; i < game.Players.Count; i++)
+        {
+            Do("call MapSelectionController.SelectField 24");
+            Do("call MapSelectionController.Confirm");
+            Scene.Wait(5);
+            Do("call EndTurnButton.EndTurn");
+            Scene.Wait(5);
+        }
+    }
+
     [Fact]
     public void ALocalGameIsSavedWhenLeftAndReopensFromTheRunningGames()
     {
         var game = StartHotSeat();
-        Assert.Equal(GameType.HotseatMultiplayer, game.MetaGameInfos.GameType);
+        ChooseMaps(game);
+        Scene.Wait(20);
+        Assert.Equal(GamePhase.Running, game.GamePhase);
         Do("focus off");
         Assert.True(System.IO.File.Exists(SavePath(game)));
         System.IO.File.Delete(SavePath(game));
@@ -115,12 +137,19 @@ public class TutorialsTests : Play
         Assert.True(System.IO.File.Exists(SavePath(game)));
 
         Do("call MenuManager.RunningClicked");
-        Scene.Wait(10);
-        var entry = UnityEngine.Object.FindObjectOfType<RunningGame>();
-        Assert.Equal(game.Id, entry.game.Id);
+        Scene.Wait(5);
+        Assert.Equal(game.Id, UnityEngine.Object.FindObjectOfType<RunningGame>().game.Id);
+        Do("call OnlinePlayManager.ToggleReplay false");
         Do("call RunningGame.Clicked");
         Scene.Wait(15);
-        Assert.Equal(game.Id, GameHolder.Instance.CurrentGameGuid);
+        var reloaded = GameHolder.Instance.GetCurrentGameData().Data;
+        Assert.NotSame(game, reloaded);
+        Assert.Equal(game.Id, reloaded.Id);
+        Assert.Equal(0, reloaded.Players[reloaded.CurrentPlayer].Map.Fields[24].TileId);
+        Assert.Contains(MapGenerator.Instance.Fields, f => f.FieldId == 24);
         Assert.False(Shown("MenuManager"));
+        // Play goes on: the player whose turn it is may act.
+        Assert.True(GameScreen<bool>("MyTurn"));
+        Assert.False(GameScreen<bool>("BlockInteraction"));
     }
 }
