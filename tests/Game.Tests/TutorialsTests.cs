@@ -152,4 +152,51 @@ public class TutorialsTests : Play
         Assert.True(GameScreen<bool>("MyTurn"));
         Assert.False(GameScreen<bool>("BlockInteraction"));
     }
+
+    /// <summary>A hot-seat game still in its map choice, saved on leaving, as the running games list holds it.</summary>
+    static Game SavedInMapChoice()
+    {
+        StartHotSeat();
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(5);
+        return UnityEngine.Object.FindObjectOfType<RunningGame>().game;
+    }
+
+    [Fact]
+    public void AReloadBeforeTheMapIsChosenAsksForTheMapChoiceAgain()
+    {
+        var saved = SavedInMapChoice();
+        Assert.Null(saved.Players[saved.CurrentPlayer].Map);
+        Do("call RunningGame.Clicked");
+        Scene.Wait(10);
+        Assert.True(MapSelectionController.Instance.Active);
+        Assert.Contains(saved.CurrentPlayer, saved.AwaitingInputFromPlayers);
+    }
+
+    [Fact]
+    public void AReloadThatWaitsOnAnOpenActionStopsWithItsError()
+    {
+        var saved = SavedInMapChoice();
+        saved.RoundDescription.ActionToComplete = new ddNet.Logic.BVB.Model.Actions.GameAction(ddNet.Logic.BVB.Model.Actions.ActionType.TakeGoods);
+        Exception error = null;
+        new DisplayReloadGameV2Command(saved, true).Execute().Fail(ex => error = ex);
+        Scene.Wait(10);
+        Assert.Equal("Cant handle: TakeGoods", error.Message);
+        Assert.False(MapSelectionController.Instance.Active);
+    }
+
+    [Fact]
+    public void AHotSeatSaveIsDeletedWhenItsGameEnds()
+    {
+        var saved = SavedInMapChoice();
+        Do("call RunningGame.Clicked");
+        Scene.Wait(10);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(5);
+        Assert.False(System.IO.File.Exists(SavePath(saved)));
+        Assert.False(GameHolder.Instance.Games.ContainsKey(saved.Id));
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
 }
