@@ -75,6 +75,14 @@ public static partial class Scene
         var online = Get<OnlinePlayManager>();
         if (online.RunningGamePrefab.GetComponent<RunningGame>() == null) online.RunningGamePrefab = Prefab("RunningGame", typeof(RunningGame));
 
+        // An entry of the profile's replays, and the replay controls.
+        var profile = Get<ProfileManager>();
+        if (profile.ReplayPrefab.GetComponent<Replay>() == null) profile.ReplayPrefab = Prefab("Replay", typeof(Replay));
+        var replay = Get<ReplayManager>();
+        replay.PauseButton.onClick.AddListener(replay.Pause);
+        replay.PlayButton.onClick.AddListener(replay.Play);
+        replay.StepButton.onClick.AddListener(replay.Step);
+
         // The next-game button sits in a panel of its own, which it shows and hides.
         var next = Get<GoToNextGameManager>();
         if (next.transform.parent == null)
