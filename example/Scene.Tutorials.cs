@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using ddNet.Logic.BVB.Shared;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -56,7 +57,7 @@ public static partial class Scene
         var space = Get<Player3DSpaceDataManager>();
         Many(space, "DiceAnimation", 2); Many(space, "Dice", 2); Many(space, "DiceMaterial", 2); Many(space, "DiceRotations", 7); Many(space, "Effect", 2);
         var order = Get<PlayerOrderMarkersManager>();
-        Many(order, "positions", 4); Many(order, "markers", 4); Many(order, "shadows", 4);
+        Many(order, "positions", GameSize.ShipTrackLevels); Many(order, "markers", 4); Many(order, "shadows", 4);
         var infos = Get<PlayerInfoController>();
         Many(infos, "playerBackground", 4); Many(infos, "playerInfo", 4); Many(infos, "playerColor", 4);
         Many(Get<GameOverlaysManager>(), "StartPlayerNameTexts", 4); Many(Get<GameOverlaysManager>(), "StartPlayerImages", 4);
@@ -70,6 +71,14 @@ public static partial class Scene
         Many(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
         With(Get<YesNoActionPanelManager>(), typeof(zfUGUITweener));
+
+        // The new-game screen's seats and player entries, where a local game to be saved starts.
+        var newGame = Get<NewGameManager>();
+        Many(newGame, "DropHandlers", 4);
+        if (newGame.MenuPlayerDragPrefab.GetComponent<MenuPlayer>() == null)
+            newGame.MenuPlayerDragPrefab = Prefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
+        if (newGame.MenuPlayerCopyDragPrefab.GetComponent<MenuPlayer>() == null)
+            newGame.MenuPlayerCopyDragPrefab = Prefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
 
         // An entry of the running games list.
         var online = Get<OnlinePlayManager>();
