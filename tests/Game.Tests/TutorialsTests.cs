@@ -44,6 +44,8 @@ public class TutorialsTests : Play
         var game = GameHolder.Instance.GetCurrentGameData();
         Assert.Equal(GameType.TUTORIAL, game.Data.MetaGameInfos.GameType);
         Assert.Equal(2, game.AiPlayers.Count);
+        // The AI seats play with the AI selected for them, made when first asked.
+        Assert.NotNull(AIHolder.Instance.SelectedAI(game.Data.PlayerGuidsSorted.IndexOf(game.AiPlayers[0])).AI);
         Assert.Equal("Tutorial_000", Text("TutorialManager.TopLeftText"));
         Assert.True(Shown("TutorialManager.SkipButton"));
 
@@ -58,7 +60,8 @@ public class TutorialsTests : Play
         Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
         Assert.Equal("Tutorial_009", Text("TutorialManager.TopRightText"));
 
-        Do("call TutorialManager.EndOfTutorial");
+        // Left from the game's menu.
+        Do("call MainGameScreenManager.ToMainMenuClicked");
         Scene.Wait(5);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
         Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
@@ -89,17 +92,14 @@ public class TutorialsTests : Play
         Assert.Equal(GamePhase.Running, game.GamePhase);
     }
 
-    /// <summary>A hot-seat game of two players seated on the new-game screen.</summary>
+    /// <summary>A hot-seat game of the local player and a guest, seated on the new-game screen.</summary>
     static Game StartHotSeat()
     {
         Scene.Wait(5);
-        var seats = new[] { "Anna", "Ben" }.Select(name =>
-        {
-            var seat = new UnityEngine.GameObject(name).AddComponent<MenuPlayer>();
-            seat.Init(true, false, 0, name, null, "pic");
-            return seat;
-        }).ToArray();
-        MenuManager.Instance.StartLocalGame(seats);
+        Do("call BVBNewGameManager.LocalClicked");
+        Do("click MenuPlayerCopyDrag(Clone)");
+        Scene.Wait(2);
+        Do("call BVBNewGameManager.PlayClicked");
         Scene.Wait(15);
         return GameHolder.Instance.GetCurrentGameData().Data;
     }
