@@ -7,8 +7,9 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 // The scene's part for tutorials, saved games and replays: the menu's tutorial entries, the AI
-// seat prefab and the game-screen objects (slots, prefabs, blank art) that the tutorial's game
-// reaches. Each part is only set where no other part of the scene has set it.
+// seat prefab, the game-screen objects (slots, prefabs, blank art) that a tutorial's or a
+// reloaded game reaches, the new-game seats, the entries of the running games and replay lists
+// and the replay controls. Each part is only set where no other part of the scene has set it.
 public static partial class Scene
 {
     static GameObject templates;
@@ -111,7 +112,7 @@ public static partial class Scene
         { typeof(DepotComponent), c => { Many(c, "Slots", 4, typeof(Image)); Many(c, "Tiles", 4); Many(c, "AnimTiles", 4, typeof(CanvasGroup)); Many(c, "TradeGoods", 6); Many(c, "TradeGoodCount", 6); } },
         { typeof(PlayerInfo), c => { With(c, typeof(zfUGUITweener)); Many(c, "Dice", 2); Many(c, "Map", 49); Many(c, "TradeGoods", 3); Many(c, "TradeGoodAmounts", 3); Many(c, "TileStorages", 3); Holders(c, "TileStorages", typeof(TileInfoButton)); } },
         { typeof(MapSelectionController), c => On(c, "confimButton", typeof(zfUGUITweener)) },
-        { typeof(TakeTilesDisplay), c => { Many(c, "slots", 4); Many(c, "tiles", 4); Many(c, "navigation", 6); } },
+        { typeof(TakeTilesDisplay), c => { Many(c, "slots", 4, typeof(Image)); Many(c, "tiles", 4, typeof(TileInfoButton), typeof(Button)); Many(c, "navigation", 6); } },
         { typeof(InteractionScreenManager), c => Many(c, "tileStorages", 3) },
         { typeof(InteractionScreen), c => { With(c, typeof(CanvasGroup)); Many(c, "bonusImage", 8, typeof(TileInfoButton)); Many(c, "diceImage", 2, typeof(Button)); } },
     };
