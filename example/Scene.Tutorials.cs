@@ -72,6 +72,9 @@ public static partial class Scene
         Many(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
         With(Get<YesNoActionPanelManager>(), typeof(zfUGUITweener));
+        // The map rotation control: its two turn buttons and the handle between them.
+        var rotate = Get<RotateMapController>().transform;
+        while (rotate.childCount < 3) new GameObject("RotateMapController.part" + rotate.childCount).transform.SetParent(rotate, false);
 
         // The new-game screen's seats and player entries, where a local game to be saved starts.
         var newGame = Get<NewGameManager>();

@@ -28,12 +28,12 @@ public class TutorialsTests : Play
         Scene.Wait(10);
     }
 
-    static void Next(int times)
+    static void Next(int times, float wait = 2)
     {
         for (int i = 0; i < times; i++)
         {
             Do("click TutorialManager.NextButton");
-            Scene.Wait(2);
+            Scene.Wait(wait);
         }
     }
 
@@ -68,17 +68,34 @@ public class TutorialsTests : Play
     }
 
     [Fact]
-    public void TheSecondAndThirdTutorialsStartOnTheirFirstStep()
+    public void TheSecondTutorialCanBeSkippedAndTheThirdRunsToItsEnd()
     {
         StartTutorial(2);
         Assert.Equal("Tutorial_100", Text("TutorialManager.TopLeftText"));
         Do("click TutorialManager.SkipButton");
         Scene.Wait(5);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
+
         Do("call MenuManager.TutorialClicked");
         Do("click Tutorial3");
         Scene.Wait(10);
         Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
+        Next(1);
+        Scene.Wait(8);
+        Assert.Equal("Tutorial_201", TutorialManager.Instance.CurrentTerm);
+        // This step goes on only once the banners are switched on and off again.
+        Do("click MapGenerator.toggle");
+        Scene.Wait(2);
+        Assert.Null(TutorialManager.Instance.CurrentTerm);
+        Do("click MapGenerator.toggle");
+        Scene.Wait(2);
+        Assert.Equal("Tutorial_202", TutorialManager.Instance.CurrentTerm);
+        Next(13, 3);
+        Assert.Equal("Tutorial_216", TutorialManager.Instance.CurrentTerm);
+        Next(1);
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
     }
 
     [Fact]
