@@ -53,7 +53,18 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 	protected override void Awake()
 	{
 		base.Awake();
-		NextButton.onClick.AddListener(() => AdvanceTutorial());
+		// The button first lets a held game step go on; once nothing is held it moves the tutorial on.
+		NextButton.onClick.AddListener(() =>
+		{
+			if (holds.Count > 0)
+			{
+				Advance();
+			}
+			else
+			{
+				AdvanceTutorial();
+			}
+		});
 		SkipButton.onClick.AddListener(EndOfTutorial);
 	}
 
@@ -100,11 +111,10 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 
 	/// <summary>
 	/// Moves the tutorial on: the texts shown go away first (unless hide is false), then the next
-	/// step runs. Counts as an advance for the holds.
+	/// step runs. Callers that also let a held step go on call Advance themselves.
 	/// </summary>
 	public void AdvanceTutorial(bool hide = true)
 	{
-		Advance();
 		StopPulse();
 		if (hide)
 		{

@@ -49,6 +49,17 @@ public class TutorialsTests : Play
         Assert.Equal("Tutorial_000", Text("TutorialManager.TopLeftText"));
         Assert.True(Shown("TutorialManager.SkipButton"));
 
+        // The game's setup waits for the tutorial to move on; the texts stay until nothing is held.
+        Assert.Empty(MapGenerator.Instance.Fields);
+        Next(1, 30);
+        Assert.NotEmpty(MapGenerator.Instance.Fields);
+        Assert.Equal(GamePhase.Running, game.Data.GamePhase);
+        Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
+        // The round's good goes to its depot, then the dice show the tutorial's roll.
+        Next(1, 3);
+        Assert.Equal(new[] { 1, 3 }, game.Data.Players[game.LocalPlayers[0]].Dice);
+        Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
+
         Next(7);
         Assert.Equal("Tutorial_008", Text("TutorialManager.BotRightText"));
         Assert.False(Shown("TutorialManager.NextButton"));
@@ -80,8 +91,7 @@ public class TutorialsTests : Play
         Do("click Tutorial3");
         Scene.Wait(10);
         Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
-        Next(1);
-        Scene.Wait(8);
+        Next(1, 30);
         Assert.Equal("Tutorial_201", TutorialManager.Instance.CurrentTerm);
         // This step goes on only once the banners are switched on and off again.
         Do("click MapGenerator.toggle");
@@ -96,17 +106,6 @@ public class TutorialsTests : Play
         Scene.Wait(5);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
         Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
-    }
-
-    [Fact]
-    public void TheGameSetupWaitsForTheTutorialToMoveOn()
-    {
-        StartTutorial(1);
-        var game = GameHolder.Instance.GetCurrentGameData().Data;
-        Assert.Empty(MapGenerator.Instance.Fields);
-        Next(1);
-        Assert.NotEmpty(MapGenerator.Instance.Fields);
-        Assert.Equal(GamePhase.Running, game.GamePhase);
     }
 
     /// <summary>A hot-seat game of the local player and a guest, seated on the new-game screen.</summary>
