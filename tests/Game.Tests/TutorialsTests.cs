@@ -79,10 +79,37 @@ public class TutorialsTests : Play
     }
 
     [Fact]
-    public void TheSecondTutorialCanBeSkippedAndTheThirdRunsToItsEnd()
+    public void TheSecondTutorialWaitsForTheTileInfoAndRunsToItsEnd()
     {
         StartTutorial(2);
         Assert.Equal("Tutorial_100", Text("TutorialManager.TopLeftText"));
+        // Its next step comes with the player's first turn.
+        Next(1, 60);
+        Assert.Equal("Tutorial_101", TutorialManager.Instance.CurrentTerm);
+        Next(2, 4);
+        Assert.Equal("Tutorial_103", TutorialManager.Instance.CurrentTerm);
+        Assert.False(Shown("TutorialManager.NextButton"));
+        for (int i = 0; i < 2; i++)
+        {
+            Do("call TileInfoController.ShowTileInfo 4");
+            Scene.Wait(1);
+            Do("call TileInfoController.Hide");
+            Scene.Wait(4);
+        }
+        Assert.Equal("Tutorial_105", TutorialManager.Instance.CurrentTerm);
+        Next(7, 4);
+        Assert.Equal("Tutorial_112", TutorialManager.Instance.CurrentTerm);
+        Next(1);
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void TheThirdTutorialCanBeSkippedOrRunToItsEnd()
+    {
+        StartTutorial(3);
+        Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
         Do("click TutorialManager.SkipButton");
         Scene.Wait(5);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
@@ -90,7 +117,6 @@ public class TutorialsTests : Play
         Do("call MenuManager.TutorialClicked");
         Do("click Tutorial3");
         Scene.Wait(10);
-        Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
         Next(1, 30);
         Assert.Equal("Tutorial_201", TutorialManager.Instance.CurrentTerm);
         // This step goes on only once the banners are switched on and off again.
