@@ -70,6 +70,14 @@ public class TutorialsTests : Play
         Scene.Wait(1);
         Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
         Assert.Equal("Tutorial_009", Text("TutorialManager.TopRightText"));
+        // Taking the tile the step shows goes on once the player's turn comes back.
+        Next(2);
+        Assert.Equal("Tutorial_011", TutorialManager.Instance.CurrentTerm);
+        Do("call InteractionScreenManager.ChangeDepot true");
+        Do("call InteractionScreenManager.SelectTile 2");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Assert.Equal("Tutorial_012", TutorialManager.Instance.CurrentTerm);
 
         // Left from the game's menu.
         Do("call MainGameScreenManager.ToMainMenuClicked");
