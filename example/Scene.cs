@@ -110,7 +110,7 @@ public static partial class Scene
         return all.Where(g => g.activeInHierarchy).Concat(all.Where(g => !g.activeInHierarchy)).Skip(skip).FirstOrDefault();
     }
 
-    /// <summary>The live instance of the component type of that name.</summary>
+    /// <summary>The live instance of the component type of that name, active ones first.</summary>
     public static Component FindComponent(string typeName)
     {
         var type = game.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));

@@ -1,0 +1,333 @@
+using System;
+using System.Linq;
+using Assets.Scripts.AIBehaveRuntime;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.Logic.BVB.Model;
+using UnityEngine.UI;
+using Xunit;
+
+public class TutorialsTests : Play
+{
+    static string Text(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    /// <summary>A field of the game screen's manager.</summary>
+    static T GameScreen<T>(string field)
+    {
+        var screen = Scene.FindComponent("MainGameScreenManager");
+        return (T)screen.GetType().GetField(field).GetValue(screen);
+    }
+
+    static void StartTutorial(int entry)
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.TutorialClicked");
+        Do("click Tutorial" + entry);
+        Scene.Wait(10);
+    }
+
+    static void Next(int times, float wait = 2)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Do("click TutorialManager.NextButton");
+            Scene.Wait(wait);
+        }
+    }
+
+    [Fact]
+    public void TheFirstTutorialLeadsThroughItsStepsAndCanBeLeftToTheMenu()
+    {
+        StartTutorial(1);
+        var game = GameHolder.Instance.GetCurrentGameData();
+        Assert.Equal(GameType.TUTORIAL, game.Data.MetaGameInfos.GameType);
+        Assert.Equal(2, game.AiPlayers.Count);
+        // The AI seats play with the AI selected for them, made when first asked.
+        Assert.NotNull(AIHolder.Instance.SelectedAI(game.Data.PlayerGuidsSorted.IndexOf(game.AiPlayers[0])).AI);
+        Assert.Equal("Tutorial_000", Text("TutorialManager.TopLeftText"));
+        Assert.True(Shown("TutorialManager.SkipButton"));
+
+        // The game's setup waits for the tutorial to move on; the texts stay until nothing is held.
+        Assert.Empty(MapGenerator.Instance.Fields);
+        Next(1, 30);
+        Assert.NotEmpty(MapGenerator.Instance.Fields);
+        Assert.Equal(GamePhase.Running, game.Data.GamePhase);
+        Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
+        // The round's good goes to its depot, then the dice show the tutorial's roll.
+        Next(1, 3);
+        Assert.Equal(new[] { 1, 3 }, game.Data.Players[game.LocalPlayers[0]].Dice);
+        Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
+
+        Next(7);
+        Assert.Equal("Tutorial_008", Text("TutorialManager.BotRightText"));
+        Assert.False(Shown("TutorialManager.NextButton"));
+        // The step waits for the take-tile action: another action is refused, this one goes on.
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
+        Do("call MainGameScreenManager.InitTakeTile");
+        Scene.Wait(1);
+        Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
+        Assert.Equal("Tutorial_009", Text("TutorialManager.TopRightText"));
+        // Taking the tile the step shows goes on once the player's turn comes back.
+        Next(2);
+        Assert.Equal("Tutorial_011", TutorialManager.Instance.CurrentTerm);
+        Do("call InteractionScreenManager.ChangeDepot true");
+        Do("call InteractionScreenManager.SelectTile 2");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Assert.Equal("Tutorial_012", TutorialManager.Instance.CurrentTerm);
+
+        // Left from the game's menu.
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void TheSecondTutorialWaitsForTheTileInfoAndRunsToItsEnd()
+    {
+        StartTutorial(2);
+        Assert.Equal("Tutorial_100", Text("TutorialManager.TopLeftText"));
+        // Its next step comes with the player's first turn.
+        Next(1, 60);
+        Assert.Equal("Tutorial_101", TutorialManager.Instance.CurrentTerm);
+        Next(2, 4);
+        Assert.Equal("Tutorial_103", TutorialManager.Instance.CurrentTerm);
+        Assert.False(Shown("TutorialManager.NextButton"));
+        for (int i = 0; i < 2; i++)
+        {
+            Do("call TileInfoController.ShowTileInfo 4");
+            Scene.Wait(1);
+            Do("call TileInfoController.Hide");
+            Scene.Wait(4);
+        }
+        Assert.Equal("Tutorial_105", TutorialManager.Instance.CurrentTerm);
+        Next(7, 4);
+        Assert.Equal("Tutorial_112", TutorialManager.Instance.CurrentTerm);
+        Next(1);
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void TheThirdTutorialCanBeSkippedOrRunToItsEnd()
+    {
+        StartTutorial(3);
+        Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
+        Do("click TutorialManager.SkipButton");
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+
+        Do("call MenuManager.TutorialClicked");
+        Do("click Tutorial3");
+        Scene.Wait(10);
+        Next(1, 30);
+        Assert.Equal("Tutorial_201", TutorialManager.Instance.CurrentTerm);
+        // This step goes on only once the banners are switched on and off again.
+        Do("click MapGenerator.toggle");
+        Scene.Wait(2);
+        Assert.Null(TutorialManager.Instance.CurrentTerm);
+        Do("click MapGenerator.toggle");
+        Scene.Wait(2);
+        Assert.Equal("Tutorial_202", TutorialManager.Instance.CurrentTerm);
+        Next(13, 3);
+        Assert.Equal("Tutorial_216", TutorialManager.Instance.CurrentTerm);
+        Next(1);
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    /// <summary>A hot-seat game of the local player and a guest, seated on the new-game screen.</summary>
+    static Game StartHotSeat()
+    {
+        Scene.Wait(5);
+        Do("call BVBNewGameManager.LocalClicked");
+        Do("click MenuPlayerCopyDrag(Clone)");
+        Scene.Wait(2);
+        Do("call BVBNewGameManager.PlayClicked");
+        Scene.Wait(15);
+        return GameHolder.Instance.GetCurrentGameData().Data;
+    }
+
+    static string SavePath(Game game)
+    {
+        return System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "games", game.Id + ".gam");
+    }
+
+    /// <summary>Each seat takes the standard map with its castle in the centre.</summary>
+    static void ChooseMaps(Game game)
+    {
+        for (int i = 0; i < game.Players.Count; i++)
+        {
+            Do("call MapSelectionController.SelectField 24");
+            Do("call MapSelectionController.Confirm");
+            Scene.Wait(5);
+            Do("call EndTurnButton.EndTurn");
+            Scene.Wait(5);
+        }
+    }
+
+    [Fact]
+    public void ALocalGameIsSavedWhenLeftAndReopensFromTheRunningGames()
+    {
+        var game = StartHotSeat();
+        ChooseMaps(game);
+        Scene.Wait(20);
+        Assert.Equal(GamePhase.Running, game.GamePhase);
+        Do("focus off");
+        Assert.True(System.IO.File.Exists(SavePath(game)));
+        System.IO.File.Delete(SavePath(game));
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Assert.True(System.IO.File.Exists(SavePath(game)));
+
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(5);
+        Assert.Equal(game.Id, UnityEngine.Object.FindObjectOfType<RunningGame>().game.Id);
+        Do("call OnlinePlayManager.ToggleReplay false");
+        Do("call RunningGame.Clicked");
+        Scene.Wait(15);
+        var reloaded = GameHolder.Instance.GetCurrentGameData().Data;
+        Assert.NotSame(game, reloaded);
+        Assert.Equal(game.Id, reloaded.Id);
+        Assert.Equal(0, reloaded.Players[reloaded.CurrentPlayer].Map.Fields[24].TileId);
+        Assert.Contains(MapGenerator.Instance.Fields, f => f.FieldId == 24);
+        Assert.False(Shown("MenuManager"));
+        // Play goes on: the player whose turn it is may act.
+        Assert.True(GameScreen<bool>("MyTurn"));
+        Assert.False(GameScreen<bool>("BlockInteraction"));
+    }
+
+    /// <summary>A hot-seat game still in its map choice, saved on leaving, as the running games list holds it.</summary>
+    static Game SavedInMapChoice()
+    {
+        StartHotSeat();
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(5);
+        return UnityEngine.Object.FindObjectOfType<RunningGame>().game;
+    }
+
+    [Fact]
+    public void AReloadBeforeTheMapIsChosenAsksForTheMapChoiceAgain()
+    {
+        var saved = SavedInMapChoice();
+        Assert.Null(saved.Players[saved.CurrentPlayer].Map);
+        Do("call RunningGame.Clicked");
+        Scene.Wait(10);
+        Assert.True(MapSelectionController.Instance.Active);
+        Assert.Contains(saved.CurrentPlayer, saved.AwaitingInputFromPlayers);
+    }
+
+    [Fact]
+    public void AReloadThatWaitsOnAnOpenActionStopsWithItsError()
+    {
+        var saved = SavedInMapChoice();
+        saved.RoundDescription.ActionToComplete = new ddNet.Logic.BVB.Model.Actions.GameAction(ddNet.Logic.BVB.Model.Actions.ActionType.TakeGoods);
+        Exception error = null;
+        new DisplayReloadGameV2Command(saved, true).Execute().Fail(ex => error = ex);
+        Scene.Wait(10);
+        Assert.Equal("Cant handle: TakeGoods", error.Message);
+        Assert.False(MapSelectionController.Instance.Active);
+    }
+
+    [Fact]
+    public void AHotSeatSaveIsDeletedWhenItsGameEnds()
+    {
+        var saved = SavedInMapChoice();
+        Do("call RunningGame.Clicked");
+        Scene.Wait(10);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(5);
+        Assert.False(System.IO.File.Exists(SavePath(saved)));
+        Assert.False(GameHolder.Instance.Games.ContainsKey(saved.Id));
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
+
+    /// <summary>
+    /// A finished online game of the signed-in account as the server keeps it: both seats chose
+    /// their map, then each took workers with both dice.
+    /// </summary>
+    static GameReplayData KeptReplay()
+    {
+        var me = AccountInformationHolder.Instance.Id;
+        var other = Guid.NewGuid();
+        var id = Guid.NewGuid();
+        var replay = new GameReplayData
+        {
+            GameId = id, Version = 1, PlayerOrder = { me, other },
+            GameStartTime = DateTime.UtcNow.AddHours(-1), GameEndTime = DateTime.UtcNow,
+            AdditionalGameData = new BVBAdditionalData { GameId = id, GameType = GameType.ServersideMultiplayer, SetupRule = SetupRule.InAppOrder, RandomSeed = 7 }
+        };
+        replay.PlayerDict[me] = new GameReplayData.ReplayPlayer { Name = "Me", ProfilePic = "pic" };
+        replay.PlayerDict[other] = new GameReplayData.ReplayPlayer { Name = "Other", ProfilePic = "pic" };
+        foreach (var seat in replay.PlayerOrder)
+        {
+            replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestMapChoiceAndPlaceCastleMessage { GameId = id, PlayerId = seat, CastlefieldId = 24 });
+            replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestEndTurnMessage { GameId = id, PlayerId = seat });
+        }
+        foreach (var seat in replay.PlayerOrder)
+        {
+            for (int die = 0; die < 2; die++)
+                replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestTakeWorkerMessage { GameId = id, PlayerId = seat, DieIndex = die });
+            replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestEndTurnMessage { GameId = id, PlayerId = seat });
+        }
+        var state = GameServer.Server.State;
+        state.Games[id] = new GameServer.ServerGame { Id = id, Prefix = ddNetIdentityManager.Instance.GamePrefix, Started = true, Ended = replay.GameEndTime };
+        state.Replays[id] = replay;
+        state.Account(me).Replays.Add(id);
+        return replay;
+    }
+
+    [Fact]
+    public void AKeptReplayIsListedOpenedPlayedPausedSteppedAndDeleted()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(5);
+        var kept = KeptReplay();
+        Do("call ProfileManager.ReplayClicked");
+        Scene.Wait(3);
+        var entry = UnityEngine.Object.FindObjectOfType<Replay>();
+        Assert.Equal(kept.GameId, entry.ReplayId);
+        Assert.Equal("Other", entry.Player2Name.text);
+
+        Do("call Replay.Clicked");
+        Scene.Wait(1);
+        Do("click ReplayManager.PauseButton");
+        Scene.Wait(10);
+        Assert.Equal(kept.GameId, GameHolder.Instance.CurrentGameGuid);
+        Assert.Equal(GameType.Replay, GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameType);
+        Assert.True(Shown("ReplayManager.StepButton"));
+        int paused = ReplayManager.Instance.ActionIndex;
+        Assert.InRange(paused, 1, 9);
+        Do("click ReplayManager.StepButton");
+        Scene.Wait(5);
+        Assert.Equal(paused + 1, ReplayManager.Instance.ActionIndex);
+        Do("click ReplayManager.PlayButton");
+        Scene.Wait(40);
+        // Played to its end: the controls go away.
+        Assert.Equal(10, ReplayManager.Instance.ActionIndex);
+        Assert.False(Shown("ReplayManager.PauseButton"));
+        var game = GameHolder.Instance.GetCurrentGameData().Data;
+        Assert.Equal(0, game.Players[kept.PlayerOrder[1]].Map.Fields[24].TileId);
+        Assert.Equal(2, game.CurrentRoundIndex);
+
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(3);
+        Do("call ProfileManager.ReplayClicked");
+        Scene.Wait(3);
+        Do("call Replay.DeleteClicked");
+        Scene.Wait(3);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Replay>());
+        Assert.DoesNotContain(kept.GameId, GameServer.Server.State.Account(AccountInformationHolder.Instance.Id).Replays);
+    }
+}
