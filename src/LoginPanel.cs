@@ -1,17 +1,54 @@
 using System.Text.RegularExpressions;
+using I2.Loc;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The e-mail login panel of the menu; Shown tells whether it is on screen.
+/// The e-mail login panel of the menu; Shown tells whether it is on screen. A refused login shows
+/// the server's answer and keeps the panel open.
 /// </summary>
 public class LoginPanel : zfMonoBehaviourSingleton<LoginPanel>
 {
 	public bool Shown = false;
+
+	public InputField EmailField;
+	public InputField PasswordField;
+	public Text ErrorText;
 
 	private static readonly Regex EmailPattern = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
 	public static bool IsEmail(string text)
 	{
 		return !string.IsNullOrEmpty(text) && EmailPattern.IsMatch(text.Trim());
+	}
+
+	public void Show()
+	{
+		Shown = true;
+		ErrorText.text = string.Empty;
+		GetComponent<zfUGUITweener>().StartTransition("Enter");
+	}
+
+	public void LoginClicked()
+	{
+		if (!IsEmail(EmailField.text))
+		{
+			ErrorText.text = ScriptLocalization.Get("Invalid e-mail address");
+			return;
+		}
+		zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.SignIn(EmailField.text.Trim(), PasswordField.text).Done(_ =>
+		{
+			Cancel();
+		}).Fail(error =>
+		{
+			_DDNetLibs.Db.LogWarning("Login refused: " + error);
+			ErrorText.text = error;
+		});
+	}
+
+	public void Cancel()
+	{
+		Shown = false;
+		GetComponent<zfUGUITweener>().StartTransition("Exit");
 	}
 }

@@ -90,6 +90,9 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
         var matchMaking = zfMonoBehaviourSingleton<MatchMakingManagerBase<TGame, TPlayer, TStatistics>>.Instance;
         if (matchMaking != null)
             matchMaking.SetCallBacks(MatchMakedGameCreated, id => RunningClicked(id));
+        var profile = zfMonoBehaviourSingleton<ProfileManagerBase>.Instance;
+        if (profile != null)
+            profile.OnLogout = PlayClicked;
         AdditionalSetup();
     }
 

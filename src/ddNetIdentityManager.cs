@@ -8,13 +8,18 @@ using Promises;
 /// <summary>
 /// The account of this device. RegisterOrLogin signs in with the user key kept under "GalterixUser"
 /// (a new account is registered when there is none) and resolves with the session; Logout ends the
-/// session and stops the message feed.
+/// session and stops the message feed. SignIn uses an e-mail address and password instead (the login
+/// and register panels); a refused sign-in falls back to the device's key.
 /// </summary>
 public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManager>
 {
     private const string UserKeyPref = "GalterixUser";
 
     private Deferred<string> login;
+
+    private string email;
+
+    private string password;
 
     public string GamePrefix { get; private set; }
 
@@ -35,7 +40,9 @@ public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManage
             UserKey = key == "null" || string.IsNullOrEmpty(key) ? null : key,
             DisplayName = PPrefs.GetString("ProfileName", string.Empty),
             ProfilePicUrl = PPrefs.GetString("ProfileImage", GamePrefix + "_STD"),
-            GamePrefix = GamePrefix
+            GamePrefix = GamePrefix,
+            Email = email,
+            Password = password
         };
         AccountService.Login(signal).Done((SessionInfo session) =>
         {
@@ -49,14 +56,25 @@ public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManage
         }).Fail((SessionInfo failed) =>
         {
             if (login == def) login = null;
+            email = password = null;
             def.Reject(failed == null ? "Login failed" : failed.Error);
         });
         return def.Promise();
     }
 
+    /// <summary>Ends the session and signs in again with that e-mail address and password.</summary>
+    public Promise<string> SignIn(string emailAddress, string pass)
+    {
+        Logout();
+        email = emailAddress;
+        password = pass;
+        return RegisterOrLogin();
+    }
+
     public void Logout()
     {
         login = null;
+        email = password = null;
         ServerConnection.Token = null;
         ddNetId = Guid.Empty;
         SRManager.Online = false;
