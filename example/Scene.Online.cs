@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The online part of the scene: the login and register panels' and the privacy signer's
-/// tweeners, and the entry of the running games list.
+/// tweeners, the running games screen's canvas group and the template of its entries.
 /// </summary>
 public static partial class Scene
 {
@@ -14,11 +14,39 @@ public static partial class Scene
         Get<RegisterPanel>().gameObject.AddComponent<zfUGUITweener>();
         var signer = Get<PrivacySignerManager>();
         SetField(signer, "Tweener", signer.gameObject.AddComponent<zfUGUITweener>());
+
+        var online = Get<OnlinePlayManager>();
+        online.gameObject.AddComponent<CanvasGroup>();
+        // The entry of the running games list: a button that opens its game.
+        var entry = new GameObject("RunningGame");
+        entry.SetActive(false);
+        entry.AddComponent<Button>();
+        entry.AddComponent<RunningGame>();
+        entry.AddComponent<RunningGameButtons>();
+        entry.transform.SetParent(online.transform, false);
+        online.RunningGamePrefab = entry;
     }
 
     /// <summary>Sets a serialized field as the scene would.</summary>
     static void SetField(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
+
+/// <summary>
+/// The click events that the entry prefab of the running games list holds: each button calls its
+/// method on the entry's own RunningGame.
+/// </summary>
+public class RunningGameButtons : MonoBehaviour
+{
+    void Awake()
+    {
+        var entry = GetComponent<RunningGame>();
+        GetComponent<Button>().onClick.AddListener(entry.Clicked);
+        entry.SurrenderButton.onClick.AddListener(entry.SurrenderClicked);
+        entry.VictoryButton.onClick.AddListener(entry.VictoryClicked);
+        entry.AcceptButton.onClick.AddListener(entry.AcceptInvite);
+        entry.RejectButton.onClick.AddListener(entry.RejectInvite);
     }
 }

@@ -71,10 +71,10 @@ namespace ddNet.BaseLogic.Net
                 }
                 EngineLoop.Post(() =>
                 {
-                    Interlocked.Decrement(ref pending);
                     if (reply != null) done(reply);
                     else fail(error);
                 });
+                Interlocked.Decrement(ref pending);
             });
         }
     }
