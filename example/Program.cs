@@ -13,9 +13,13 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        int port = FreePort();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-        GameServer.Server.Start(port);
+        // A second client of the start joins the server named by GAME_SERVER_URL instead of starting one.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+        {
+            int port = FreePort();
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+            GameServer.Server.Start(port);
+        }
         Scene.Build();
         EngineLoop.Step();
         string line;

@@ -17,13 +17,15 @@ public static partial class Scene
 
         var online = Get<OnlinePlayManager>();
         online.gameObject.AddComponent<CanvasGroup>();
-        // The entry of the running games list: a button that opens its game.
+        // The entry of the running games list: a button that opens its game. Like a prefab asset it
+        // is active itself and sleeps under an inactive holder.
+        var prefabs = new GameObject("OnlinePrefabs");
+        prefabs.SetActive(false);
         var entry = new GameObject("RunningGame");
-        entry.SetActive(false);
+        entry.transform.SetParent(prefabs.transform, false);
         entry.AddComponent<Button>();
         entry.AddComponent<RunningGame>();
         entry.AddComponent<RunningGameButtons>();
-        entry.transform.SetParent(online.transform, false);
         online.RunningGamePrefab = entry;
     }
 
