@@ -17,6 +17,9 @@ public static partial class Scene
 
         var online = Get<OnlinePlayManager>();
         online.gameObject.AddComponent<CanvasGroup>();
+        online.ReloadOnlineGamesButton.onClick.AddListener(online.GetOnlineGames);
+        online.ReplayToggle.isOn = true;
+        online.ReplayToggle.onValueChanged.AddListener(online.ToggleReplay);
         // The entry of the running games list: a button that opens its game. Like a prefab asset it
         // is active itself and sleeps under an inactive holder.
         var prefabs = new GameObject("OnlinePrefabs");

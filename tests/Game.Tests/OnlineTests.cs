@@ -1,15 +1,25 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
+using ddNet.BaseLogic.Net;
 using ddNet.BaseLogic.Shared;
 using ddNet.BaseLogic.Signals;
+using ddNet.Logic.BVB.AI.Move.BVB_Moves;
+using ddNet.Logic.BVB.Messages.Messages;
+using ddNet.Logic.BVB.Messages.Signals;
 using GameServer;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Online jobs against the server stand-in; a second client plays the other seat.</summary>
+/// <summary>Online jobs against the server stand-in on loopback; a second client plays the other seat.</summary>
 public class OnlineTests : Play
 {
+    string rival;
+
     /// <summary>A second client: signs in a new account on the server and returns its session.</summary>
     static string OtherClient(string name)
     {
@@ -21,24 +31,130 @@ public class OnlineTests : Play
         lock (Server.State) return Server.State.Handle(hub, method, new HubCall { Hub = hub, Method = method, GamePrefix = "bvb", Signal = signal }, session);
     }
 
-    /// <summary>The player's and another client's queue requests make a ranked game; the list opens on it.</summary>
-    static Guid RankedGame()
+    static string Text(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    /// <summary>Opens the running games (signing in), then another client's and the player's queue requests make a ranked game.</summary>
+    Guid RankedGame()
     {
         Scene.Wait(5);
         Do("call MenuManager.RunningClicked");
         Scene.Wait(2);
+        rival = OtherClient("Rival");
+        As(rival, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         Do("call MatchmakingManager.JoinMatchMakingQueue");
-        Scene.Wait(1);
-        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         Scene.Wait(3);
         return GameHolder.Instance.Games.Keys.Single();
     }
 
     [Fact]
-    public void RankedQueueFindsAGameAndTheListShowsIt()
+    public void RegisterLogOutAndLogInAgainByEmail()
+    {
+        Scene.Wait(5);
+        Do("call RegisterPanel.Show");
+        Do("type RegisterPanel.EmailField ann@example.org");
+        Do("type RegisterPanel.PasswordField secret");
+        Do("type RegisterPanel.RepeatField secret");
+        Do("call RegisterPanel.RegisterClicked");
+        Scene.Wait(1);
+        var id = ddNetIdentityManager.Instance.ddNetId;
+        Assert.NotEqual(Guid.Empty, id);
+        Assert.Equal("Enter", Scene.Get<PrivacySignerManager>().GetComponent<zfUGUITweener>().CurrentTransition);
+
+        Do("call ProfileManager.LogoutClicked");
+        Assert.Null(ServerConnection.Token);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+
+        Do("call LoginPanel.Show");
+        Do("type LoginPanel.EmailField ann@example.org");
+        Do("type LoginPanel.PasswordField secret");
+        Do("call LoginPanel.LoginClicked");
+        Scene.Wait(1);
+        Assert.Equal(id, ddNetIdentityManager.Instance.ddNetId);
+        Assert.False(LoginPanel.Instance.Shown);
+    }
+
+    [Fact]
+    public void ARefusedLoginShowsWhyAndLeavesThePlayerSignedOut()
+    {
+        As(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right" });
+        Scene.Wait(5);
+        Do("call LoginPanel.Show");
+        Do("type LoginPanel.EmailField bob@example.org");
+        Do("type LoginPanel.PasswordField wrong");
+        Do("call LoginPanel.LoginClicked");
+        Scene.Wait(1);
+        Assert.Null(ServerConnection.Token);
+        Assert.True(LoginPanel.Instance.Shown);
+        Assert.Equal("Wrong e-mail address or password", Text("LoginPanel.ErrorText"));
+    }
+
+    [Fact]
+    public void RankedQueueFindsAGameThatTheRunningGamesListShows()
     {
         var id = RankedGame();
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
-        Assert.Equal(1, OnlinePlayManager.Instance.GetIndex(id) + 1);
+        Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
+        Assert.StartsWith("Rival", Text("RunningGame.OppenentName"));
+        Assert.Equal("Waiting", Text("RunningGame.ActionPending"));
+    }
+
+    [Fact]
+    public void ReloadingTheListKeepsOneEntryPerGameAndTheReplayToggleIsStored()
+    {
+        var id = RankedGame();
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(2);
+        Assert.Equal(1, OnlinePlayManager.Instance.RunningGamesContent.childCount);
+        Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
+        Do("click OnlinePlayManager.ReplayToggle");
+        Assert.Equal(0, PPrefs.GetInt("WatchReplay", 1));
+    }
+
+    [Fact]
+    public void TheOtherSidesMoveIsAppliedToTheGameInTheBackground()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        var other = served.Game.AwaitingInputFromPlayers.Single();
+        Assert.NotEqual(ddNetIdentityManager.Instance.ddNetId, other);
+        var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[other])[0];
+        var castle = new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] };
+        As(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { castle } });
+        Scene.Wait(2);
+        Assert.Equal(served.Game.AwaitingInputFromPlayers, GameHolder.Instance.Games[id].Data.AwaitingInputFromPlayers);
+        Assert.Equal("Your Turn", Text("RunningGame.ActionPending"));
+    }
+
+    [Fact]
+    public void AMessageForAGameTheClientDoesNotHoldIsLoggedAndDropped()
+    {
+        var id = RankedGame();
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            lock (Server.State) Server.State.Push(ddNetIdentityManager.Instance.ddNetId, new RequestEndTurnMessage { GameId = Guid.NewGuid(), PlayerId = Guid.NewGuid() });
+            Scene.Wait(2);
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.Contains("Message Received for game that does not exist on client", log.ToString());
+        Assert.Equal(new[] { id }, GameHolder.Instance.Games.Keys.ToArray());
+    }
+
+    [Fact]
+    public void APushNotificationWithoutAGameOpensTheRunningGames()
+    {
+        Scene.Wait(5);
+        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", Guid.Empty.ToString() } });
+        Scene.Wait(2);
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+        Assert.NotNull(ServerConnection.Token);
     }
 }
