@@ -37,14 +37,19 @@ public class OnlineTests : Play
     }
 
     /// <summary>Opens the running games (signing in), then another client's and the player's queue requests make a ranked game.</summary>
-    Guid RankedGame()
+    Guid RankedGame(bool rivalFirst = true)
     {
         Scene.Wait(5);
         Do("call MenuManager.RunningClicked");
         Scene.Wait(2);
         rival = OtherClient("Rival");
+        if (!rivalFirst)
+        {
+            Do("call MatchmakingManager.JoinMatchMakingQueue");
+            Scene.Wait(1);
+        }
         As(rival, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
-        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        if (rivalFirst) Do("call MatchmakingManager.JoinMatchMakingQueue");
         Scene.Wait(3);
         return GameHolder.Instance.Games.Keys.Single();
     }
@@ -156,5 +161,24 @@ public class OnlineTests : Play
         Scene.Wait(2);
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.NotNull(ServerConnection.Token);
+    }
+
+    [Fact]
+    public void TheTurnsMovesAreQueuedAndSentAtItsEnd()
+    {
+        var id = RankedGame(rivalFirst: false);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        var served = Server.State.Games[id];
+        Assert.Equal(me, served.Game.AwaitingInputFromPlayers.Single());
+        GameHolder.Instance.CurrentGameGuid = id;
+        var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[me])[0];
+        MessageManager.Instance.RequestMapChoiceAndPlaceCastle(me, move.Args[0] == 1, move.Args[1]);
+        Scene.Wait(1);
+        Assert.Single(MessageManager.Instance.QueuedServerMessages);
+        MessageManager.Instance.RequestEndTurn(me);
+        Scene.Wait(1);
+        Assert.Empty(MessageManager.Instance.QueuedServerMessages);
+        Assert.DoesNotContain(me, served.Game.AwaitingInputFromPlayers);
+        Assert.Equal(2, served.TurnSteps.Count);
     }
 }
