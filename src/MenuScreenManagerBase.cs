@@ -86,7 +86,10 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
         if (RunningOnlineGamesText != null)
             RunningOnlineGamesText.gameObject.SetActive(false);
         foreach (var newGame in FindObjectsOfType<NewGameManager>(true))
+        {
             newGame.StartLocalPlayAction = StartLocalGame;
+            newGame.StartCustomGameAction = StartCustomGame;
+        }
         var matchMaking = zfMonoBehaviourSingleton<MatchMakingManagerBase<TGame, TPlayer, TStatistics>>.Instance;
         if (matchMaking != null)
             matchMaking.SetCallBacks(MatchMakedGameCreated, id => RunningClicked(id));
@@ -304,5 +307,26 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
         LocalOrCustomGameStartedAnalytics(addData, gameType);
         Db.Log("Starting local game " + gameId + " with " + seated.Count + " players");
         MessageManager.Instance.DisplayStartGame(true, gameType, aiPlayers.ToArray(), pics, localPlayers.ToArray(), gameId, TurnTimeMinutes, addData);
+    }
+
+    /// <summary>
+    /// Invites the seated friends to an online game; the server tells them, and the game starts
+    /// when they accept.
+    /// </summary>
+    public void StartCustomGame(MenuPlayer[] players)
+    {
+        var invited = players.Where(p => p != null && !p.Local && !p.AI && p.FriendInfo != null).Select(p => p.FriendInfo.ddNetAccountID).ToList();
+        var addData = CreateAdditionalGameData(true);
+        LocalOrCustomGameStartedAnalytics(addData, GameType.SimpleCustom);
+        MessageManager.GameHub.CreateCustomGame(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.CustomGameSignal
+        {
+            InvitedPlayers = invited,
+            TurnTimeInMinutes = TurnTimeMinutes,
+            AdditionalGameData = addData
+        }).Done(reply =>
+        {
+            Db.Log("Custom game " + reply.GameId + " created, waiting for " + invited.Count + " invited players");
+            RunningClicked(reply.GameId);
+        }).Fail(reply => Db.LogWarning("Custom game not created: " + (reply != null ? reply.Error : null)));
     }
 }

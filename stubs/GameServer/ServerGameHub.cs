@@ -55,6 +55,8 @@ namespace GameServer
                     if (surrender.PlayerId != me.Id || surrendered.IsEnded) throw new ServerException("Cannot surrender this seat");
                     TakeOver(surrendered, me.Id);
                     return new GameCommandReplySignal { GameId = surrendered.Id, Success = true };
+                case "CreateCustomGame":
+                    return CreateCustomGame(me, prefix, (CustomGameSignal)signal);
                 case "CustomGameReply":
                     return CustomGameReply(me, (CustomGameReplySignal)signal);
                 case "JoinQueue":
@@ -197,6 +199,27 @@ namespace GameServer
             game.AiPlayers.Add(player);
             Record(game, message, Guid.Empty);
             AfterMoves(game);
+        }
+
+        /// <summary>A game of the sender and the invited players; each of them is told, and it starts when they accept.</summary>
+        private GameCommandReplySignal CreateCustomGame(ServerAccount me, string prefix, CustomGameSignal signal)
+        {
+            var invited = signal.InvitedPlayers.Distinct().Where(p => p != me.Id).Select(p => s.Account(p)).ToList();
+            if (invited.Count == 0) throw new ServerException("Nobody is invited");
+            var game = Create(prefix, new[] { me.Id }.Concat(invited.Select(a => a.Id)).ToList(), GameType.SimpleCustom);
+            game.InvitedBy = me.Id;
+            var asked = signal.AdditionalGameData as BVBAdditionalData;
+            if (asked != null) game.AdditionalData.SetupRule = asked.SetupRule;
+            if (signal.TurnTimeInMinutes > 0) game.AdditionalData.TurnTimeInMinutes = signal.TurnTimeInMinutes;
+            foreach (var account in invited)
+            {
+                var note = new NotifyCustomTwoPlayerGameCreated { GameId = game.Id, CreatorID = me.Id, CreatorName = me.DisplayName, CreatorPicture = me.ProfilePicUrl, AdditionalGameData = game.AdditionalData, GamePrefix = prefix };
+                s.Persist(s.NotificationsOf(account.Id), me.Id, note);
+                s.Persist(s.ThreadOf(me.Id, account.Id), me.Id, note);
+                s.Push(account.Id, note);
+            }
+            Server.Log("custom game " + game.Id + " of " + me.DisplayName + " waits for " + string.Join(", ", invited.Select(a => a.DisplayName)));
+            return new GameCommandReplySignal { GameId = game.Id, Success = true };
         }
 
         private GameCommandReplySignal CustomGameReply(ServerAccount me, CustomGameReplySignal reply)

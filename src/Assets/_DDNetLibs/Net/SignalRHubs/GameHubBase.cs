@@ -41,6 +41,8 @@ namespace Assets._DDNetLibs.Net.SignalRHubs
 
         public Promise<GameCommandReplySignal> Surrender(SurrenderSignal signal) { return Run<GameCommandReplySignal, SurrenderSignal>("Surrender", signal); }
 
+        public Promise<GameCommandReplySignal> CreateCustomGame(CustomGameSignal signal) { return Run<GameCommandReplySignal, CustomGameSignal>("CreateCustomGame", signal); }
+
         public Promise<GameCommandReplySignal> CustomGameReply(CustomGameReplySignal signal) { return Run<GameCommandReplySignal, CustomGameReplySignal>("CustomGameReply", signal); }
 
         public Promise<BoolSignal> JoinQueue(JoinQueueSignal signal) { return Run<BoolSignal, JoinQueueSignal>("JoinQueue", signal); }
