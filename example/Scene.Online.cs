@@ -1,22 +1,19 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The online part of the scene: the login and register panels' and the privacy signer's
-/// tweeners, the running games screen's canvas group and the template of its entries.
+/// The online part of the scene: the login and register panels' tweeners, the running games
+/// screen's canvas group, reload button and replay toggle, and the template of its entries.
 /// </summary>
 public static partial class Scene
 {
     static partial void ForOnline()
     {
-        Get<LoginPanel>().gameObject.AddComponent<zfUGUITweener>();
-        Get<RegisterPanel>().gameObject.AddComponent<zfUGUITweener>();
-        var signer = Get<PrivacySignerManager>();
-        SetField(signer, "Tweener", signer.gameObject.AddComponent<zfUGUITweener>());
+        Need<zfUGUITweener>(Get<LoginPanel>().gameObject);
+        Need<zfUGUITweener>(Get<RegisterPanel>().gameObject);
 
         var online = Get<OnlinePlayManager>();
-        online.gameObject.AddComponent<CanvasGroup>();
+        Need<CanvasGroup>(online.gameObject);
         online.ReloadOnlineGamesButton.onClick.AddListener(online.GetOnlineGames);
         online.ReplayToggle.isOn = true;
         online.ReplayToggle.onValueChanged.AddListener(online.ToggleReplay);
@@ -30,12 +27,6 @@ public static partial class Scene
         entry.AddComponent<RunningGame>();
         entry.AddComponent<RunningGameButtons>();
         online.RunningGamePrefab = entry;
-    }
-
-    /// <summary>Sets a serialized field as the scene would.</summary>
-    static void SetField(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 }
 

@@ -273,7 +273,7 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy) DeactivateTree(go);
                 DestroyTree(go);
-                if ((object)go.m_Transform.m_Parent != null) go.m_Transform.m_Parent.m_Children.RemoveAll(t => ReferenceEquals(t, go.m_Transform));
+                if (go.m_Transform.m_Parent != null) go.m_Transform.m_Parent.m_Children.Remove(go.m_Transform);
                 return;
             }
             var c = obj as Component;
