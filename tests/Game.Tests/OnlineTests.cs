@@ -6,6 +6,9 @@ using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.Net;
+using ddNet.BaseLogic.Profile;
+using ddNet.BaseLogic.ddNetMessaging;
+using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.Shared;
 using ddNet.BaseLogic.Signals;
 using ddNet.Logic.BVB.AI.Move.BVB_Moves;
@@ -180,5 +183,45 @@ public class OnlineTests : Play
         Assert.Empty(MessageManager.Instance.QueuedServerMessages);
         Assert.DoesNotContain(me, served.Game.AwaitingInputFromPlayers);
         Assert.Equal(2, served.TurnSteps.Count);
+    }
+
+    [Fact]
+    public void StartingACustomGameWithAFriendInvitesThem()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var friend = OtherClient("Friend");
+        var friendId = Server.State.Sessions[friend];
+        var seat = new UnityEngine.GameObject("Seat").AddComponent<MenuPlayer>();
+        seat.Init(false, false, 0, "Friend", new FriendInfo { ddNetAccountID = friendId, DisplayName = "Friend" }, "");
+        NewGameManager.Instance.StartCustomGameAction(new[] { seat });
+        Scene.Wait(1);
+        var game = Server.State.Games.Values.Single(g => g.InvitedBy == ddNetIdentityManager.Instance.ddNetId);
+        Assert.False(game.Started);
+        Assert.Equal(new[] { ddNetIdentityManager.Instance.ddNetId, friendId }, game.Players);
+        var told = (PollReply)As(friend, "feed", "Poll", new EmptySignal());
+        Assert.Contains(told.Messages, m => m.Type == typeof(NotifyCustomTwoPlayerGameCreated).FullName);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AnInvitationInTheListIsAcceptedOrRejected(bool accept)
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var creator = OtherClient("Host");
+        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)As(creator, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { ddNetIdentityManager.Instance.ddNetId } })).GameId;
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(2);
+        Assert.Equal("Invited", Text("RunningGame.ActionPending"));
+        Assert.StartsWith("Host", Text("RunningGame.OppenentName"));
+        Do(accept ? "click RunningGame.AcceptButton" : "click RunningGame.RejectButton");
+        Scene.Wait(3);
+        Assert.Equal(accept, Server.State.Games.ContainsKey(id) && Server.State.Games[id].Started);
+        Assert.Equal(accept, GameHolder.Instance.Games.ContainsKey(id));
+        Assert.Equal(accept ? 0 : -1, OnlinePlayManager.Instance.GetIndex(id));
     }
 }
