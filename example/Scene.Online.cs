@@ -27,6 +27,12 @@ public static partial class Scene
         entry.AddComponent<RunningGame>();
         entry.AddComponent<RunningGameButtons>();
         online.RunningGamePrefab = entry;
+
+        // The game screen's menu tweener, which leaving a game from its end screen moves (kept if
+        // another part of the scene made it).
+        var main = FindComponent("MainGameScreenManager");
+        if (GetField(main, "MenuTweener") == null)
+            SetField(main, "MenuTweener", Child<zfUGUITweener>(main, "MainGameScreenManager.MenuTweener"));
     }
 }
 

@@ -224,4 +224,16 @@ public class OnlineTests : Play
         Assert.Equal(accept, GameHolder.Instance.Games.ContainsKey(id));
         Assert.Equal(accept ? 0 : -1, OnlinePlayManager.Instance.GetIndex(id));
     }
+
+    [Fact]
+    public void QuittingTheEndScreenOfAFinishedGameArchivesIt()
+    {
+        var id = RankedGame();
+        Server.State.Games[id].Game.MetaGameInfos.GameEnded = true;
+        GameHolder.Instance.CurrentGameGuid = id;
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(1);
+        Assert.Contains(id, Server.State.Accounts[ddNetIdentityManager.Instance.ddNetId].Archived);
+        Assert.False(GameHolder.Instance.Games.ContainsKey(id));
+    }
 }
