@@ -1,16 +1,21 @@
 using System.Reflection;
 using Assets._DDNetLibs.Net.SignalRHubs;
+using UnityEngine;
 
 /// <summary>
 /// The connection to the game server: which game (prefix) and hub the client talks through, and the
 /// assembly the pushed messages are resolved in. IsOnline tells whether the last call reached the
-/// server while signed in.
+/// server while signed in; the top panel's connection light shows it, and animates while calls
+/// are on their way.
 /// </summary>
 public class SRManager : zfMonoBehaviourSingleton<SRManager>
 {
     internal static bool Online;
     internal static string GamePrefix;
     internal static Assembly MessagesAssembly;
+
+    private bool? shownOnline;
+    private bool shownBusy;
 
     public IGameHubBase Hub { get; private set; }
 
@@ -24,5 +29,16 @@ public class SRManager : zfMonoBehaviourSingleton<SRManager>
         MessagesAssembly = messagesAssembly;
         GamePrefix = gamePrefix;
         Hub = hub;
+    }
+
+    private void Update()
+    {
+        var top = zfMonoBehaviourSingleton<TopPanelManager>.Instance;
+        if (top == null) return;
+        bool online = IsOnline, busy = ddNet.BaseLogic.Net.ServerConnection.PendingRequests > 0;
+        if (shownOnline != online) top.SetConnectivity(online ? Color.green : Color.red);
+        if (shownBusy != busy) top.SetConnectivityAnimator(busy);
+        shownOnline = online;
+        shownBusy = busy;
     }
 }

@@ -40,11 +40,14 @@ public class OnlineTests : Play
     }
 
     /// <summary>Opens the running games (signing in), then another client's and the player's queue requests make a ranked game.</summary>
-    Guid RankedGame(bool rivalFirst = true)
+    Guid RankedGame(bool rivalFirst = true, bool signIn = true)
     {
-        Scene.Wait(5);
-        Do("call MenuManager.RunningClicked");
-        Scene.Wait(2);
+        if (signIn)
+        {
+            Scene.Wait(5);
+            Do("call MenuManager.RunningClicked");
+            Scene.Wait(2);
+        }
         rival = OtherClient("Rival");
         if (!rivalFirst)
         {
@@ -54,7 +57,12 @@ public class OnlineTests : Play
         As(rival, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         if (rivalFirst) Do("call MatchmakingManager.JoinMatchMakingQueue");
         Scene.Wait(3);
-        return GameHolder.Instance.Games.Keys.Single();
+        return Server.State.Games.Values.Last(g => g.Players.Contains(ddNetIdentityManager.Instance.ddNetId)).Id;
+    }
+
+    static UnityEngine.Color Light(string name)
+    {
+        return Scene.Find("TopPanelManager." + name).GetComponent<Image>().color;
     }
 
     [Fact]
@@ -235,5 +243,57 @@ public class OnlineTests : Play
         Scene.Wait(1);
         Assert.Contains(id, Server.State.Accounts[ddNetIdentityManager.Instance.ddNetId].Archived);
         Assert.False(GameHolder.Instance.Games.ContainsKey(id));
+    }
+
+    [Fact]
+    public void TheTopPanelLightsShowTheConnectionAndTheQueue()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        Assert.Equal(UnityEngine.Color.green, Light("connectivityImage"));
+        Do("call ProfileManager.LogoutClicked");
+        Scene.Wait(1);
+        Assert.Equal(UnityEngine.Color.red, Light("connectivityImage"));
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(2);
+        Assert.Equal(UnityEngine.Color.green, Light("matchmakerImage"));
+        Assert.True(Shown("NewGameManager.ExitRankedGameButton"));
+        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        Scene.Wait(3);
+        Assert.Equal(UnityEngine.Color.white, Light("matchmakerImage"));
+        Assert.True(Shown("NewGameManager.EnterRankedGameButton"));
+    }
+
+    [Fact]
+    public void TheNextGameWaitingForMeIsOffered()
+    {
+        var current = RankedGame();
+        var waiting = RankedGame(rivalFirst: false, signIn: false);
+        GameHolder.Instance.CurrentGameGuid = current;
+        GoToNextGameManager.Instance.UpdateData();
+        Scene.Wait(1);
+        Assert.True(Shown("GoToNextGame"));
+        Assert.Equal(waiting, (Guid)typeof(GoToNextGameManager).GetField("chosenGameGuid", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GoToNextGameManager.Instance));
+        Assert.StartsWith("Rival", Text("GoToNextGameManager.title"));
+    }
+
+    [Fact]
+    public void VictoryIsClaimedWhenTheOpponentsTimeIsUp()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        var other = served.Game.AwaitingInputFromPlayers.Single();
+        served.Game.MetaGameInfos.PlayerDueTimes[other] = DateTime.UtcNow.AddMinutes(-1);
+        GameHolder.Instance.CurrentGameGuid = id;
+        Do("call TopPanelManager.VictoryClicked");
+        Scene.Wait(2);
+        Assert.Contains(other, served.AiPlayers);
+        Assert.True(TopPanelManager.Instance.HideVictory);
+        // The AI takeover message of the game on screen is handled.
+        var screen = Scene.FindComponent("MainGameScreenManager");
+        Assert.Equal("time_up", screen.GetType().GetField("End_Reason").GetValue(screen));
     }
 }
