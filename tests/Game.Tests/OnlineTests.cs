@@ -296,4 +296,13 @@ public class OnlineTests : Play
         var screen = Scene.FindComponent("MainGameScreenManager");
         Assert.Equal("time_up", screen.GetType().GetField("End_Reason").GetValue(screen));
     }
+
+    [Fact]
+    public void APushNotificationOfAGameOpensIt()
+    {
+        var id = RankedGame();
+        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", id.ToString() } });
+        Scene.Wait(2);
+        Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+    }
 }
