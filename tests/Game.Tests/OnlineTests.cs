@@ -115,6 +115,9 @@ public class OnlineTests : Play
         Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
         Assert.StartsWith("Rival", Text("RunningGame.OppenentName"));
         Assert.Equal("Waiting", Text("RunningGame.ActionPending"));
+        Do("click RunningGame(Clone)");
+        Scene.Wait(2);
+        Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
     }
 
     [Fact]
