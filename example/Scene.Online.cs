@@ -28,6 +28,12 @@ public static partial class Scene
         entry.AddComponent<RunningGameButtons>();
         online.RunningGamePrefab = entry;
 
+        // The debug buttons of the fast queue in the screen corner.
+        var fastQueue = new GameObject("FastQueueMatchMakingManager");
+        fastQueue.SetActive(false);
+        fastQueue.AddComponent<FastQueueMatchMakingManager>();
+        Roots.Add(fastQueue);
+
         // The next-game button sits in a holder that it shows and hides.
         var next = Get<GoToNextGameManager>();
         if (next.transform.parent == null)

@@ -58,6 +58,7 @@ namespace UnityEngine
             RunStarts();
             ResumeCoroutines(false);
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
+            foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "OnGUI");
             ResumeCoroutines(true);
             foreach (var p in s_PendingDestroy.ToArray())
                 if (Time.time + 1e-5f >= p.Value) { s_PendingDestroy.Remove(p); DestroyNow(p.Key); }

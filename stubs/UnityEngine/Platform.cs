@@ -103,7 +103,8 @@ namespace UnityEngine
 
     public static class GUI
     {
-        // immediate-mode GUI draws nothing here; OnGUI is not called by the loop
-        public static bool Button(Rect position, string text) { return false; }
+        // immediate-mode GUI draws nothing here; the loop calls OnGUI once a frame, and a button counts as
+        // pressed in the frame that Input reports its label pressed (the start's "key LABEL")
+        public static bool Button(Rect position, string text) { return Input.GetButtonDown(text); }
     }
 }

@@ -308,4 +308,24 @@ public class OnlineTests : Play
         Scene.Wait(2);
         Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
     }
+
+    [Fact]
+    public void AfterLeavingTheFastQueueNoGameIsMade()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        Do("key JoinFastQueue");
+        Scene.Wait(1);
+        Assert.Contains(me, Server.State.Queue["bvb"]);
+        Do("key LeaveFastQueue");
+        Scene.Wait(1);
+        var other = OtherClient("Rival");
+        As(other, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        Scene.Wait(2);
+        As(other, "bvb", "FastQueue", new BoolSignal(false));
+        Assert.DoesNotContain(Server.State.Games.Values, g => g.Players.Contains(me));
+        Assert.Empty(GameHolder.Instance.Games);
+    }
 }
