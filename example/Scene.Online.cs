@@ -1,3 +1,4 @@
+using ddNet.Logic.BVB.Model;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +28,19 @@ public static partial class Scene
         entry.AddComponent<RunningGame>();
         entry.AddComponent<RunningGameButtons>();
         online.RunningGamePrefab = entry;
+
+        // An invitation to a custom game as a line of a chat thread, with its accept and reject buttons.
+        var chat = Get<ChatThreadsManager>();
+        if (chat.GameInviteNotificationPrefab == null || chat.GameInviteNotificationPrefab.GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>() == null)
+        {
+            var invite = new GameObject("GameInviteNotification");
+            invite.transform.SetParent(prefabs.transform, false);
+            invite.AddComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
+            invite.AddComponent<InviteButtons>();
+            foreach (Transform part in invite.transform)
+                part.name = part.name.Replace("GameInviteNotificationBase`3", "GameInviteNotification");
+            chat.GameInviteNotificationPrefab = invite;
+        }
 
         // The debug buttons of the fast queue in the screen corner.
         var fastQueue = new GameObject("FastQueueMatchMakingManager");
@@ -61,5 +75,18 @@ public class RunningGameButtons : MonoBehaviour
         entry.VictoryButton.onClick.AddListener(entry.VictoryClicked);
         entry.AcceptButton.onClick.AddListener(entry.AcceptInvite);
         entry.RejectButton.onClick.AddListener(entry.RejectInvite);
+    }
+}
+
+/// <summary>
+/// The click events of the invitation line's prefab: accept and reject call the line's own methods.
+/// </summary>
+public class InviteButtons : MonoBehaviour
+{
+    void Awake()
+    {
+        var invite = GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
+        invite.AcceptButton.onClick.AddListener(invite.Accept);
+        invite.RejectButton.onClick.AddListener(invite.Reject);
     }
 }

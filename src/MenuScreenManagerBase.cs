@@ -97,6 +97,9 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
         var profile = zfMonoBehaviourSingleton<ProfileManagerBase>.Instance;
         if (profile != null)
             profile.OnLogout = PlayClicked;
+        var chat = zfMonoBehaviourSingleton<ChatThreadsManager>.Instance;
+        if (chat != null)
+            chat.CustomGameClicked = (row, message, showButtons) => row.GetComponent<GameInviteNotificationBase<TGame, TPlayer, TStatistics>>().Init(message, showButtons);
         AdditionalSetup();
     }
 

@@ -7,6 +7,7 @@ using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.Net;
 using ddNet.BaseLogic.Profile;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.Shared;
@@ -327,5 +328,29 @@ public class OnlineTests : Play
         As(other, "bvb", "FastQueue", new BoolSignal(false));
         Assert.DoesNotContain(Server.State.Games.Values, g => g.Players.Contains(me));
         Assert.Empty(GameHolder.Instance.Games);
+    }
+
+    [Fact]
+    public void AnInvitationInTheChatWithTheFriendIsAccepted()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        var host = OtherClient("Host");
+        var hostId = Server.State.Sessions[host];
+        As(host, "social", "PublishFriendRequest", new FriendInfoSignal(new FriendInfo { ddNetAccountID = me }));
+        As(ServerConnection.Token, "social", "AnswerFriendRequest", new AnswerFriendRequestSignal(true, false, hostId));
+        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)As(host, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { me } })).GameId;
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(1);
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(1);
+        Assert.Contains("Host", Text("GameInviteNotification.ContentText"));
+        Do("click GameInviteNotification.AcceptButton");
+        Scene.Wait(3);
+        Assert.True(Server.State.Games[id].Started);
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+        Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
     }
 }
