@@ -48,11 +48,6 @@ public static partial class Scene
         fastQueue.AddComponent<FastQueueMatchMakingManager>();
         Roots.Add(fastQueue);
 
-        // The next-game button sits in a holder that it shows and hides.
-        var next = Get<GoToNextGameManager>();
-        if (next.transform.parent == null)
-            next.transform.SetParent(new GameObject("GoToNextGame").transform, false);
-
         // The game screen's menu tweener, which leaving a game from its end screen moves (kept if
         // another part of the scene made it).
         var main = FindComponent("MainGameScreenManager");

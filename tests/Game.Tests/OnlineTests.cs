@@ -24,6 +24,12 @@ public class OnlineTests : Play
 {
     string rival;
 
+    public OnlineTests()
+    {
+        // The server outlives each test: nobody waits in its queue from an earlier one.
+        lock (Server.State) Server.State.Queue.Clear();
+    }
+
     /// <summary>A second client: signs in a new account on the server and returns its session.</summary>
     static string OtherClient(string name)
     {
@@ -264,11 +270,11 @@ public class OnlineTests : Play
         Do("call MatchmakingManager.JoinMatchMakingQueue");
         Scene.Wait(2);
         Assert.Equal(UnityEngine.Color.green, Light("matchmakerImage"));
-        Assert.True(Shown("NewGameManager.ExitRankedGameButton"));
+        Assert.True(Shown("BVBNewGameManager.ExitRankedGameButton"));
         As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         Scene.Wait(3);
         Assert.Equal(UnityEngine.Color.white, Light("matchmakerImage"));
-        Assert.True(Shown("NewGameManager.EnterRankedGameButton"));
+        Assert.True(Shown("BVBNewGameManager.EnterRankedGameButton"));
     }
 
     [Fact]
@@ -279,7 +285,7 @@ public class OnlineTests : Play
         GameHolder.Instance.CurrentGameGuid = current;
         GoToNextGameManager.Instance.UpdateData();
         Scene.Wait(1);
-        Assert.True(Shown("GoToNextGame"));
+        Assert.True(Shown("GoToNextGameManager.Holder"));
         Assert.Equal(waiting, (Guid)typeof(GoToNextGameManager).GetField("chosenGameGuid", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GoToNextGameManager.Instance));
         Assert.StartsWith("Rival", Text("GoToNextGameManager.title"));
     }
