@@ -31,6 +31,7 @@ public class LoginPanel : zfMonoBehaviourSingleton<LoginPanel>
 
 	public void LoginClicked()
 	{
+		ErrorText.text = string.Empty;
 		if (!IsEmail(EmailField.text))
 		{
 			ErrorText.text = ScriptLocalization.Get("Invalid e-mail address");

@@ -25,6 +25,7 @@ public class RegisterPanel : zfMonoBehaviourSingleton<RegisterPanel>
 
 	public void RegisterClicked()
 	{
+		ErrorText.text = string.Empty;
 		if (!LoginPanel.IsEmail(EmailField.text))
 		{
 			ErrorText.text = ScriptLocalization.Get("Invalid e-mail address");
