@@ -28,22 +28,22 @@ public static partial class Scene
         templates = new GameObject("Prefabs.Tutorials");
         templates.SetActive(false);
         var ai = Get<AIHolder>();
-        if (ai.AIPrefabs.Length == 0) ai.AIPrefabs = new[] { Prefab("EasyAI", typeof(EasyAI)) };
+        if (ai.AIPrefabs.Length == 0) ai.AIPrefabs = new[] { TutorialPrefab("EasyAI", typeof(EasyAI)) };
 
         var prefabs = Get<Prefabholder>();
         Many(prefabs, "Tiles2D", 68); Many(prefabs, "DepletedTiles2D", 8); Many(prefabs, "Dice2D", 7);
         Many(prefabs, "TradeGoods2D", 7); Many(prefabs, "MiniMapFull", 6); Many(prefabs, "MiniMapEmpty", 6);
-        Many(prefabs, "Fields", 6, i => Prefab("Field" + i, typeof(FieldComponent)));
-        Many(prefabs, "DiceSpritePrefabs", 7, i => Prefab("Die" + i, typeof(SpriteRenderer), typeof(EmptyFieldSelector)));
-        Many(prefabs, "Tiles3D", 68, i => Prefab("Tile" + i));
-        Many(prefabs, "KnowledgeTiles", 6, i => Prefab("Knowledge" + i));
-        Many(prefabs, "KnowledgeBlackTiles", 6, i => Prefab("KnowledgeBlack" + i));
+        Many(prefabs, "Fields", 6, i => TutorialPrefab("Field" + i, typeof(FieldComponent)));
+        Many(prefabs, "DiceSpritePrefabs", 7, i => TutorialPrefab("Die" + i, typeof(SpriteRenderer), typeof(EmptyFieldSelector)));
+        Many(prefabs, "Tiles3D", 68, i => TutorialPrefab("Tile" + i));
+        Many(prefabs, "KnowledgeTiles", 6, i => TutorialPrefab("Knowledge" + i));
+        Many(prefabs, "KnowledgeBlackTiles", 6, i => TutorialPrefab("KnowledgeBlack" + i));
 
         var map = Get<MapGenerator>();
         if (map.bannerPrefab == null || map.bannerPrefab.name == "MapGenerator.bannerPrefab")
         {
             // A region banner: its pole, its background and its value.
-            map.bannerPrefab = Prefab("Banner");
+            map.bannerPrefab = TutorialPrefab("Banner");
             Child<SpriteRenderer>(map.bannerPrefab.transform, "Background");
             Child<TMPro.TextMeshPro>(map.bannerPrefab.transform, "Value");
         }
@@ -80,17 +80,17 @@ public static partial class Scene
         var newGame = Get<NewGameManager>();
         Many(newGame, "DropHandlers", 4);
         if (newGame.MenuPlayerDragPrefab.GetComponent<MenuPlayer>() == null)
-            newGame.MenuPlayerDragPrefab = Prefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
+            newGame.MenuPlayerDragPrefab = TutorialPrefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
         if (newGame.MenuPlayerCopyDragPrefab.GetComponent<MenuPlayer>() == null)
-            newGame.MenuPlayerCopyDragPrefab = Prefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
+            newGame.MenuPlayerCopyDragPrefab = TutorialPrefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
 
         // An entry of the running games list.
         var online = Get<OnlinePlayManager>();
-        if (online.RunningGamePrefab.GetComponent<RunningGame>() == null) online.RunningGamePrefab = Prefab("RunningGame", typeof(RunningGame));
+        if (online.RunningGamePrefab.GetComponent<RunningGame>() == null) online.RunningGamePrefab = TutorialPrefab("RunningGame", typeof(RunningGame));
 
         // An entry of the profile's replays, and the replay controls.
         var profile = Get<ProfileManager>();
-        if (profile.ReplayPrefab.GetComponent<Replay>() == null) profile.ReplayPrefab = Prefab("Replay", typeof(Replay));
+        if (profile.ReplayPrefab.GetComponent<Replay>() == null) profile.ReplayPrefab = TutorialPrefab("Replay", typeof(Replay));
         var replay = Get<ReplayManager>();
         replay.PauseButton.onClick.AddListener(replay.Pause);
         replay.PlayButton.onClick.AddListener(replay.Play);
@@ -148,7 +148,7 @@ public static partial class Scene
     }
 
     /// <summary>A prefab of that name with these components and one child, as the scene's assets hold it.</summary>
-    static GameObject Prefab(string name, params Type[] types)
+    static GameObject TutorialPrefab(string name, params Type[] types)
     {
         var go = new GameObject(name);
         go.transform.SetParent(templates.transform, false);

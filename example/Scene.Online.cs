@@ -1,0 +1,87 @@
+using ddNet.Logic.BVB.Model;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The online part of the scene: the login and register panels' tweeners, the running games
+/// screen's canvas group, reload button and replay toggle, and the template of its entries.
+/// </summary>
+public static partial class Scene
+{
+    static partial void ForOnline()
+    {
+        Need<zfUGUITweener>(Get<LoginPanel>().gameObject);
+        Need<zfUGUITweener>(Get<RegisterPanel>().gameObject);
+
+        var online = Get<OnlinePlayManager>();
+        Need<CanvasGroup>(online.gameObject);
+        online.ReloadOnlineGamesButton.onClick.AddListener(online.GetOnlineGames);
+        online.ReplayToggle.isOn = true;
+        online.ReplayToggle.onValueChanged.AddListener(online.ToggleReplay);
+        // The entry of the running games list: a button that opens its game. Like a prefab asset it
+        // is active itself and sleeps under an inactive holder.
+        var prefabs = new GameObject("OnlinePrefabs");
+        prefabs.SetActive(false);
+        var entry = new GameObject("RunningGame");
+        entry.transform.SetParent(prefabs.transform, false);
+        entry.AddComponent<Button>();
+        entry.AddComponent<RunningGame>();
+        entry.AddComponent<RunningGameButtons>();
+        online.RunningGamePrefab = entry;
+
+        // An invitation to a custom game as a line of a chat thread, with its accept and reject buttons.
+        var chat = Get<ChatThreadsManager>();
+        if (chat.GameInviteNotificationPrefab == null || chat.GameInviteNotificationPrefab.GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>() == null)
+        {
+            var invite = new GameObject("GameInviteNotification");
+            invite.transform.SetParent(prefabs.transform, false);
+            invite.AddComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
+            invite.AddComponent<InviteButtons>();
+            foreach (Transform part in invite.transform)
+                part.name = part.name.Replace("GameInviteNotificationBase`3", "GameInviteNotification");
+            chat.GameInviteNotificationPrefab = invite;
+        }
+
+        // The debug buttons of the fast queue in the screen corner.
+        var fastQueue = new GameObject("FastQueueMatchMakingManager");
+        fastQueue.SetActive(false);
+        fastQueue.AddComponent<FastQueueMatchMakingManager>();
+        Roots.Add(fastQueue);
+
+        // The game screen's menu tweener, which leaving a game from its end screen moves (kept if
+        // another part of the scene made it).
+        var main = FindComponent("MainGameScreenManager");
+        if (GetField(main, "MenuTweener") == null)
+            SetField(main, "MenuTweener", Child<zfUGUITweener>(main, "MainGameScreenManager.MenuTweener"));
+    }
+}
+
+/// <summary>
+/// The click events that the entry prefab of the running games list holds: each button calls its
+/// method on the entry's own RunningGame.
+/// </summary>
+public class RunningGameButtons : MonoBehaviour
+{
+    void Awake()
+    {
+        var entry = GetComponent<RunningGame>();
+        GetComponent<Button>().onClick.AddListener(entry.Clicked);
+        entry.SurrenderButton.onClick.AddListener(entry.SurrenderClicked);
+        entry.VictoryButton.onClick.AddListener(entry.VictoryClicked);
+        entry.AcceptButton.onClick.AddListener(entry.AcceptInvite);
+        entry.RejectButton.onClick.AddListener(entry.RejectInvite);
+    }
+}
+
+/// <summary>
+/// The click events of the invitation line's prefab: accept and reject call the line's own methods.
+/// </summary>
+public class InviteButtons : MonoBehaviour
+{
+    void Awake()
+    {
+        var invite = GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
+        invite.AcceptButton.onClick.AddListener(invite.Accept);
+        invite.RejectButton.onClick.AddListener(invite.Reject);
+    }
+}

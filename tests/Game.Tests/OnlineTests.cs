@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
+using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
+using ddNet.BaseLogic.Net;
+using ddNet.BaseLogic.Profile;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.BaseLogic.ddNetMessaging;
+using ddNetMessaging.Signals.Admin;
+using ddNet.BaseLogic.Shared;
+using ddNet.BaseLogic.Signals;
+using ddNet.Logic.BVB.AI.Move.BVB_Moves;
+using ddNet.Logic.BVB.Messages.Messages;
+using ddNet.Logic.BVB.Messages.Signals;
+using GameServer;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Online jobs against the server stand-in on loopback; a second client plays the other seat.</summary>
+public class OnlineTests : Play
+{
+    string rival;
+
+    public OnlineTests()
+    {
+        // The server outlives each test: nobody waits in its queue from an earlier one.
+        lock (Server.State) Server.State.Queue.Clear();
+    }
+
+    /// <summary>A second client: signs in a new account on the server and returns its session.</summary>
+    static string OtherClient(string name)
+    {
+        return ((SessionInfo)As(null, "account", "Login", new LoginSignal { DisplayName = name, GamePrefix = "bvb" })).Token;
+    }
+
+    static object As(string session, string hub, string method, object signal)
+    {
+        lock (Server.State) return Server.State.Handle(hub, method, new HubCall { Hub = hub, Method = method, GamePrefix = "bvb", Signal = signal }, session);
+    }
+
+    static string Text(string name)
+    {
+        return Scene.Find(name).GetComponent<Text>().text;
+    }
+
+    /// <summary>Opens the running games (signing in), then another client's and the player's queue requests make a ranked game.</summary>
+    Guid RankedGame(bool rivalFirst = true, bool signIn = true)
+    {
+        if (signIn)
+        {
+            Scene.Wait(5);
+            Do("call MenuManager.RunningClicked");
+            Scene.Wait(2);
+        }
+        rival = OtherClient("Rival");
+        if (!rivalFirst)
+        {
+            Do("call MatchmakingManager.JoinMatchMakingQueue");
+            Scene.Wait(1);
+        }
+        As(rival, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        if (rivalFirst) Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(3);
+        return Server.State.Games.Values.Last(g => g.Players.Contains(ddNetIdentityManager.Instance.ddNetId)).Id;
+    }
+
+    static UnityEngine.Color Light(string name)
+    {
+        return Scene.Find("TopPanelManager." + name).GetComponent<Image>().color;
+    }
+
+    [Fact]
+    public void RegisterLogOutAndLogInAgainByEmail()
+    {
+        Scene.Wait(5);
+        Do("call RegisterPanel.Show");
+        Do("type RegisterPanel.EmailField ann@example.org");
+        Do("type RegisterPanel.PasswordField secret");
+        Do("type RegisterPanel.RepeatField secret");
+        Do("call RegisterPanel.RegisterClicked");
+        Scene.Wait(1);
+        var id = ddNetIdentityManager.Instance.ddNetId;
+        Assert.NotEqual(Guid.Empty, id);
+        Assert.Equal("Enter", Scene.Get<PrivacySignerManager>().GetComponent<zfUGUITweener>().CurrentTransition);
+
+        Do("call ProfileManager.LogoutClicked");
+        Assert.Null(ServerConnection.Token);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+
+        Do("call LoginPanel.Show");
+        Do("type LoginPanel.EmailField ann@example.org");
+        Do("type LoginPanel.PasswordField secret");
+        Do("call LoginPanel.LoginClicked");
+        Scene.Wait(1);
+        Assert.Equal(id, ddNetIdentityManager.Instance.ddNetId);
+        Assert.False(LoginPanel.Instance.Shown);
+    }
+
+    [Fact]
+    public void ARefusedLoginShowsWhyAndLeavesThePlayerSignedOut()
+    {
+        As(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right" });
+        Scene.Wait(5);
+        Do("call LoginPanel.Show");
+        Do("type LoginPanel.EmailField bob@example.org");
+        Do("type LoginPanel.PasswordField wrong");
+        Do("call LoginPanel.LoginClicked");
+        Scene.Wait(1);
+        Assert.Null(ServerConnection.Token);
+        Assert.True(LoginPanel.Instance.Shown);
+        Assert.Equal("Wrong e-mail address or password", Text("LoginPanel.ErrorText"));
+    }
+
+    [Fact]
+    public void RankedQueueFindsAGameThatTheRunningGamesListShows()
+    {
+        var id = RankedGame();
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+        Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
+        Assert.StartsWith("Rival", Text("RunningGame.OppenentName"));
+        Assert.Equal("Waiting", Text("RunningGame.ActionPending"));
+        Do("click RunningGame(Clone)");
+        Scene.Wait(2);
+        Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void ReloadingTheListKeepsOneEntryPerGameAndTheReplayToggleIsStored()
+    {
+        var id = RankedGame();
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(2);
+        Assert.Equal(1, OnlinePlayManager.Instance.RunningGamesContent.childCount);
+        Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
+        Do("click OnlinePlayManager.ReplayToggle");
+        Assert.Equal(0, PPrefs.GetInt("WatchReplay", 1));
+    }
+
+    [Fact]
+    public void TheOtherSidesMoveIsAppliedToTheGameInTheBackground()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        var other = served.Game.AwaitingInputFromPlayers.Single();
+        Assert.NotEqual(ddNetIdentityManager.Instance.ddNetId, other);
+        var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[other])[0];
+        var castle = new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] };
+        As(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { castle } });
+        Scene.Wait(2);
+        Assert.Equal(served.Game.AwaitingInputFromPlayers, GameHolder.Instance.Games[id].Data.AwaitingInputFromPlayers);
+        Assert.Equal("Your Turn", Text("RunningGame.ActionPending"));
+    }
+
+    [Fact]
+    public void AMessageForAGameTheClientDoesNotHoldIsLoggedAndDropped()
+    {
+        var id = RankedGame();
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            lock (Server.State) Server.State.Push(ddNetIdentityManager.Instance.ddNetId, new RequestEndTurnMessage { GameId = Guid.NewGuid(), PlayerId = Guid.NewGuid() });
+            Scene.Wait(2);
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.Contains("Message Received for game that does not exist on client", log.ToString());
+        Assert.Equal(new[] { id }, GameHolder.Instance.Games.Keys.ToArray());
+    }
+
+    [Fact]
+    public void APushNotificationWithoutAGameOpensTheRunningGames()
+    {
+        Scene.Wait(5);
+        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", Guid.Empty.ToString() } });
+        Scene.Wait(2);
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+        Assert.NotNull(ServerConnection.Token);
+    }
+
+    [Fact]
+    public void TheTurnsMovesAreQueuedAndSentAtItsEnd()
+    {
+        var id = RankedGame(rivalFirst: false);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        var served = Server.State.Games[id];
+        Assert.Equal(me, served.Game.AwaitingInputFromPlayers.Single());
+        GameHolder.Instance.CurrentGameGuid = id;
+        var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[me])[0];
+        MessageManager.Instance.RequestMapChoiceAndPlaceCastle(me, move.Args[0] == 1, move.Args[1]);
+        Scene.Wait(1);
+        Assert.Single(MessageManager.Instance.QueuedServerMessages);
+        MessageManager.Instance.RequestEndTurn(me);
+        Scene.Wait(1);
+        Assert.Empty(MessageManager.Instance.QueuedServerMessages);
+        Assert.DoesNotContain(me, served.Game.AwaitingInputFromPlayers);
+        Assert.Equal(2, served.TurnSteps.Count);
+    }
+
+    [Fact]
+    public void StartingACustomGameWithAFriendInvitesThem()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var friend = OtherClient("Friend");
+        var friendId = Server.State.Sessions[friend];
+        var seat = new UnityEngine.GameObject("Seat").AddComponent<MenuPlayer>();
+        seat.Init(false, false, 0, "Friend", new FriendInfo { ddNetAccountID = friendId, DisplayName = "Friend" }, "");
+        NewGameManager.Instance.StartCustomGameAction(new[] { seat });
+        Scene.Wait(1);
+        var game = Server.State.Games.Values.Single(g => g.InvitedBy == ddNetIdentityManager.Instance.ddNetId);
+        Assert.False(game.Started);
+        Assert.Equal(new[] { ddNetIdentityManager.Instance.ddNetId, friendId }, game.Players);
+        var told = (PollReply)As(friend, "feed", "Poll", new EmptySignal());
+        Assert.Contains(told.Messages, m => m.Type == typeof(NotifyCustomTwoPlayerGameCreated).FullName);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AnInvitationInTheListIsAcceptedOrRejected(bool accept)
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var creator = OtherClient("Host");
+        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)As(creator, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { ddNetIdentityManager.Instance.ddNetId } })).GameId;
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(2);
+        Assert.Equal("Invited", Text("RunningGame.ActionPending"));
+        Assert.StartsWith("Host", Text("RunningGame.OppenentName"));
+        Do(accept ? "click RunningGame.AcceptButton" : "click RunningGame.RejectButton");
+        Scene.Wait(3);
+        Assert.Equal(accept, Server.State.Games.ContainsKey(id) && Server.State.Games[id].Started);
+        Assert.Equal(accept, GameHolder.Instance.Games.ContainsKey(id));
+        Assert.Equal(accept ? 0 : -1, OnlinePlayManager.Instance.GetIndex(id));
+    }
+
+    [Fact]
+    public void QuittingTheEndScreenOfAFinishedGameArchivesIt()
+    {
+        var id = RankedGame();
+        Server.State.Games[id].Game.MetaGameInfos.GameEnded = true;
+        GameHolder.Instance.CurrentGameGuid = id;
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(1);
+        Assert.Contains(id, Server.State.Accounts[ddNetIdentityManager.Instance.ddNetId].Archived);
+        Assert.False(GameHolder.Instance.Games.ContainsKey(id));
+    }
+
+    [Fact]
+    public void TheTopPanelLightsShowTheConnectionAndTheQueue()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        Assert.Equal(UnityEngine.Color.green, Light("connectivityImage"));
+        Do("call ProfileManager.LogoutClicked");
+        Scene.Wait(1);
+        Assert.Equal(UnityEngine.Color.red, Light("connectivityImage"));
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(2);
+        Assert.Equal(UnityEngine.Color.green, Light("matchmakerImage"));
+        Assert.True(Shown("BVBNewGameManager.ExitRankedGameButton"));
+        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        Scene.Wait(3);
+        Assert.Equal(UnityEngine.Color.white, Light("matchmakerImage"));
+        Assert.True(Shown("BVBNewGameManager.EnterRankedGameButton"));
+    }
+
+    [Fact]
+    public void TheNextGameWaitingForMeIsOffered()
+    {
+        var current = RankedGame();
+        var waiting = RankedGame(rivalFirst: false, signIn: false);
+        GameHolder.Instance.CurrentGameGuid = current;
+        GoToNextGameManager.Instance.UpdateData();
+        Scene.Wait(1);
+        Assert.True(Shown("GoToNextGameManager.Holder"));
+        Assert.Equal(waiting, (Guid)typeof(GoToNextGameManager).GetField("chosenGameGuid", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GoToNextGameManager.Instance));
+        Assert.StartsWith("Rival", Text("GoToNextGameManager.title"));
+    }
+
+    [Fact]
+    public void VictoryIsClaimedWhenTheOpponentsTimeIsUp()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        var other = served.Game.AwaitingInputFromPlayers.Single();
+        served.Game.MetaGameInfos.PlayerDueTimes[other] = DateTime.UtcNow.AddMinutes(-1);
+        GameHolder.Instance.CurrentGameGuid = id;
+        Do("call TopPanelManager.VictoryClicked");
+        Scene.Wait(2);
+        Assert.Contains(other, served.AiPlayers);
+        Assert.True(TopPanelManager.Instance.HideVictory);
+        // The AI takeover message of the game on screen is handled.
+        var screen = Scene.FindComponent("MainGameScreenManager");
+        Assert.Equal("time_up", screen.GetType().GetField("End_Reason").GetValue(screen));
+    }
+
+    [Fact]
+    public void APushNotificationOfAGameOpensIt()
+    {
+        var id = RankedGame();
+        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", id.ToString() } });
+        Scene.Wait(2);
+        Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void AfterLeavingTheFastQueueNoGameIsMade()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        Do("key JoinFastQueue");
+        Scene.Wait(1);
+        Assert.Contains(me, Server.State.Queue["bvb"]);
+        Do("key LeaveFastQueue");
+        Scene.Wait(1);
+        var other = OtherClient("Rival");
+        As(other, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        Scene.Wait(2);
+        As(other, "bvb", "FastQueue", new BoolSignal(false));
+        Assert.DoesNotContain(Server.State.Games.Values, g => g.Players.Contains(me));
+        Assert.Empty(GameHolder.Instance.Games);
+    }
+
+    [Fact]
+    public void AnInvitationInTheChatWithTheFriendIsAccepted()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        var host = OtherClient("Host");
+        var hostId = Server.State.Sessions[host];
+        As(host, "social", "PublishFriendRequest", new FriendInfoSignal(new FriendInfo { ddNetAccountID = me }));
+        As(ServerConnection.Token, "social", "AnswerFriendRequest", new AnswerFriendRequestSignal(true, false, hostId));
+        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)As(host, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { me } })).GameId;
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(1);
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(1);
+        Assert.Contains("Host", Text("GameInviteNotification.ContentText"));
+        Do("click GameInviteNotification.AcceptButton");
+        Scene.Wait(3);
+        Assert.True(Server.State.Games[id].Started);
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+        Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
+    }
+}
