@@ -25,6 +25,7 @@ public static partial class Scene
         var entry = Template<ProfileSmallButton>("ProfileSmallButton");
         entry.Badges = new Assets._DDNetSharedScripts.UI.MenuScreen.BadgeTuple[0];
         Clicks(entry.gameObject, "Clicked");
+        Unplace(profile, profile.ProfileSmallButtonPrefab);
         profile.ProfileSmallButtonPrefab = entry;
         profile.RankImages = new Image[10];
         for (int i = 0; i < profile.RankImages.Length; i++) profile.RankImages[i] = Child<Image>(profile, "ProfileManager.RankImages" + i);
@@ -69,6 +70,9 @@ public static partial class Scene
         var chat = Get<ChatThreadsManager>();
         var thread = Template<ChatThreadInfoObject>("ChatThreadInfoObject");
         thread.gameObject.AddComponent<Image>();
+        Unplace(chat, chat.ChatThreadPrefab);
+        Unplace(chat, chat.ChatElementPrefab);
+        Unplace(chat, chat.FriendNotificationPrefab);
         chat.ChatThreadPrefab = thread;
         chat.ChatElementPrefab = Template<ChatElement>("ChatElement");
         chat.FriendNotificationPrefab = Template<FriendNotification>("FriendNotification");
@@ -80,10 +84,12 @@ public static partial class Scene
             ((Toggle)GetField(privacy, toggle)).onValueChanged.AddListener(on => privacy.ToggleChange());
         ((Button)GetField(privacy, "AcceptButton")).onClick.AddListener(privacy.AcceptClicked);
 
-        // In-game chat: one line prefab per seat (kept if another part of the scene made them).
+        // In-game chat: one line prefab per seat (kept if another part of the scene made them as prefabs).
         var gameChat = Get<GameChatManager>();
-        if (gameChat.Player1ChatElement == null)
+        if (gameChat.Player1ChatElement == null || gameChat.Player1ChatElement.transform.parent == gameChat.transform)
         {
+            foreach (var seat in new[] { gameChat.Player1ChatElement, gameChat.Player2ChatElement, gameChat.Player3ChatElement, gameChat.Player4ChatElement, gameChat.Player5ChatElement })
+                Unplace(gameChat, seat);
             gameChat.Player1ChatElement = Template<GameChatElement>("GameChatElement1");
             gameChat.Player2ChatElement = Template<GameChatElement>("GameChatElement2");
             gameChat.Player3ChatElement = Template<GameChatElement>("GameChatElement3");
@@ -92,7 +98,7 @@ public static partial class Scene
         }
 
         // Awards in a game: six slots with shadows and counts, a big and a small sprite per colour,
-        // and the pop-up (kept if another part of the scene made them).
+        // and the pop-up in player colours (slots kept if another part of the scene made them).
         var awards = Get<AwardManager>();
         if (((SpriteRenderer[])GetField(awards, "awardSlots")).Length == 0)
         {
@@ -110,10 +116,11 @@ public static partial class Scene
             SetField(awards, "awardSlots", slots);
             SetField(awards, "awardShadows", shadows);
             SetField(awards, "awardTexts", counts);
-            var info = Child<AwardInfo>(awards, "AwardManager.info");
-            SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
-            SetField(awards, "info", info);
         }
+        var info = (AwardInfo)GetField(awards, "info") ?? Child<AwardInfo>(awards, "AwardManager.info");
+        if (GetField(info, "playerColors") == null || ((Color[])GetField(info, "playerColors")).Length == 0)
+            SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
+        SetField(awards, "info", info);
 
         // The achievements list: one locked and one unlocked icon for each achievement the server awards.
         var achievements = FindComponent("AchievementsDisplayManager");
@@ -174,6 +181,12 @@ public static partial class Scene
         var go = new GameObject(name);
         go.transform.SetParent(prefabs.transform, false);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>Removes a blank part that another part of the scene left in the screen where a prefab belongs.</summary>
+    static void Unplace(Component owner, Component part)
+    {
+        if (part != null && part.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(part.gameObject);
     }
 
     static T Need<T>(GameObject go) where T : Component

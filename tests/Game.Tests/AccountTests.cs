@@ -417,7 +417,7 @@ public class AccountTests : Play
         AwardManager.Instance.Init();
         AwardManager.Instance.UpdateData(second, game);
         var slot = Scene.Find("AwardManager.awardSlots1").GetComponent<SpriteRenderer>();
-        Assert.Equal("AwardBig1", slot.sprite.name);
+        Assert.Same(AwardManager.Instance.bigAwardSprites[1], slot.sprite);
         second.BigBonuses.Add(ddNet.Logic.BVB.Model.FieldColor.Mine);
         game.CompletionBonuses[2].Add(second.Id);
         bool done = false;
@@ -426,7 +426,7 @@ public class AccountTests : Play
         Assert.Equal(Color.blue, Scene.Find("AwardManager.info").GetComponentsInChildren<Image>(true).First(i => i.name == "AwardInfo.banner").color);
         Scene.Wait(5);
         Assert.True(done);
-        Assert.Equal("AwardBig2", Scene.Find("AwardManager.awardSlots2").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Same(AwardManager.Instance.bigAwardSprites[2], Scene.Find("AwardManager.awardSlots2").GetComponent<SpriteRenderer>().sprite);
         Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
     }
 
