@@ -13,6 +13,13 @@ public static partial class Scene
         var reset = Get<ResetPasswordManager>();
         Need<zfUGUITweener>(reset.gameObject);
         SetField(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
+        // The login panel's "forgot password" button opens it; cancelling it goes back to the login panel.
+        var forgot = Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton");
+        forgot.onClick.AddListener(() =>
+        {
+            LoginPanel.Instance.Cancel();
+            ResetPasswordManager.Instance.Init(LoginPanel.Instance.Show);
+        });
 
         // The yes/no prompt (asked twice before a profile is deleted) is a panel with a tweener and an image.
         var yesNo = Get<YesNoActionPanelManager>();

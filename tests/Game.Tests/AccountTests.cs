@@ -54,7 +54,9 @@ public class AccountTests : Play
     {
         var email = NewEmail();
         SignIn(email, "old");
-        ResetPasswordManager.Instance.Init(() => { });
+        Do("call LoginPanel.Show");
+        Do("click LoginPanel.ForgotPasswordButton");
+        Assert.False(LoginPanel.Instance.Shown);
         TypeAddress(email);
         Do("call ResetPasswordManager.RequestCode");
         Scene.Wait(0.5f);
@@ -375,17 +377,9 @@ public class AccountTests : Play
     public void TheAccountMergeInfoNamesTheAccountAndItsKey()
     {
         OpenProfile();
-        MergeKeySetReplyHolder reply = new MergeKeySetReplyHolder();
-        _DDNetSharedScripts.Helpers.NetHelpers.AccountMergeInfos().Done(r => reply.Value = r);
+        Do("key Get Merge Infos");
         Scene.Wait(0.5f);
-        Assert.Equal(Me().DisplayName, reply.Value.AccountMergeKeySet.AccountName);
-        Assert.Equal(Me().MergeKey, reply.Value.AccountMergeKeySet.Key);
-        Assert.Equal(8, reply.Value.AccountMergeKeySet.Key.Length);
-    }
-
-    class MergeKeySetReplyHolder
-    {
-        public ddNet.BaseLogic.ddNetApiCommands.Replys.MergeKeySetReply Value;
+        Assert.Equal("AccName: " + Me().DisplayName + " / Key: " + Me().MergeKey, LoadingBlockerManager.Instance.MessageText.text);
     }
 
     [Fact]
