@@ -383,7 +383,7 @@ public class AccountTests : Play
     }
 
     [Fact]
-    public void InGameChatIsSentToTheGameAndMarkedWhileTheChatIsHidden()
+    public void InGameChatHistoryLoadsOnEnteringAndNewLinesAreSentAndMarked()
     {
         var other = Other(NewName("Rival"));
         OpenProfile();
@@ -392,11 +392,16 @@ public class AccountTests : Play
         Do("call MatchmakingManager.JoinMatchMakingQueue");
         Scene.Wait(0.5f);
         var game = Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
-        GameChatManager.Instance.Setup(me.DisplayName, game.Id, 0, true, me.Id);
+        As(other, () => MessageManager.GameHub.ChatInGame(new ChatInGameSignal { GameId = game.Id, ChatThreadMessage = new ChatThreadMessage { Sender = other.AccountId, ChatThreadId = game.Id.ToString(), Message = "hf" } }));
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(1);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
         Do("type GameChatManager.InputField gg");
         Scene.Wait(0.5f);
-        Assert.Equal("gg", game.Chat.ChatMessages.Single().Message);
-        Assert.Equal(me.DisplayName + ": gg", GameChatManager.Instance.ContentTransform.GetComponentInChildren<GameChatElement>().ContentText.text);
+        Assert.Equal("gg", game.Chat.ChatMessages.Last().Message);
+        var lines = GameChatManager.Instance.ContentTransform.GetComponentsInChildren<GameChatElement>().Select(e => e.ContentText.text).ToArray();
+        Assert.Equal(new[] { other.DisplayName + ": hf", me.DisplayName + ": gg" }, lines);
         GameChatManager.Instance.AddChat("wp", 1, other.DisplayName, true);
         Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
     }
