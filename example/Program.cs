@@ -75,6 +75,21 @@ public static class Program
                     if (result != null) Console.WriteLine(result);
                     EngineLoop.Step();
                     break;
+                case "drag":
+                    // The pointer presses mouse button 0 at the first point, moves to the second over a few frames and lets go there.
+                    var d = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                    Vector3 from = new Vector3(d[0], d[1], 0), to = new Vector3(d[2], d[3], 0);
+                    Input.mousePosition = from;
+                    Input.Hold("Mouse0", true);
+                    EngineLoop.Step();
+                    for (int i = 1; i <= 5; i++)
+                    {
+                        Input.mousePosition = Vector3.Lerp(from, to, i / 5f);
+                        EngineLoop.Step();
+                    }
+                    Input.Hold("Mouse0", false);
+                    EngineLoop.Step();
+                    break;
                 case "focus":
                     EngineLoop.SetFocus(rest != "off");
                     EngineLoop.Step();
@@ -83,7 +98,7 @@ public static class Program
                     Console.Write(Scene.Show(Need(rest)));
                     break;
                 default:
-                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, focus, wait, show, quit)");
+                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, drag, focus, wait, show, quit)");
                     break;
             }
         }

@@ -105,6 +105,13 @@ public static partial class Scene
             typeof(RotateMapButton).GetField(kind == "Reset" ? "Reset" : "CW", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, kind != "CCW");
         }
 
+        // The pointer drags the board on its plane: a box over the fields that MapGenerator lays out (seven a row, six rows).
+        var board = Get<MapGenerator>().gameObject;
+        var grip = board.AddComponent<BoxCollider>();
+        grip.center = new Vector3(1.5f, 0, -2.625f);
+        grip.size = new Vector3(60, 1, 34);
+        board.AddComponent<Multimodal.MapDragController>();
+
         // The main camera frames the board for the screen's aspect; the map camera zooms.
         var camera = Camera.main != null ? Camera.main.gameObject : null;
         if (camera != null && camera.GetComponent<CameraController>() == null)

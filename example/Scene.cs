@@ -146,7 +146,7 @@ public static partial class Scene
         return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    /// <summary>What is shown under that object: active or not, texts, sprite names, interactable.</summary>
+    /// <summary>What is shown under that object: active or not, texts, sprite names (hidden: a switched-off sprite), interactable.</summary>
     public static string Show(GameObject go, int depth = 0)
     {
         var sb = new System.Text.StringBuilder();
@@ -155,12 +155,14 @@ public static partial class Scene
         foreach (var t in go.GetComponents<Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var t in go.GetComponents<TMPro.TMP_Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var i in go.GetComponents<Image>()) if (i.sprite != null) sb.Append(" sprite=").Append(i.sprite.name);
+        foreach (var r in go.GetComponents<SpriteRenderer>()) sb.Append(!r.enabled ? " hidden" : r.sprite != null ? " sprite=" + r.sprite.name : "");
         foreach (var r in go.GetComponents<RawImage>()) if (r.texture != null) sb.Append(" texture=").Append(r.texture.name).Append(' ').Append(r.texture.width).Append('x').Append(r.texture.height);
         foreach (var f in go.GetComponents<InputField>()) sb.Append(" input=\"").Append(f.text).Append('"');
         foreach (var s in go.GetComponents<Selectable>()) sb.Append(" interactable=").Append(s.interactable);
         foreach (var t in go.GetComponents<Toggle>()) sb.Append(" isOn=").Append(t.isOn);
-        // How the board and the cameras are turned and framed.
+        // How the board and the cameras are turned, moved and framed.
         if (go.transform.localEulerAngles != Vector3.zero) sb.Append(" rotation=").Append(go.transform.localEulerAngles);
+        if (go.GetComponent<Collider>() != null) sb.Append(" position=").Append(go.transform.localPosition);
         foreach (var c in go.GetComponents<Camera>()) sb.Append(c.orthographic ? " size=" + c.orthographicSize : " position=" + go.transform.localPosition);
         sb.Append('\n');
         if (go.activeSelf || depth == 0)

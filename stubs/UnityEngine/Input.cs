@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: keyboard/button/axis input answered from a feed (Input.Press) instead of a device.
+// Stand-in for the Unity engine: keyboard/button/axis/mouse input answered from a feed (Input.Press, Input.Hold, mousePosition) instead of a device.
 using System;
 using System.Collections.Generic;
 
@@ -27,8 +27,8 @@ namespace UnityEngine
     public static class Input
     {
         static readonly object s_Lock = new object();
-        static readonly HashSet<string> s_Pending = new HashSet<string>();
-        static HashSet<string> s_Down = new HashSet<string>(), s_Up = new HashSet<string>();
+        static readonly HashSet<string> s_Pending = new HashSet<string>(), s_Held = new HashSet<string>();
+        static HashSet<string> s_Down = new HashSet<string>(), s_Fresh = new HashSet<string>(), s_Up = new HashSet<string>();
 
         // which keys also count as a button or axis (Unity's default input manager)
         static readonly Dictionary<string, string[]> s_Buttons = new Dictionary<string, string[]>
@@ -47,23 +47,27 @@ namespace UnityEngine
         /// direction) pressed for the next frame: GetKeyDown/GetKey/GetButtonDown/GetButton are true and GetAxis is 1 (-1) then, GetKeyUp the frame after.</summary>
         public static void Press(string keyOrButton) { lock (s_Lock) s_Pending.Add(Canon(keyOrButton)); }
 
+        /// <summary>Feed: holds the key or button (e.g. "Mouse0") down from the next frame until it is let go (down false): GetKeyDown is true on
+        /// its first frame only, GetKey on each, GetKeyUp on the frame after it is let go.</summary>
+        public static void Hold(string keyOrButton, bool down) { lock (s_Lock) { if (down) s_Held.Add(Canon(keyOrButton)); else s_Held.Remove(Canon(keyOrButton)); } }
+
         public static Vector3 mousePosition { get; set; }
         public static string[] JoystickNames = new string[0];
         public static int touchCount { get { return 0; } }
         public static string[] GetJoystickNames() { return (string[])JoystickNames.Clone(); }
 
         public static bool anyKey { get { lock (s_Lock) return s_Down.Count > 0; } }
-        public static bool anyKeyDown { get { return anyKey; } }
+        public static bool anyKeyDown { get { lock (s_Lock) return s_Fresh.Count > 0; } }
         public static bool GetKey(KeyCode key) { return IsDown(Canon(key.ToString())); }
         public static bool GetKey(string name) { return IsDown(Canon(name)); }
-        public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
-        public static bool GetKeyDown(string name) { return GetKey(name); }
+        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
+        public static bool GetKeyDown(string name) { lock (s_Lock) return s_Fresh.Contains(Canon(name)); }
         public static bool GetKeyUp(KeyCode key) { lock (s_Lock) return s_Up.Contains(Canon(key.ToString())); }
         public static bool GetKeyUp(string name) { lock (s_Lock) return s_Up.Contains(Canon(name)); }
         public static bool GetButton(string buttonName) { return Button(s_Down, Canon(buttonName)); }
-        public static bool GetButtonDown(string buttonName) { return GetButton(buttonName); }
+        public static bool GetButtonDown(string buttonName) { return Button(s_Fresh, Canon(buttonName)); }
         public static bool GetMouseButton(int button) { return IsDown("mouse" + button); }
-        public static bool GetMouseButtonDown(int button) { return GetMouseButton(button); }
+        public static bool GetMouseButtonDown(int button) { lock (s_Lock) return s_Fresh.Contains("mouse" + button); }
         public static bool GetMouseButtonUp(int button) { lock (s_Lock) return s_Up.Contains("mouse" + button); }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static float GetAxis(string axisName)
@@ -109,8 +113,15 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            lock (s_Lock) { s_Up = s_Down; s_Down = new HashSet<string>(s_Pending); s_Pending.Clear(); }
+            lock (s_Lock)
+            {
+                // a held key is fresh on its first frame and up on the frame after it is let go
+                s_Fresh = new HashSet<string>(s_Pending);
+                foreach (var k in s_Held) if (!s_Down.Contains(k)) s_Fresh.Add(k);
+                s_Up = new HashSet<string>(s_Down); s_Up.ExceptWith(s_Held);
+                s_Down = new HashSet<string>(s_Pending); s_Down.UnionWith(s_Held); s_Pending.Clear();
+            }
         }
-        internal static void Reset() { lock (s_Lock) { s_Pending.Clear(); s_Down.Clear(); s_Up.Clear(); } mousePosition = Vector3.zero; }
+        internal static void Reset() { lock (s_Lock) { s_Pending.Clear(); s_Held.Clear(); s_Down.Clear(); s_Fresh.Clear(); s_Up.Clear(); } mousePosition = Vector3.zero; }
     }
 }

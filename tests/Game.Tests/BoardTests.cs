@@ -211,6 +211,23 @@ public class BoardTests : Play
     }
 
     [Fact]
+    public void ThePointerDragsTheBoardOnItsPlane()
+    {
+        Scene.Wait(5);
+        var board = Scene.Find("MapGenerator").transform;
+        var from = Camera.main.WorldToScreenPoint(board.position);
+        Do(System.FormattableString.Invariant($"drag {from.x} {from.y} {from.x + 100} {from.y - 50}"));
+        Assert.Equal(0f, board.position.y, 3);
+        var to = Camera.main.WorldToScreenPoint(board.position);
+        Assert.Equal(from.x + 100, to.x, 1);
+        Assert.Equal(from.y - 50, to.y, 1);
+        // Beside the board the pointer grabs nothing.
+        var moved = board.position;
+        Do("drag 10 10 500 500");
+        Assert.Equal(moved, board.position);
+    }
+
+    [Fact]
     public void AClickIsRefusedWhileTheBoardStillTurns()
     {
         Scene.Wait(5);
