@@ -105,8 +105,10 @@ public static partial class Scene
             typeof(RotateMapButton).GetField(kind == "Reset" ? "Reset" : "CW", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, kind != "CCW");
         }
 
-        // The pointer drags the board on its plane: a box over the fields that MapGenerator lays out (seven a row, six rows).
+        // The board that MapGenerator lays out is the map that the rotate buttons turn.
         var board = Get<MapGenerator>().gameObject;
+        board.transform.SetParent(Find("RotateMapController.mapTransform").transform, false);
+        // The pointer drags the board on its plane: a box over its fields (seven a row, six rows).
         var grip = board.AddComponent<BoxCollider>();
         grip.center = new Vector3(1.5f, 0, -2.625f);
         grip.size = new Vector3(60, 1, 34);

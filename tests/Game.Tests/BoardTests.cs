@@ -182,6 +182,7 @@ public class BoardTests : Play
         Do("click RotateMapButton.CW");
         Scene.Wait(3);
         Assert.Equal(60f, MapAngle, 1);
+        Assert.Equal(60f, Scene.Find("MapGenerator").transform.eulerAngles.y, 1);
         Do("click RotateMapButton.CCW");
         Scene.Wait(3);
         Do("click RotateMapButton.CCW");
