@@ -182,6 +182,7 @@ public class BoardTests : Play
         Do("click RotateMapButton.CW");
         Scene.Wait(3);
         Assert.Equal(60f, MapAngle, 1);
+        Assert.Equal(60f, Scene.Find("MapGenerator").transform.eulerAngles.y, 1);
         Do("click RotateMapButton.CCW");
         Scene.Wait(3);
         Do("click RotateMapButton.CCW");
@@ -208,6 +209,23 @@ public class BoardTests : Play
             Screen.width = 1920;
             Screen.height = 1080;
         }
+    }
+
+    [Fact]
+    public void ThePointerDragsTheBoardOnItsPlane()
+    {
+        Scene.Wait(5);
+        var board = Scene.Find("MapGenerator").transform;
+        var from = Camera.main.WorldToScreenPoint(board.position);
+        Do(System.FormattableString.Invariant($"drag {from.x} {from.y} {from.x + 100} {from.y - 50}"));
+        Assert.Equal(0f, board.position.y, 3);
+        var to = Camera.main.WorldToScreenPoint(board.position);
+        Assert.Equal(from.x + 100, to.x, 1);
+        Assert.Equal(from.y - 50, to.y, 1);
+        // Beside the board the pointer grabs nothing.
+        var moved = board.position;
+        Do("drag 10 10 500 500");
+        Assert.Equal(moved, board.position);
     }
 
     [Fact]
@@ -291,7 +309,28 @@ public class BoardTests : Play
         Assert.Equal(game.Data.PastureTilePool.Count(t => t == 58).ToString(), Text("AnimalPool.Cow.pool3"));
         Do("click TileInfoController.Close");
         Scene.Wait(1);
-        Assert.False(Scene.Find("TileInfoController.canvas").GetComponent<CanvasGroup>().interactable);
+        var canvas = Scene.Find("TileInfoController.canvas").GetComponent<CanvasGroup>();
+        Assert.False(canvas.interactable);
+        // Outside the glossary a first click only arms the double click; a right click opens at once, a press held for a second too.
+        var tile = new GameObject("TileInfoButton.Board").AddComponent<TileInfoButton>();
+        tile.Setup(6);
+        Do("click TileInfoButton.Board");
+        Scene.Wait(0.6f);
+        Do("click TileInfoButton.Board");
+        Assert.False(canvas.blocksRaycasts);
+        Do("click TileInfoButton.Board");
+        Assert.True(canvas.blocksRaycasts);
+        Do("click TileInfoController.Close");
+        Scene.Wait(1);
+        EventSystem.Click(tile.gameObject, PointerEventData.InputButton.Right);
+        Assert.True(canvas.blocksRaycasts);
+        Do("click TileInfoController.Close");
+        Scene.Wait(1);
+        tile.OnPointerDown(null);
+        Scene.Wait(0.9f);
+        Assert.False(canvas.blocksRaycasts);
+        Scene.Wait(0.2f);
+        Assert.True(canvas.blocksRaycasts);
         Do("click MainGameScreenManager.helpOverlayButton");
         Scene.Wait(1);
         Assert.Equal(1f, Scene.Find("HelpOverlay.canvas").GetComponent<CanvasGroup>().alpha);
