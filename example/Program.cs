@@ -64,6 +64,12 @@ public static class Program
                     Input.Press(rest);
                     EngineLoop.Step();
                     break;
+                case "screen":
+                    var size = rest.Split(' ');
+                    Screen.width = int.Parse(size[0]);
+                    Screen.height = int.Parse(size[1]);
+                    EngineLoop.Step();
+                    break;
                 case "type":
                     var t = rest.Split(' ', 2);
                     Report(EventSystem.Type(Need(t[0]), t.Length > 1 ? t[1] : ""), "type " + t[0]);
@@ -98,7 +104,7 @@ public static class Program
                     Console.Write(Scene.Show(Need(rest)));
                     break;
                 default:
-                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, drag, focus, wait, show, quit)");
+                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, screen, drag, focus, wait, show, quit)");
                     break;
             }
         }
