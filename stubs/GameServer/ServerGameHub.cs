@@ -119,13 +119,10 @@ namespace GameServer
         private MyGamesAsTurnStepsReply MyGamesAsTurnSteps(ServerAccount me)
         {
             var reply = new MyGamesAsTurnStepsReply { ServerTime = DateTime.UtcNow, UserId = me.Id };
-            foreach (var game in GamesOf(me).OrderBy(g => g.Created))
+            foreach (var game in GamesOf(me).Where(g => !me.Archived.Contains(g.Id)).OrderBy(g => g.Created))
             {
                 var steps = new GameAsTurnSteps { GameId = game.Id, AdditionalGameData = game.AdditionalData, TurnSteps = game.TurnSteps.ToList() };
-                if (game.IsEnded)
-                {
-                    if (!me.Archived.Contains(game.Id)) reply.UnarchivedEndedGames.Add(steps);
-                }
+                if (game.IsEnded) reply.UnarchivedEndedGames.Add(steps);
                 else if (game.AiPlayers.Contains(me.Id)) reply.GamesWithPlayerIsAi.Add(steps);
                 else reply.Games.Add(steps);
             }
@@ -167,9 +164,10 @@ namespace GameServer
                 if (player != from) s.Push(player, message);
         }
 
-        /// <summary>Starts the turn clock of each player whose turn has just begun, and ends the game when the rules did.</summary>
+        /// <summary>Plays the seats the AI has taken over while it is their turn, starts the turn clock of each player whose turn has just begun, and ends the game when the rules did.</summary>
         private void AfterMoves(ServerGame game)
         {
+            PlayAiSeats(game);
             var meta = game.Game.MetaGameInfos;
             var now = DateTime.UtcNow;
             foreach (var player in game.Game.AwaitingInputFromPlayers)
@@ -179,6 +177,20 @@ namespace GameServer
             meta.NextTurnDueTime = game.Game.AwaitingInputFromPlayers.Count == 0 ? DateTime.MaxValue : game.Game.AwaitingInputFromPlayers.Min(p => meta.PlayerDueTimes[p]);
             game.AdditionalData.PlayerDueTimes = new Dictionary<Guid, DateTime>(meta.PlayerDueTimes);
             if (game.IsEnded && game.Ended == default(DateTime)) Finish(game);
+        }
+
+        /// <summary>The AI seat's moves go to every player, the seat's own included, as a player's moves do to the others.</summary>
+        private void PlayAiSeats(ServerGame game)
+        {
+            var seat = new ServerAiSeat();
+            while (!game.IsEnded && game.AiPlayers.Contains(game.Game.CurrentPlayer) && game.Game.AwaitingInputFromPlayers.Contains(game.Game.CurrentPlayer))
+            {
+                var move = seat.NextMove(game.Game);
+                if (move == null) return;
+                move.GamePrefix = game.Prefix;
+                MessageApplier.Apply(game.Game, move, new BVBDummyMessageManager());
+                Record(game, move, Guid.Empty);
+            }
         }
 
         private GameCommandReplySignal EndBecauseOfDueTime(ServerGame game)

@@ -359,4 +359,5 @@ public class OnlineTests : Play
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
     }
+
 }
