@@ -8,6 +8,7 @@ using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.Net;
 using ddNet.BaseLogic.Profile;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Interactions;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.Shared;
@@ -244,15 +245,38 @@ public class OnlineTests : Play
     }
 
     [Fact]
-    public void QuittingTheEndScreenOfAFinishedGameArchivesIt()
+    public void SurrenderingEndsTheGameOnScreenAndQuittingItsEndScreenArchivesIt()
     {
-        var id = RankedGame();
-        Server.State.Games[id].Game.MetaGameInfos.GameEnded = true;
-        GameHolder.Instance.CurrentGameGuid = id;
+        var id = RankedGame(rivalFirst: false);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Do("call YesNoActionPanelManager.DoAction1");
+        for (int i = 0; i < 30 && Text("EndGamePlayer.PlayerName") == ""; i++) Scene.Wait(1);
+        Assert.StartsWith("Rival", Text("EndGamePlayer.PlayerName"));
         Do("call EndGameScreenController.QuitClicked");
         Scene.Wait(1);
         Assert.Contains(id, Server.State.Accounts[ddNetIdentityManager.Instance.ddNetId].Archived);
         Assert.False(GameHolder.Instance.Games.ContainsKey(id));
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(2);
+        Assert.Equal(-1, OnlinePlayManager.Instance.GetIndex(id));
+    }
+
+    [Fact]
+    public void TheServersAiPlaysASurrenderedSeatAndBothSurrenderedTheGameRunsToItsEnd()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        As(rival, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = Server.State.Sessions[rival] });
+        Scene.Wait(2);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        Assert.Equal(new[] { me }, served.Game.AwaitingInputFromPlayers);
+        Assert.Equal(served.Game.AwaitingInputFromPlayers, GameHolder.Instance.Games[id].Data.AwaitingInputFromPlayers);
+        Assert.Equal("Your Turn", Text("RunningGame.ActionPending"));
+        As(ServerConnection.Token, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = me });
+        Assert.True(served.IsEnded);
+        Assert.True(Server.State.Replays.ContainsKey(id));
     }
 
     [Fact]
@@ -359,5 +383,4 @@ public class OnlineTests : Play
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
     }
-
 }
