@@ -82,8 +82,13 @@ public static class Program
                 case "show":
                     Console.Write(Scene.Show(Need(rest)));
                     break;
+                case "push":
+                    // The player taps a push notification: of the game with this id, or of none.
+                    OneSignal.OpenNotification(new System.Collections.Generic.Dictionary<string, object> { { "Id", rest.Length > 0 ? rest : Guid.Empty.ToString() } });
+                    EngineLoop.Step();
+                    break;
                 default:
-                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, focus, wait, show, quit)");
+                    Console.WriteLine("unknown: " + verb + " (click, call, type, key, focus, push, wait, show, quit)");
                     break;
             }
         }

@@ -73,7 +73,7 @@ namespace Assets.Scripts.Commands
                     if (bvbGame.MetaGameInfos.GameEnded)
                         MainGameScreenManager.Instance.DisplayEndGame();
                     else
-                        MessageManager.Instance.InteractionPlayerTurn(bvbGame.CurrentPlayer);
+                        ddNet.Logic.BVB.Controller.GameLogicController.Start(bvbGame, MessageManager.Instance);
                     def.Resolve();
                 }).Fail(() => def.Reject());
             });

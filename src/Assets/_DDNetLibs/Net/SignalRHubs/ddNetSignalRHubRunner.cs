@@ -12,9 +12,21 @@ namespace Assets._DDNetLibs.Net.SignalRHubs
     /// </summary>
     public static class ddNetSignalRHubRunner
     {
+        /// <summary>
+        /// A game hub call opens the device's connection first when it is not open (a start from a
+        /// tapped notification calls the hub before any screen signed in): the device's account signs
+        /// in and the message feed starts.
+        /// </summary>
         public static Promise<TReply> Execute<TReply, TSignal>(IGameHubBase hub, string method, TSignal signal, Guid requestId)
         {
-            return Execute<TReply, TSignal>(hub.HubName, method, signal, requestId);
+            var feed = zfMonoBehaviourSingleton<LPManager>.Instance;
+            if (ServerConnection.Token != null || feed == null)
+                return Execute<TReply, TSignal>(hub.HubName, method, signal, requestId);
+            var def = new Deferred<TReply>();
+            feed.Login()
+                .Done((string session) => Execute<TReply, TSignal>(hub.HubName, method, signal, requestId).Done(def.Resolve).Fail(def.Reject))
+                .Fail((string error) => def.Reject(Failed<TReply>(error)));
+            return def.Promise();
         }
 
         public static Promise<TReply> Execute<TReply, TSignal>(string hubName, string method, TSignal signal, Guid requestId)
