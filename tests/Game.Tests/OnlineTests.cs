@@ -179,7 +179,7 @@ public class OnlineTests : Play
     public void APushNotificationWithoutAGameOpensTheRunningGames()
     {
         Scene.Wait(5);
-        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", Guid.Empty.ToString() } });
+        Do("push");
         Scene.Wait(2);
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.NotNull(ServerConnection.Token);
@@ -334,10 +334,26 @@ public class OnlineTests : Play
     [Fact]
     public void APushNotificationOfAGameOpensIt()
     {
-        var id = RankedGame();
-        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", id.ToString() } });
-        Scene.Wait(2);
+        var id = RankedGame(rivalFirst: false);
+        Do("call MenuManager.OptionsClicked");
+        Do("push " + id);
+        Scene.Wait(3);
         Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+        Assert.StartsWith("Player", Text("MapSelectionController.playerName"));
+    }
+
+    [Fact]
+    public void APushNotificationTappedBeforeTheIntroEndsSignsInAndOpensItsGame()
+    {
+        var me = (SessionInfo)As(null, "account", "Login", new LoginSignal { DisplayName = "Player", GamePrefix = "bvb" });
+        PPrefs.SetString("GalterixUser", me.UserKey);
+        As(me.Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        var id = Server.State.Games.Values.Last(g => g.Players.Contains(me.AccountId)).Id;
+        Do("push " + id);
+        Scene.Wait(8);
+        Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+        Assert.StartsWith("Player", Text("MapSelectionController.playerName"));
     }
 
     [Fact]
