@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The online part of the scene: the login and register panels' tweeners, the running games
-/// screen's canvas group, reload button and replay toggle, and the template of its entries.
+/// screen's canvas group, reload button and replay toggle, the template of its entries, and the
+/// top panel's victory and skip buttons.
 /// </summary>
 public static partial class Scene
 {
@@ -47,6 +48,14 @@ public static partial class Scene
         fastQueue.SetActive(false);
         fastQueue.AddComponent<FastQueueMatchMakingManager>();
         Roots.Add(fastQueue);
+
+        // The top panel's victory (claim the game when the opponent's time is up) and skip
+        // buttons slide in and out.
+        var top = Get<TopPanelManager>();
+        Need<zfUGUITweener>(top.VictoryButton);
+        Need<Button>(top.VictoryButton).onClick.AddListener(top.VictoryClicked);
+        Need<zfUGUITweener>(top.SkipButton);
+        Need<Button>(top.SkipButton).onClick.AddListener(top.SkipClicked);
 
         // The game screen's menu tweener, which leaving a game from its end screen moves (kept if
         // another part of the scene made it).

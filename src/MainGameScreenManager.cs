@@ -175,6 +175,10 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 
 		zfMonoBehaviourSingleton<GoToNextGameManager>.Instance.UpdateData ();
 
+		// The top panel runs the turn timer while a game is on screen; it goes back to the menu
+		// state by itself once the game is left.
+		zfMonoBehaviourSingleton<TopPanelManager>.@_.ChangeState (GameState.InGame);
+
 		Resolved.Resolve ();
 
 		return Resolved.Promise ();

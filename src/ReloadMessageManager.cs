@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using _DDNetLibs;
 using Assets._DDNetSharedScripts.MessageManagerNamespace;
 using ddNet.Logic.BVB.Controller;
@@ -30,11 +31,15 @@ public class ReloadMessageManager : ReloadMessageManagerBase<Game>
     }
 
     /// <summary>
-    /// Gives Game the turn clock of the stored game (see RequestSetTurnTimeInfo).
+    /// Gives Game the turn clock of the stored game (see RequestSetTurnTimeInfo) and the due time
+    /// of its next turn.
     /// </summary>
     public void SetTurnTimeInfo(Dictionary<Guid, DateTime> dueTimes, Dictionary<Guid, TimeSpan> quotas)
     {
         RequestSetTurnTimeInfo(dueTimes, quotas);
+        // The next turn is due at the earliest due time of the players whose turn it is.
+        var due = Game.AwaitingInputFromPlayers.Where(dueTimes.ContainsKey).Select(p => dueTimes[p]).ToList();
+        Game.MetaGameInfos.NextTurnDueTime = due.Count == 0 ? DateTime.MaxValue : due.Min();
     }
 
     public override void HandleMessage(object concreteStreamMessage)

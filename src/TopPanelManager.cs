@@ -91,8 +91,8 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                 ChangeState(GameState.InMenu);
                 return;
             } else if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid) &&
-                      (zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.RealTimePvP ||
-                             zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.TurnBasedPvP)) {
+                      (zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.RealtimeMultiplayer ||
+                             zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.ServersideMultiplayer)) {
                 // While the game screen reloads, the PvP branch is skipped and the code below
                 // clears the timer, so stale due times are not shown.
                 if(!zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.Reloading) {

@@ -329,6 +329,8 @@ namespace GameServer
             new GameLogicController().StartGame(game.Game, new BVBDummyMessageManager());
             game.Started = true;
             game.Created = DateTime.UtcNow;
+            // Every seat has a turn clock from the start; it is set anew each time the seat's turn begins.
+            foreach (var player in game.Players) game.Game.MetaGameInfos.PlayerDueTimes[player] = game.Created.AddMinutes(data.TurnTimeInMinutes);
             AfterMoves(game);
             Server.Log("game " + game.Id + " started for " + string.Join(", ", game.Players.Select(p => s.Accounts[p].DisplayName)));
         }

@@ -315,6 +315,20 @@ public class OnlineTests : Play
     }
 
     [Fact]
+    public void TheTopPanelCountsDownTheTurnOfTheGameOnScreen()
+    {
+        RankedGame(rivalFirst: false);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        var timer = Scene.Find("TopPanelManager.timer").GetComponent<Text>();
+        Assert.StartsWith("23:59:", timer.text);
+        Assert.Equal(UnityEngine.Color.yellow, timer.color);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(3);
+        Assert.False(Shown("TopPanelManager.timer"));
+    }
+
+    [Fact]
     public void VictoryIsClaimedWhenTheOpponentsTimeIsUp()
     {
         var id = RankedGame();
@@ -345,6 +359,7 @@ public class OnlineTests : Play
     [Fact]
     public void APushNotificationTappedBeforeTheIntroEndsSignsInAndOpensItsGame()
     {
+        ServerConnection.Token = null;
         var me = (SessionInfo)As(null, "account", "Login", new LoginSignal { DisplayName = "Player", GamePrefix = "bvb" });
         PPrefs.SetString("GalterixUser", me.UserKey);
         As(me.Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
