@@ -8,6 +8,7 @@ using ddNet.BaseLogic.Messaging.ddNetMessaging.Signals;
 using ddNet.BaseLogic.Net;
 using ddNet.BaseLogic.Profile;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Interactions;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.Shared;
@@ -178,7 +179,7 @@ public class OnlineTests : Play
     public void APushNotificationWithoutAGameOpensTheRunningGames()
     {
         Scene.Wait(5);
-        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", Guid.Empty.ToString() } });
+        Do("push");
         Scene.Wait(2);
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.NotNull(ServerConnection.Token);
@@ -244,15 +245,38 @@ public class OnlineTests : Play
     }
 
     [Fact]
-    public void QuittingTheEndScreenOfAFinishedGameArchivesIt()
+    public void SurrenderingEndsTheGameOnScreenAndQuittingItsEndScreenArchivesIt()
     {
-        var id = RankedGame();
-        Server.State.Games[id].Game.MetaGameInfos.GameEnded = true;
-        GameHolder.Instance.CurrentGameGuid = id;
+        var id = RankedGame(rivalFirst: false);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Do("call YesNoActionPanelManager.DoAction1");
+        for (int i = 0; i < 30 && Text("EndGamePlayer.PlayerName") == ""; i++) Scene.Wait(1);
+        Assert.StartsWith("Rival", Text("EndGamePlayer.PlayerName"));
         Do("call EndGameScreenController.QuitClicked");
         Scene.Wait(1);
         Assert.Contains(id, Server.State.Accounts[ddNetIdentityManager.Instance.ddNetId].Archived);
         Assert.False(GameHolder.Instance.Games.ContainsKey(id));
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(2);
+        Assert.Equal(-1, OnlinePlayManager.Instance.GetIndex(id));
+    }
+
+    [Fact]
+    public void TheServersAiPlaysASurrenderedSeatAndBothSurrenderedTheGameRunsToItsEnd()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        As(rival, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = Server.State.Sessions[rival] });
+        Scene.Wait(2);
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        Assert.Equal(new[] { me }, served.Game.AwaitingInputFromPlayers);
+        Assert.Equal(served.Game.AwaitingInputFromPlayers, GameHolder.Instance.Games[id].Data.AwaitingInputFromPlayers);
+        Assert.Equal("Your Turn", Text("RunningGame.ActionPending"));
+        As(ServerConnection.Token, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = me });
+        Assert.True(served.IsEnded);
+        Assert.True(Server.State.Replays.ContainsKey(id));
     }
 
     [Fact]
@@ -291,6 +315,20 @@ public class OnlineTests : Play
     }
 
     [Fact]
+    public void TheTopPanelCountsDownTheTurnOfTheGameOnScreen()
+    {
+        RankedGame(rivalFirst: false);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        var timer = Scene.Find("TopPanelManager.timer").GetComponent<Text>();
+        Assert.StartsWith("23:59:", timer.text);
+        Assert.Equal(UnityEngine.Color.yellow, timer.color);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(3);
+        Assert.False(Shown("TopPanelManager.timer"));
+    }
+
+    [Fact]
     public void VictoryIsClaimedWhenTheOpponentsTimeIsUp()
     {
         var id = RankedGame();
@@ -310,10 +348,27 @@ public class OnlineTests : Play
     [Fact]
     public void APushNotificationOfAGameOpensIt()
     {
-        var id = RankedGame();
-        OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", id.ToString() } });
-        Scene.Wait(2);
+        var id = RankedGame(rivalFirst: false);
+        Do("call MenuManager.OptionsClicked");
+        Do("push " + id);
+        Scene.Wait(3);
         Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+        Assert.StartsWith("Player", Text("MapSelectionController.playerName"));
+    }
+
+    [Fact]
+    public void APushNotificationTappedBeforeTheIntroEndsSignsInAndOpensItsGame()
+    {
+        ServerConnection.Token = null;
+        var me = (SessionInfo)As(null, "account", "Login", new LoginSignal { DisplayName = "Player", GamePrefix = "bvb" });
+        PPrefs.SetString("GalterixUser", me.UserKey);
+        As(me.Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        var id = Server.State.Games.Values.Last(g => g.Players.Contains(me.AccountId)).Id;
+        Do("push " + id);
+        Scene.Wait(8);
+        Assert.Equal(id, GameHolder.Instance.CurrentGameGuid);
+        Assert.StartsWith("Player", Text("MapSelectionController.playerName"));
     }
 
     [Fact]
