@@ -128,7 +128,10 @@ public class TurnsTests : Play
         StartLocalGame(true);
         Me.Workers = 3;
         Me.TileIDsStorage = new[] { 4, 4, 4 };
-        int depot = (Dice(0) + 1) % 6, slot = 0;
+        // Die 0 is one worker away from the depot, die 1 further, so die 0 is the one turned.
+        Me.Dice[0] = 0;
+        Me.Dice[1] = 3;
+        int depot = 1, slot = 0;
         if (Current.Data.TileDepots[depot].TileIDs[slot] == -1) Current.Data.TileDepots[depot].TileIDs[slot] = 2;
         int tile = Current.Data.TileDepots[depot].TileIDs[slot];
         Do("call MainGameScreenManager.InitTakeTile " + depot);
