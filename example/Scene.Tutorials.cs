@@ -53,8 +53,6 @@ public static partial class Scene
         Many(Get<BlackTilesManager>(), "blackTileSpriteRenderers", 8, typeof(TileInfoButton)); Many(Get<BlackTilesManager>(), "animSpriteRenderers", 8);
         var market = Get<PlayerMarketManager>();
         Many(market, "tradegoodSprites", 3); Many(market, "animSprites", 3); Many(market, "soldMarkers", 6); Many(market, "tradegoodTexts", 4);
-        var awards = Get<AwardManager>();
-        Many(awards, "awardSlots", 6); Many(awards, "awardShadows", 6); Many(awards, "awardTexts", 6); Many(awards, "bigAwardSprites", 6); Many(awards, "smallAwardSprites", 6);
         var space = Get<Player3DSpaceDataManager>();
         Many(space, "DiceAnimation", 2); Many(space, "Dice", 2); Many(space, "DiceMaterial", 2); Many(space, "DiceRotations", 7); Many(space, "Effect", 2);
         var order = Get<PlayerOrderMarkersManager>();
@@ -105,8 +103,6 @@ public static partial class Scene
             next.transform.SetParent(panel.transform, false);
             Roots.Add(panel);
         }
-
-        foreach (var c in Roots.SelectMany(r => r.GetComponents<MonoBehaviour>()).Where(c => c.GetType().Assembly == game).ToList()) Complete(c);
     }
 
     /// <summary>What a component of the game screen holds besides its own fields: its other components and its slots.</summary>
