@@ -33,12 +33,6 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 	public int Size { get; private set; }
 	public bool Ended { get; private set; }
 
-	private class Hold
-	{
-		public int Count;
-		public Deferred Deferred;
-	}
-
 	private class PulseTarget
 	{
 		public Transform Target;
@@ -47,7 +41,7 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 		public float To;
 	}
 
-	private readonly List<Hold> holds = new List<Hold>();
+	private readonly List<Deferred> holds = new List<Deferred>();
 	private readonly List<PulseTarget> pulses = new List<PulseTarget>();
 
 	protected override void Awake()
@@ -130,36 +124,28 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 	}
 
 	/// <summary>
-	/// Counts one advance for every hold; a hold that has waited for all of its advances lets its
-	/// step go on.
+	/// Lets the held game steps go on.
 	/// </summary>
 	public void Advance()
 	{
-		foreach (var hold in holds.ToArray())
-		{
-			if (--hold.Count <= 0)
-			{
-				holds.Remove(hold);
-				hold.Deferred.Resolve();
-			}
-		}
+		ReleaseHolds();
 	}
 
 	/// <summary>
-	/// In the given tutorial, the promise waits for count advances; otherwise (or once the tutorial
-	/// is over) it is resolved at once.
+	/// At the given step of the given tutorial, the promise waits for the next advance; otherwise
+	/// (or once the tutorial is over) it is resolved at once.
 	/// </summary>
-	public Promise HoldPromise(int tutorial, int count = 1)
+	public Promise HoldPromise(int tutorial, int step = 1)
 	{
 		var deferred = new Deferred();
 		var screen = zfMonoBehaviourSingleton<MainGameScreenManager>._;
-		if (Ended || count <= 0 || !screen.InTutorial || screen.Tutorial != tutorial)
+		if (Ended || !screen.InTutorial || screen.Tutorial != tutorial || screen.TutorialStep != step)
 		{
 			deferred.Resolve();
 		}
 		else
 		{
-			holds.Add(new Hold { Count = count, Deferred = deferred });
+			holds.Add(deferred);
 		}
 		return deferred.Promise();
 	}
@@ -226,7 +212,7 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 		holds.Clear();
 		foreach (var hold in released)
 		{
-			hold.Deferred.Resolve();
+			hold.Resolve();
 		}
 	}
 

@@ -30,6 +30,7 @@ namespace ddNet.Logic.BVB.Controller
         const int FreeTakeGoodsKnowledge = 2;
         const int BuyFromDepotKnowledge = 6;
         const int DuplicateBuildingKnowledge = 1;
+        const int TutorialBank = 10;
 
         /// <summary>
         /// The depot chosen for a goods take that waits for the goods to ignore (kept here, the
@@ -460,6 +461,10 @@ namespace ddNet.Logic.BVB.Controller
             }
             for (int i = 0; i < game.RoundGoods.Length; i++)
                 game.RoundGoods[i] = game.DrawGood();
+            // The first tutorial's steps take the bank from the third slot of the second depot
+            // and build it on field 17 (MainGameScreenManager.AdvanceTutorial).
+            if (game.MetaGameInfos.GameType == GameType.TUTORIAL && phaseIndex == 0 && game.BuildingTilePool.Remove(TutorialBank))
+                game.TileDepots[1].TileIDs[2] = TutorialBank;
             mm.DisplayPhaseSetup();
             StartRound(game, mm, 1);
         }

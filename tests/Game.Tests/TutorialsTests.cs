@@ -38,10 +38,11 @@ public class TutorialsTests : Play
     }
 
     [Fact]
-    public void TheFirstTutorialLeadsThroughItsStepsAndCanBeLeftToTheMenu()
+    public void TheFirstTutorialLeadsThroughItsStepsToItsEnd()
     {
         StartTutorial(1);
         var game = GameHolder.Instance.GetCurrentGameData();
+        var me = game.Data.Players[game.LocalPlayers[0]];
         Assert.Equal(GameType.TUTORIAL, game.Data.MetaGameInfos.GameType);
         Assert.Equal(2, game.AiPlayers.Count);
         // The AI seats play with the AI selected for them, made when first asked.
@@ -57,7 +58,7 @@ public class TutorialsTests : Play
         Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
         // The round's good goes to its depot, then the dice show the tutorial's roll.
         Next(1, 3);
-        Assert.Equal(new[] { 1, 3 }, game.Data.Players[game.LocalPlayers[0]].Dice);
+        Assert.Equal(new[] { 1, 3 }, me.Dice);
         Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
 
         Next(7);
@@ -70,18 +71,50 @@ public class TutorialsTests : Play
         Scene.Wait(1);
         Assert.Equal(InteractionState.TakeTile, InteractionScreenManager.Instance.interactionState);
         Assert.Equal("Tutorial_009", Text("TutorialManager.TopRightText"));
-        // Taking the tile the step shows goes on once the player's turn comes back.
+        // The bank of the second depot's third slot, taken with the die of 1, goes on field 17 with the die of 3.
         Next(2);
-        Assert.Equal("Tutorial_011", TutorialManager.Instance.CurrentTerm);
         Do("call InteractionScreenManager.ChangeDepot true");
         Do("call InteractionScreenManager.SelectTile 2");
         Do("call InteractionScreenManager.Confirm");
         Scene.Wait(10);
         Assert.Equal("Tutorial_012", TutorialManager.Instance.CurrentTerm);
-
-        // Left from the game's menu.
-        Do("call MainGameScreenManager.ToMainMenuClicked");
-        Scene.Wait(5);
+        Next(1);
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 0");
+        Scene.Wait(2);
+        Next(1);
+        Assert.Equal("Tutorial_015", TutorialManager.Instance.CurrentTerm);
+        Do("call InteractionScreenManager.SelectEmptyField 17");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Assert.Equal(10, me.Map.Fields[17].TileId);
+        Assert.Equal("Tutorial_016", TutorialManager.Instance.CurrentTerm);
+        // The bank's silverlings buy the black market's fourth tile; the turn ends.
+        Next(2);
+        int black = game.Data.CentralDepot.TileIDs[3];
+        Do("call InteractionScreenManager.SelectBuyTile 3");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Assert.Equal(black, me.TileIDsStorage[0]);
+        Assert.Equal("Tutorial_019", TutorialManager.Instance.CurrentTerm);
+        Do("call EndTurnButton.EndTurn");
+        Scene.Wait(90);
+        // The next round: its good is not held, the first die shows 4; the goods of 4 are sold, workers taken.
+        Assert.Equal("Tutorial_021", TutorialManager.Instance.CurrentTerm);
+        Assert.Equal(4, me.Dice[0]);
+        Next(1);
+        Do("call MainGameScreenManager.InitSellGoods");
+        Do("call InteractionScreenManager.SelectGood 0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Assert.Equal(0, me.TradegoodsAmounts[0]);
+        Next(2);
+        Assert.Equal("Tutorial_025", TutorialManager.Instance.CurrentTerm);
+        Do("call MainGameScreenManager.InitTakeWorker");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Assert.Equal("Tutorial_026", TutorialManager.Instance.CurrentTerm);
+        Do("call EndTurnButton.EndTurn");
+        Scene.Wait(10);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
         Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
     }
