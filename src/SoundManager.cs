@@ -1,16 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds by name. There is no audio output here: it keeps the last sound played,
-/// whether the game music runs, and the sound and music switches that the options toggles set
-/// (saved under "Sound" and "Music").
+/// Plays the game's sounds by name. There is no audio output here: it keeps the last sound played
+/// and the sound and music switches that the options toggles set (saved under "Sound" and "Music").
 /// </summary>
 public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 {
 	public bool SoundOn = true;
 	public bool MusicOn = true;
 
-	public bool GameMusicPlaying { get; private set; }
 	public string LastPlayed { get; private set; }
 
 	protected override void Awake()
@@ -32,17 +30,10 @@ public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 	public void StopAllSounds()
 	{
 		LastPlayed = null;
-		GameMusicPlaying = false;
 	}
 
 	public void StopPlayingGameMusic()
 	{
-		GameMusicPlaying = false;
-	}
-
-	public void PlayGameMusic()
-	{
-		GameMusicPlaying = MusicOn;
 	}
 
 	public void ToggleSound(bool on)
@@ -59,9 +50,5 @@ public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 	{
 		MusicOn = on;
 		PPrefs.SetInt("Music", on ? 1 : 0);
-		if (!on)
-		{
-			GameMusicPlaying = false;
-		}
 	}
 }

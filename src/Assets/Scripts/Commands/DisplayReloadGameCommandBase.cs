@@ -41,7 +41,10 @@ namespace Assets.Scripts.Commands
             return def.Promise();
         }
 
-        private void DoExecute(Deferred<Exception> def)
+        /// <summary>
+        /// Holds the game as the one on screen; online, the signed-in player is its local seat.
+        /// </summary>
+        internal static GameData<TGame, TPlayer, TStatistics> HoldAsCurrent(TGame game, bool isLocal)
         {
             var holder = GameHolderBase<TGame, TPlayer, TStatistics>.Instance;
             GameData<TGame, TPlayer, TStatistics> data;
@@ -54,6 +57,12 @@ namespace Assets.Scripts.Commands
             if (!isLocal && data.LocalPlayers.Count == 0 && game.Players.ContainsKey(AccountInformationHolder.Instance.Id))
                 data.LocalPlayers.Add(AccountInformationHolder.Instance.Id);
             holder.CurrentGameGuid = game.Id;
+            return data;
+        }
+
+        private void DoExecute(Deferred<Exception> def)
+        {
+            var data = HoldAsCurrent(game, isLocal);
 
             AdditonalSetup();
             ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);

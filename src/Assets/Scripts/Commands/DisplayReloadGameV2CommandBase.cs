@@ -94,17 +94,7 @@ namespace Assets.Scripts.Commands
 
         private void Show(Deferred<Exception> def)
         {
-            var holder = GameHolderBase<TGame, TPlayer, TStatistics>.Instance;
-            GameData<TGame, TPlayer, TStatistics> data;
-            if (!holder.Games.TryGetValue(game.Id, out data))
-            {
-                data = new GameData<TGame, TPlayer, TStatistics> { IsLocal = isLocal };
-                holder.Games[game.Id] = data;
-            }
-            data.Data = game;
-            if (!isLocal && data.LocalPlayers.Count == 0 && game.Players.ContainsKey(AccountInformationHolder.Instance.Id))
-                data.LocalPlayers.Add(AccountInformationHolder.Instance.Id);
-            holder.CurrentGameGuid = game.Id;
+            var data = DisplayReloadGameCommandBase<TGame, TPlayer, TStatistics>.HoldAsCurrent(game, isLocal);
 
             AdditonalSetup();
             ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);

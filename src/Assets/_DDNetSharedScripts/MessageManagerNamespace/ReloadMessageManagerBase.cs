@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Admin;
 using ddNetMessaging.Signals;
-using ddNet.BaseLogic.ddNetMessaging.Signals.Teasers;
 using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Admin;
 
