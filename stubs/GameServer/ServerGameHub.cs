@@ -24,7 +24,8 @@ namespace GameServer
 {
     public class ServerGameHub
     {
-        public const int TurnTimeInMinutes = 24 * 60;
+        /// <summary>The turn length of ranked games: a day, or the minutes of the setting GAME_TURN_MINUTES.</summary>
+        public static readonly int TurnTimeInMinutes = int.TryParse(Environment.GetEnvironmentVariable("GAME_TURN_MINUTES"), out var minutes) ? minutes : 24 * 60;
         private const int EloFactor = 32;
         private readonly ServerState s;
 

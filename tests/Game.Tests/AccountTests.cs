@@ -362,15 +362,27 @@ public class AccountTests : Play
     }
 
     [Fact]
-    public void TheAchievementsListShowsTheEarnedOnes()
+    public void AnOnlineGamePlayedToItsEndUnlocksItsAchievementsInTheList()
     {
+        var other = Other(NewName("Rival"));
         OpenProfile();
-        Server.State.Award(Me(), "bvb", "WinOnlineGame");
+        var me = Me();
+        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
+        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(0.5f);
+        var game = Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
+        // Both seats give up, so the server's AI plays the game to its end.
+        As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
+        MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = me.Id });
+        Scene.Wait(0.5f);
+        Assert.True(game.IsEnded);
         Do("call MenuManager.ProfileClicked");
         Scene.Wait(1);
-        Assert.True(Shown("Achievement.WinOnlineGame.Unlocked"));
-        Assert.False(Shown("Achievement.WinOnlineGame.Locked"));
-        Assert.True(Shown("Achievement.PlayOnlineGame.Locked"));
+        Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
+        Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
+        bool won = game.Game.Players[me.Id].Score >= game.Game.Players.Values.Max(p => p.Score);
+        Assert.Equal(won, Shown("Achievement.WinOnlineGame.Unlocked"));
+        Assert.Equal(!won, Shown("Achievement.WinOnlineGame.Locked"));
     }
 
     [Fact]
@@ -407,26 +419,19 @@ public class AccountTests : Play
     }
 
     [Fact]
-    public void AnAwardEarnedInAGameTakesItsSlotAfterThePopUp()
+    public void AColourWonByAnotherPlayerShowsItsSmallAwardStillOpen()
     {
         var players = new System.Collections.Generic.List<ddNet.Logic.BVB.Model.Player> { new ddNet.Logic.BVB.Model.Player(Guid.NewGuid(), "A", null), new ddNet.Logic.BVB.Model.Player(Guid.NewGuid(), "B", null) };
         var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.LocalGame, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
-        var second = game.Players[game.PlayerGuidsSorted[1]];
         game.CompletionBonuses[0].Add(game.PlayerGuidsSorted[0]);
+        game.CompletionBonuses[1].Add(game.PlayerGuidsSorted[0]);
+        game.CompletionBonuses[1].Add(game.PlayerGuidsSorted[1]);
         AwardManager.Instance.Init();
-        AwardManager.Instance.UpdateData(second, game);
-        var slot = Scene.Find("AwardManager.awardSlots1").GetComponent<SpriteRenderer>();
-        Assert.Same(AwardManager.Instance.bigAwardSprites[1], slot.sprite);
-        second.BigBonuses.Add(ddNet.Logic.BVB.Model.FieldColor.Mine);
-        game.CompletionBonuses[2].Add(second.Id);
-        bool done = false;
-        AwardManager.Instance.AddAward(ddNet.Logic.BVB.Model.FieldColor.Mine, game, true, second.Id).Done(() => done = true);
-        Scene.Wait(0.1f);
-        Assert.Equal(Color.blue, Scene.Find("AwardManager.info").GetComponentsInChildren<Image>(true).First(i => i.name == "AwardInfo.banner").color);
-        Scene.Wait(5);
-        Assert.True(done);
-        Assert.Same(AwardManager.Instance.bigAwardSprites[2], Scene.Find("AwardManager.awardSlots2").GetComponent<SpriteRenderer>().sprite);
-        Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
+        AwardManager.Instance.UpdateData(game.Players[game.PlayerGuidsSorted[1]], game);
+        Assert.Same(AwardManager.Instance.smallAwardSprites[0], Scene.Find("AwardManager.awardSlots0").GetComponent<SpriteRenderer>().sprite);
+        // A colour won twice takes no slot, so the next colour moves up.
+        Assert.Same(AwardManager.Instance.bigAwardSprites[2], Scene.Find("AwardManager.awardSlots1").GetComponent<SpriteRenderer>().sprite);
+        Assert.False(Shown("AwardManager.awardSlots5"));
     }
 
     [Fact]

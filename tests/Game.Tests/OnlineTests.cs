@@ -329,14 +329,18 @@ public class OnlineTests : Play
     }
 
     [Fact]
-    public void VictoryIsClaimedWhenTheOpponentsTimeIsUp()
+    public void VictoryIsOfferedAndClaimedWhenTheOpponentsTimeIsUp()
     {
         var id = RankedGame();
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
         var served = Server.State.Games[id];
         var other = served.Game.AwaitingInputFromPlayers.Single();
-        served.Game.MetaGameInfos.PlayerDueTimes[other] = DateTime.UtcNow.AddMinutes(-1);
-        GameHolder.Instance.CurrentGameGuid = id;
-        Do("call TopPanelManager.VictoryClicked");
+        served.Game.MetaGameInfos.PlayerDueTimes[other] = GameHolder.Instance.Games[id].Data.MetaGameInfos.PlayerDueTimes[other] = DateTime.UtcNow.AddMinutes(-1);
+        Scene.Wait(1);
+        Assert.Equal("Out of time", Text("TopPanelManager.timer"));
+        Assert.Equal("Enter", TopPanelManager.Instance.VictoryButton.GetComponent<zfUGUITweener>().CurrentTransition);
+        Do("click TopPanelManager.VictoryButton");
         Scene.Wait(2);
         Assert.Contains(other, served.AiPlayers);
         Assert.True(TopPanelManager.Instance.HideVictory);

@@ -184,9 +184,12 @@ public class TurnsTests : Play
     }
 
     [Fact]
-    public void ATilePlacedOnTheMapCompletesItsRegion()
+    public void ATilePlacedOnTheMapCompletesItsRegionAndItsColourEarnsAnAward()
     {
         StartLocalGame(true);
+        // Every other mine of the map is built, so the last one completes the colour.
+        foreach (var field in Me.Map.Regions.Values.Where(r => r.Color == FieldColor.Mine).SelectMany(r => r.FieldIds).Where(f => f != 16).ToList())
+            Me.Map.PlaceTile(field, 4, 0);
         // Field 16 of the standard map is a mine of its own beside the castle; its die on the board is clicked.
         Me.TileIDsStorage[0] = 4;
         Me.Workers = 6;
@@ -201,6 +204,10 @@ public class TurnsTests : Play
         Assert.True(Me.Score > 0);
         Assert.Equal(Me.Score.ToString(), Scene.Find("Player3DSpaceDataManager.Score").GetComponent<TMPro.TMP_Text>().text);
         Assert.Contains(MapGenerator.Instance.Fields, f => f.FieldId == 16 && f.field.TileId == 4);
+        // The first to complete the colour wins its big award, which takes its slot after the pop-up.
+        Assert.Equal(new[] { FieldColor.Mine }, Me.BigBonuses);
+        Assert.Same(AwardManager.Instance.bigAwardSprites[(int)FieldColor.Mine], Scene.Find("AwardManager.awardSlots2").GetComponent<UnityEngine.SpriteRenderer>().sprite);
+        Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
     }
 
     [Fact]
