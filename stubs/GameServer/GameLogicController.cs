@@ -470,8 +470,9 @@ namespace ddNet.Logic.BVB.Controller
         }
 
         /// <summary>
-        /// Turn order from the ship track, the round's good into the depot of a rolled die, two
-        /// dice for every player; then the first player is asked.
+        /// Turn order from the ship track, the round's good into the depot of the white die, two
+        /// dice for every player (the first also keeps the white die as a third); then the first
+        /// player is asked.
         /// </summary>
         static void StartRound(Game game, IBVBMessageManager mm, int roundIndex)
         {
@@ -483,18 +484,18 @@ namespace ddNet.Logic.BVB.Controller
             mm.DisplayNewRound(roundIndex);
 
             int good = game.RoundGoods[roundIndex - 1];
+            int white = -1;
             if (good != -1)
             {
-                int depot = game.RollDie();
-                game.GoodsDepots[depot, good]++;
-                game.RoundGoods[roundIndex - 1] = -1;
-                mm.DisplayAddGoodToDepot(roundIndex, depot, good);
+                white = game.RollDie();
+                game.GoodsDepots[white, good]++;
+                mm.DisplayAddGoodToDepot(roundIndex, white, good);
             }
 
             foreach (var id in game.PlayerOrder)
             {
                 var player = game.Players[id];
-                player.Dice = new[] { game.RollDie(), game.RollDie() };
+                player.Dice = id == game.PlayerOrder[0] && white != -1 ? new[] { game.RollDie(), game.RollDie(), white } : new[] { game.RollDie(), game.RollDie() };
                 player.DiceAvailable = new[] { true, true };
                 player.UsedSilverlings = false;
                 mm.InteractionThrowDice(id, player.Dice.Length);

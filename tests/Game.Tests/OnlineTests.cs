@@ -156,6 +156,26 @@ public class OnlineTests : Play
     }
 
     [Fact]
+    public void AGameOpenedInItsFirstRoundShowsTheRoundsStartAgain()
+    {
+        var id = RankedGame();
+        var served = Server.State.Games[id];
+        // Both castles are placed, so the first round begins.
+        foreach (var session in new[] { rival, ServerConnection.Token })
+        {
+            var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[served.Game.AwaitingInputFromPlayers.Single()])[0];
+            As(session, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] } } });
+        }
+        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Scene.Wait(3);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(20);
+        Assert.Empty(UnityEngine.EngineLoop.Errors);
+        // The dice, the round tile and the round's good into the white die's depot are shown; then the turn clock runs.
+        Assert.StartsWith("23:", Text("TopPanelManager.timer"));
+    }
+
+    [Fact]
     public void AMessageForAGameTheClientDoesNotHoldIsLoggedAndDropped()
     {
         var id = RankedGame();

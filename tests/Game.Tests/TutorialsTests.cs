@@ -58,7 +58,7 @@ public class TutorialsTests : Play
         Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
         // The round's good goes to its depot, then the dice show the tutorial's roll.
         Next(1, 3);
-        Assert.Equal(new[] { 1, 3 }, me.Dice);
+        Assert.Equal(new[] { 1, 3 }, me.Dice.Take(2));
         Assert.Equal("Tutorial_001", TutorialManager.Instance.CurrentTerm);
 
         Next(7);

@@ -14,7 +14,7 @@ namespace ddNet.Logic.BVB.Model
     /// rounds (CurrentRoundIndex 1..5, 0 before the first), six numbered depots (index = die value
     /// 0..5) with tile slots and goods per type (GoodsDepots[depot, goodType]), the black market
     /// (CentralDepot, 2 slots per player used), the goods waiting for the rounds of the phase
-    /// (RoundGoods, -1 = used), the ship track (7 levels, the last in a list is on top), the
+    /// (RoundGoods, -1 = none), the ship track (7 levels, the last in a list is on top), the
     /// completion bonuses per colour (first id big, second small), the supplies and the seeded
     /// random state. Plain data for Newtonsoft.Json; the rules controller changes it.
     /// </summary>
