@@ -145,6 +145,15 @@ public class AccountTests : Play
         return Server.State.Accounts[AccountInformationHolder.Instance.Id];
     }
 
+    /// <summary>The other player's and this client's queue requests make a ranked game of the two.</summary>
+    static ServerGame RankedGameWith(SessionInfo other, ServerAccount me)
+    {
+        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
+        Do("call MatchmakingManager.JoinMatchMakingQueue");
+        Scene.Wait(0.5f);
+        return Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
+    }
+
     static void OpenProfile()
     {
         Scene.Wait(3);
@@ -367,10 +376,7 @@ public class AccountTests : Play
         var other = Other(NewName("Rival"));
         OpenProfile();
         var me = Me();
-        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
-        Do("call MatchmakingManager.JoinMatchMakingQueue");
-        Scene.Wait(0.5f);
-        var game = Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
+        var game = RankedGameWith(other, me);
         // Both seats give up, so the server's AI plays the game to its end.
         As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
         MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = me.Id });
@@ -400,10 +406,7 @@ public class AccountTests : Play
         var other = Other(NewName("Rival"));
         OpenProfile();
         var me = Me();
-        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
-        Do("call MatchmakingManager.JoinMatchMakingQueue");
-        Scene.Wait(0.5f);
-        var game = Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
+        var game = RankedGameWith(other, me);
         As(other, () => MessageManager.GameHub.ChatInGame(new ChatInGameSignal { GameId = game.Id, ChatThreadMessage = new ChatThreadMessage { Sender = other.AccountId, ChatThreadId = game.Id.ToString(), Message = "hf" } }));
         Do("call MenuManager.RunningClicked");
         Scene.Wait(1);
