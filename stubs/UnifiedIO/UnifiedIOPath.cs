@@ -1,4 +1,4 @@
-// Stand-in for the UnifiedIO file library: its paths are relative to Application.persistentDataPath.
+// Stand-in for the UnifiedIO file library: its paths are relative to Application.persistentDataPath, or already under it.
 using System.IO;
 
 namespace UnifiedIO
@@ -7,7 +7,8 @@ namespace UnifiedIO
     {
         public static string Full(string path)
         {
-            return Path.Combine(UnityEngine.Application.persistentDataPath, path.TrimStart('/', '\\'));
+            var root = UnityEngine.Application.persistentDataPath;
+            return path.StartsWith(root) ? path : Path.Combine(root, path.TrimStart('/', '\\'));
         }
     }
 }

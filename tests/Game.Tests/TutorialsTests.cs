@@ -283,6 +283,19 @@ public class TutorialsTests : Play
         Assert.True(Shown("MenuManager.NewGame1Panel"));
     }
 
+    [Fact]
+    public void AnUnreadableSaveIsDeletedWhenTheRunningGamesAreRead()
+    {
+        var path = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "games", "broken.gam");
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+        System.IO.File.WriteAllText(path, "{");
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(5);
+        Assert.False(System.IO.File.Exists(path));
+        Assert.Empty(UnityEngine.EngineLoop.Errors);
+    }
+
     /// <summary>
     /// A finished online game of the signed-in account as the server keeps it: both seats chose
     /// their map, then each took workers with both dice.
