@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using _DDNetLibs;
 using Assets._DDNetSharedScripts.MessageManagerNamespace;
+using ddNet.Logic.Base;
 using ddNet.Logic.BVB.Controller;
-using ddNet.Logic.BVB.Messages.Messages;
+using ddNet.Logic.BVB.Messaging.Responses;
 using ddNet.Logic.BVB.Model;
 
 /// <summary>
@@ -46,41 +47,10 @@ public class ReloadMessageManager : ReloadMessageManagerBase<Game>
     {
         if (logMessages)
             Db.Log("Reload: " + concreteStreamMessage.GetType().Name);
-        switch (concreteStreamMessage)
-        {
-            case RequestBuyTileMessage m:
-                GameLogicController.RequestBuyTile(Game, m.PlayerId, Target, m.TileId, m.PlayerTileStorageIndex, m.TileStorageIndex, m.TileSlotIndex);
-                break;
-            case RequestCompleteIntegerMessage m:
-                GameLogicController.RequestCompleteInteger(Game, m.PlayerId, Target, m.Integer);
-                break;
-            case RequestCompleteIntegerListMessage m:
-                GameLogicController.RequestCompleteIntegerList(Game, m.PlayerId, Target, m.List);
-                break;
-            case RequestEndTurnMessage m:
-                GameLogicController.RequestEndTurn(Game, m.PlayerId, Target);
-                break;
-            case RequestMapChoiceAndPlaceCastleMessage m:
-                GameLogicController.RequestMapChoiceAndPlaceCastle(Game, m.PlayerId, Target, m.OptionalMap, m.CastlefieldId);
-                break;
-            case RequestPlaceTileMessage m:
-                GameLogicController.RequestPlaceTile(Game, m.PlayerId, Target, m.DieIndex, m.PlayerTileStorageIndex, m.TargetFieldId);
-                break;
-            case RequestSellGoodsMessage m:
-                GameLogicController.RequestSellGoods(Game, m.PlayerId, Target, m.DieIndex, m.GoodsStorageIndex);
-                break;
-            case RequestTakeTileMessage m:
-                GameLogicController.RequestTakeTile(Game, m.PlayerId, Target, m.DieIndex, m.TileDepotIndex, m.TileId, m.PlayerTileStorageIndex, m.TileSlotIndex);
-                break;
-            case RequestTakeWorkerMessage m:
-                GameLogicController.RequestTakeWorker(Game, m.PlayerId, Target, m.DieIndex);
-                break;
-            case NotifyAiTakeOverMessage m:
-                GameLogicController.AITakeOver(Game, m.PlayerId, Target);
-                break;
-            default:
-                Db.LogWarning("Reload: no handling for " + concreteStreamMessage.GetType().Name);
-                break;
-        }
+        var move = concreteStreamMessage as GameMessageBase;
+        if (move != null)
+            MessageApplier.Apply(Game, move, Target);
+        else
+            Db.LogWarning("Reload: no handling for " + concreteStreamMessage.GetType().Name);
     }
 }

@@ -19,8 +19,8 @@ public class WebServiceHelper : zfMonoBehaviourSingleton<WebServiceHelper>
     {
         var def = new Deferred<ApiCallResult<TReply>>();
         ddNetSignalRHubRunner.Execute<TReply, TCommand>("api", typeof(TCommand).Name, command, Guid.NewGuid())
-            .Done((TReply reply) => def.Resolve(new ApiCallResult<TReply> { Reply = reply, StatusCode = 200 }))
-            .Fail(() => def.Reject(new ApiCallResult<TReply> { StatusCode = 500, ClientError = "The request could not be completed." }));
+            .Done((TReply reply) => def.Resolve(new ApiCallResult<TReply> { Reply = reply }))
+            .Fail(() => def.Reject(new ApiCallResult<TReply> { ClientError = "The request could not be completed." }));
         return def.Promise();
     }
 }

@@ -9,10 +9,7 @@ namespace BestHTTP
 {
     public class HTTPRequest
     {
-        static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
-
-        static readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(20);
-        static readonly TimeSpan RequestTimeout = TimeSpan.FromSeconds(60);
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 
         static int pending;
 
@@ -23,7 +20,6 @@ namespace BestHTTP
         {
             this.uri = uri;
             this.callback = callback;
-            State = HTTPRequestStates.Initial;
         }
 
         public HTTPRequestStates State { get; private set; }
@@ -38,7 +34,6 @@ namespace BestHTTP
 
         public HTTPRequest Send()
         {
-            State = HTTPRequestStates.Processing;
             Interlocked.Increment(ref pending);
             Task.Run(() => Run());
             return this;
@@ -48,39 +43,31 @@ namespace BestHTTP
         {
             HTTPResponse response = null;
             HTTPRequestStates state;
-            bool connected = false;
             string error = null;
-            using (var cancel = new CancellationTokenSource(RequestTimeout))
+            try
             {
-                try
+                using (var message = await client.GetAsync(uri))
                 {
-                    var send = client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, cancel.Token);
-                    if (await Task.WhenAny(send, Task.Delay(ConnectTimeout)) != send) cancel.Cancel();
-                    using (var message = await send)
-                    {
-                        connected = true;
-                        var data = await message.Content.ReadAsByteArrayAsync(cancel.Token);
-                        response = new HTTPResponse((int)message.StatusCode, data);
-                        state = HTTPRequestStates.Finished;
-                    }
+                    response = new HTTPResponse((int)message.StatusCode, await message.Content.ReadAsByteArrayAsync());
+                    state = HTTPRequestStates.Finished;
                 }
-                catch (OperationCanceledException)
-                {
-                    state = connected ? HTTPRequestStates.TimedOut : HTTPRequestStates.ConnectionTimedOut;
-                }
-                catch (Exception e)
-                {
-                    error = e.Message;
-                    state = HTTPRequestStates.Error;
-                }
+            }
+            catch (TaskCanceledException)
+            {
+                state = HTTPRequestStates.TimedOut;
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+                state = HTTPRequestStates.Error;
             }
             EngineLoop.Post(() =>
             {
-                Interlocked.Decrement(ref pending);
                 State = state;
                 if (error != null) Debug.Log("HTTPRequest " + uri + " failed: " + error);
                 if (callback != null) callback(this, response);
             });
+            Interlocked.Decrement(ref pending);
         }
     }
 }

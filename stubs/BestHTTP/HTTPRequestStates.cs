@@ -3,8 +3,6 @@ namespace BestHTTP
 {
     public enum HTTPRequestStates
     {
-        Initial,
-        Processing,
         Finished,
         Error,
         Aborted,

@@ -82,7 +82,6 @@ namespace GameServer
             try
             {
                 var call = MessageJson.Deserialize<HubCall>(body);
-                reply.RequestId = call.RequestId;
                 lock (State)
                 {
                     reply.Reply = State.Handle(path[1], path[2], call, context.Request.Headers["X-Session"]);

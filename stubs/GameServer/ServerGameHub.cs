@@ -260,7 +260,7 @@ namespace GameServer
             List<Guid> queue;
             if (!s.Queue.TryGetValue(prefix, out queue)) s.Queue[prefix] = queue = new List<Guid>();
             for (int i = 0; i < count; i++) queue.Add(me.Id);
-            s.Push(me.Id, new MatchMakingQueueJoinedStreamMessage { ServerTime = DateTime.UtcNow, RequestedGamesCount = me.QueueRequests[prefix], GamePrefix = prefix });
+            s.Push(me.Id, new MatchMakingQueueJoinedStreamMessage { ServerTime = DateTime.UtcNow, GamePrefix = prefix });
             Match(prefix);
         }
 
@@ -396,7 +396,6 @@ namespace GameServer
             {
                 RankingInfo = new RankingInfo
                 {
-                    MyRank = mine + 1,
                     MyRankName = "rank" + Math.Max(0, Math.Min(9, (elo - 900) / 100)),
                     Top10 = entries.Take(10).ToList(),
                     MySegment = entries.Skip(Math.Max(0, mine - 2)).Take(5).ToList()

@@ -101,10 +101,10 @@ namespace GameServer
             other.Friends[me.Id] = new ServerFriendship { AcceptedSelf = theirs != null && theirs.AcceptedSelf, AcceptedOther = true };
             if (theirs != null && theirs.AcceptedSelf)
             {
-                s.Push(otherId, new NotifyFriendRequestAnswer { SenderId = me.Id, Accepted = true, GamePrefix = prefix });
+                s.Push(otherId, new NotifyFriendRequestAnswer { GamePrefix = prefix });
                 return true;
             }
-            var request = new NotifyFriendRequest { SenderId = me.Id, SenderName = me.DisplayName, SenderPicture = me.ProfilePicUrl, GamePrefix = prefix };
+            var request = new NotifyFriendRequest { SenderId = me.Id, SenderName = me.DisplayName, GamePrefix = prefix };
             var thread = s.ThreadOf(me.Id, otherId);
             s.Persist(thread, me.Id, request);
             me.ReadCounts[thread.ChatThreadId] = thread.ChatMessages.Count;
@@ -127,7 +127,7 @@ namespace GameServer
                 me.Friends.Remove(other.Id);
                 other.Friends.Remove(me.Id);
             }
-            s.Push(other.Id, new NotifyFriendRequestAnswer { SenderId = me.Id, Accepted = answer.Accept && !answer.Block });
+            s.Push(other.Id, new NotifyFriendRequestAnswer());
             return true;
         }
 
@@ -136,7 +136,7 @@ namespace GameServer
             bool removed = me.Friends.Remove(otherId);
             ServerAccount other;
             if (s.Accounts.TryGetValue(otherId, out other)) other.Friends.Remove(me.Id);
-            if (removed) s.Push(otherId, new NotifyRemovedFromFriendList { SenderId = me.Id });
+            if (removed) s.Push(otherId, new NotifyRemovedFromFriendList());
             return removed;
         }
 
@@ -202,8 +202,7 @@ namespace GameServer
                         ChatThreadId = thread.ChatThreadId,
                         Users = thread.Users.ToList(),
                         MessageCount = thread.ChatMessages.Count,
-                        ReadCount = read,
-                        LastMessageUTC = thread.ChatMessages.Count > 0 ? thread.ChatMessages.Last().TimeUTC : DateTime.MinValue
+                        ReadCount = read
                     },
                     FriendInfo = s.FriendInfoOf(other, friendship),
                     ChatThread = thread

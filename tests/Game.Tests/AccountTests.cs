@@ -461,7 +461,7 @@ public class AccountTests : Play
         OpenProfile();
         var me = Me();
         var players = new System.Collections.Generic.List<ddNet.Logic.BVB.Model.Player> { new ddNet.Logic.BVB.Model.Player(me.Id, me.DisplayName, null), new ddNet.Logic.BVB.Model.Player(other.AccountId, other.DisplayName, "bvb_4") };
-        var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.TurnBasedPvP, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
+        var game = new ddNet.Logic.BVB.Model.Game(Guid.NewGuid(), ddNet.BaseLogic.BaseModel.GameType.ServersideMultiplayer, 60, players, ddNet.Logic.BVB.Model.SetupRule.STD, 1);
         GameHolder.Instance.Games[game.Id] = new GameData<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics> { Data = game, LocalPlayers = { me.Id } };
         GameHolder.Instance.CurrentGameGuid = game.Id;
         Do("call AllSmallProfilesManager.UpdateData");

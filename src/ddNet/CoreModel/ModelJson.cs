@@ -1,27 +1,21 @@
-using Newtonsoft.Json;
+using ddNet.BaseLogic.Messaging;
 
 namespace ddNet.CoreModel
 {
     /// <summary>
-    /// Json settings for model state (saved and online games): interface-typed members such as
-    /// NetworkGameInfos.AdditionalGameData keep their concrete type.
+    /// Json of model state (saved and online games), in the wire form: interface-typed members such
+    /// as NetworkGameInfos.AdditionalGameData keep their concrete type.
     /// </summary>
     public static class ModelJson
     {
-        public static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
-        {
-            TypeNameHandling = TypeNameHandling.Auto,
-            ObjectCreationHandling = ObjectCreationHandling.Replace
-        };
-
         public static string Serialize(object model)
         {
-            return JsonConvert.SerializeObject(model, Settings);
+            return MessageJson.Serialize(model);
         }
 
         public static T Deserialize<T>(string json)
         {
-            return JsonConvert.DeserializeObject<T>(json, Settings);
+            return MessageJson.Deserialize<T>(json);
         }
     }
 }

@@ -11,8 +11,6 @@ namespace ddNet.BaseLogic.BaseModel
         TUTORIAL,
         ServersideMultiplayer,
         RealtimeMultiplayer,
-        RealTimePvP,
-        TurnBasedPvP,
         SimpleCustom,
         Contest,
         Replay

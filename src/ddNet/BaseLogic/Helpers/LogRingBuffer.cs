@@ -3,28 +3,22 @@ using System.Collections.Generic;
 namespace ddNet.BaseLogic.Helpers
 {
 	/// <summary>
-	/// Remembers the last Capacity items enqueued; each new one pushes out the oldest.
+	/// Remembers the last capacity items enqueued; each new one pushes out the oldest.
 	/// </summary>
 	public class LogRingBuffer<T>
 	{
 		private readonly Queue<T> items = new Queue<T>();
+		private readonly int capacity;
 
 		public LogRingBuffer(int capacity)
 		{
-			Capacity = capacity;
-		}
-
-		public int Capacity { get; private set; }
-
-		public int Count
-		{
-			get { return items.Count; }
+			this.capacity = capacity;
 		}
 
 		public void Enqueue(T item)
 		{
 			items.Enqueue(item);
-			while (items.Count > Capacity)
+			while (items.Count > capacity)
 			{
 				items.Dequeue();
 			}

@@ -4,7 +4,7 @@ namespace ddNet.BaseLogic.Signals
 {
     /// <summary>
     /// One call of a server hub method: the signal goes to Hub.Method, the answer comes back as a
-    /// HubReply with the same RequestId.
+    /// HubReply.
     /// </summary>
     public class HubCall
     {

@@ -6,6 +6,5 @@ namespace ddNet.BaseLogic.ddNetMessaging
     public class MatchMakingQueueJoinedStreamMessage : ddNetMessageBase
     {
         public DateTime ServerTime { get; set; }
-        public int RequestedGamesCount { get; set; }
     }
 }

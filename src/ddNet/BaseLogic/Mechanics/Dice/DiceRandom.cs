@@ -21,15 +21,7 @@ namespace ddNet.BaseLogic.Mechanics.Dice
             z = (z ^ (z >> 30)) * 0xBF58476D1CE4E5B9UL;
             z = (z ^ (z >> 27)) * 0x94D049BB133111EBUL;
             z ^= z >> 31;
-            return maxExclusive <= 0 ? 0 : (int)(z % (ulong)maxExclusive);
-        }
-
-        /// <summary>
-        /// A die roll 0..5 (shown as 1..6).
-        /// </summary>
-        public static int Roll(ref ulong state)
-        {
-            return Next(ref state, 6);
+            return (int)(z % (ulong)maxExclusive);
         }
     }
 }

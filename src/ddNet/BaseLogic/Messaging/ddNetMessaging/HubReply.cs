@@ -1,5 +1,3 @@
-using System;
-
 namespace ddNet.BaseLogic.Messaging.ddNetMessaging
 {
     /// <summary>
@@ -7,7 +5,6 @@ namespace ddNet.BaseLogic.Messaging.ddNetMessaging
     /// </summary>
     public class HubReply
     {
-        public Guid RequestId { get; set; }
         public bool Success { get; set; }
         public string Error { get; set; }
         public object Reply { get; set; }

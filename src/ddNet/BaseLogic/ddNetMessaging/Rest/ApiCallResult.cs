@@ -6,7 +6,6 @@ namespace ddNet.BaseLogic.ddNetMessaging.Rest
     public class ApiCallResult<T>
     {
         public T Reply { get; set; }
-        public int StatusCode { get; set; }
         public string ClientError { get; set; }
     }
 }

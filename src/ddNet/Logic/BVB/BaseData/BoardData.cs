@@ -29,11 +29,6 @@ namespace ddNet.Logic.BVB.BaseData
 
         public const int StandardMapId = 1;
 
-        /// <summary>
-        /// The centre field; it is a castle field on every map (where the castle goes when the
-        /// setup offers no choice).
-        /// </summary>
-        public const int CenterFieldId = 24;
         public static readonly int[] OptionalMapIds = { 2, 3 };
 
         // Tile ids: 0/1 castle, 2/3 ship, 4/5 mine (even normal, odd black), 6..13 buildings and

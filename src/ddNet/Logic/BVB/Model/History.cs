@@ -6,7 +6,6 @@ namespace ddNet.Logic.BVB.Model
     /// </summary>
     public class History
     {
-        public int RoundIndex { get; set; }
         public int[] Dice { get; set; }
         public int Silverlings { get; set; }
         public int Workers { get; set; }
@@ -19,7 +18,6 @@ namespace ddNet.Logic.BVB.Model
 
         public History(Player player, Game game)
         {
-            RoundIndex = game.CurrentPhaseIndex * 5 + game.CurrentRoundIndex - 1;
             Dice = (int[])player.Dice.Clone();
             Silverlings = player.Silverlings;
             Workers = player.Workers;

@@ -14,7 +14,6 @@ namespace ddNet.Logic.BVB.Shared
         public const int Colors = 6;
         public const int GoodsTypes = 6;
         public const int GoodsSlots = 3;
-        public const int StorageSlots = 3;
         public const int Dice = 2;
     }
 }

@@ -6,6 +6,5 @@ namespace ddNet.Logic.Base.ddNetMessaging
     {
         public Guid SenderId { get; set; }
         public string SenderName { get; set; }
-        public string SenderPicture { get; set; }
     }
 }

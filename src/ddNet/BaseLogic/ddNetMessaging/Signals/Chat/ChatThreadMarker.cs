@@ -9,6 +9,5 @@ namespace ddNet.BaseLogic.ddNetMessaging.Signals.Chat
         public List<Guid> Users { get; set; } = new List<Guid>();
         public int MessageCount { get; set; }
         public int ReadCount { get; set; }
-        public DateTime LastMessageUTC { get; set; }
     }
 }
