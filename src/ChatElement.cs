@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One chat line of the messages pane: the text and its local time, set apart when the local user
-/// wrote it (Own).
+/// wrote it (OwnMarker).
 /// </summary>
 public class ChatElement : MonoBehaviour
 {
@@ -13,13 +13,10 @@ public class ChatElement : MonoBehaviour
 	public Text TimeText;
 	public GameObject OwnMarker;
 
-	public bool Own { get; private set; }
-
 	public void Init(ChatThreadMessage message, Guid myId)
 	{
-		Own = message.Sender == myId;
 		MessageText.text = message.Message;
 		TimeText.text = message.TimeUTC.ToLocalTime().ToString("g");
-		OwnMarker.SetActive(Own);
+		OwnMarker.SetActive(message.Sender == myId);
 	}
 }

@@ -38,8 +38,7 @@ public class IntroManagerBase<TGame, TPlayer, TStatistics> : zfMonoBehaviourSing
 
     private IEnumerator PlayIntro()
     {
-        if (IntroScreen != null)
-            IntroScreen.SetActive(true);
+        IntroScreen.SetActive(true);
         Db.Log("Intro started");
         yield return new WaitForSeconds(IntroDuration);
         intro = null;
@@ -64,8 +63,7 @@ public class IntroManagerBase<TGame, TPlayer, TStatistics> : zfMonoBehaviourSing
         if (continued)
             return;
         continued = true;
-        if (IntroScreen != null)
-            IntroScreen.SetActive(false);
+        IntroScreen.SetActive(false);
         Db.Log("Intro finished");
         MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance.FullyLoaded(true);
         StartCoroutine(AfterStart());

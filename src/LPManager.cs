@@ -24,7 +24,10 @@ public class LPManager : zfMonoBehaviourSingleton<LPManager>
     private float nextPoll;
 
     /// <summary>The game the player is in; Guid.Empty while in the menus.</summary>
-    public Guid CurrentGameID { get; set; }
+    public Guid CurrentGameID
+    {
+        get { return GameHolder.Instance.CurrentGameGuid; }
+    }
 
     /// <summary>Version stamped on games made by this client.</summary>
     public int CurrentBundleVersion
@@ -42,14 +45,11 @@ public class LPManager : zfMonoBehaviourSingleton<LPManager>
     /// <summary>Signs in (if needed) and starts the feed; resolves with the session.</summary>
     public Promise<string> Login()
     {
-        var def = new Deferred<string>();
-        zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done((string session) =>
+        return zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done((string session) =>
         {
             polling = true;
             nextPoll = 0;
-            def.Resolve(session);
-        }).Fail((string error) => def.Reject(error));
-        return def.Promise();
+        });
     }
 
     public void StopPolling()
@@ -74,7 +74,7 @@ public class LPManager : zfMonoBehaviourSingleton<LPManager>
 
     private void Dispatch(StreamMessageEnvelope envelope)
     {
-        var type = (SRManager.MessagesAssembly ?? typeof(LPManager).Assembly).GetType(envelope.Type) ?? typeof(LPManager).Assembly.GetType(envelope.Type);
+        var type = (SRManager.MessagesAssembly ?? typeof(LPManager).Assembly).GetType(envelope.Type);
         if (type == null)
         {
             Db.LogWarning("Unknown message type from server: " + envelope.Type);

@@ -6,8 +6,6 @@ public class MatchmakingSelectManager : zfMonoBehaviourSingleton<MatchmakingSele
 {
 	public bool Shown = false;
 
-	public bool Ranked { get; private set; }
-
 	protected override void Awake()
 	{
 		base.Awake();
@@ -19,14 +17,7 @@ public class MatchmakingSelectManager : zfMonoBehaviourSingleton<MatchmakingSele
 
 	public void Init(bool ranked)
 	{
-		Ranked = ranked;
 		Shown = true;
 		gameObject.SetActive(true);
-	}
-
-	public void Hide()
-	{
-		Shown = false;
-		gameObject.SetActive(false);
 	}
 }

@@ -82,24 +82,16 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
     {
         // Nothing of the menu shows before the intro hands over.
         ShowPanels(false);
-        if (NewChatMessageIndicator != null)
-            NewChatMessageIndicator.SetActive(false);
-        if (RunningOnlineGamesText != null)
-            RunningOnlineGamesText.gameObject.SetActive(false);
+        NewChatMessageIndicator.SetActive(false);
+        RunningOnlineGamesText.gameObject.SetActive(false);
         foreach (var newGame in FindObjectsOfType<NewGameManager>(true))
         {
             newGame.StartLocalPlayAction = StartLocalGame;
             newGame.StartCustomGameAction = StartCustomGame;
         }
-        var matchMaking = zfMonoBehaviourSingleton<MatchMakingManagerBase<TGame, TPlayer, TStatistics>>.Instance;
-        if (matchMaking != null)
-            matchMaking.SetCallBacks(MatchMakedGameCreated, id => RunningClicked(id));
-        var profile = zfMonoBehaviourSingleton<ProfileManagerBase>.Instance;
-        if (profile != null)
-            profile.OnLogout = PlayClicked;
-        var chat = zfMonoBehaviourSingleton<ChatThreadsManager>.Instance;
-        if (chat != null)
-            chat.CustomGameClicked = (row, message, showButtons) => row.GetComponent<GameInviteNotificationBase<TGame, TPlayer, TStatistics>>().Init(message, showButtons);
+        zfMonoBehaviourSingleton<MatchMakingManagerBase<TGame, TPlayer, TStatistics>>.Instance.SetCallBacks(MatchMakedGameCreated, id => RunningClicked(id));
+        zfMonoBehaviourSingleton<ProfileManagerBase>.Instance.OnLogout = PlayClicked;
+        zfMonoBehaviourSingleton<ChatThreadsManager>.Instance.CustomGameClicked = (row, message, showButtons) => row.GetComponent<GameInviteNotificationBase<TGame, TPlayer, TStatistics>>().Init(message, showButtons);
         AdditionalSetup();
     }
 
@@ -126,9 +118,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
     {
         foreach (MenuTab menuTab in Enum.GetValues(typeof(MenuTab)))
         {
-            var panel = Panel(menuTab);
-            if (panel != null)
-                panel.SetActive(showCurrent && menuTab == tab);
+            Panel(menuTab).SetActive(showCurrent && menuTab == tab);
         }
     }
 
@@ -155,16 +145,9 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
             ShowPanels(true);
     }
 
-    private void Click()
-    {
-        var sound = zfMonoBehaviourSingleton<SoundManager>.Instance;
-        if (sound != null)
-            sound.Play("Click");
-    }
-
     public void PlayClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.NewGame1;
     }
 
@@ -178,66 +161,59 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
     /// </summary>
     public void RunningClicked(Guid focusId)
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         gameObject.SetActive(true);
         Tab = MenuTab.RunningGames;
         if (!CheckNetworkConnection())
             return;
-        var online = zfMonoBehaviourSingleton<OnlinePlayManagerBase<TGame, TPlayer, TStatistics>>.Instance;
-        if (online != null)
-            online.GetOnlineGames(focusId);
+        zfMonoBehaviourSingleton<OnlinePlayManagerBase<TGame, TPlayer, TStatistics>>.Instance.GetOnlineGames(focusId);
     }
 
     public void TutorialClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.Tutorial;
     }
 
     public void OptionsClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.Options;
     }
 
     public void DLCClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.DLC;
-        var dlc = zfMonoBehaviourSingleton<DLCManagerBase<TGame, TPlayer, TStatistics>>.Instance;
-        if (dlc != null)
-            dlc.Init();
+        zfMonoBehaviourSingleton<DLCManagerBase<TGame, TPlayer, TStatistics>>.Instance.Init();
     }
 
     public void CreditsClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.Credits;
     }
 
     public void ProfileClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.Profile;
-        var profile = zfMonoBehaviourSingleton<ProfileManagerBase>.Instance;
-        if (profile != null && CheckNetworkConnection())
-            profile.LoadOwnProfile();
+        if (CheckNetworkConnection())
+            zfMonoBehaviourSingleton<ProfileManagerBase>.Instance.LoadOwnProfile();
     }
 
     public void MessagesClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.Messages;
-        if (NewChatMessageIndicator != null)
-            NewChatMessageIndicator.SetActive(false);
-        var chat = zfMonoBehaviourSingleton<ChatThreadsManager>.Instance;
-        if (chat != null && CheckNetworkConnection())
-            chat.LoadMyMessages();
+        NewChatMessageIndicator.SetActive(false);
+        if (CheckNetworkConnection())
+            zfMonoBehaviourSingleton<ChatThreadsManager>.Instance.LoadMyMessages();
     }
 
     public void MoreGamesClicked()
     {
-        Click();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         Tab = MenuTab.MoreGames;
     }
 
@@ -250,8 +226,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
             return true;
         Db.LogWarning("No network connection");
         var blocker = zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance;
-        if (blocker != null)
-            blocker.ShowBlock(ScriptLocalization.Get("No Connection"), ScriptLocalization.Get("Ok"), () => blocker.HideBlock());
+        blocker.ShowBlock(ScriptLocalization.Get("No Connection"), ScriptLocalization.Get("Ok"), () => blocker.HideBlock());
         return false;
     }
 
@@ -260,9 +235,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
     /// </summary>
     public void UpdateGame(Guid gameId)
     {
-        var online = zfMonoBehaviourSingleton<OnlinePlayManagerBase<TGame, TPlayer, TStatistics>>.Instance;
-        if (online != null)
-            online.UpdateGame(gameId);
+        zfMonoBehaviourSingleton<OnlinePlayManagerBase<TGame, TPlayer, TStatistics>>.Instance.UpdateGame(gameId);
     }
 
     /// <summary>
@@ -283,7 +256,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
     /// </summary>
     public void StartLocalGame(MenuPlayer[] players)
     {
-        var seated = players.Where(p => p != null).ToList();
+        var seated = players.ToList();
         if (PPrefs.GetInt("Shuffle", 0) == 1)
             seated = seated.OrderBy(p => UnityEngine.Random.value).ToList();
 
@@ -319,7 +292,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
     /// </summary>
     public void StartCustomGame(MenuPlayer[] players)
     {
-        var invited = players.Where(p => p != null && !p.Local && !p.AI && p.FriendInfo != null).Select(p => p.FriendInfo.ddNetAccountID).ToList();
+        var invited = players.Where(p => !p.Local && !p.AI && p.FriendInfo != null).Select(p => p.FriendInfo.ddNetAccountID).ToList();
         var addData = CreateAdditionalGameData(true);
         LocalOrCustomGameStartedAnalytics(addData, GameType.SimpleCustom);
         MessageManager.GameHub.CreateCustomGame(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.CustomGameSignal

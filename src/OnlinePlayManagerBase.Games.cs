@@ -33,12 +33,9 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R>
 
         var gameObject = Instantiate(RunningGamePrefab);
         var co = gameObject.GetComponent<RunningGameBase<T, Q, R>>();
-        if (co != null)
-            co.Init(game, game.Id == focusid);
-        else
-            Db.LogError("OnlinePlayManagerBase: RunningGamePrefab has no RunningGameBase");
+        co.Init(game, game.Id == focusid);
 
-        if (InputTypeHelper.Controller && co != null && co.GetComponent<ControllerSelectable>())
+        if (InputTypeHelper.Controller && co.GetComponent<ControllerSelectable>())
         {
             var cot = co.GetComponent<ControllerSelectable>();
             if (RunningGamesContent.childCount > 0)

@@ -52,10 +52,6 @@ public class RegisterPanel : zfMonoBehaviourSingleton<RegisterPanel>
 	public void Cancel()
 	{
 		Shown = false;
-		var tweener = GetComponent<zfUGUITweener>();
-		if (tweener != null)
-		{
-			tweener.StartTransition("Exit");
-		}
+		GetComponent<zfUGUITweener>().StartTransition("Exit");
 	}
 }

@@ -19,10 +19,4 @@ public class ReportBugManager : zfMonoBehaviourSingleton<ReportBugManager>
 		Shown = true;
 		gameObject.SetActive(true);
 	}
-
-	public void Hide()
-	{
-		Shown = false;
-		gameObject.SetActive(false);
-	}
 }

@@ -24,8 +24,7 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
         RejectButton.gameObject.SetActive(false);
         Focus.SetActive(infocus);
         Gametype.text = LocalizationManager.GetTermTranslation(g.MetaGameInfos.GameType.ToString());
-        if (OppenentName != null)
-            OppenentName.text = opponent != null ? opponent.Name : string.Empty;
+        OppenentName.text = opponent != null ? opponent.Name : string.Empty;
         if (opponent != null)
             ProfileManagerBase.GetProfileImage(opponent.ImageUrl).Done(texture => { OpponentRawImage.texture = texture; });
 
@@ -33,11 +32,7 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
         var myTurn = !ended && g.AwaitingInputFromPlayers.Contains(me);
         ActionPending.text = ScriptLocalization.Get(ended ? "Game Over" : myTurn ? "Your Turn" : "Waiting");
         ActionPending.color = myTurn ? Color.green : Color.white;
-        if (Turn != null)
-        {
-            Turn.gameObject.SetActive(true);
-            Turn.text = ScriptLocalization.Get("Round") + " " + g.CurrentRoundIndex;
-        }
+        Turn.text = ScriptLocalization.Get("Round") + " " + g.CurrentRoundIndex;
         VictoryButton.gameObject.SetActive(ended);
         SurrenderButton.gameObject.SetActive(!ended);
         TimeLeft.gameObject.SetActive(!ended);
@@ -85,8 +80,7 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
 
     protected override void SetVisibilityAdditionalElements(bool visible)
     {
-        if (Turn != null)
-            Turn.gameObject.SetActive(visible);
+        Turn.gameObject.SetActive(visible);
     }
 
     protected override void RemoveNotes()

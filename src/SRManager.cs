@@ -17,8 +17,6 @@ public class SRManager : zfMonoBehaviourSingleton<SRManager>
     private bool? shownOnline;
     private bool shownBusy;
 
-    public IGameHubBase Hub { get; private set; }
-
     public bool IsOnline
     {
         get { return Online && ddNet.BaseLogic.Net.ServerConnection.Token != null; }
@@ -28,13 +26,11 @@ public class SRManager : zfMonoBehaviourSingleton<SRManager>
     {
         MessagesAssembly = messagesAssembly;
         GamePrefix = gamePrefix;
-        Hub = hub;
     }
 
     private void Update()
     {
         var top = zfMonoBehaviourSingleton<TopPanelManager>.Instance;
-        if (top == null) return;
         bool online = IsOnline, busy = ddNet.BaseLogic.Net.ServerConnection.PendingRequests > 0;
         if (shownOnline != online) top.SetConnectivity(online ? Color.green : Color.red);
         if (shownBusy != busy) top.SetConnectivityAnimator(busy);

@@ -1,15 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds by name. There is no audio output here: it keeps the last sound played
-/// and the sound and music switches that the options toggles set (saved under "Sound" and "Music").
+/// Plays the game's sounds by name. There is no audio output here: it keeps the sound and music
+/// switches that the options toggles set (saved under "Sound" and "Music").
 /// </summary>
 public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 {
 	public bool SoundOn = true;
 	public bool MusicOn = true;
-
-	public string LastPlayed { get; private set; }
 
 	protected override void Awake()
 	{
@@ -20,16 +18,10 @@ public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 
 	public void Play(string sound)
 	{
-		if (!SoundOn)
-		{
-			return;
-		}
-		LastPlayed = sound;
 	}
 
 	public void StopAllSounds()
 	{
-		LastPlayed = null;
 	}
 
 	public void StopPlayingGameMusic()
@@ -40,10 +32,6 @@ public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 	{
 		SoundOn = on;
 		PPrefs.SetInt("Sound", on ? 1 : 0);
-		if (!on)
-		{
-			LastPlayed = null;
-		}
 	}
 
 	public void ToggleMusic(bool on)

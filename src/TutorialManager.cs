@@ -28,9 +28,6 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 	public float PulseSpeed = 2f;
 
 	public string CurrentTerm { get; private set; }
-	public Corner CurrentCorner { get; private set; }
-	public bool CharacterLeft { get; private set; }
-	public int Size { get; private set; }
 	public bool Ended { get; private set; }
 
 	private class PulseTarget
@@ -82,9 +79,6 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 			Hide();
 		}
 		CurrentTerm = term;
-		CurrentCorner = corner;
-		CharacterLeft = characterLeft;
-		Size = size;
 		var text = CornerText(corner);
 		text.text = ScriptLocalization.Get(term);
 		text.gameObject.SetActive(true);

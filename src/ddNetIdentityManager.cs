@@ -78,7 +78,6 @@ public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManage
         ServerConnection.Token = null;
         ddNetId = Guid.Empty;
         SRManager.Online = false;
-        var feed = zfMonoBehaviourSingleton<LPManager>.Instance;
-        if (feed != null) feed.StopPolling();
+        zfMonoBehaviourSingleton<LPManager>.Instance.StopPolling();
     }
 }

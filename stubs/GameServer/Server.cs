@@ -16,33 +16,16 @@ namespace GameServer
     /// </summary>
     public static class Server
     {
-        private static HttpListener listener;
-        private static Thread thread;
-
         public static ServerState State { get; private set; }
-        public static int Port { get; private set; }
 
         public static void Start(int port)
         {
-            Stop();
             State = new ServerState();
-            Port = port;
-            listener = new HttpListener();
+            var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            var current = listener;
-            thread = new Thread(() => Serve(current)) { IsBackground = true, Name = "GameServer" };
-            thread.Start();
+            new Thread(() => Serve(listener)) { IsBackground = true, Name = "GameServer" }.Start();
             Log("listening on http://127.0.0.1:" + port + "/");
-        }
-
-        public static void Stop()
-        {
-            if (listener == null) return;
-            var old = listener;
-            listener = null;
-            try { old.Close(); } catch (Exception) { }
-            thread = null;
         }
 
         internal static void Log(string text)

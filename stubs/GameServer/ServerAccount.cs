@@ -31,7 +31,7 @@ namespace GameServer
         public ServerStatistics StatisticsFor(string prefix)
         {
             ServerStatistics stats;
-            if (!Statistics.TryGetValue(prefix ?? "", out stats)) Statistics[prefix ?? ""] = stats = new ServerStatistics();
+            if (!Statistics.TryGetValue(prefix, out stats)) Statistics[prefix] = stats = new ServerStatistics();
             return stats;
         }
 

@@ -73,11 +73,11 @@ namespace GameServer
         }
 
         /// <summary>Queues a message in the account's feed.</summary>
-        public void Push(Guid accountId, ddNetMessageBase message, bool priority = false)
+        public void Push(Guid accountId, ddNetMessageBase message)
         {
             ServerAccount account;
             if (!Accounts.TryGetValue(accountId, out account)) return;
-            account.Outbox.Add(new StreamMessageEnvelope { Id = message.MessageID, Type = message.GetType().FullName, Priority = priority, Json = MessageJson.Serialize(message) });
+            account.Outbox.Add(new StreamMessageEnvelope { Id = message.MessageID, Type = message.GetType().FullName, Json = MessageJson.Serialize(message) });
         }
 
         public ChatThread Thread(string id, params Guid[] users)

@@ -9,8 +9,7 @@ namespace ddNet.Logic.BVB.AI
 {
     /// <summary>
     /// Tries every allowed move on a copy of the game and plays the one that leaves the seat best
-    /// off (score, resources, tiles). Lower difficulty levels add more chance to the choice; fast
-    /// skips the look-ahead and uses the moves' plain estimates.
+    /// off (score, resources, tiles). Lower difficulty levels add more chance to the choice.
     /// </summary>
     public class TreeSearchAI : RandomAI
     {
@@ -21,12 +20,10 @@ namespace ddNet.Logic.BVB.AI
             HARD
         }
 
-        readonly bool fast;
         readonly DIFFICULTY_LEVEL difficultyLevel;
 
         public TreeSearchAI(bool fast, DIFFICULTY_LEVEL difficultyLevel)
         {
-            this.fast = fast;
             this.difficultyLevel = difficultyLevel;
         }
 
@@ -39,7 +36,7 @@ namespace ddNet.Logic.BVB.AI
             float bestValue = float.MinValue;
             foreach (var move in moves)
             {
-                float value = (fast ? move.Value : LookAhead(game, playerId, move)) + (float)random.NextDouble() * chance;
+                float value = LookAhead(game, playerId, move) + (float)random.NextDouble() * chance;
                 if (value > bestValue)
                 {
                     best = move;

@@ -14,7 +14,7 @@ public static class Go
         return tween;
     }
 
-    public static void addTween(AbstractGoTween tween)
+    static void addTween(AbstractGoTween tween)
     {
         if (driver == null)
         {
@@ -22,7 +22,7 @@ public static class Go
             Object.DontDestroyOnLoad(go);
             driver = go.AddComponent<GoKitDriver>();
         }
-        if (!tweens.Contains(tween)) tweens.Add(tween);
+        tweens.Add(tween);
     }
 
     public static void killAllTweensWithTarget(object target)

@@ -58,11 +58,6 @@ namespace I2.Loc
             languages = new List<string>();
             terms = new Dictionary<string, string[]>();
             var text = ReadTable();
-            if (text == null)
-            {
-                Debug.LogWarning("I2.Loc: " + TableName + " not found, terms are shown as they are");
-                return;
-            }
             var rows = ParseCsv(text);
             if (rows.Count == 0) return;
             for (int i = 1; i < rows[0].Count; i++) languages.Add(rows[0][i].Trim());
@@ -84,16 +79,6 @@ namespace I2.Loc
                 if (!name.EndsWith(TableName)) continue;
                 using (var reader = new StreamReader(assembly.GetManifestResourceStream(name), Encoding.UTF8))
                     return reader.ReadToEnd();
-            }
-            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-            {
-                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                {
-                    foreach (var path in new[] { Path.Combine(dir.FullName, TableName), Path.Combine(dir.FullName, "I2.Loc", TableName), Path.Combine(dir.FullName, "stubs", "I2.Loc", TableName) })
-                    {
-                        if (File.Exists(path)) return File.ReadAllText(path, Encoding.UTF8);
-                    }
-                }
             }
             return null;
         }

@@ -7,13 +7,10 @@ public class OneSignal
 
     public enum OSInFocusDisplayOption
     {
-        None,
-        InAppAlert,
-        Notification
+        None
     }
 
     static NotificationOpened notificationOpenedHandler;
-    static readonly List<OSNotificationOpenedResult> pending = new List<OSNotificationOpenedResult>();
 
     NotificationOpened openedHandler;
 
@@ -36,16 +33,10 @@ public class OneSignal
     public void EndInit()
     {
         notificationOpenedHandler = openedHandler;
-        if (notificationOpenedHandler == null) return;
-        var opened = pending.ToArray();
-        pending.Clear();
-        foreach (var result in opened) notificationOpenedHandler(result);
     }
 
     /// <summary>
-    /// Test and start hook: the player opened a notification carrying this data. Before EndInit it
-    /// is kept and handed to the handler when the app registers one, as when the app is launched
-    /// from a notification.
+    /// Start hook: the player opened a notification carrying this data.
     /// </summary>
     public static void OpenNotification(Dictionary<string, object> additionalData)
     {
@@ -53,7 +44,6 @@ public class OneSignal
         {
             notification = new OSNotification { payload = new OSNotificationPayload { additionalData = additionalData } }
         };
-        if (notificationOpenedHandler != null) notificationOpenedHandler(result);
-        else pending.Add(result);
+        notificationOpenedHandler(result);
     }
 }

@@ -25,10 +25,7 @@ public static class TrashMan
         Container();
         Stack<GameObject> bin;
         GameObject instance = null;
-        if (despawned.TryGetValue(prefab, out bin))
-        {
-            while (bin.Count > 0 && instance == null) instance = bin.Pop();
-        }
+        if (despawned.TryGetValue(prefab, out bin) && bin.Count > 0) instance = bin.Pop();
         if (instance == null)
         {
             instance = Object.Instantiate(prefab);
@@ -51,7 +48,6 @@ public static class TrashMan
         }
         Stack<GameObject> bin;
         if (!despawned.TryGetValue(prefab, out bin)) despawned[prefab] = bin = new Stack<GameObject>();
-        if (bin.Contains(instance)) return;
         instance.SetActive(false);
         instance.transform.SetParent(bins);
         bin.Push(instance);

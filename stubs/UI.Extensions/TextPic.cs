@@ -9,8 +9,6 @@ namespace UnityEngine.UI.Extensions
         public struct IconName
         {
             public string name;
-            public Sprite sprite;
-            public Vector2 offset;
             public Vector2 scale;
         }
 

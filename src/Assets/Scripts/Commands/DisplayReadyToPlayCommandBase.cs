@@ -46,10 +46,5 @@ namespace Assets.Scripts.Commands
             }
             return def.Promise();
         }
-
-        public string MessageAsString()
-        {
-            return string.Empty;
-        }
     }
 }

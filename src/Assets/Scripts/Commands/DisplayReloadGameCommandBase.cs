@@ -82,15 +82,10 @@ namespace Assets.Scripts.Commands
                     if (bvbGame.MetaGameInfos.GameEnded)
                         MainGameScreenManager.Instance.DisplayEndGame();
                     else
-                        ddNet.Logic.BVB.Controller.GameLogicController.Start(bvbGame, MessageManager.Instance);
+                        Assets.Scripts.Bridges.GameControllerBridge.StartGame(bvbGame, MessageManager.Instance);
                     def.Resolve();
                 }).Fail(() => def.Reject());
             });
-        }
-
-        public string MessageAsString()
-        {
-            return string.Empty;
         }
     }
 }

@@ -123,10 +123,5 @@ namespace Assets.Scripts.Commands
                 }).Fail(() => def.Reject());
             });
         }
-
-        public string MessageAsString()
-        {
-            return string.Empty;
-        }
     }
 }

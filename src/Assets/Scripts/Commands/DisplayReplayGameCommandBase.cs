@@ -65,7 +65,6 @@ namespace Assets.Scripts.Commands
                 AdditionalStartGameAnimations().Done(() =>
                 {
                     var replay = ReplayManager.Instance;
-                    replay.TurnStepIndex = 0;
                     replay.ActionIndex = 0;
                     replay.Playing = true;
                     replay.ToggleControls(true);
@@ -92,8 +91,6 @@ namespace Assets.Scripts.Commands
             }
             var move = data.TurnSteps[replay.ActionIndex];
             replay.ActionIndex++;
-            if (move is ddNet.Logic.BVB.Messages.Messages.RequestEndTurnMessage)
-                replay.TurnStepIndex++;
             moves.HandleMessage(move);
             if (replay.Playing)
                 MessageManager.Instance.InteractionAdvanceReplay();
@@ -107,11 +104,6 @@ namespace Assets.Scripts.Commands
             if (Current == this)
                 Current = null;
             ReplayManager.Instance.ToggleControls(false);
-        }
-
-        public string MessageAsString()
-        {
-            return string.Empty;
         }
     }
 }

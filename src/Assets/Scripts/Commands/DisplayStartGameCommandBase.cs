@@ -30,9 +30,9 @@ namespace Assets.Scripts.Commands
         {
             this.local = local;
             this.gameType = gameType;
-            this.aiplayers = aiplayers ?? new Guid[0];
+            this.aiplayers = aiplayers;
             this.PlayerIdNamePics = playerIdNamePics;
-            this.localplayers = localplayers ?? new Guid[0];
+            this.localplayers = localplayers;
             this.gameId = gameid;
             this.turntimeminutes = turntimeminutes;
             this.additionalGameData = additionalGameData;
@@ -59,10 +59,8 @@ namespace Assets.Scripts.Commands
         private void DoExecute(Deferred<Exception> def)
         {
             var gameData = CreateGameData();
-            foreach (var id in aiplayers)
-                if (!gameData.AiPlayers.Contains(id)) gameData.AiPlayers.Add(id);
-            foreach (var id in localplayers)
-                if (!gameData.LocalPlayers.Contains(id)) gameData.LocalPlayers.Add(id);
+            gameData.AiPlayers.AddRange(aiplayers);
+            gameData.LocalPlayers.AddRange(localplayers);
             if (gameData.Data.NetworkGameInfos == null)
                 gameData.Data.NetworkGameInfos = new NetworkGameInfos { AdditionalGameData = additionalGameData };
 
@@ -81,11 +79,6 @@ namespace Assets.Scripts.Commands
                 MessageManager.Instance.DisplayReadyToPlay(gameId);
                 def.Resolve();
             });
-        }
-
-        public string MessageAsString()
-        {
-            return string.Empty;
         }
     }
 }

@@ -10,7 +10,5 @@ namespace Assets.Scripts.Commands
     public interface ICommand
     {
         Promise<Exception> Execute();
-
-        string MessageAsString();
     }
 }

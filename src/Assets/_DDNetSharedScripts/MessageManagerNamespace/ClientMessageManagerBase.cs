@@ -277,11 +277,6 @@ namespace Assets._DDNetSharedScripts.MessageManagerNamespace
                 }
                 return def.Promise();
             }
-
-            public string MessageAsString()
-            {
-                return string.Empty;
-            }
         }
     }
 }
