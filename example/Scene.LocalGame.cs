@@ -67,7 +67,6 @@ public static partial class Scene
         var map = Get<MapGenerator>();
         LocalSet(map, "playerColors", Array.ConvertAll(Enumerable.Range(0, 4).ToArray(), i => LocalBlank<Material>("PlayerColor" + i)));
         LocalSet(map, "regionBannerBg", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("Banner " + (FieldColor)c)));
-        if (LocalGet(map, "toggle") == null) LocalSet(map, "toggle", LocalChild(map.gameObject, "MapGenerator.toggle", typeof(BannerToggle)).GetComponent<BannerToggle>());
         // A banner: its second child shows the colour, its third the region's value.
         UnityEngine.Object.DestroyImmediate(map.bannerPrefab);
         map.bannerPrefab = LocalPrefab("Banner");

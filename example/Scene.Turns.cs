@@ -2,80 +2,22 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
-using ddNet.Logic.BVB.BaseData;
 using ddNet.Logic.BVB.Model;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Scene content for playing turns to the end of a game (issue 4): the game screen's displays, the
-// board's prefabs and the AI seats. Each list is set only where the scene holds none yet.
+/// <summary>
+/// The scene's part for playing turns to the end of a game (issue 4): the game screen's displays, the
+/// map's banner toggle, the yes/no prompt and the end screen. Each list is set only where the scene holds none yet.
+/// </summary>
 public static partial class Scene
 {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    /// <summary>Inactive holder of this part's prefabs: its children are active templates that never run.</summary>
-    static Transform turnPrefabs;
-
     static partial void ForTurns()
     {
-        var holder = new GameObject("TurnsPrefabs");
-        holder.SetActive(false);
-        turnPrefabs = holder.transform;
-
-        // The AI levels of the new-game screen: prefab i + 1 carries the AI of level i + 1.
-        var ai = Get<AIHolder>();
-        if (ai.AIPrefabs.Length == 0)
-        {
-            ai.AIPrefabs = new[] { Prefab("RandomAI", typeof(RandomAI)), Prefab("EasyAI", typeof(EasyAI)), Prefab("NormalAI", typeof(EasyAI)) };
-            ai.AIPrefabs[2].GetComponent<EasyAI>().DifficultyLevel = ddNet.Logic.BVB.AI.TreeSearchAI.DIFFICULTY_LEVEL.MEDIUM;
-        }
-
-        // The seats and player entries of the new-game screen, where local games start (both of the
-        // scene's new-game managers share them, as the seats look themselves up through the singleton).
-        var newGames = UnityEngine.Object.FindObjectsOfType<NewGameManager>(true);
-        if (newGames.All(n => n.DropHandlers.Length == 0))
-        {
-            var drag = Prefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
-            var copy = Prefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
-            var first = newGames.First(n => n.GetType() == typeof(BVBNewGameManager));
-            Fill(first, "DropHandlers", 4);
-            foreach (var n in newGames)
-            {
-                n.DropHandlers = first.DropHandlers;
-                n.PlayerContainer = first.PlayerContainer;
-                n.PlayerSlots = first.DropHandlers.Select(d => d.transform).ToList();
-                n.MenuPlayerDragPrefab = drag;
-                n.MenuPlayerCopyDragPrefab = copy;
-            }
-        }
-
-        // The board: one field prefab per colour, die markers, tile models and the 2D art.
-        int tiles = BoardData.Tiles.Length;
-        var ph = Get<Prefabholder>();
-        Fill(ph, "Fields", 6, i => Prefab("Field" + i, typeof(FieldComponent)));
-        Fill(ph, "DiceSpritePrefabs", 7, i =>
-        {
-            // The die's first child is its selection marker.
-            var d = Prefab("Die" + i);
-            Under(d, "Selection");
-            d.AddComponent<SpriteRenderer>(); d.AddComponent<EmptyFieldSelector>();
-            return d;
-        });
-        Fill(ph, "Tiles3D", tiles, i => Prefab("Tile" + i));
-        Fill(ph, "KnowledgeTiles", 6, i => Prefab("Knowledge" + i));
-        Fill(ph, "KnowledgeBlackTiles", 6, i => Prefab("KnowledgeBlack" + i));
-        Fill(ph, "Tiles2D", tiles); Fill(ph, "DepletedTiles2D", 8); Fill(ph, "Dice2D", 7); Fill(ph, "TradeGoods2D", 7);
-        Fill(ph, "MiniMapFull", 6); Fill(ph, "MiniMapEmpty", 6);
-
-        var map = Get<MapGenerator>();
-        Fill(map, "playerColors", 4); Fill(map, "regionBannerBg", 6);
-        Fill(map, "toggle", 1);
-        if (map.bannerPrefab.GetComponentInChildren<SpriteRenderer>(true) == null)
-        {
-            map.bannerPrefab = Prefab("Banner");
-            Under(map.bannerPrefab, "Pole"); Under(map.bannerPrefab, "Background", typeof(SpriteRenderer)); Under(map.bannerPrefab, "Value", typeof(TMPro.TextMeshPro));
-            map.bannerPrefab.AddComponent<BannerBillboard>();
-        }
+        // The region banners' show/hide toggle (the banners themselves: Scene.LocalGame.cs).
+        Fill(Get<MapGenerator>(), "toggle", 1);
 
         // The turn-action screen and its displays.
         var ism = Get<InteractionScreenManager>();
@@ -150,11 +92,6 @@ public static partial class Scene
         foreach (var img in Field<Image[]>(Get<PlayerTileStorageManager>(), "tileImages")) Need<TileInfoButton>(img.transform.parent.gameObject);
         Fill(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
-        // The button that jumps to the next online game sits in its own container, hidden offline.
-        var next = Get<GoToNextGameManager>();
-        if (next.transform.parent == null)
-            next.transform.SetParent(new GameObject("GoToNextGameButton").transform, false);
-
         // The yes/no question (surrender, leaving) slides in and blocks what lies under it.
         Need<zfUGUITweener>(Get<YesNoActionPanelManager>().gameObject); Need<Image>(Get<YesNoActionPanelManager>().gameObject);
 
@@ -184,15 +121,6 @@ public static partial class Scene
         Fill(p, "Dice", 2); Fill(p, "Map", PlayerMap.Width * PlayerMap.Width); Fill(p, "SmallInfoTween", 1); Fill(p, "TradeGoods", 3); Fill(p, "TradeGoodAmounts", 3); Fill(p, "TileStorages", 3);
     }
 
-    /// <summary>An active template under the inactive prefab holder, with those components.</summary>
-    static GameObject Prefab(string name, params Type[] components)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(turnPrefabs, false);
-        foreach (var t in components) go.AddComponent(t);
-        return go;
-    }
-
     static GameObject Under(GameObject parent, string name, params Type[] components)
     {
         var go = new GameObject(parent.name + "." + name);
@@ -218,11 +146,6 @@ public static partial class Scene
     /// </summary>
     static void Fill(Component owner, string field, int n, params Type[] extra)
     {
-        Fill(owner, field, n, null, extra);
-    }
-
-    static void Fill(Component owner, string field, int n, Func<int, GameObject> make, params Type[] extra)
-    {
         if (owner == null)
             return;
         var f = owner.GetType().GetField(field, Fields);
@@ -235,7 +158,6 @@ public static partial class Scene
         Func<int, object> one = i =>
         {
             string name = isArray ? baseName + "." + i : baseName;
-            if (make != null) return Pick(make(i), type);
             if (type == typeof(Color) || type == typeof(Vector3)) return Activator.CreateInstance(type);
             if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
             {
