@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ddNet.Logic.BVB.BaseData;
@@ -10,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The scene's part for a local game: the new-game screen's seats and player entries, the AI
-/// prefabs, and the board that the game screen builds.
+/// prefabs, the board's prefabs and art, the iris and the next-game holder.
 /// </summary>
 public static partial class Scene
 {
@@ -75,11 +74,10 @@ public static partial class Scene
         LocalChild(map.bannerPrefab, "Banner.Value", typeof(TextMeshPro));
         map.bannerPrefab.AddComponent<BannerBillboard>();
 
-        // The game screen's parts: the action panel (both layouts), depots, market, dice (awards: Scene.Account.cs), ...
-        foreach (var manager in new Component[] { Get<InteractionScreenManager>(), Get<DepotsManager>(), Get<PlayerMarketManager>(), Get<Player3DSpaceDataManager>(), Get<PlayerOrderMarkersManager>(),
-            Get<RoundInfoManager>(), Get<BlackTilesManager>(), Get<PlayerInfoController>(), Get<PlayerKnowledgeManager>(), Get<PlayerTileStorageManager>(), Get<IrisController>(),
-            Get<EndGameScreenController>(), Get<MapSelectionController>(), Get<TurnAllertController>(), Get<TileInfoController>() })
-            LocalBuild(manager);
+        // The iris that opens over the board: its six blades.
+        var iris = Get<IrisController>();
+        LocalSet(iris, "blades", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), i => LocalChild(iris.gameObject, "IrisController.blades" + i).transform));
+
         // The next-game button sits in a holder that it hides when offline.
         var next = Get<GoToNextGameManager>().gameObject;
         var holder = new GameObject("GoToNextGameManager.Holder");
@@ -92,85 +90,6 @@ public static partial class Scene
         var depots = (DepotComponent[])LocalGet(Get<DepotsManager>(), "depots");
         for (int i = 0; i < depots.Length; i++) LocalSet(depots[i], "Index", i);
         foreach (var r in (SpriteRenderer[])LocalGet(Get<BlackTilesManager>(), "blackTileSpriteRenderers")) LocalChild(r.gameObject, r.name + ".Mark");
-    }
-
-    /// <summary>How many elements the board's scripts index in each serialized array (Component.field).</summary>
-    static readonly Dictionary<string, int> localSizes = new Dictionary<string, int>
-    {
-        { "DepotsManager.depots", 6 }, { "DepotComponent.Slots", 4 }, { "DepotComponent.Tiles", 4 }, { "DepotComponent.AnimTiles", 4 },
-        { "DepotComponent.TradeGoods", 6 }, { "DepotComponent.TradeGoodCount", 6 },
-        { "PlayerMarketManager.tradegoodSprites", 3 }, { "PlayerMarketManager.animSprites", 3 }, { "PlayerMarketManager.soldMarkers", 6 }, { "PlayerMarketManager.tradegoodTexts", 4 },
-        { "AwardInfo.playerColors", 4 },
-        { "Player3DSpaceDataManager.DiceAnimation", 2 }, { "Player3DSpaceDataManager.Dice", 2 }, { "Player3DSpaceDataManager.DiceMaterial", 2 }, { "Player3DSpaceDataManager.DiceRotations", 6 }, { "Player3DSpaceDataManager.Effect", 2 },
-        { "PlayerOrderMarkersManager.positions", 7 }, { "PlayerOrderMarkersManager.markers", 4 }, { "PlayerOrderMarkersManager.shadows", 4 },
-        { "RoundInfoManager.tradeGoods", 5 }, { "RoundInfoManager.tradeGoodShadows", 5 },
-        { "BlackTilesManager.blackTileSpriteRenderers", 8 }, { "BlackTilesManager.animSpriteRenderers", 8 },
-        { "PlayerInfoController.playerBackground", 4 }, { "PlayerInfoController.playerInfo", 3 }, { "PlayerInfoController.playerColor", 4 },
-        { "PlayerInfo.Dice", 2 }, { "PlayerInfo.Map", 37 }, { "PlayerInfo.TradeGoods", 3 }, { "PlayerInfo.TradeGoodAmounts", 3 }, { "PlayerInfo.TileStorages", 3 },
-        { "PlayerKnowledgeManager.knowledgeSpriteRenderers", 8 }, { "PlayerTileStorageManager.tileImages", 3 },
-        { "IrisController.blades", 6 }, { "InteractionScreen.diceImage", 2 }, { "MapSelectionController.colorVariants", 4 }, { "TurnAllertController.playerColors", 4 },
-        { "EndGameScreenController.playerColors", 4 }, { "EndGameScreenController.playerColors_banner", 4 }, { "EndGameScreenController.players", 4 },
-    };
-
-    /// <summary>Components that the scripts GetComponent on beside the one a field names (Type or Component.field).</summary>
-    static readonly Dictionary<string, Type[]> localExtras = new Dictionary<string, Type[]>
-    {
-        { "InteractionScreen", new[] { typeof(CanvasGroup) } }, { "PlayerInfo", new[] { typeof(zfUGUITweener) } },
-        { "DepotComponent.Slots", new[] { typeof(Image) } }, { "DepotComponent.AnimTiles", new[] { typeof(CanvasGroup) } },
-        { "PlayerTileStorageManager.tileImages", new[] { typeof(CanvasGroup) } },
-        { "BlackTilesManager.blackTileSpriteRenderers", new[] { typeof(TileInfoButton) } }, { "PlayerKnowledgeManager.knowledgeSpriteRenderers", new[] { typeof(TileInfoButton) } },
-    };
-
-    /// <summary>Stored tiles' images: each sits on a slot that carries the tile's info button.</summary>
-    static readonly string[] localOnSlots = { "PlayerInfo.TileStorages", "PlayerTileStorageManager.tileImages" };
-
-    /// <summary>
-    /// The scene's objects behind a component's empty serialized fields: for a game-script type a
-    /// child `Component.field` with that component, for a listed array that many elements (children
-    /// `Component.fieldI`, blanks for art, defaults for values); each built the same way.
-    /// </summary>
-    static void LocalBuild(Component c)
-    {
-        for (var t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
-                string key = c.GetType().Name + "." + f.Name;
-                int n;
-                var value = f.GetValue(c);
-                if (f.FieldType.IsArray && localSizes.TryGetValue(key, out n) && (value == null || ((Array)value).Length == 0))
-                {
-                    var items = Array.CreateInstance(f.FieldType.GetElementType(), n);
-                    for (int i = 0; i < n; i++) items.SetValue(LocalPart(c, key, key + i, f.FieldType.GetElementType()), i);
-                    f.SetValue(c, items);
-                }
-                else if (value != null) continue;
-                else if (f.FieldType == typeof(string)) f.SetValue(c, "");
-                else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                else if (!f.FieldType.IsAbstract && f.FieldType.Assembly == game && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType))
-                    f.SetValue(c, LocalPart(c, key, key, f.FieldType));
-            }
-    }
-
-    static object LocalPart(Component owner, string key, string name, Type type)
-    {
-        if (type == typeof(Color)) return Color.white;
-        if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-        if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
-        {
-            var blank = (UnityEngine.Object)Activator.CreateInstance(type, true);
-            blank.name = name;
-            return blank;
-        }
-        var go = Array.IndexOf(localOnSlots, key) >= 0 ? LocalChild(LocalChild(owner.gameObject, name + "Slot", typeof(TileInfoButton)), name) : LocalChild(owner.gameObject, name);
-        if (type == typeof(GameObject)) return go;
-        var part = go.GetComponent(type) ?? go.AddComponent(type);
-        Type[] extra;
-        if (localExtras.TryGetValue(key, out extra) || localExtras.TryGetValue(type.Name, out extra))
-            foreach (var e in extra) if (go.GetComponent(e) == null) go.AddComponent(e);
-        if (type.Assembly == game) LocalBuild(part);
-        return part;
     }
 
     static object LocalGet(object target, string field)
