@@ -84,12 +84,6 @@ public static partial class Scene
         holder.SetActive(false);
         next.transform.SetParent(holder.transform, false);
         Roots[Roots.IndexOf(next)] = holder;
-        // The map choice's confirm button moves in and out.
-        ((GameObject)LocalGet(Get<MapSelectionController>(), "confimButton")).AddComponent<zfUGUITweener>();
-        // Each depot knows its index; each black-market tile has a mark as its first child.
-        var depots = (DepotComponent[])LocalGet(Get<DepotsManager>(), "depots");
-        for (int i = 0; i < depots.Length; i++) LocalSet(depots[i], "Index", i);
-        foreach (var r in (SpriteRenderer[])LocalGet(Get<BlackTilesManager>(), "blackTileSpriteRenderers")) LocalChild(r.gameObject, r.name + ".Mark");
     }
 
     static object LocalGet(object target, string field)
