@@ -31,17 +31,13 @@ public static partial class Scene
         online.RunningGamePrefab = entry;
 
         // An invitation to a custom game as a line of a chat thread, with its accept and reject buttons.
-        var chat = Get<ChatThreadsManager>();
-        if (chat.GameInviteNotificationPrefab == null || chat.GameInviteNotificationPrefab.GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>() == null)
-        {
-            var invite = new GameObject("GameInviteNotification");
-            invite.transform.SetParent(prefabs.transform, false);
-            invite.AddComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
-            invite.AddComponent<InviteButtons>();
-            foreach (Transform part in invite.transform)
-                part.name = part.name.Replace("GameInviteNotificationBase`3", "GameInviteNotification");
-            chat.GameInviteNotificationPrefab = invite;
-        }
+        var invite = new GameObject("GameInviteNotification");
+        invite.transform.SetParent(prefabs.transform, false);
+        invite.AddComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
+        invite.AddComponent<InviteButtons>();
+        foreach (Transform part in invite.transform)
+            part.name = part.name.Replace("GameInviteNotificationBase`3", "GameInviteNotification");
+        Get<ChatThreadsManager>().GameInviteNotificationPrefab = invite;
 
         // The debug buttons of the fast queue in the screen corner.
         var fastQueue = new GameObject("FastQueueMatchMakingManager");
@@ -56,12 +52,6 @@ public static partial class Scene
         Need<Button>(top.VictoryButton).onClick.AddListener(top.VictoryClicked);
         Need<zfUGUITweener>(top.SkipButton);
         Need<Button>(top.SkipButton).onClick.AddListener(top.SkipClicked);
-
-        // The game screen's menu tweener, which leaving a game from its end screen moves (kept if
-        // another part of the scene made it).
-        var main = FindComponent("MainGameScreenManager");
-        if (GetField(main, "MenuTweener") == null)
-            SetField(main, "MenuTweener", Child<zfUGUITweener>(main, "MainGameScreenManager.MenuTweener"));
     }
 }
 
