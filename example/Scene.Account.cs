@@ -21,11 +21,6 @@ public static partial class Scene
             ResetPasswordManager.Instance.Init(LoginPanel.Instance.Show);
         });
 
-        // The yes/no prompt (asked twice before a profile is deleted) is a panel with a tweener and an image.
-        var yesNo = Get<YesNoActionPanelManager>();
-        Need<zfUGUITweener>(yesNo.gameObject);
-        Need<Image>(yesNo.gameObject);
-
         // Profile: a friend or search result entry (prefab), the rank images, the picker panel, and
         // the search results inside a scroll view.
         var profile = Get<ProfileManager>();

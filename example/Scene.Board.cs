@@ -181,9 +181,6 @@ public static partial class Scene
 
         var exit = BoardChild(options, "ExitGameButton");
         exit.AddComponent<Button>().onClick.AddListener(exit.AddComponent<ExitGameButton>().OnClick);
-        // The quit prompt moves in and out and catches clicks while shown.
-        BoardNeed<zfUGUITweener>(Get<YesNoActionPanelManager>().gameObject);
-        BoardNeed<Image>(Get<YesNoActionPanelManager>().gameObject);
     }
 
     /// <summary>

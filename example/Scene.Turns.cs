@@ -92,7 +92,7 @@ public static partial class Scene
         foreach (var img in Field<Image[]>(Get<PlayerTileStorageManager>(), "tileImages")) Need<TileInfoButton>(img.transform.parent.gameObject);
         Fill(Get<PlayerKnowledgeManager>(), "knowledgeSpriteRenderers", 6, typeof(TileInfoButton));
 
-        // The yes/no question (surrender, leaving) slides in and blocks what lies under it.
+        // The yes/no question (surrender, leaving, quitting, deleting a profile) slides in and blocks what lies under it.
         Need<zfUGUITweener>(Get<YesNoActionPanelManager>().gameObject); Need<Image>(Get<YesNoActionPanelManager>().gameObject);
 
         // Tweeners and the end screen.
