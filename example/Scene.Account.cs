@@ -27,7 +27,6 @@ public static partial class Scene
         var entry = Template<ProfileSmallButton>("ProfileSmallButton");
         entry.Badges = new Assets._DDNetSharedScripts.UI.MenuScreen.BadgeTuple[0];
         Clicks(entry.gameObject, "Clicked");
-        Unplace(profile, profile.ProfileSmallButtonPrefab);
         profile.ProfileSmallButtonPrefab = entry;
         profile.RankImages = new Image[10];
         for (int i = 0; i < profile.RankImages.Length; i++) profile.RankImages[i] = Child<Image>(profile, "ProfileManager.RankImages" + i);
@@ -42,19 +41,16 @@ public static partial class Scene
         for (int i = 0; i < small.RankImages.Length; i++) small.RankImages[i] = Child<Image>(small, "BVBSmallProfileManager.RankImages" + i);
         Child<Image>(small.AddButton, "BVBSmallProfileManager.AddButtonIcon");
 
-        // The row of player cards in a game (kept if another part of the scene made them).
+        // The row of player cards in a game.
         var cards = Get<AllSmallProfilesManager>();
-        if (cards.SmallProfiles.Length == 0)
+        cards.SmallProfiles = new SmallProfileIndependent[4];
+        for (int c = 0; c < cards.SmallProfiles.Length; c++)
         {
-            cards.SmallProfiles = new SmallProfileIndependent[4];
-            for (int c = 0; c < cards.SmallProfiles.Length; c++)
-            {
-                var card = cards.SmallProfiles[c] = Child<SmallProfileIndependent>(cards, "AllSmallProfilesManager.SmallProfiles" + c);
-                card.RankImages = new Image[10];
-                for (int i = 0; i < card.RankImages.Length; i++) card.RankImages[i] = Child<Image>(card, "SmallProfileIndependent.RankImages" + i);
-                Child<Image>(card.AddButton, "SmallProfileIndependent.AddButtonIcon");
-                card.gameObject.SetActive(false);
-            }
+            var card = cards.SmallProfiles[c] = Child<SmallProfileIndependent>(cards, "AllSmallProfilesManager.SmallProfiles" + c);
+            card.RankImages = new Image[10];
+            for (int i = 0; i < card.RankImages.Length; i++) card.RankImages[i] = Child<Image>(card, "SmallProfileIndependent.RankImages" + i);
+            Child<Image>(card.AddButton, "SmallProfileIndependent.AddButtonIcon");
+            card.gameObject.SetActive(false);
         }
 
         // The picture chooser builds its grid from rows of four pictures.
@@ -72,9 +68,6 @@ public static partial class Scene
         var chat = Get<ChatThreadsManager>();
         var thread = Template<ChatThreadInfoObject>("ChatThreadInfoObject");
         thread.gameObject.AddComponent<Image>();
-        Unplace(chat, chat.ChatThreadPrefab);
-        Unplace(chat, chat.ChatElementPrefab);
-        Unplace(chat, chat.FriendNotificationPrefab);
         chat.ChatThreadPrefab = thread;
         chat.ChatElementPrefab = Template<ChatElement>("ChatElement");
         chat.FriendNotificationPrefab = Template<FriendNotification>("FriendNotification");
@@ -86,42 +79,33 @@ public static partial class Scene
             ((Toggle)GetField(privacy, toggle)).onValueChanged.AddListener(on => privacy.ToggleChange());
         ((Button)GetField(privacy, "AcceptButton")).onClick.AddListener(privacy.AcceptClicked);
 
-        // In-game chat: one line prefab per seat (kept if another part of the scene made them as prefabs).
+        // In-game chat: one line prefab per seat.
         var gameChat = Get<GameChatManager>();
-        if (gameChat.Player1ChatElement == null || gameChat.Player1ChatElement.transform.parent == gameChat.transform)
-        {
-            foreach (var seat in new[] { gameChat.Player1ChatElement, gameChat.Player2ChatElement, gameChat.Player3ChatElement, gameChat.Player4ChatElement, gameChat.Player5ChatElement })
-                Unplace(gameChat, seat);
-            gameChat.Player1ChatElement = Template<GameChatElement>("GameChatElement1");
-            gameChat.Player2ChatElement = Template<GameChatElement>("GameChatElement2");
-            gameChat.Player3ChatElement = Template<GameChatElement>("GameChatElement3");
-            gameChat.Player4ChatElement = Template<GameChatElement>("GameChatElement4");
-            gameChat.Player5ChatElement = Template<GameChatElement>("GameChatElement5");
-        }
+        gameChat.Player1ChatElement = Template<GameChatElement>("GameChatElement1");
+        gameChat.Player2ChatElement = Template<GameChatElement>("GameChatElement2");
+        gameChat.Player3ChatElement = Template<GameChatElement>("GameChatElement3");
+        gameChat.Player4ChatElement = Template<GameChatElement>("GameChatElement4");
+        gameChat.Player5ChatElement = Template<GameChatElement>("GameChatElement5");
 
         // Awards in a game: six slots with shadows and counts, a big and a small sprite per colour,
-        // and the pop-up in player colours (slots kept if another part of the scene made them).
+        // and the pop-up in player colours.
         var awards = Get<AwardManager>();
-        if (((SpriteRenderer[])GetField(awards, "awardSlots")).Length == 0)
+        var slots = new SpriteRenderer[6];
+        var shadows = new SpriteRenderer[6];
+        var counts = new TMPro.TextMeshPro[6];
+        for (int i = 0; i < 6; i++)
         {
-            var slots = new SpriteRenderer[6];
-            var shadows = new SpriteRenderer[6];
-            var counts = new TMPro.TextMeshPro[6];
-            for (int i = 0; i < 6; i++)
-            {
-                slots[i] = Child<SpriteRenderer>(awards, "AwardManager.awardSlots" + i);
-                shadows[i] = Child<SpriteRenderer>(awards, "AwardManager.awardShadows" + i);
-                counts[i] = Child<TMPro.TextMeshPro>(slots[i], "AwardManager.awardTexts" + i);
-            }
-            awards.bigAwardSprites = Sprites("AwardBig", 6);
-            awards.smallAwardSprites = Sprites("AwardSmall", 6);
-            SetField(awards, "awardSlots", slots);
-            SetField(awards, "awardShadows", shadows);
-            SetField(awards, "awardTexts", counts);
+            slots[i] = Child<SpriteRenderer>(awards, "AwardManager.awardSlots" + i);
+            shadows[i] = Child<SpriteRenderer>(awards, "AwardManager.awardShadows" + i);
+            counts[i] = Child<TMPro.TextMeshPro>(slots[i], "AwardManager.awardTexts" + i);
         }
-        var info = (AwardInfo)GetField(awards, "info") ?? Child<AwardInfo>(awards, "AwardManager.info");
-        if (GetField(info, "playerColors") == null || ((Color[])GetField(info, "playerColors")).Length == 0)
-            SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
+        awards.bigAwardSprites = Sprites("AwardBig", 6);
+        awards.smallAwardSprites = Sprites("AwardSmall", 6);
+        SetField(awards, "awardSlots", slots);
+        SetField(awards, "awardShadows", shadows);
+        SetField(awards, "awardTexts", counts);
+        var info = Child<AwardInfo>(awards, "AwardManager.info");
+        SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
         SetField(awards, "info", info);
 
         // The achievements list: one locked and one unlocked icon for each achievement the server awards.
@@ -183,12 +167,6 @@ public static partial class Scene
         var go = new GameObject(name);
         go.transform.SetParent(prefabs.transform, false);
         return go.AddComponent<T>();
-    }
-
-    /// <summary>Removes a blank part that another part of the scene left in the screen where a prefab belongs.</summary>
-    static void Unplace(Component owner, Component part)
-    {
-        if (part != null && part.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(part.gameObject);
     }
 
     static T Need<T>(GameObject go) where T : Component
