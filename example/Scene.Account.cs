@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +10,7 @@ public static partial class Scene
         // The reset panel moves in and out with its own tweener; step two is a panel of its own.
         var reset = Get<ResetPasswordManager>();
         Need<zfUGUITweener>(reset.gameObject);
-        SetField(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
+        Set(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
         // The login panel's "forgot password" button opens it; cancelling it goes back to the login panel.
         var forgot = Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton");
         forgot.onClick.AddListener(() =>
@@ -74,10 +72,10 @@ public static partial class Scene
 
         // The privacy signer: its panel's tweener; each toggle re-checks the accept button, which accepts.
         var privacy = Get<PrivacySignerManager>();
-        SetField(privacy, "Tweener", Need<zfUGUITweener>(privacy.gameObject));
+        Set(privacy, "Tweener", Need<zfUGUITweener>(privacy.gameObject));
         foreach (var toggle in new[] { "EulaToggle", "PrivacyToggle", "TermsOfUseToggle" })
-            ((Toggle)GetField(privacy, toggle)).onValueChanged.AddListener(on => privacy.ToggleChange());
-        ((Button)GetField(privacy, "AcceptButton")).onClick.AddListener(privacy.AcceptClicked);
+            Field<Toggle>(privacy, toggle).onValueChanged.AddListener(on => privacy.ToggleChange());
+        Field<Button>(privacy, "AcceptButton").onClick.AddListener(privacy.AcceptClicked);
 
         // In-game chat: one line prefab per seat.
         var gameChat = Get<GameChatManager>();
@@ -101,12 +99,12 @@ public static partial class Scene
         }
         awards.bigAwardSprites = Sprites("AwardBig", 6);
         awards.smallAwardSprites = Sprites("AwardSmall", 6);
-        SetField(awards, "awardSlots", slots);
-        SetField(awards, "awardShadows", shadows);
-        SetField(awards, "awardTexts", counts);
+        Set(awards, "awardSlots", slots);
+        Set(awards, "awardShadows", shadows);
+        Set(awards, "awardTexts", counts);
         var info = Child<AwardInfo>(awards, "AwardManager.info");
-        SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
-        SetField(awards, "info", info);
+        Set(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
+        Set(awards, "info", info);
 
         // The achievements list: one locked and one unlocked icon for each achievement the server awards.
         var achievements = FindComponent("AchievementsDisplayManager");
@@ -118,7 +116,7 @@ public static partial class Scene
             holders[i].LockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Locked").gameObject;
             holders[i].UnlockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Unlocked").gameObject;
         }
-        SetField(achievements, "AchievementIconsList", holders);
+        Set(achievements, "AchievementIconsList", holders);
 
         // The leaderboard: ten top rows and five rows around the player, each a button.
         var ranking = Get<RankingManager>();
@@ -149,9 +147,7 @@ public static partial class Scene
     /// <summary>A child of the component's object carrying a new component of that type.</summary>
     static T Child<T>(Component parent, string name) where T : Component
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
+        return Child(parent.gameObject, name).AddComponent<T>();
     }
 
     static GameObject prefabs;
@@ -164,11 +160,10 @@ public static partial class Scene
             prefabs = new GameObject("AccountPrefabs");
             prefabs.SetActive(false);
         }
-        var go = new GameObject(name);
-        go.transform.SetParent(prefabs.transform, false);
-        return go.AddComponent<T>();
+        return Child<T>(prefabs.transform, name);
     }
 
+    /// <summary>The object's component of that type, added when it has none.</summary>
     static T Need<T>(GameObject go) where T : Component
     {
         return go.GetComponent<T>() ?? go.AddComponent<T>();
@@ -189,20 +184,5 @@ public static partial class Scene
         {
             GetComponent<Button>().onClick.AddListener(() => SendMessage(Method));
         }
-    }
-
-    static object GetField(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    static void SetField(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException("no field " + field + " on " + target.GetType().Name);
     }
 }

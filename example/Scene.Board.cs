@@ -25,7 +25,7 @@ public static partial class Scene
     {
         var history = Get<HistoryManager>();
         const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        BoardNeed<zfUGUITweener>(history.gameObject);
+        Need<zfUGUITweener>(history.gameObject);
         var panel = (PlayerInfo)typeof(PlayerInfoController).GetField("localPlayerInfo", own).GetValue(Get<PlayerInfoController>());
         var seats = new PlayerInfo[4];
         for (int i = 0; i < seats.Length; i++)
@@ -36,7 +36,7 @@ public static partial class Scene
         typeof(HistoryManager).GetField("playerInfos", own).SetValue(history, seats);
         history.roundSlider.wholeNumbers = true;
         history.roundSlider.onValueChanged.AddListener(value => history.OnRoundSliderChanged());
-        BoardChild(history.gameObject, "HistoryManager.Close").AddComponent<Button>().onClick.AddListener(history.Hide);
+        Child(history.gameObject, "HistoryManager.Close").AddComponent<Button>().onClick.AddListener(history.Hide);
     }
 
     /// <summary>
@@ -50,13 +50,13 @@ public static partial class Scene
         foreach (var counter in new[] { "ressourceText", "blackRessourceText" })
         {
             var text = (Text)typeof(TileInfoController).GetField(counter, own).GetValue(tileInfo);
-            text.transform.SetParent(BoardChild(tileInfo.gameObject, "TileInfoController." + counter + ".Frame").transform, false);
+            text.transform.SetParent(Child(tileInfo.gameObject, "TileInfoController." + counter + ".Frame").transform, false);
         }
         var content = (RectTransform)typeof(TileInfoController).GetField("GlossarContent", own).GetValue(tileInfo);
         var glossary = new TileInfoButton[ddNet.Logic.BVB.BaseData.BoardData.Tiles.Length];
         for (int i = 0; i < glossary.Length; i++)
         {
-            glossary[i] = BoardChild(content.gameObject, "TileInfoButton.Glossary." + i).AddComponent<TileInfoButton>();
+            glossary[i] = Child(content.gameObject, "TileInfoButton.Glossary." + i).AddComponent<TileInfoButton>();
             glossary[i].leftClick = true;
             glossary[i].Setup(i);
         }
@@ -66,22 +66,22 @@ public static partial class Scene
         for (int i = 0; i < pools.Length; i++)
         {
             var animal = (ddNet.Logic.BVB.Model.AnimalType)(i + 1);
-            pools[i] = BoardChild(animals.gameObject, "AnimalPool." + animal).AddComponent<AnimalPool>();
+            pools[i] = Child(animals.gameObject, "AnimalPool." + animal).AddComponent<AnimalPool>();
             typeof(AnimalPool).GetField("type", own).SetValue(pools[i], animal);
             foreach (Transform counter in pools[i].transform) counter.name = counter.name.Replace("AnimalPool.", "AnimalPool." + animal + ".");
         }
         typeof(TileInfoController).GetField("animalPools", own).SetValue(tileInfo, pools);
-        BoardChild(tileInfo.gameObject, "TileInfoController.Close").AddComponent<Button>().onClick.AddListener(tileInfo.Hide);
+        Child(tileInfo.gameObject, "TileInfoController.Close").AddComponent<Button>().onClick.AddListener(tileInfo.Hide);
 
         // A click beside the turn actions puts the action screen away.
-        BoardChild(Get<InteractionScreenManager>().gameObject, "HideInteractionButton").AddComponent<HideInteractionButton>();
+        Child(Get<InteractionScreenManager>().gameObject, "HideInteractionButton").AddComponent<HideInteractionButton>();
 
         var help = Get<HelpOverlay>();
-        BoardNeed<Button>(Find("MainGameScreenManager.helpOverlayButton")).onClick.AddListener(help.Show);
-        BoardChild(help.gameObject, "HelpOverlay.Close").AddComponent<Button>().onClick.AddListener(help.Hide);
+        Need<Button>(Find("MainGameScreenManager.helpOverlayButton")).onClick.AddListener(help.Show);
+        Child(help.gameObject, "HelpOverlay.Close").AddComponent<Button>().onClick.AddListener(help.Hide);
         foreach (var kind in new[] { MetaButtonTrigger.ButtonType.Help, MetaButtonTrigger.ButtonType.History, MetaButtonTrigger.ButtonType.Undo })
         {
-            var trigger = BoardChild(Find("MainGameScreenManager"), "MetaButtonTrigger." + kind).AddComponent<MetaButtonTrigger>();
+            var trigger = Child(Find("MainGameScreenManager"), "MetaButtonTrigger." + kind).AddComponent<MetaButtonTrigger>();
             typeof(MetaButtonTrigger).GetField("type", own).SetValue(trigger, kind);
         }
     }
@@ -95,13 +95,13 @@ public static partial class Scene
     {
         var info = Get<PlayerInfoController>();
         foreach (var panel in info.GetComponentsInChildren<PlayerInfo>(true))
-            BoardNeed<Button>(panel.gameObject).onClick.AddListener(panel.ClickPlayer);
-        BoardChild(info.gameObject, "BackToMyMapButton").AddComponent<BackToMyMapButton>();
+            Need<Button>(panel.gameObject).onClick.AddListener(panel.ClickPlayer);
+        Child(info.gameObject, "BackToMyMapButton").AddComponent<BackToMyMapButton>();
 
         var rotate = Get<RotateMapController>();
         foreach (var kind in new[] { "CW", "CCW", "Reset" })
         {
-            var button = BoardChild(rotate.gameObject, "RotateMapButton." + kind).AddComponent<RotateMapButton>();
+            var button = Child(rotate.gameObject, "RotateMapButton." + kind).AddComponent<RotateMapButton>();
             typeof(RotateMapButton).GetField(kind == "Reset" ? "Reset" : "CW", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, kind != "CCW");
         }
 
@@ -123,21 +123,21 @@ public static partial class Scene
             framing.CamPos169 = new Vector3(41, 112, -122);
             framing.CamPos43 = new Vector3(56, 157, -170);
         }
-        var mapCamera = BoardChild(rotate.gameObject, "OrthographicCameraController");
+        var mapCamera = Child(rotate.gameObject, "OrthographicCameraController");
         mapCamera.AddComponent<Camera>().orthographic = true;
         mapCamera.AddComponent<OrthographicCameraController>();
 
         // The game screen's layers follow the screen's aspect; the label over the board follows the board.
         var wide = Get<WideScreenScaleController>();
-        var ui = BoardChild(wide.gameObject, "FullScreenUI");
+        var ui = Child(wide.gameObject, "FullScreenUI");
         ((RectTransform)ui.transform).sizeDelta = new Vector2(1920, 1080);
         ui.AddComponent<FullScreenUI>().wideScreen = wide;
-        var layer = BoardChild(ui, "FullScreenUILayer");
+        var layer = Child(ui, "FullScreenUILayer");
         layer.transform.localPosition = new Vector3(0, 0, 100);
         layer.AddComponent<FullScreenUILayer>().wideScreen = wide;
-        BoardChild(ui, "ScaleAxisHelper").AddComponent<ScaleAxisHelper>().wideScreen = wide;
-        var label = BoardChild(ui, "Follow3dObject");
-        BoardChild(label, "Follow3dObject.Label");
+        Child(ui, "ScaleAxisHelper").AddComponent<ScaleAxisHelper>().wideScreen = wide;
+        var label = Child(ui, "Follow3dObject");
+        Child(label, "Follow3dObject.Label");
         var follow = label.AddComponent<Follow3dObject>();
         UnityEngine.Object.DestroyImmediate(follow.ObjectToFollow.gameObject);
         UnityEngine.Object.DestroyImmediate(follow.ObjectCanvas.gameObject);
@@ -150,10 +150,10 @@ public static partial class Scene
     {
         var options = Get<MenuManager>().OptionsPanel;
 
-        var languages = BoardChild(options, "Languages").AddComponent<ToggleGroup>();
+        var languages = Child(options, "Languages").AddComponent<ToggleGroup>();
         foreach (var language in new[] { "English", "German" })
         {
-            var go = BoardChild(languages.gameObject, "SetLanguage." + language);
+            var go = Child(languages.gameObject, "SetLanguage." + language);
             var toggle = go.AddComponent<Toggle>();
             toggle.group = languages;
             var setLanguage = go.AddComponent<SetLanguage>();
@@ -162,10 +162,10 @@ public static partial class Scene
             setLanguage.Init();
         }
 
-        var speeds = BoardChild(options, "Speed").AddComponent<ToggleGroup>();
+        var speeds = Child(options, "Speed").AddComponent<ToggleGroup>();
         foreach (var speed in new[] { 0, 1 })
         {
-            var toggle = BoardChild(speeds.gameObject, speed == 0 ? "SpeedNormal" : "SpeedFast").AddComponent<Toggle>();
+            var toggle = Child(speeds.gameObject, speed == 0 ? "SpeedNormal" : "SpeedFast").AddComponent<Toggle>();
             toggle.group = speeds;
             toggle.SetIsOnWithoutNotify(PPrefs.GetInt("Speed", 0) == speed);
             toggle.onValueChanged.AddListener(on => { if (on) OptionsManager._.SetSpeed(speed); });
@@ -179,7 +179,7 @@ public static partial class Scene
         music.SetIsOnWithoutNotify(PPrefs.GetInt("Music", 1) == 1);
         music.onValueChanged.AddListener(on => SoundManager._.ToggleMusic(on));
 
-        var exit = BoardChild(options, "ExitGameButton");
+        var exit = Child(options, "ExitGameButton");
         exit.AddComponent<Button>().onClick.AddListener(exit.AddComponent<ExitGameButton>().OnClick);
     }
 
@@ -195,12 +195,12 @@ public static partial class Scene
         // The pointer rests mid-screen, as a desktop's does when the game starts; stick input takes over from it.
         Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 
-        var hint = BoardChild(input.canvas.gameObject, "ControllerTooltip");
+        var hint = Child(input.canvas.gameObject, "ControllerTooltip");
         hint.AddComponent<UnityEngine.UI.Extensions.TextPic>().text = "[LB] [RB] Switch tab  [A] Select  [B] Back";
         var tooltip = hint.AddComponent<ControllerTooltip>();
         tooltip.XboxIcons = new[] { BoardIcon("[LB]"), BoardIcon("[RB]"), BoardIcon("[A]"), BoardIcon("[B]") };
         tooltip.SwitchIcons = new[] { BoardIcon("[L]"), BoardIcon("[R]"), BoardIcon("[B]"), BoardIcon("[A]") };
-        var pointerHint = BoardChild(input.canvas.gameObject, "HideWithController");
+        var pointerHint = Child(input.canvas.gameObject, "HideWithController");
         pointerHint.AddComponent<HideWithController>();
         pointerHint.AddComponent<Text>().text = "Click to select";
 
@@ -242,7 +242,7 @@ public static partial class Scene
         }
 
         // The options tab of the menu's tab bar (behind the panels): a click or A opens the options and hands focus to the first toggle.
-        var tab = BoardChild(menu.gameObject, "OptionsTab");
+        var tab = Child(menu.gameObject, "OptionsTab");
         tab.transform.SetAsFirstSibling();
         tab.AddComponent<Button>().onClick.AddListener(menu.OptionsClicked);
         tab.AddComponent<ControllerSelectable>();
@@ -251,7 +251,7 @@ public static partial class Scene
         handOn.Selectable = toggles[0];
         // The yes/no prompt takes focus in a controller build: A answers yes, B no.
         var prompt = Get<YesNoActionPanelManager>();
-        var answer = BoardNeed<ControllerSelectable>(prompt.gameObject);
+        var answer = Need<ControllerSelectable>(prompt.gameObject);
         answer.OnA.AddListener(prompt.DoAction1);
         answer.OnB.AddListener(prompt.DoAction2);
 
@@ -259,33 +259,20 @@ public static partial class Scene
         var credits = Get<AutoScroll>();
         credits.CycleTime = 10f;
         var scroll = credits.GetComponent<ScrollRect>();
-        scroll.content = (RectTransform)BoardChild(credits.gameObject, "AutoScroll.Content").transform;
+        scroll.content = (RectTransform)Child(credits.gameObject, "AutoScroll.Content").transform;
         var stick = credits.gameObject.AddComponent<ControllerScrollSelectable>();
         UnityEngine.Object.DestroyImmediate(stick.ScrollRect.gameObject);
         stick.ScrollRect = scroll;
-        var creditsTab = BoardChild(menu.gameObject, "CreditsTab");
+        var creditsTab = Child(menu.gameObject, "CreditsTab");
         creditsTab.transform.SetAsFirstSibling();
         creditsTab.AddComponent<Button>().onClick.AddListener(() => { menu.CreditsClicked(); credits.StartScrolling(); stick.RequestFocus(); });
 
-        BoardNeed<ControllerSelectable>(NewGameManager._.EnterRankedGameButton);
-        BoardNeed<ControllerSelectable>(NewGameManager._.ExitRankedGameButton);
+        Need<ControllerSelectable>(NewGameManager._.EnterRankedGameButton);
+        Need<ControllerSelectable>(NewGameManager._.ExitRankedGameButton);
     }
 
     static UnityEngine.UI.Extensions.TextPic.IconName BoardIcon(string name)
     {
         return new UnityEngine.UI.Extensions.TextPic.IconName { name = name, scale = Vector2.one };
-    }
-
-    static GameObject BoardChild(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    /// <summary>The object's component of that type, added when it has none (other parts of the scene may add it too).</summary>
-    static T BoardNeed<T>(GameObject go) where T : Component
-    {
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 }

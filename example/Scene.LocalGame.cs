@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using ddNet.Logic.BVB.BaseData;
 using ddNet.Logic.BVB.Model;
 using TMPro;
@@ -28,7 +27,7 @@ public static partial class Scene
         newGame.DropHandlers = new PlayerDropHandler[4];
         for (int i = 0; i < newGame.DropHandlers.Length; i++)
         {
-            var seat = LocalChild(newGame.gameObject, "BVBNewGameManager.DropHandlers" + i, typeof(PlayerDropHandler));
+            var seat = Child(newGame.gameObject, "BVBNewGameManager.DropHandlers" + i, typeof(PlayerDropHandler));
             newGame.DropHandlers[i] = seat.GetComponent<PlayerDropHandler>();
             newGame.PlayerSlots.Add(seat.transform);
         }
@@ -50,7 +49,7 @@ public static partial class Scene
         prefabs.DiceSpritePrefabs = Array.ConvertAll(Enumerable.Range(1, 6).ToArray(), d =>
         {
             var die = LocalPrefab("Die" + d, typeof(SpriteRenderer), typeof(EmptyFieldSelector));
-            LocalChild(die, "Die" + d + ".selectionMarker");
+            Child(die, "Die" + d + ".selectionMarker");
             return die;
         });
         prefabs.Tiles3D = Array.ConvertAll(BoardData.Tiles, t => LocalPrefab("Tile" + t.Id + " " + t.Color));
@@ -64,19 +63,19 @@ public static partial class Scene
         prefabs.MiniMapEmpty = Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("MiniMapEmpty " + (FieldColor)c));
 
         var map = Get<MapGenerator>();
-        LocalSet(map, "playerColors", Array.ConvertAll(Enumerable.Range(0, 4).ToArray(), i => LocalBlank<Material>("PlayerColor" + i)));
-        LocalSet(map, "regionBannerBg", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("Banner " + (FieldColor)c)));
+        Set(map, "playerColors", Array.ConvertAll(Enumerable.Range(0, 4).ToArray(), i => LocalBlank<Material>("PlayerColor" + i)));
+        Set(map, "regionBannerBg", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), c => LocalBlank<Sprite>("Banner " + (FieldColor)c)));
         // A banner: its second child shows the colour, its third the region's value.
         UnityEngine.Object.DestroyImmediate(map.bannerPrefab);
         map.bannerPrefab = LocalPrefab("Banner");
-        LocalChild(map.bannerPrefab, "Banner.Pole");
-        LocalChild(map.bannerPrefab, "Banner.Background", typeof(SpriteRenderer));
-        LocalChild(map.bannerPrefab, "Banner.Value", typeof(TextMeshPro));
+        Child(map.bannerPrefab, "Banner.Pole");
+        Child(map.bannerPrefab, "Banner.Background", typeof(SpriteRenderer));
+        Child(map.bannerPrefab, "Banner.Value", typeof(TextMeshPro));
         map.bannerPrefab.AddComponent<BannerBillboard>();
 
         // The iris that opens over the board: its six blades.
         var iris = Get<IrisController>();
-        LocalSet(iris, "blades", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), i => LocalChild(iris.gameObject, "IrisController.blades" + i).transform));
+        Set(iris, "blades", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), i => Child(iris.gameObject, "IrisController.blades" + i).transform));
 
         // The next-game button sits in a holder that it hides when offline.
         var next = Get<GoToNextGameManager>().gameObject;
@@ -86,16 +85,6 @@ public static partial class Scene
         Roots[Roots.IndexOf(next)] = holder;
     }
 
-    static object LocalGet(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    static void LocalSet(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     static T LocalBlank<T>(string name) where T : UnityEngine.Object
     {
         var blank = (T)Activator.CreateInstance(typeof(T), true);
@@ -103,7 +92,8 @@ public static partial class Scene
         return blank;
     }
 
-    static GameObject LocalChild(GameObject parent, string name, params Type[] components)
+    /// <summary>A new child object of parent, of that name, with these components.</summary>
+    static GameObject Child(GameObject parent, string name, params Type[] components)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -113,6 +103,6 @@ public static partial class Scene
 
     static GameObject LocalPrefab(string name, params Type[] components)
     {
-        return LocalChild(localPrefabs, name, components);
+        return Child(localPrefabs, name, components);
     }
 }

@@ -23,7 +23,8 @@ public static partial class Scene
         var ism = Get<InteractionScreenManager>();
         Fill(ism, "interaction169", 1, typeof(CanvasGroup)); Fill(ism, "interaction43", 1, typeof(CanvasGroup));
         Fill(ism, "storageTweener", 1);
-        if (Field<zfUGUITweener>(ism, "storageTweener").transform.childCount == 0) Under(Field<zfUGUITweener>(ism, "storageTweener").gameObject, "Storage");
+        var storage = Field<zfUGUITweener>(ism, "storageTweener");
+        if (storage.transform.childCount == 0) Child(storage.gameObject, storage.name + ".Storage");
         Fill(ism, "tileStorages", 3);
         foreach (var name in new[] { "interaction169", "interaction43" })
         {
@@ -69,7 +70,7 @@ public static partial class Scene
         var blackTiles = Field<SpriteRenderer[]>(black, "blackTileSpriteRenderers");
         for (int i = 0; i < blackTiles.Length; i++)
         {
-            if (blackTiles[i].transform.childCount == 0) Under(blackTiles[i].gameObject, "Marker");
+            if (blackTiles[i].transform.childCount == 0) Child(blackTiles[i].gameObject, blackTiles[i].name + ".Marker");
             if (blackTiles[i].GetComponent<BlackMarketTrigger>() == null) Set(blackTiles[i].gameObject.AddComponent<BlackMarketTrigger>(), "Index", i);
         }
         var market = Get<PlayerMarketManager>();
@@ -121,17 +122,15 @@ public static partial class Scene
         Fill(p, "Dice", 2); Fill(p, "Map", PlayerMap.Width * PlayerMap.Width); Fill(p, "SmallInfoTween", 1); Fill(p, "TradeGoods", 3); Fill(p, "TradeGoodAmounts", 3); Fill(p, "TileStorages", 3);
     }
 
-    static GameObject Under(GameObject parent, string name, params Type[] components)
-    {
-        var go = new GameObject(parent.name + "." + name);
-        go.transform.SetParent(parent.transform, false);
-        foreach (var t in components) go.AddComponent(t);
-        return go;
-    }
-
+    /// <summary>Sets a field of the object, also one that a base type declares privately.</summary>
     static void Set(object owner, string name, object value)
     {
-        owner.GetType().GetField(name, Fields).SetValue(owner, value);
+        for (var t = owner.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(owner, value); return; }
+        }
+        throw new ArgumentException("no field " + name + " on " + owner.GetType().Name);
     }
 
     static T Field<T>(object owner, string name)

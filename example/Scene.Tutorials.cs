@@ -10,8 +10,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static partial class Scene
 {
-    static GameObject templates;
-
     static partial void ForTutorials()
     {
         // The tutorial tab's entries: tutorials 1, 2 and 3 (indices 0, 1 and 2).
@@ -23,35 +21,19 @@ public static partial class Scene
         }
 
         // Prefabs: active objects under an inactive holder, so their clones are active.
-        templates = new GameObject("Prefabs.Tutorials");
+        var templates = new GameObject("Prefabs.Tutorials");
         templates.SetActive(false);
         Many(Get<GameOverlaysManager>(), "StartPlayerNameTexts", 4); Many(Get<GameOverlaysManager>(), "StartPlayerImages", 4);
 
-        // An entry of the profile's replays, and the replay controls.
-        var profile = Get<ProfileManager>();
-        profile.ReplayPrefab = TutorialPrefab("Replay", typeof(Replay));
+        // An entry of the profile's replays (with one child, as the scene's asset holds it), and the replay controls.
+        var entry = Child(templates, "Replay");
+        Child(entry, "Replay.child");
+        entry.AddComponent<Replay>();
+        Get<ProfileManager>().ReplayPrefab = entry;
         var replay = Get<ReplayManager>();
         replay.PauseButton.onClick.AddListener(replay.Pause);
         replay.PlayButton.onClick.AddListener(replay.Play);
         replay.StepButton.onClick.AddListener(replay.Step);
-    }
-
-    /// <summary>A new child object of parent, of that name, with a component of that type.</summary>
-    static T Child<T>(Transform parent, string name, Type type = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return (T)go.AddComponent(type ?? typeof(T));
-    }
-
-    /// <summary>A prefab of that name with these components and one child, as the scene's assets hold it.</summary>
-    static GameObject TutorialPrefab(string name, params Type[] types)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(templates.transform, false);
-        new GameObject(name + ".child").transform.SetParent(go.transform, false);
-        foreach (var t in types) go.AddComponent(t);
-        return go;
     }
 
     /// <summary>
