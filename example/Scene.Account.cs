@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +10,7 @@ public static partial class Scene
         // The reset panel moves in and out with its own tweener; step two is a panel of its own.
         var reset = Get<ResetPasswordManager>();
         Need<zfUGUITweener>(reset.gameObject);
-        SetField(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
+        Set(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
         // The login panel's "forgot password" button opens it; cancelling it goes back to the login panel.
         var forgot = Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton");
         forgot.onClick.AddListener(() =>
@@ -21,18 +19,12 @@ public static partial class Scene
             ResetPasswordManager.Instance.Init(LoginPanel.Instance.Show);
         });
 
-        // The yes/no prompt (asked twice before a profile is deleted) is a panel with a tweener and an image.
-        var yesNo = Get<YesNoActionPanelManager>();
-        Need<zfUGUITweener>(yesNo.gameObject);
-        Need<Image>(yesNo.gameObject);
-
         // Profile: a friend or search result entry (prefab), the rank images, the picker panel, and
         // the search results inside a scroll view.
         var profile = Get<ProfileManager>();
         var entry = Template<ProfileSmallButton>("ProfileSmallButton");
         entry.Badges = new Assets._DDNetSharedScripts.UI.MenuScreen.BadgeTuple[0];
         Clicks(entry.gameObject, "Clicked");
-        Unplace(profile, profile.ProfileSmallButtonPrefab);
         profile.ProfileSmallButtonPrefab = entry;
         profile.RankImages = new Image[10];
         for (int i = 0; i < profile.RankImages.Length; i++) profile.RankImages[i] = Child<Image>(profile, "ProfileManager.RankImages" + i);
@@ -47,19 +39,16 @@ public static partial class Scene
         for (int i = 0; i < small.RankImages.Length; i++) small.RankImages[i] = Child<Image>(small, "BVBSmallProfileManager.RankImages" + i);
         Child<Image>(small.AddButton, "BVBSmallProfileManager.AddButtonIcon");
 
-        // The row of player cards in a game (kept if another part of the scene made them).
+        // The row of player cards in a game.
         var cards = Get<AllSmallProfilesManager>();
-        if (cards.SmallProfiles.Length == 0)
+        cards.SmallProfiles = new SmallProfileIndependent[4];
+        for (int c = 0; c < cards.SmallProfiles.Length; c++)
         {
-            cards.SmallProfiles = new SmallProfileIndependent[4];
-            for (int c = 0; c < cards.SmallProfiles.Length; c++)
-            {
-                var card = cards.SmallProfiles[c] = Child<SmallProfileIndependent>(cards, "AllSmallProfilesManager.SmallProfiles" + c);
-                card.RankImages = new Image[10];
-                for (int i = 0; i < card.RankImages.Length; i++) card.RankImages[i] = Child<Image>(card, "SmallProfileIndependent.RankImages" + i);
-                Child<Image>(card.AddButton, "SmallProfileIndependent.AddButtonIcon");
-                card.gameObject.SetActive(false);
-            }
+            var card = cards.SmallProfiles[c] = Child<SmallProfileIndependent>(cards, "AllSmallProfilesManager.SmallProfiles" + c);
+            card.RankImages = new Image[10];
+            for (int i = 0; i < card.RankImages.Length; i++) card.RankImages[i] = Child<Image>(card, "SmallProfileIndependent.RankImages" + i);
+            Child<Image>(card.AddButton, "SmallProfileIndependent.AddButtonIcon");
+            card.gameObject.SetActive(false);
         }
 
         // The picture chooser builds its grid from rows of four pictures.
@@ -77,57 +66,45 @@ public static partial class Scene
         var chat = Get<ChatThreadsManager>();
         var thread = Template<ChatThreadInfoObject>("ChatThreadInfoObject");
         thread.gameObject.AddComponent<Image>();
-        Unplace(chat, chat.ChatThreadPrefab);
-        Unplace(chat, chat.ChatElementPrefab);
-        Unplace(chat, chat.FriendNotificationPrefab);
         chat.ChatThreadPrefab = thread;
         chat.ChatElementPrefab = Template<ChatElement>("ChatElement");
         chat.FriendNotificationPrefab = Template<FriendNotification>("FriendNotification");
 
         // The privacy signer: its panel's tweener; each toggle re-checks the accept button, which accepts.
         var privacy = Get<PrivacySignerManager>();
-        SetField(privacy, "Tweener", Need<zfUGUITweener>(privacy.gameObject));
+        Set(privacy, "Tweener", Need<zfUGUITweener>(privacy.gameObject));
         foreach (var toggle in new[] { "EulaToggle", "PrivacyToggle", "TermsOfUseToggle" })
-            ((Toggle)GetField(privacy, toggle)).onValueChanged.AddListener(on => privacy.ToggleChange());
-        ((Button)GetField(privacy, "AcceptButton")).onClick.AddListener(privacy.AcceptClicked);
+            Field<Toggle>(privacy, toggle).onValueChanged.AddListener(on => privacy.ToggleChange());
+        Field<Button>(privacy, "AcceptButton").onClick.AddListener(privacy.AcceptClicked);
 
-        // In-game chat: one line prefab per seat (kept if another part of the scene made them as prefabs).
+        // In-game chat: one line prefab per seat.
         var gameChat = Get<GameChatManager>();
-        if (gameChat.Player1ChatElement == null || gameChat.Player1ChatElement.transform.parent == gameChat.transform)
-        {
-            foreach (var seat in new[] { gameChat.Player1ChatElement, gameChat.Player2ChatElement, gameChat.Player3ChatElement, gameChat.Player4ChatElement, gameChat.Player5ChatElement })
-                Unplace(gameChat, seat);
-            gameChat.Player1ChatElement = Template<GameChatElement>("GameChatElement1");
-            gameChat.Player2ChatElement = Template<GameChatElement>("GameChatElement2");
-            gameChat.Player3ChatElement = Template<GameChatElement>("GameChatElement3");
-            gameChat.Player4ChatElement = Template<GameChatElement>("GameChatElement4");
-            gameChat.Player5ChatElement = Template<GameChatElement>("GameChatElement5");
-        }
+        gameChat.Player1ChatElement = Template<GameChatElement>("GameChatElement1");
+        gameChat.Player2ChatElement = Template<GameChatElement>("GameChatElement2");
+        gameChat.Player3ChatElement = Template<GameChatElement>("GameChatElement3");
+        gameChat.Player4ChatElement = Template<GameChatElement>("GameChatElement4");
+        gameChat.Player5ChatElement = Template<GameChatElement>("GameChatElement5");
 
         // Awards in a game: six slots with shadows and counts, a big and a small sprite per colour,
-        // and the pop-up in player colours (slots kept if another part of the scene made them).
+        // and the pop-up in player colours.
         var awards = Get<AwardManager>();
-        if (((SpriteRenderer[])GetField(awards, "awardSlots")).Length == 0)
+        var slots = new SpriteRenderer[6];
+        var shadows = new SpriteRenderer[6];
+        var counts = new TMPro.TextMeshPro[6];
+        for (int i = 0; i < 6; i++)
         {
-            var slots = new SpriteRenderer[6];
-            var shadows = new SpriteRenderer[6];
-            var counts = new TMPro.TextMeshPro[6];
-            for (int i = 0; i < 6; i++)
-            {
-                slots[i] = Child<SpriteRenderer>(awards, "AwardManager.awardSlots" + i);
-                shadows[i] = Child<SpriteRenderer>(awards, "AwardManager.awardShadows" + i);
-                counts[i] = Child<TMPro.TextMeshPro>(slots[i], "AwardManager.awardTexts" + i);
-            }
-            awards.bigAwardSprites = Sprites("AwardBig", 6);
-            awards.smallAwardSprites = Sprites("AwardSmall", 6);
-            SetField(awards, "awardSlots", slots);
-            SetField(awards, "awardShadows", shadows);
-            SetField(awards, "awardTexts", counts);
+            slots[i] = Child<SpriteRenderer>(awards, "AwardManager.awardSlots" + i);
+            shadows[i] = Child<SpriteRenderer>(awards, "AwardManager.awardShadows" + i);
+            counts[i] = Child<TMPro.TextMeshPro>(slots[i], "AwardManager.awardTexts" + i);
         }
-        var info = (AwardInfo)GetField(awards, "info") ?? Child<AwardInfo>(awards, "AwardManager.info");
-        if (GetField(info, "playerColors") == null || ((Color[])GetField(info, "playerColors")).Length == 0)
-            SetField(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
-        SetField(awards, "info", info);
+        awards.bigAwardSprites = Sprites("AwardBig", 6);
+        awards.smallAwardSprites = Sprites("AwardSmall", 6);
+        Set(awards, "awardSlots", slots);
+        Set(awards, "awardShadows", shadows);
+        Set(awards, "awardTexts", counts);
+        var info = Child<AwardInfo>(awards, "AwardManager.info");
+        Set(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
+        Set(awards, "info", info);
 
         // The achievements list: one locked and one unlocked icon for each achievement the server awards.
         var achievements = FindComponent("AchievementsDisplayManager");
@@ -139,7 +116,7 @@ public static partial class Scene
             holders[i].LockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Locked").gameObject;
             holders[i].UnlockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Unlocked").gameObject;
         }
-        SetField(achievements, "AchievementIconsList", holders);
+        Set(achievements, "AchievementIconsList", holders);
 
         // The leaderboard: ten top rows and five rows around the player, each a button.
         var ranking = Get<RankingManager>();
@@ -170,9 +147,7 @@ public static partial class Scene
     /// <summary>A child of the component's object carrying a new component of that type.</summary>
     static T Child<T>(Component parent, string name) where T : Component
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
+        return Child(parent.gameObject, name).AddComponent<T>();
     }
 
     static GameObject prefabs;
@@ -185,17 +160,10 @@ public static partial class Scene
             prefabs = new GameObject("AccountPrefabs");
             prefabs.SetActive(false);
         }
-        var go = new GameObject(name);
-        go.transform.SetParent(prefabs.transform, false);
-        return go.AddComponent<T>();
+        return Child<T>(prefabs.transform, name);
     }
 
-    /// <summary>Removes a blank part that another part of the scene left in the screen where a prefab belongs.</summary>
-    static void Unplace(Component owner, Component part)
-    {
-        if (part != null && part.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(part.gameObject);
-    }
-
+    /// <summary>The object's component of that type, added when it has none.</summary>
     static T Need<T>(GameObject go) where T : Component
     {
         return go.GetComponent<T>() ?? go.AddComponent<T>();
@@ -216,20 +184,5 @@ public static partial class Scene
         {
             GetComponent<Button>().onClick.AddListener(() => SendMessage(Method));
         }
-    }
-
-    static object GetField(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    static void SetField(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException("no field " + field + " on " + target.GetType().Name);
     }
 }
