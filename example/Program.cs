@@ -132,7 +132,7 @@ public static class Program
         if (!done) Console.WriteLine("refused: " + what);
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();

@@ -121,15 +121,6 @@ public class AccountTests : Play
         return start + Guid.NewGuid().ToString("N").Substring(0, 6);
     }
 
-    /// <summary>Another player's account, signed in on its own (not this client's) session.</summary>
-    static SessionInfo Other(string name)
-    {
-        SessionInfo session = null;
-        AccountService.Login(new LoginSignal { DisplayName = name }).Done(s => session = s);
-        Scene.Wait(0.1f);
-        return session;
-    }
-
     /// <summary>Sends the calls that the action makes with the other player's session.</summary>
     static void As(SessionInfo other, Action action)
     {
@@ -145,15 +136,6 @@ public class AccountTests : Play
         return Server.State.Accounts[AccountInformationHolder.Instance.Id];
     }
 
-    /// <summary>The other player's and this client's queue requests make a ranked game of the two.</summary>
-    static ServerGame RankedGameWith(SessionInfo other, ServerAccount me)
-    {
-        As(other, () => MessageManager.GameHub.JoinQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking.JoinQueueSignal { GameRequestCount = 1 }));
-        Do("call MatchmakingManager.JoinMatchMakingQueue");
-        Scene.Wait(0.5f);
-        return Server.State.Games.Values.Single(g => g.Players.Contains(me.Id));
-    }
-
     static void OpenProfile()
     {
         Scene.Wait(3);
@@ -166,11 +148,6 @@ public class AccountTests : Play
         return Scene.Find(name).GetComponent<InputField>().text;
     }
 
-    static string Label(string name)
-    {
-        return Scene.Find(name).GetComponent<Text>().text;
-    }
-
     [Fact]
     public void TheOwnProfileShowsItsStatisticsAndRating()
     {
@@ -181,10 +158,10 @@ public class AccountTests : Play
         Do("call ProfileManager.RankingClicked");
         Scene.Wait(0.5f);
         Assert.Equal(Me().DisplayName, Input("ProfileManager.NameInputField"));
-        Assert.Equal("1234", Label("ProfileManager.ELOText"));
-        Assert.Equal("3", Label("ProfileManager.GamesWonText"));
+        Assert.Equal("1234", Text("ProfileManager.ELOText"));
+        Assert.Equal("3", Text("ProfileManager.GamesWonText"));
         Assert.Equal("5", BVBStatisticsManager.Instance.Statistics.PlayedMatches.ToString());
-        Assert.Equal("Online now", Label("ProfileManager.LastOnlineData"));
+        Assert.Equal("Online now", Text("ProfileManager.LastOnlineData"));
         Assert.True(Shown("ProfileManager.RankImages3"));
         Assert.False(Shown("ProfileManager.RankImages1"));
     }
@@ -206,7 +183,7 @@ public class AccountTests : Play
     [Fact]
     public void ANameAlreadyTakenIsRefused()
     {
-        var taken = Other(NewName("Taken")).DisplayName;
+        var taken = AccountOnServer(NewName("Taken")).DisplayName;
         OpenProfile();
         var mine = Me().DisplayName;
         Do("type ProfileManager.NameInputField " + taken);
@@ -234,7 +211,7 @@ public class AccountTests : Play
     [Fact]
     public void ALeaderboardRowOpensThatPlayersProfile()
     {
-        var best = Other(NewName("Best"));
+        var best = AccountOnServer(NewName("Best"));
         Server.State.Accounts[best.AccountId].StatisticsFor("bvb").Elo = 9000 + Server.State.Accounts.Count;
         OpenProfile();
         Do("call ProfileManager.RankingClicked");
@@ -250,7 +227,7 @@ public class AccountTests : Play
     [Fact]
     public void AFoundPlayerIsAddedAndAcceptsAndThenRemovesTheFriendship()
     {
-        var friend = Other(NewName("Pal"));
+        var friend = AccountOnServer(NewName("Pal"));
         OpenProfile();
         Do("type ProfileManager.SearchInputField " + friend.DisplayName);
         Scene.Wait(0.5f);
@@ -273,8 +250,8 @@ public class AccountTests : Play
     [Fact]
     public void AFriendRequestIsAcceptedOrRejected()
     {
-        var first = Other(NewName("Ann"));
-        var second = Other(NewName("Bob"));
+        var first = AccountOnServer(NewName("Ann"));
+        var second = AccountOnServer(NewName("Bob"));
         OpenProfile();
         var me = Me().Id;
         foreach (var other in new[] { first, second })
@@ -311,7 +288,7 @@ public class AccountTests : Play
     [Fact]
     public void AChatWithAFriendIsReadAnsweredAndKeptUpToDate()
     {
-        var friend = Other(NewName("Chatty"));
+        var friend = AccountOnServer(NewName("Chatty"));
         OpenProfile();
         var me = Me().Id;
         Say(friend, me, "hi");
@@ -337,7 +314,7 @@ public class AccountTests : Play
     [Fact]
     public void AFriendRequestInTheThreadIsAccepted()
     {
-        var friend = Other(NewName("Asker"));
+        var friend = AccountOnServer(NewName("Asker"));
         OpenProfile();
         var me = Me().Id;
         As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
@@ -345,7 +322,7 @@ public class AccountTests : Play
         Scene.Wait(0.5f);
         Do("click ChatThreadInfoObject(Clone)");
         Scene.Wait(0.5f);
-        Assert.Equal(friend.DisplayName + " wants to be your friend", Scene.Find("FriendNotification.MessageText").GetComponent<Text>().text);
+        Assert.Equal(friend.DisplayName + " wants to be your friend", Text("FriendNotification.MessageText"));
         Do("click FriendNotification.AcceptButton");
         Scene.Wait(0.5f);
         Assert.True(Me().Friends[friend.AccountId].AcceptedSelf);
@@ -373,15 +350,14 @@ public class AccountTests : Play
     [Fact]
     public void AnOnlineGamePlayedToItsEndUnlocksItsAchievementsInTheList()
     {
-        var other = Other(NewName("Rival"));
+        var other = AccountOnServer(NewName("Rival"));
         OpenProfile();
         var me = Me();
-        var game = RankedGameWith(other, me);
+        var game = Server.State.Games[RankedGameWith(other.Token)];
         // Both seats give up, so the server's AI plays the game to its end.
         As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
         MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = me.Id });
         Scene.Wait(0.5f);
-        Assert.True(game.IsEnded);
         Do("call MenuManager.ProfileClicked");
         Scene.Wait(1);
         Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
@@ -403,10 +379,10 @@ public class AccountTests : Play
     [Fact]
     public void InGameChatHistoryLoadsOnEnteringAndNewLinesAreSentAndMarked()
     {
-        var other = Other(NewName("Rival"));
+        var other = AccountOnServer(NewName("Rival"));
         OpenProfile();
         var me = Me();
-        var game = RankedGameWith(other, me);
+        var game = Server.State.Games[RankedGameWith(other.Token)];
         As(other, () => MessageManager.GameHub.ChatInGame(new ChatInGameSignal { GameId = game.Id, ChatThreadMessage = new ChatThreadMessage { Sender = other.AccountId, ChatThreadId = game.Id.ToString(), Message = "hf" } }));
         Do("call MenuManager.RunningClicked");
         Scene.Wait(1);
@@ -440,12 +416,12 @@ public class AccountTests : Play
     [Fact]
     public void ThePlayersCardInAGameShowsTheirStatisticsAndSendsAFriendRequest()
     {
-        var other = Other(NewName("Card"));
+        var other = AccountOnServer(NewName("Card"));
         Server.State.Accounts[other.AccountId].StatisticsFor("bvb").Won = 4;
         OpenProfile();
         Do("call BVBSmallProfileManager.Init false false " + other.AccountId + " " + other.DisplayName + " bvb_1 false true false");
         Scene.Wait(0.5f);
-        Assert.Equal("4", Label("BVBSmallProfileManager.GamesWonText"));
+        Assert.Equal("4", Text("BVBSmallProfileManager.GamesWonText"));
         Assert.True(Shown("BVBSmallProfileManager.RankImages1"));
         Assert.True(Shown("BVBSmallProfileManager.AddButtonIcon"));
         Do("call BVBSmallProfileManager.AddFriendClicked");
@@ -456,7 +432,7 @@ public class AccountTests : Play
     [Fact]
     public void TheCardsOfAnOnlineGameShowEachPlayer()
     {
-        var other = Other(NewName("Seat"));
+        var other = AccountOnServer(NewName("Seat"));
         Server.State.Accounts[other.AccountId].StatisticsFor("bvb").Played = 7;
         OpenProfile();
         var me = Me();

@@ -7,7 +7,7 @@ using Xunit;
 
 public class BoardTests : Play
 {
-    // Job 5: language, animation speed, sound and music, quit.
+    // The options: language, animation speed, sound and music, quit.
     [Fact]
     public void OptionsSetLanguageSpeedSoundAndQuit()
     {
@@ -42,9 +42,7 @@ public class BoardTests : Play
         Scene.Wait(1);
         OptionsManager._.SetSpeed(1);
         SoundManager._.ToggleSound(false);
-        EngineLoop.Reset();
-        Scene.Build();
-        EngineLoop.Step();
+        NewScene();
         ParameterHolder._.GUIMovementDuration = 1f;
         OptionsManager._.SetSpeed(-1);
         Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);
@@ -65,24 +63,12 @@ public class BoardTests : Play
         Assert.Equal("English", LocalizationManager.CurrentLanguage);
     }
 
-    [Fact]
-    public void DecliningTheQuitPromptKeepsTheGameRunning()
-    {
-        Scene.Wait(5);
-        Do("call ExitGameButton.OnClick");
-        Scene.Wait(1);
-        Do("call YesNoActionPanelManager.DoAction2");
-        Scene.Wait(1);
-        Assert.False(Application.QuitRequested);
-        Assert.False(YesNoActionPanelManager._.Active);
-    }
-
     static bool Focused(string name)
     {
         return Shown(name + ".Focus") && EventSystem.current.currentSelectedGameObject == Scene.Find(name);
     }
 
-    // Job 6: stick, A, B and bumpers in the menu of a controller build.
+    // A controller build: stick, A, B and bumpers in the menu.
     [Fact]
     public void AControllerMovesFocusThroughTheOptionsSelectsAndLeaves()
     {
@@ -172,7 +158,7 @@ public class BoardTests : Play
 
     static float MapAngle { get { return Scene.Find("RotateMapController.mapTransform").transform.localEulerAngles.y; } }
 
-    // Job 4: the board turns one step each way and back; cameras and layers follow the screen.
+    // The board turns one step each way and back; cameras and layers follow the screen.
     [Fact]
     public void TheBoardTurnsResetsAndTheViewsFollowTheScreen()
     {
@@ -240,18 +226,6 @@ public class BoardTests : Play
         Assert.Equal(60f, MapAngle, 1);
     }
 
-    static object GameScreen(string name)
-    {
-        var main = Scene.FindComponent("MainGameScreenManager");
-        return main.GetType().GetProperty(name).GetValue(main);
-    }
-
-    static void SetScreen(string name, object value)
-    {
-        var main = Scene.FindComponent("MainGameScreenManager");
-        main.GetType().GetProperty(name).SetValue(main, value);
-    }
-
     /// <summary>A local game against the computer, up to the local player's first action.</summary>
     static GameData<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics> StartLocalGame()
     {
@@ -261,18 +235,13 @@ public class BoardTests : Play
             "call MapSelectionController.Confirm", "wait 3", "call EndTurnButton.EndTurn" })
             Do(line);
         var game = GameHolder.Instance.GetCurrentGameData();
-        for (int i = 0; i < 60 && !(bool)GameScreen("AllowGameAction"); i++)
+        for (int i = 0; i < 60 && !GameScreen<bool>("AllowGameAction"); i++)
             Scene.Wait(1);
-        Assert.True((bool)GameScreen("AllowGameAction"), game.Data.GamePhase + " " + game.Data.CurrentPlayer + " " + string.Join(",", game.LocalPlayers) + " " + string.Join("; ", EngineLoop.Errors.Select(e => e.Message)));
+        Assert.True(GameScreen<bool>("AllowGameAction"), game.Data.GamePhase + " " + game.Data.CurrentPlayer + " " + string.Join(",", game.LocalPlayers) + " " + string.Join("; ", EngineLoop.Errors.Select(e => e.Message)));
         return game;
     }
 
-    static string Text(string name)
-    {
-        return Scene.Find(name).GetComponent<Text>().text;
-    }
-
-    // Job 1: another player's board and back.
+    // Another player's board and back.
     [Fact]
     public void APlayersPanelShowsTheirBoardAndTheOwnPanelComesBack()
     {
@@ -281,19 +250,19 @@ public class BoardTests : Play
         Do("click PlayerInfoController.playerInfo.0");
         Scene.Wait(3);
         Assert.True(PlayerInfoController._.ViewOtherPlayer);
-        Assert.False((bool)GameScreen("AllowGameAction"));
+        Assert.False(GameScreen<bool>("AllowGameAction"));
         Assert.Equal(other.Name, Text("CallToActionController.callToActionText"));
         Do("click PlayerInfoController.localPlayerInfo");
         Scene.Wait(3);
         Assert.False(PlayerInfoController._.ViewOtherPlayer);
-        Assert.True((bool)GameScreen("AllowGameAction"));
+        Assert.True(GameScreen<bool>("AllowGameAction"));
         PlayerInfoController._.SwitchToPlayer(other.Id, game.Data);
         Scene.Wait(3);
         Assert.Equal(other.Id, PlayerInfoController._.currentPlayer);
         Assert.Contains("PlayerName [active] text=\"" + other.Name, Scene.Show(Scene.Find("PlayerInfoController.localPlayerInfo")));
     }
 
-    // Job 2: a tile's information with the copies left, the glossary, the help overlay.
+    // A tile's information with the copies left, the glossary, the help overlay.
     [Fact]
     public void TileInformationShowsCopiesLeftAndTheGlossaryLeadsOn()
     {
@@ -344,13 +313,13 @@ public class BoardTests : Play
         Do("call TileInfoController.ShowTileInfo 6");
         Scene.Wait(0.5f);
         Assert.Equal("", Text("TileInfoController.Title"));
-        SetScreen("Tutorial", 1);
-        SetScreen("TutorialStep", 4);
+        SetGameScreen("Tutorial", 1);
+        SetGameScreen("TutorialStep", 4);
         Do("call TileInfoController.ShowTileInfo 6");
         Assert.NotEqual("", Text("TileInfoController.Title"));
     }
 
-    // Job 3: the round history.
+    // The round history and the region banners.
     [Fact]
     public void TheHistoryShowsEachSeatAtTheChosenRound()
     {

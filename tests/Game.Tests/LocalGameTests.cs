@@ -38,6 +38,7 @@ public class LocalGameTests : Play
         StartGame(2);
         var data = GameHolder.Instance.GetCurrentGameData();
         Assert.True(data.IsLocal);
+        Assert.Equal(SetupRule.Choice, data.Data.SetupRule);
         Assert.Equal(2, data.Data.Players.Count);
         Assert.Single(data.AiPlayers);
         Assert.Single(data.LocalPlayers);
@@ -101,12 +102,9 @@ public class LocalGameTests : Play
     [Theory]
     [InlineData(0, SetupRule.InAppOrder)]
     [InlineData(1, SetupRule.Random)]
-    [InlineData(2, SetupRule.Choice)]
     public void TheMapModeGivesTheSetupRule(int mapMode, SetupRule rule)
     {
-        SeatLocalAndAI();
-        Do("call BVBNewGameManager.SetCustomMap " + mapMode);
-        Do("call BVBNewGameManager.PlayClicked");
+        StartGame(mapMode);
         Assert.Equal(rule, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
     }
 }

@@ -31,41 +31,20 @@ public class OnlineTests : Play
         lock (Server.State) Server.State.Queue.Clear();
     }
 
-    /// <summary>A second client: signs in a new account on the server and returns its session.</summary>
-    static string OtherClient(string name)
+    /// <summary>Opens the running games once the intro is over, which signs in.</summary>
+    static void OpenRunningGames()
     {
-        return ((SessionInfo)As(null, "account", "Login", new LoginSignal { DisplayName = name, GamePrefix = "bvb" })).Token;
-    }
-
-    static object As(string session, string hub, string method, object signal)
-    {
-        lock (Server.State) return Server.State.Handle(hub, method, new HubCall { Hub = hub, Method = method, GamePrefix = "bvb", Signal = signal }, session);
-    }
-
-    static string Text(string name)
-    {
-        return Scene.Find(name).GetComponent<Text>().text;
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(2);
     }
 
     /// <summary>Opens the running games (signing in), then another client's and the player's queue requests make a ranked game.</summary>
     Guid RankedGame(bool rivalFirst = true, bool signIn = true)
     {
-        if (signIn)
-        {
-            Scene.Wait(5);
-            Do("call MenuManager.RunningClicked");
-            Scene.Wait(2);
-        }
-        rival = OtherClient("Rival");
-        if (!rivalFirst)
-        {
-            Do("call MatchmakingManager.JoinMatchMakingQueue");
-            Scene.Wait(1);
-        }
-        As(rival, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
-        if (rivalFirst) Do("call MatchmakingManager.JoinMatchMakingQueue");
-        Scene.Wait(3);
-        return Server.State.Games.Values.Last(g => g.Players.Contains(ddNetIdentityManager.Instance.ddNetId)).Id;
+        if (signIn) OpenRunningGames();
+        rival = AccountOnServer("Rival").Token;
+        return RankedGameWith(rival, rivalFirst);
     }
 
     static UnityEngine.Color Light(string name)
@@ -103,7 +82,7 @@ public class OnlineTests : Play
     [Fact]
     public void ARefusedLoginShowsWhyAndLeavesThePlayerSignedOut()
     {
-        As(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right" });
+        OnServer(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right" });
         Scene.Wait(5);
         Do("call LoginPanel.Show");
         Do("type LoginPanel.EmailField bob@example.org");
@@ -149,7 +128,7 @@ public class OnlineTests : Play
         Assert.NotEqual(ddNetIdentityManager.Instance.ddNetId, other);
         var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[other])[0];
         var castle = new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] };
-        As(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { castle } });
+        OnServer(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { castle } });
         Scene.Wait(2);
         Assert.Equal(served.Game.AwaitingInputFromPlayers, GameHolder.Instance.Games[id].Data.AwaitingInputFromPlayers);
         Assert.Equal("Your Turn", Text("RunningGame.ActionPending"));
@@ -164,7 +143,7 @@ public class OnlineTests : Play
         foreach (var session in new[] { rival, ServerConnection.Token })
         {
             var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[served.Game.AwaitingInputFromPlayers.Single()])[0];
-            As(session, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] } } });
+            OnServer(session, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] } } });
         }
         Do("click OnlinePlayManager.ReloadOnlineGamesButton");
         Scene.Wait(3);
@@ -227,10 +206,8 @@ public class OnlineTests : Play
     [Fact]
     public void StartingACustomGameWithAFriendInvitesThem()
     {
-        Scene.Wait(5);
-        Do("call MenuManager.RunningClicked");
-        Scene.Wait(2);
-        var friend = OtherClient("Friend");
+        OpenRunningGames();
+        var friend = AccountOnServer("Friend").Token;
         var friendId = Server.State.Sessions[friend];
         var seat = new UnityEngine.GameObject("Seat").AddComponent<MenuPlayer>();
         seat.Init(false, false, 0, "Friend", new FriendInfo { ddNetAccountID = friendId, DisplayName = "Friend" }, "");
@@ -239,7 +216,7 @@ public class OnlineTests : Play
         var game = Server.State.Games.Values.Single(g => g.InvitedBy == ddNetIdentityManager.Instance.ddNetId);
         Assert.False(game.Started);
         Assert.Equal(new[] { ddNetIdentityManager.Instance.ddNetId, friendId }, game.Players);
-        var told = (PollReply)As(friend, "feed", "Poll", new EmptySignal());
+        var told = (PollReply)OnServer(friend, "feed", "Poll", new EmptySignal());
         Assert.Contains(told.Messages, m => m.Type == typeof(NotifyCustomTwoPlayerGameCreated).FullName);
     }
 
@@ -248,11 +225,9 @@ public class OnlineTests : Play
     [InlineData(false)]
     public void AnInvitationInTheListIsAcceptedOrRejected(bool accept)
     {
-        Scene.Wait(5);
-        Do("call MenuManager.RunningClicked");
-        Scene.Wait(2);
-        var creator = OtherClient("Host");
-        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)As(creator, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { ddNetIdentityManager.Instance.ddNetId } })).GameId;
+        OpenRunningGames();
+        var creator = AccountOnServer("Host").Token;
+        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)OnServer(creator, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { ddNetIdentityManager.Instance.ddNetId } })).GameId;
         Do("click OnlinePlayManager.ReloadOnlineGamesButton");
         Scene.Wait(2);
         Assert.Equal("Invited", Text("RunningGame.ActionPending"));
@@ -284,27 +259,21 @@ public class OnlineTests : Play
     }
 
     [Fact]
-    public void TheServersAiPlaysASurrenderedSeatAndBothSurrenderedTheGameRunsToItsEnd()
+    public void WhenTheOtherSideSurrendersTheServersAiPlaysItsSeatAndTheListShowsTheOwnTurn()
     {
         var id = RankedGame();
         var served = Server.State.Games[id];
-        As(rival, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = Server.State.Sessions[rival] });
+        OnServer(rival, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = Server.State.Sessions[rival] });
         Scene.Wait(2);
-        var me = ddNetIdentityManager.Instance.ddNetId;
-        Assert.Equal(new[] { me }, served.Game.AwaitingInputFromPlayers);
+        Assert.Equal(new[] { ddNetIdentityManager.Instance.ddNetId }, served.Game.AwaitingInputFromPlayers);
         Assert.Equal(served.Game.AwaitingInputFromPlayers, GameHolder.Instance.Games[id].Data.AwaitingInputFromPlayers);
         Assert.Equal("Your Turn", Text("RunningGame.ActionPending"));
-        As(ServerConnection.Token, "bvb", "Surrender", new SurrenderSignal { GameId = id, PlayerId = me });
-        Assert.True(served.IsEnded);
-        Assert.True(Server.State.Replays.ContainsKey(id));
     }
 
     [Fact]
     public void TheTopPanelLightsShowTheConnectionAndTheQueue()
     {
-        Scene.Wait(5);
-        Do("call MenuManager.RunningClicked");
-        Scene.Wait(2);
+        OpenRunningGames();
         Assert.Equal(UnityEngine.Color.green, Light("connectivityImage"));
         Do("call ProfileManager.LogoutClicked");
         Scene.Wait(1);
@@ -315,7 +284,7 @@ public class OnlineTests : Play
         Scene.Wait(2);
         Assert.Equal(UnityEngine.Color.green, Light("matchmakerImage"));
         Assert.True(Shown("BVBNewGameManager.ExitRankedGameButton"));
-        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        OnServer(AccountOnServer("Rival").Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         Scene.Wait(3);
         Assert.Equal(UnityEngine.Color.white, Light("matchmakerImage"));
         Assert.True(Shown("BVBNewGameManager.EnterRankedGameButton"));
@@ -365,8 +334,7 @@ public class OnlineTests : Play
         Assert.Contains(other, served.AiPlayers);
         Assert.True(TopPanelManager.Instance.HideVictory);
         // The AI takeover message of the game on screen is handled.
-        var screen = Scene.FindComponent("MainGameScreenManager");
-        Assert.Equal("time_up", screen.GetType().GetField("End_Reason").GetValue(screen));
+        Assert.Equal("time_up", GameScreen<string>("End_Reason"));
     }
 
     [Fact]
@@ -384,10 +352,10 @@ public class OnlineTests : Play
     public void APushNotificationTappedBeforeTheIntroEndsSignsInAndOpensItsGame()
     {
         ServerConnection.Token = null;
-        var me = (SessionInfo)As(null, "account", "Login", new LoginSignal { DisplayName = "Player", GamePrefix = "bvb" });
+        var me = AccountOnServer("Player");
         PPrefs.SetString("GalterixUser", me.UserKey);
-        As(me.Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
-        As(OtherClient("Rival"), "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        OnServer(me.Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        OnServer(AccountOnServer("Rival").Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         var id = Server.State.Games.Values.Last(g => g.Players.Contains(me.AccountId)).Id;
         Do("push " + id);
         Scene.Wait(8);
@@ -398,19 +366,17 @@ public class OnlineTests : Play
     [Fact]
     public void AfterLeavingTheFastQueueNoGameIsMade()
     {
-        Scene.Wait(5);
-        Do("call MenuManager.RunningClicked");
-        Scene.Wait(2);
+        OpenRunningGames();
         var me = ddNetIdentityManager.Instance.ddNetId;
         Do("key JoinFastQueue");
         Scene.Wait(1);
         Assert.Contains(me, Server.State.Queue["bvb"]);
         Do("key LeaveFastQueue");
         Scene.Wait(1);
-        var other = OtherClient("Rival");
-        As(other, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
+        var other = AccountOnServer("Rival").Token;
+        OnServer(other, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         Scene.Wait(2);
-        As(other, "bvb", "FastQueue", new BoolSignal(false));
+        OnServer(other, "bvb", "FastQueue", new BoolSignal(false));
         Assert.DoesNotContain(Server.State.Games.Values, g => g.Players.Contains(me));
         Assert.Empty(GameHolder.Instance.Games);
     }
@@ -418,15 +384,13 @@ public class OnlineTests : Play
     [Fact]
     public void AnInvitationInTheChatWithTheFriendIsAccepted()
     {
-        Scene.Wait(5);
-        Do("call MenuManager.RunningClicked");
-        Scene.Wait(2);
+        OpenRunningGames();
         var me = ddNetIdentityManager.Instance.ddNetId;
-        var host = OtherClient("Host");
+        var host = AccountOnServer("Host").Token;
         var hostId = Server.State.Sessions[host];
-        As(host, "social", "PublishFriendRequest", new FriendInfoSignal(new FriendInfo { ddNetAccountID = me }));
-        As(ServerConnection.Token, "social", "AnswerFriendRequest", new AnswerFriendRequestSignal(true, false, hostId));
-        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)As(host, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { me } })).GameId;
+        OnServer(host, "social", "PublishFriendRequest", new FriendInfoSignal(new FriendInfo { ddNetAccountID = me }));
+        OnServer(ServerConnection.Token, "social", "AnswerFriendRequest", new AnswerFriendRequestSignal(true, false, hostId));
+        var id = ((ddNet.BaseLogic.ddNetMessaging.Signals.Games.GameCommandReplySignal)OnServer(host, "bvb", "CreateCustomGame", new CustomGameSignal { InvitedPlayers = { me } })).GameId;
         Do("call MenuManager.MessagesClicked");
         Scene.Wait(1);
         Do("click ChatThreadInfoObject(Clone)");

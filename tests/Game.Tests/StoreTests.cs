@@ -19,6 +19,12 @@ public class StoreTests : Play
     {
         Do("call MenuManager.DLCClicked");
         Scene.Wait(1);
+        return Rows();
+    }
+
+    /// <summary>The rows the store shows.</summary>
+    static List<DLC> Rows()
+    {
         return Scene.Find("DLCManager.Content").transform.Cast<Transform>().Select(t => t.GetComponent<DLC>()).ToList();
     }
 
@@ -64,11 +70,10 @@ public class StoreTests : Play
 
         row.ClickButton();
         Scene.Wait(1);
-        var rows = Scene.Find("DLCManager.Content").transform.Cast<Transform>().Select(t => t.GetComponent<DLC>()).ToList();
+        var rows = Rows();
         Assert.Equal(3, rows.Count);
         Assert.Equal(ScriptLocalization.Get("Active"), Shows(rows[1], "ButtonText"));
         Assert.False(rows[1].transform.Find("DLC.ActionButton").GetComponent<Button>().interactable);
         Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[2], "ButtonText"));
-        Billing.Store.ClearReceipts();
     }
 }

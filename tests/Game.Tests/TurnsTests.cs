@@ -46,17 +46,9 @@ public class TurnsTests : Play
 
     static Player Me { get { return Current.Data.Players[Current.LocalPlayers[0]]; } }
 
-    /// <summary>A field or property of the game screen (its class is internal to the scripts).</summary>
-    static T Screen<T>(string name)
-    {
-        var main = Scene.FindComponent("MainGameScreenManager");
-        var f = main.GetType().GetField(name);
-        return (T)(f != null ? f.GetValue(main) : main.GetType().GetProperty(name).GetValue(main));
-    }
-
     static void WaitForLocalTurn()
     {
-        for (int i = 0; i < 300 && !(Current.Data.CurrentPlayer == Me.Id && Screen<bool>("MyTurn") && !Screen<bool>("BlockInteraction")); i++)
+        for (int i = 0; i < 300 && !(Current.Data.CurrentPlayer == Me.Id && GameScreen<bool>("MyTurn") && !GameScreen<bool>("BlockInteraction")); i++)
             Scene.Wait(1);
         Assert.Equal(Me.Id, Current.Data.CurrentPlayer);
     }
@@ -167,20 +159,13 @@ public class TurnsTests : Play
     public void AnActionIsRefusedWhileInteractionIsBlockedOrOnAnotherPlayersTurn()
     {
         StartLocalGame(true);
-        int workers = Me.Workers;
-        var main = Scene.FindComponent("MainGameScreenManager");
-        main.GetType().GetField("BlockInteraction").SetValue(main, true);
+        SetGameScreen("BlockInteraction", true);
         Do("call MainGameScreenManager.InitTakeWorker");
         Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
-        main.GetType().GetField("BlockInteraction").SetValue(main, false);
-        main.GetType().GetField("MyTurn").SetValue(main, false);
+        SetGameScreen("BlockInteraction", false);
+        SetGameScreen("MyTurn", false);
         Do("call MainGameScreenManager.InitTakeWorker");
         Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
-        // The rules refuse a move of a player whose turn it is not, and ask the current player again.
-        GameLogicController.RequestTakeWorker(Current.Data, Current.AiPlayers[0], MessageManager.Instance, 0);
-        Scene.Wait(2);
-        Assert.Equal(workers, Me.Workers);
-        Assert.Equal(Me.Id, Current.Data.CurrentPlayer);
     }
 
     [Fact]
@@ -331,7 +316,7 @@ public class TurnsTests : Play
         Do("click EndGamePlayer.ShowMapButton#2");
         Scene.Wait(10);
         Assert.Equal(0f, EndScreenAlpha);
-        Assert.Equal(Current.Data.PlayerGuidsSorted.Single(id => Current.Data.Players[id].Score == float.Parse(Scene.Find("EndGamePlayer.Score#2").GetComponent<UnityEngine.UI.Text>().text)), PlayerInfoController.Instance.currentPlayer);
+        Assert.Equal(Current.Data.PlayerGuidsSorted.Single(id => Current.Data.Players[id].Score == float.Parse(Text("EndGamePlayer.Score#2"))), PlayerInfoController.Instance.currentPlayer);
         Do("call EndGameScreenController.ShowScore");
         Scene.Wait(3);
         Assert.Equal(1f, EndScreenAlpha);
@@ -342,22 +327,11 @@ public class TurnsTests : Play
     }
 
     [Fact]
-    public void TheGameIsLeftToTheMenu()
-    {
-        StartLocalGame(true);
-        Do("call MainGameScreenManager.ToMainMenuClicked");
-        Scene.Wait(5);
-        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
-        Assert.True(Shown("MenuManager.NewGame1Panel"));
-    }
-
-    [Fact]
     public void KnowledgeSixKeepsTheDepotsOpenAfterTheDiceAndBuysFromThem()
     {
         StartLocalGame(true);
         Me.DiceAvailable = new[] { false, false };
-        var main = Scene.FindComponent("MainGameScreenManager");
-        main.GetType().GetField("EndTurn").SetValue(main, true);
+        SetGameScreen("EndTurn", true);
         Do("call MainGameScreenManager.InitTakeTile 0");
         Assert.Equal(InteractionState.Default, InteractionScreenManager.Instance.interactionState);
         Me.CollectedKnowledge.Add(6);

@@ -8,18 +8,6 @@ using Xunit;
 
 public class TutorialsTests : Play
 {
-    static string Text(string name)
-    {
-        return Scene.Find(name).GetComponent<Text>().text;
-    }
-
-    /// <summary>A field of the game screen's manager.</summary>
-    static T GameScreen<T>(string field)
-    {
-        var screen = Scene.FindComponent("MainGameScreenManager");
-        return (T)screen.GetType().GetField(field).GetValue(screen);
-    }
-
     static void StartTutorial(int entry)
     {
         Scene.Wait(5);
@@ -218,6 +206,8 @@ public class TutorialsTests : Play
         Do("call MainGameScreenManager.ToMainMenuClicked");
         Scene.Wait(5);
         Assert.True(System.IO.File.Exists(SavePath(game)));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
 
         Do("call MenuManager.RunningClicked");
         Scene.Wait(5);
