@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (messages, coroutines, Invoke, Destroy, Instantiate, loop clock).
+// Stand-in for the Unity engine: the player loop (messages, coroutines, Destroy, Instantiate, loop clock).
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -21,13 +21,10 @@ namespace UnityEngine
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-        class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Due, Repeat; public bool Dead; }
 
         // ---- the frame ----
         public static void Post(Action a) { if (a != null) s_Posted.Enqueue(a); }
@@ -46,20 +43,11 @@ namespace UnityEngine
             Input.NextFrame();
             SendMouseEvents();
             RunStarts();
-            foreach (var inv in s_Invokes.ToArray())
-            {
-                if (inv.Dead || Time.time + 1e-5f < inv.Due) continue;
-                if (inv.Owner.m_Destroyed) { inv.Dead = true; continue; }
-                if (inv.Repeat > 0) inv.Due += inv.Repeat; else inv.Dead = true;
-                if (!CallByName(inv.Owner, inv.Method, null)) Debug.LogError("Trying to Invoke method: " + inv.Owner.GetType().Name + "." + inv.Method + " couldn't be called.");
-            }
-            s_Invokes.RemoveAll(i => i.Dead);
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "Update");
             RunStarts();
-            ResumeCoroutines(false);
+            ResumeCoroutines();
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "OnGUI");
-            ResumeCoroutines(true);
             foreach (var p in s_PendingDestroy.ToArray())
                 if (Time.time + 1e-5f >= p.Value) { s_PendingDestroy.Remove(p); DestroyNow(p.Key); }
             SceneManager.EndOfFrame();
@@ -118,7 +106,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in s_GameObjects.ToArray()) if (go.m_Transform.m_Parent == null) DestroyNow(go);
-            s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear(); Errors.Clear();
+            s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); Errors.Clear();
             Action a; while (s_Posted.TryDequeue(out a)) { }
             Time.Reset(); Input.Reset(); SceneManager.Reset();
             Application.QuitRequested = false; s_QuitSent = false; s_MouseDownOn = null;
@@ -170,7 +158,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(mb, null);
-                if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
         }
@@ -182,7 +170,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
             return true;
@@ -287,7 +275,7 @@ namespace UnityEngine
             if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
             if (c != null)
             {
-                if (c is MonoBehaviour mb) { Disable(mb); StopCoroutines(mb, x => true); CancelInvokes(mb, null); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
+                if (c is MonoBehaviour mb) { Disable(mb); StopCoroutines(mb, x => true); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
                 c.m_GameObject?.m_Components.Remove(c);
                 c.m_Destroyed = true;
                 return;
@@ -299,7 +287,7 @@ namespace UnityEngine
         {
             foreach (var ch in go.m_Transform.m_Children.ToArray()) DestroyTree(ch.m_GameObject);
             foreach (var c in go.m_Components.ToArray())
-                if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvokes(mb, null); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
+                if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
             foreach (var c in go.m_Components) c.m_Destroyed = true;
             go.m_Destroyed = true;
         }
@@ -424,7 +412,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
@@ -432,7 +420,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -444,7 +432,7 @@ namespace UnityEngine
             foreach (var c in s_Coroutines) if (c.m_Owner == (object)owner && !c.m_Done && which(c)) c.m_Done = true;
         }
 
-        static void ResumeCoroutines(bool endOfFrame)
+        static void ResumeCoroutines()
         {
             foreach (var co in s_Coroutines.ToArray())
             {
@@ -453,10 +441,8 @@ namespace UnityEngine
                 bool go;
                 switch (co.m_Wait)
                 {
-                    case Coroutine.Wait.EndOfFrame: go = endOfFrame; break;
-                    case Coroutine.Wait.Frame: go = !endOfFrame && Time.frameCount > co.m_Frame; break;
-                    case Coroutine.Wait.Seconds: go = !endOfFrame && Time.frameCount > co.m_Frame && Time.time + 1e-5f >= co.m_Until; break;
-                    case Coroutine.Wait.Other: go = co.m_Other.m_Done; break;
+                    case Coroutine.Wait.Frame: go = Time.frameCount > co.m_Frame; break;
+                    case Coroutine.Wait.Seconds: go = Time.frameCount > co.m_Frame && Time.time + 1e-5f >= co.m_Until; break;
                     default: go = false; break;
                 }
                 if (go) Advance(co);
@@ -481,30 +467,10 @@ namespace UnityEngine
                 var y = top.Current;
                 co.m_Frame = Time.frameCount;
                 if (y is WaitForSeconds w) { co.m_Wait = Coroutine.Wait.Seconds; co.m_Until = Time.time + w.m_Seconds; return; }
-                if (y is WaitForEndOfFrame) { co.m_Wait = Coroutine.Wait.EndOfFrame; return; }
-                if (y is Coroutine other)
-                {
-                    if (other.m_Done) continue;
-                    co.m_Wait = Coroutine.Wait.Other; co.m_Other = other; return;
-                }
                 if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
                 co.m_Wait = Coroutine.Wait.Frame;
                 return;
             }
-        }
-
-        // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.time + Math.Max(0, time), Repeat = repeat });
-        }
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            foreach (var i in s_Invokes) if (i.Owner == (object)owner && (method == null || i.Method == method)) i.Dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(i => !i.Dead && i.Owner == (object)owner && (method == null || i.Method == method));
         }
     }
 
@@ -512,16 +478,13 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Other }
+        internal enum Wait { Frame, Seconds }
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal Wait m_Wait;
         internal int m_Frame;
         internal float m_Until;
-        internal Coroutine m_Other;
         internal Coroutine() { }
     }
 
@@ -530,51 +493,7 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup + 1e-5f < m_WaitUntil;
-                if (!wait) m_WaitUntil = -1;
-                return wait;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class Time
     {
