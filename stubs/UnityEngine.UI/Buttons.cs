@@ -25,22 +25,13 @@ namespace UnityEngine.UI
             Press();
         }
 
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-            if (!IsActive() || !IsInteractable()) return;
-            DoStateTransition(SelectionState.Pressed, false);
-        }
+        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition { None, Fade }
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
-        /// <summary>The checkmark: shown while on.</summary>
-        public Graphic graphic;
         [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -48,7 +39,7 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get { return m_Group; }
-            set { SetToggleGroup(value, true); PlayEffect(); }
+            set { SetToggleGroup(value, true); }
         }
 
         public bool isOn { get { return m_IsOn; } set { Set(value); } }
@@ -59,7 +50,6 @@ namespace UnityEngine.UI
         {
             base.OnEnable();
             SetToggleGroup(m_Group, false);
-            PlayEffect();
         }
 
         protected override void OnDisable()
@@ -82,19 +72,13 @@ namespace UnityEngine.UI
             m_IsOn = value;
             if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_IsOn || !m_Group.AnyTogglesOn())
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            PlayEffect();
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
-        }
-
-        private void PlayEffect()
-        {
-            if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, 0f, true);
         }
 
         private void InternalToggle()
@@ -112,11 +96,9 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
-    /// <summary>Keeps at most one of its toggles on (exactly one unless allowSwitchOff).</summary>
+    /// <summary>Keeps exactly one of its toggles on (a group that allows switching all off is not needed here).</summary>
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff = false;
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
         private readonly List<Toggle> m_Toggles = new List<Toggle>();
 
         protected override void Start()
@@ -147,7 +129,7 @@ namespace UnityEngine.UI
 
         public void EnsureValidState()
         {
-            if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
+            if (!AnyTogglesOn() && m_Toggles.Count != 0)
             {
                 m_Toggles[0].isOn = true;
                 NotifyToggleOn(m_Toggles[0]);
@@ -163,13 +145,5 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn() { return m_Toggles.Find(x => x.isOn) != null; }
         public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(x => x.isOn); }
         public Toggle GetFirstActiveToggle() { return ActiveToggles().FirstOrDefault(); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var t in m_Toggles.ToList()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            m_AllowSwitchOff = old;
-        }
     }
 }

@@ -8,25 +8,16 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-
         [SerializeField] private RectTransform m_Content;
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        [field: SerializeField] public RectTransform viewport { get; set; }
         [field: SerializeField] public bool horizontal { get; set; } = true;
         [field: SerializeField] public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
-        protected RectTransform viewRect { get { return viewport != null ? viewport : transform as RectTransform; } }
-
-        public void StopMovement() { velocity = Vector2.zero; }
-
-        /// <summary>Content and view extent along an axis, in the view's local space.</summary>
+        /// <summary>Content and view extent along an axis, in the view's local space (the view is the ScrollRect's own rect).</summary>
         private bool Bounds(int axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize)
         {
             viewMin = viewSize = contentMin = contentSize = 0;
-            var view = viewRect;
+            var view = transform as RectTransform;
             if (m_Content == null || view == null) return false;
             var r = view.rect;
             viewMin = axis == 0 ? r.xMin : r.yMin;
@@ -64,8 +55,6 @@ namespace UnityEngine.UI
             if (Mathf.Abs((axis == 0 ? pos.x : pos.y) - target) <= 0.01f) return;
             if (axis == 0) pos.x = target; else pos.y = target;
             m_Content.anchoredPosition = pos;
-            var v = velocity; if (axis == 0) v.x = 0; else v.y = 0; velocity = v;
-            onValueChanged.Invoke(normalizedPosition);
         }
 
         public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalizedPosition(value, 0); } }
@@ -79,25 +68,15 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         [SerializeField] private float m_MinValue = 0, m_MaxValue = 1, m_Value;
         [SerializeField] private bool m_WholeNumbers;
-        [field: SerializeField] public Direction direction { get; set; }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
         public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         private float ClampValue(float input)
         {
@@ -105,149 +84,54 @@ namespace UnityEngine.UI
             return m_WholeNumbers ? Mathf.Round(v) : v;
         }
 
-        protected virtual void Set(float input, bool sendCallback = true)
+        protected virtual void Set(float input)
         {
             float v = ClampValue(input);
             if (m_Value == v) return;
             m_Value = v;
-            if (sendCallback) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
 
         private float stepSize { get { return m_WholeNumbers ? 1 : (m_MaxValue - m_MinValue) * 0.1f; } }
-        private bool reverse { get { return direction == Direction.RightToLeft || direction == Direction.TopToBottom; } }
-        private bool horizontalAxis { get { return direction == Direction.LeftToRight || direction == Direction.RightToLeft; } }
 
-        /// <summary>Moves along the slider's axis step by step; other directions navigate as any Selectable.</summary>
+        /// <summary>Moves along the slider's axis (left to right) step by step; up and down navigate as any Selectable.</summary>
         public override void OnMove(AxisEventData eventData)
         {
             if (!IsActive() || !IsInteractable()) { base.OnMove(eventData); return; }
             var d = eventData.moveDir;
-            bool along = horizontalAxis ? (d == MoveDirection.Left || d == MoveDirection.Right) : (d == MoveDirection.Up || d == MoveDirection.Down);
+            bool along = d == MoveDirection.Left || d == MoveDirection.Right;
             if (!along || navigation.mode == Navigation.Mode.Explicit) { base.OnMove(eventData); return; }
-            bool up = d == MoveDirection.Right || d == MoveDirection.Up;
-            Set(value + ((up != reverse) ? stepSize : -stepSize));
+            Set(value + (d == MoveDirection.Right ? stepSize : -stepSize));
         }
     }
 
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class Dropdown : Selectable
     {
         [Serializable]
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
-        private GameObject m_Dropdown;
-        private readonly List<Toggle> m_Items = new List<Toggle>();
 
-        /// <summary>The hidden list prototype: a child object holding one Toggle item with a Text label.</summary>
-        [field: SerializeField] public RectTransform template { get; set; }
-        [field: SerializeField] public Text captionText { get; set; }
-        [field: SerializeField] public Image captionImage { get; set; }
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-        public bool IsExpanded { get { return m_Dropdown != null; } }
+        public List<OptionData> options { get { return m_Options; } }
 
-        public int value { get { return m_Value; } set { Set(value); } }
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
-
-        private void Set(int v, bool sendCallback = true)
+        public int value
         {
-            if (v == m_Value || m_Options.Count == 0) return;
-            m_Value = Mathf.Clamp(v, 0, m_Options.Count - 1);
-            RefreshShownValue();
-            if (sendCallback) onValueChanged.Invoke(m_Value);
+            get { return m_Value; }
+            set { if (value == m_Value || m_Options.Count == 0) return; m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1); }
         }
-
-        protected override void Start()
-        {
-            base.Start();
-            RefreshShownValue();
-        }
-
-        public void RefreshShownValue()
-        {
-            var data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : new OptionData();
-            if (captionText != null) captionText.text = data.text ?? "";
-            if (captionImage != null) { captionImage.sprite = data.image; captionImage.enabled = captionImage.sprite != null; }
-        }
-
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (var o in options) m_Options.Add(new OptionData(o)); RefreshShownValue(); }
 
         public void ClearOptions()
         {
             m_Options.Clear();
             m_Value = 0;
-            RefreshShownValue();
         }
 
+        /// <summary>Unity calls this when the list opens; nothing opens it here (nothing is drawn), so only a subclass's base call reaches it.</summary>
         protected virtual GameObject CreateDropdownList(GameObject template) { return Instantiate(template); }
-        protected virtual void DestroyDropdownList(GameObject dropdownList) { Destroy(dropdownList); }
-
-        /// <summary>Opens the list: a copy of the template with one toggle item per option, the current one on.</summary>
-        public void Show()
-        {
-            if (!IsActive() || !IsInteractable() || m_Dropdown != null) return;
-            if (template == null || template.GetComponentInChildren<Toggle>(true) == null)
-            {
-                Debug.LogError("The dropdown template is not assigned or has no Toggle item.");
-                return;
-            }
-            template.gameObject.SetActive(true);
-            m_Dropdown = CreateDropdownList(template.gameObject);
-            m_Dropdown.name = "Dropdown List";
-            m_Dropdown.transform.SetParent(template.parent, false);
-            m_Dropdown.SetActive(true);
-            var proto = m_Dropdown.GetComponentInChildren<Toggle>(true);
-            m_Items.Clear();
-            for (int i = 0; i < m_Options.Count; i++)
-            {
-                var item = Instantiate(proto.gameObject, proto.transform.parent).GetComponent<Toggle>();
-                item.gameObject.name = "Item " + i + (m_Options[i].text != null ? ": " + m_Options[i].text : "");
-                item.gameObject.SetActive(true);
-                var label = item.GetComponentInChildren<Text>(true);
-                if (label != null) label.text = m_Options[i].text ?? "";
-                item.SetIsOnWithoutNotify(i == m_Value);
-                item.onValueChanged.AddListener(x => OnSelectItem(item));
-                m_Items.Add(item);
-            }
-            proto.gameObject.SetActive(false);
-            template.gameObject.SetActive(false);
-        }
-
-        private void OnSelectItem(Toggle toggle)
-        {
-            if (!toggle.isOn) toggle.isOn = true;
-            int i = m_Items.IndexOf(toggle);
-            if (i < 0) return;
-            value = i;
-            Hide();
-        }
-
-        public void Hide()
-        {
-            if (m_Dropdown != null)
-            {
-                DestroyDropdownList(m_Dropdown);
-                m_Dropdown = null;
-                m_Items.Clear();
-            }
-            Select();
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData) { Show(); }
-        public virtual void OnSubmit(BaseEventData eventData) { Show(); }
-        public virtual void OnCancel(BaseEventData eventData) { Hide(); }
     }
 }

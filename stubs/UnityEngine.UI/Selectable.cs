@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI library: Selectable with its navigation, colour block and selection state.
+// Stand-in for Unity's UI library: Selectable with its navigation and colour block (nothing is drawn, so no state tint is applied).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -20,42 +20,22 @@ namespace UnityEngine.UI
         public Color normalColor { get; set; }
         public Color highlightedColor { get; set; }
         public Color pressedColor { get; set; }
-        public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
         public float colorMultiplier { get; set; }
         public float fadeDuration { get; set; }
-        public static ColorBlock defaultColorBlock
-        {
-            get
-            {
-                return new ColorBlock
-                {
-                    normalColor = new Color(1f, 1f, 1f, 1f), highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-                    pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f), selectedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-                    disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f
-                };
-            }
-        }
     }
 
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
-
         private static readonly List<Selectable> s_Selectables = new List<Selectable>();
         /// <summary>The enabled Selectables, in the order they were enabled.</summary>
         public static List<Selectable> allSelectables { get { return s_Selectables; } }
 
         [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
-        [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+        [SerializeField] private ColorBlock m_Colors;
         [SerializeField] private bool m_Interactable = true;
-        private bool isPointerInside, isPointerDown, hasSelection;
 
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
-        [field: SerializeField] public Transition transition { get; set; } = Transition.ColorTint;
-        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; DoStateTransition(currentSelectionState, true); } }
-        [field: SerializeField] public Graphic targetGraphic { get; set; }
+        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 
         public bool interactable
         {
@@ -66,68 +46,23 @@ namespace UnityEngine.UI
                 m_Interactable = value;
                 var es = EventSystem.currentIfAny;
                 if (!m_Interactable && es != null && es.currentSelectedGameObject == gameObject && !es.alreadySelecting) es.SetSelectedGameObject(null);
-                DoStateTransition(currentSelectionState, false);
             }
-        }
-
-        protected override void Awake()
-        {
-            base.Awake();
-            if (targetGraphic == null) targetGraphic = GetComponent<Graphic>();
         }
 
         protected override void OnEnable()
         {
             base.OnEnable();
             if (!s_Selectables.Contains(this)) s_Selectables.Add(this);
-            var es = EventSystem.currentIfAny;
-            if (es != null && es.currentSelectedGameObject == gameObject) hasSelection = true;
-            DoStateTransition(currentSelectionState, true);
         }
 
         protected override void OnDisable()
         {
             s_Selectables.Remove(this);
-            isPointerInside = isPointerDown = hasSelection = false;
             base.OnDisable();
         }
 
-        /// <summary>Own flag and every parent CanvasGroup up to one that ignores its parents.</summary>
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable) return false;
-                    if (g.ignoreParentGroups) break;
-                }
-            }
-            return true;
-        }
-
-        protected SelectionState currentSelectionState
-        {
-            get
-            {
-                if (!IsInteractable()) return SelectionState.Disabled;
-                if (isPointerDown) return SelectionState.Pressed;
-                if (hasSelection) return SelectionState.Selected;
-                if (isPointerInside) return SelectionState.Highlighted;
-                return SelectionState.Normal;
-            }
-        }
-
-        protected virtual void DoStateTransition(SelectionState state, bool instant)
-        {
-            if (transition != Transition.ColorTint || targetGraphic == null || !gameObject.activeInHierarchy) return;
-            var c = state == SelectionState.Highlighted ? m_Colors.highlightedColor : state == SelectionState.Pressed ? m_Colors.pressedColor
-                : state == SelectionState.Selected ? m_Colors.selectedColor : state == SelectionState.Disabled ? m_Colors.disabledColor : m_Colors.normalColor;
-            float m = m_Colors.colorMultiplier;
-            targetGraphic.CrossFadeColor(new Color(c.r * m, c.g * m, c.b * m, c.a * m), instant ? 0f : m_Colors.fadeDuration, true, true);
-        }
+        /// <summary>Own flag and every parent CanvasGroup.</summary>
+        public virtual bool IsInteractable() { return m_Interactable && CanvasGroup.Allows(transform, false); }
 
         public virtual void Select()
         {
@@ -189,20 +124,12 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current != null)
                 EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            isPointerDown = true;
-            DoStateTransition(currentSelectionState, false);
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            isPointerDown = false;
-            DoStateTransition(currentSelectionState, false);
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; DoStateTransition(currentSelectionState, false); }
+        /// <summary>Hover and selection only change the drawn tint, and nothing is drawn.</summary>
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine.EventSystems
         private bool m_SelectionGuard;
         private bool m_MovedLastFrame;
 
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
-
         /// <summary>The scene's EventSystem; one is made when the scene has none, as every UI scene holds one.</summary>
         public static EventSystem current
         {
@@ -23,7 +20,6 @@ namespace UnityEngine.EventSystems
                 if (s_Current == null) s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
                 return s_Current;
             }
-            set { s_Current = value; }
         }
 
         internal static EventSystem currentIfAny { get { return s_Current; } }
@@ -32,9 +28,6 @@ namespace UnityEngine.EventSystems
 
         /// <summary>The object the pointer last pressed: what is under the pointer, as nothing is drawn.</summary>
         public static GameObject PointerTarget { get; private set; }
-        private static GameObject s_LastClickTarget;
-        private static float s_LastClickTime;
-        private static int s_ClickCount;
 
         protected override void OnEnable()
         {
@@ -82,20 +75,14 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
             if (!IsPointerOverGameObject()) return;
-            int i = 0;
-            for (var t = PointerTarget.transform; t != null; t = t.parent)
-            {
-                raycastResults.Add(new RaycastResult { gameObject = t.gameObject, index = i, depth = -i, screenPosition = eventData.position });
-                i++;
-            }
+            for (var t = PointerTarget.transform; t != null; t = t.parent) raycastResults.Add(new RaycastResult { gameObject = t.gameObject });
         }
 
-        /// <summary>The input module's part: the selected object gets update, submit, cancel and move from the Input feed.</summary>
+        /// <summary>The input module's part: the selected object gets submit, cancel and move from the Input feed.</summary>
         protected virtual void Update()
         {
             if (s_Current != this) return;
-            if (m_CurrentSelected != null) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.updateSelectedHandler);
-            if (!sendNavigationEvents || m_CurrentSelected == null) return;
+            if (m_CurrentSelected == null) return;
             if (Input.GetButtonDown("Submit")) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.submitHandler);
             if (Input.GetButtonDown("Cancel")) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.cancelHandler);
             var move = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
@@ -120,20 +107,7 @@ namespace UnityEngine.EventSystems
         // ---- Input feed: what a player does on screen, sent by the start and the tests ----
 
         /// <summary>True when the object and its parents could take pointer input: active, and no parent CanvasGroup blocks it.</summary>
-        public static bool Reachable(GameObject go)
-        {
-            if (go == null || !go.activeInHierarchy) return false;
-            for (var t = go.transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable || !g.blocksRaycasts) return false;
-                    if (g.ignoreParentGroups) break;
-                }
-            }
-            return true;
-        }
+        public static bool Reachable(GameObject go) { return go != null && go.activeInHierarchy && CanvasGroup.Allows(go.transform, true); }
 
         /// <summary>A pointer press and release on go: down, selection, up and click, sent up the hierarchy as Unity does.
         /// Refused (false) when go is inactive, a parent CanvasGroup blocks it, its Selectable is not interactable or nothing handles the click.</summary>
@@ -148,61 +122,30 @@ namespace UnityEngine.EventSystems
             }
             var es = current;
             PointerTarget = go;
-            var data = new PointerEventData(es) { button = button, position = Input.mousePosition, pressPosition = Input.mousePosition, eligibleForClick = true, pointerId = -1 - (int)button };
-            data.pointerCurrentRaycast = data.pointerPressRaycast = new RaycastResult { gameObject = go, screenPosition = data.position };
-            data.pointerEnter = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerEnterHandler) ?? go;
+            var data = new PointerEventData(es) { button = button, position = Input.mousePosition };
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject && !es.alreadySelecting) es.SetSelectedGameObject(null, data);
             var pressed = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             if (pressed == null) pressed = clickHandler;
-            float now = Time.unscaledTime;
-            s_ClickCount = pressed != null && pressed == s_LastClickTarget && now - s_LastClickTime < 0.3f ? s_ClickCount + 1 : 1;
-            s_LastClickTarget = pressed;
-            s_LastClickTime = now;
-            data.clickCount = s_ClickCount;
-            data.clickTime = now;
-            data.pointerPress = pressed;
-            data.rawPointerPress = go;
             ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
-            bool clicked = pressed != null && pressed == clickHandler && ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
-            data.eligibleForClick = false;
-            data.pointerPress = null;
-            return clicked;
+            return pressed != null && pressed == clickHandler && ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
         }
 
-        /// <summary>Submit (the gamepad A / Enter key) on go, or on the selected object when go is null.</summary>
-        public static bool Submit(GameObject go = null)
+        /// <summary>Submit (the gamepad A / Enter key) on go.</summary>
+        public static bool Submit(GameObject go)
         {
-            go = go ?? current.currentSelectedGameObject;
             if (go == null || !go.activeInHierarchy) return false;
             return ExecuteEvents.Execute(go, new BaseEventData(current), ExecuteEvents.submitHandler);
         }
 
-        /// <summary>Cancel (the gamepad B / Escape key) on go, or on the selected object when go is null.</summary>
-        public static bool Cancel(GameObject go = null)
-        {
-            go = go ?? current.currentSelectedGameObject;
-            if (go == null || !go.activeInHierarchy) return false;
-            return ExecuteEvents.Execute(go, new BaseEventData(current), ExecuteEvents.cancelHandler);
-        }
-
-        /// <summary>A navigation move (stick or arrow keys) on go, or on the selected object when go is null.</summary>
-        public static bool Move(GameObject go, MoveDirection dir)
-        {
-            go = go ?? current.currentSelectedGameObject;
-            if (go == null || !go.activeInHierarchy || dir == MoveDirection.None) return false;
-            var v = dir == MoveDirection.Left ? Vector2.left : dir == MoveDirection.Right ? Vector2.right : dir == MoveDirection.Up ? Vector2.up : Vector2.down;
-            return current.SendMove(go, v);
-        }
-
-        /// <summary>Typed text: an InputField gets it as its new text and then ends editing (onValueChanged, onEndEdit);
-        /// a Slider takes it as its value, a Dropdown as an option index or option text. Refused like a click.</summary>
+        /// <summary>Typed text: an InputField gets it as its new text and then ends editing (onEndEdit);
+        /// a Slider takes it as its value. Refused like a click.</summary>
         public static bool Type(GameObject go, string text)
         {
             if (!Reachable(go)) return false;
             var field = go.GetComponent<InputField>();
             if (field != null)
             {
-                if (!field.IsInteractable() || field.readOnly) return false;
+                if (!field.IsInteractable()) return false;
                 PointerTarget = go;
                 field.Select();
                 field.ActivateInputField();
@@ -217,43 +160,7 @@ namespace UnityEngine.EventSystems
                 slider.value = f;
                 return true;
             }
-            var dropdown = go.GetComponent<Dropdown>();
-            if (dropdown != null && dropdown.IsInteractable())
-            {
-                int i;
-                if (!int.TryParse(text, out i)) i = dropdown.options.FindIndex(o => o.text == text);
-                if (i < 0 || i >= dropdown.options.Count) return false;
-                dropdown.value = i;
-                dropdown.Hide();
-                return true;
-            }
             return false;
-        }
-
-        /// <summary>A drag from one object dropped on another: begin drag, drag, drop, end drag.</summary>
-        public static bool Drag(GameObject from, GameObject to)
-        {
-            if (!Reachable(from)) return false;
-            var es = current;
-            var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, position = Input.mousePosition, pressPosition = Input.mousePosition };
-            data.pointerPressRaycast = new RaycastResult { gameObject = from };
-            var dragged = ExecuteEvents.GetEventHandler<IDragHandler>(from);
-            if (dragged == null) return false;
-            data.pointerPress = ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
-            data.pointerDrag = dragged;
-            data.rawPointerPress = from;
-            ExecuteEvents.Execute(dragged, data, ExecuteEvents.initializePotentialDrag);
-            ExecuteEvents.Execute(dragged, data, ExecuteEvents.beginDragHandler);
-            data.dragging = true;
-            ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = to };
-            data.pointerEnter = to;
-            ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
-            if (Reachable(to)) ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
-            data.dragging = false;
-            ExecuteEvents.Execute(dragged, data, ExecuteEvents.endDragHandler);
-            PointerTarget = to;
-            return true;
         }
     }
 }
