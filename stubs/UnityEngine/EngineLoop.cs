@@ -21,19 +21,13 @@ namespace UnityEngine
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         // ---- the frame ----
         public static void Post(Action a) { if (a != null) s_Posted.Enqueue(a); }
-
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
-            for (int i = 0; i < frames; i++) Step();
-        }
 
         public static void Step()
         {
@@ -48,8 +42,7 @@ namespace UnityEngine
             ResumeCoroutines();
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "OnGUI");
-            foreach (var p in s_PendingDestroy.ToArray())
-                if (Time.time + 1e-5f >= p.Value) { s_PendingDestroy.Remove(p); DestroyNow(p.Key); }
+            foreach (var o in s_PendingDestroy.ToArray()) { s_PendingDestroy.Remove(o); DestroyNow(o); }
             SceneManager.EndOfFrame();
             if (Application.QuitRequested && !s_QuitSent)
             {
@@ -72,22 +65,18 @@ namespace UnityEngine
         static bool s_QuitSent;
         static GameObject s_MouseDownOn;
 
-        // OnMouseDown/OnMouseDrag/OnMouseUp(AsButton) on the collider under Input.mousePosition seen from Camera.main
+        // OnMouseDown on the collider under Input.mousePosition seen from Camera.main, then OnMouseDrag to it while the button is held
         static void SendMouseEvents()
         {
             if (!Input.GetMouseButtonDown(0) && s_MouseDownOn == null) return;
-            var cam = Camera.main;
-            GameObject hit = null;
-            RaycastHit h;
-            if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out h, cam.farClipPlane)) hit = h.collider.gameObject;
-            if (Input.GetMouseButtonDown(0)) { s_MouseDownOn = hit; if (hit != null) hit.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); }
-            else if (!Input.GetMouseButton(0))
+            if (Input.GetMouseButtonDown(0))
             {
-                var down = s_MouseDownOn; s_MouseDownOn = null;
-                if (down == null) return;
-                down.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-                if (hit == down) down.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+                var cam = Camera.main;
+                RaycastHit h;
+                s_MouseDownOn = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out h, cam.farClipPlane) ? h.collider.gameObject : null;
+                if (s_MouseDownOn != null) s_MouseDownOn.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             }
+            else if (!Input.GetMouseButton(0)) s_MouseDownOn = null;
             else s_MouseDownOn.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
         }
 
@@ -186,8 +175,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return go.m_Transform;
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("AddComponent: cannot add " + type.Name); return null; }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && go.GetComponent(req) == null) AddComponent(go, req, placeholders);
+                if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, placeholders);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);
@@ -254,10 +242,11 @@ namespace UnityEngine
             if (mb.m_Enabled) Wake(mb); else Disable(mb);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        /// <summary>Destroy: at the end of the frame, as in Unity (an asset at once).</summary>
+        internal static void ScheduleDestroy(Object obj)
         {
             if (!(obj is GameObject) && !(obj is Component)) { obj.m_Destroyed = true; return; }
-            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0, t)));
+            s_PendingDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -292,7 +281,7 @@ namespace UnityEngine
             go.m_Destroyed = true;
         }
 
-        // ---- placeholders (missing art and scene wiring): see TEAM.md ----
+        // ---- placeholders (missing art and scene wiring) ----
         static void FillPlaceholders(Component c)
         {
             // only the fields of the project's own scripts: an engine component's own null reference (a Toggle without group...) means none
@@ -320,19 +309,17 @@ namespace UnityEngine
         static bool IsEngineType(Type t) { var ns = t.Namespace ?? ""; return ns == "UnityEngine" || ns.StartsWith("UnityEngine.") || ns == "TMPro"; }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (srcGo == null) { var a = original.CloneAsset(); a.name = original.name + "(Clone)"; return a; }
+            if (srcGo == null) throw new ArgumentException("Only GameObjects and components are instantiated here, not " + original);
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CloneTree(srcGo, map);
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
             root.name = srcGo.name + "(Clone)";
-            if (parent != null) root.m_Transform.SetParent(parent, worldStays);
-            if (pos.HasValue) root.m_Transform.position = pos.Value;
-            if (rot.HasValue) root.m_Transform.rotation = rot.Value;
+            if (parent != null) root.m_Transform.SetParent(parent, false);
             root.SetActive(srcGo.m_ActiveSelf);
             return (Object)map[original];
         }
@@ -341,7 +328,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name);
             go.m_ActiveSelf = false;
-            go.tag = src.tag; go.layer = src.layer;
+            go.tag = src.tag;
             map[src] = go;
             go.m_Transform.CopyFrom(src.m_Transform);
             map[src.m_Transform] = go.m_Transform;
@@ -406,8 +393,7 @@ namespace UnityEngine
                 result = nl; return true;
             }
             var o = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
-            if (v is AnimationCurve ac) ((AnimationCurve)o).keys = ac.keys;
-            else if (!(v is UnityEventBase)) CopyFields(v, o, map, depth + 1);
+            if (!(v is UnityEventBase)) CopyFields(v, o, map, depth + 1);
             result = o; return true;
         }
 
@@ -500,17 +486,15 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt;
+            unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0; frameCount = 0; timeScale = 1; }
     }
 }

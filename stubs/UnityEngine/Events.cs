@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal readonly List<Delegate> m_Calls = new List<Delegate>();
         public void RemoveAllListeners() { m_Calls.Clear(); }
         protected void AddCall(Delegate d) { if (d != null) m_Calls.Add(d); }
-        protected void RemoveCall(Delegate d) { var i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
         protected Delegate[] Calls() { return m_Calls.ToArray(); }
     }
 
@@ -21,7 +20,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { foreach (UnityAction a in Calls()) a(); }
     }
 
@@ -29,7 +27,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls()) a(arg0); }
     }
 }

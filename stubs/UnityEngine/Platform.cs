@@ -7,24 +7,16 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
-        LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32
-    }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, Android = 11, LinuxPlayer = 13 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Debug
     {
         static void Write(string prefix, object message) { Console.Out.WriteLine("[Debug] " + prefix + (message == null ? "Null" : message.ToString())); }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
     }
 
     public static class Application
@@ -75,7 +67,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Change(d => { Remove(d, key); d.ints[key] = value; }); }
         public static void SetString(string key, string value) { Change(d => { Remove(d, key); d.strings[key] = value ?? ""; }); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { lock (s_Lock) { int v; return Data.ints.TryGetValue(key, out v) ? v : defaultValue; } }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { lock (s_Lock) { string v; return Data.strings.TryGetValue(key, out v) ? v : defaultValue; } }
@@ -96,7 +87,6 @@ namespace UnityEngine
     public static class Resources
     {
         // there are no packed assets: every load finds nothing, as Unity does for a missing path
-        public static Object Load(string path) { return null; }
         public static T Load<T>(string path) where T : Object { return null; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: assets and render components. Nothing is drawn; they hold the state scripts set and read.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -16,21 +15,18 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        byte[] m_Data;
         internal Texture2D() { }
         public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
-        /// <summary>Reads the size from PNG or JPEG data and keeps the bytes; false (and an 8x8 texture) when the data is no image, as Unity does.</summary>
+        /// <summary>Reads the size from PNG or JPEG data; false (and an 8x8 texture) when the data is no image, as Unity does.</summary>
         public bool LoadImage(byte[] data)
         {
             int w, h;
-            if (data == null || !ReadSize(data, out w, out h)) { m_Width = m_Height = 8; m_Data = null; return false; }
-            m_Width = w; m_Height = h; m_Data = (byte[])data.Clone();
+            if (data == null || !ReadSize(data, out w, out h)) { m_Width = m_Height = 8; return false; }
+            m_Width = w; m_Height = h;
             return true;
         }
-        public byte[] EncodeToPNG() { return m_Data != null && IsPng(m_Data) ? (byte[])m_Data.Clone() : null; }
 
         static bool IsPng(byte[] d) { return d.Length > 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G'; }
         static bool ReadSize(byte[] d, out int w, out int h)
@@ -52,53 +48,26 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        internal Sprite() { rect = new Rect(0, 0, 1, 1); pivot = new Vector2(0.5f, 0.5f); }
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
+        internal Sprite() { }
+        /// <summary>The sprite is named after its texture (nothing reads the texture, rect or pivot back).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { name = texture != null ? texture.name : "" };
         }
     }
 
+    /// <summary>No script reads a material's properties back, so setting them changes nothing.</summary>
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
         internal Material() { }
-        public Material(Material source) { name = source.name; foreach (var kv in source.m_Props) m_Props[kv.Key] = kv.Value; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        T Get<T>(string key, T def) { object v; return m_Props.TryGetValue(key, out v) && v is T t ? t : def; }
-        public void SetFloat(string name, float value) { m_Props[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetColor(string name, Color value) { m_Props[name] = value; }
-        public Color GetColor(string name) { return Get(name, Color.white); }
-        public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "_ST_offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_offset", Vector2.zero); }
-        internal override Object CloneAsset() { return new Material(this); }
+        public void SetFloat(string name, float value) { }
+        public void SetTextureOffset(string name, Vector2 value) { }
     }
 
     public class Renderer : Component
     {
-        Material[] m_Materials = new Material[0];
-        bool m_InstancedMaterial;
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; m_InstancedMaterial = false; } }
-        /// <summary>As in Unity: the first read gives this renderer its own copy of the shared material.</summary>
-        public Material material
-        {
-            get
-            {
-                if (!m_InstancedMaterial)
-                {
-                    m_Materials = m_Materials.Length == 0 ? new[] { new Material { name = name + " (Instance)" } } : Array.ConvertAll(m_Materials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
-                    m_InstancedMaterial = true;
-                }
-                return m_Materials[0];
-            }
-            set { sharedMaterial = value; m_InstancedMaterial = true; }
-        }
+        public Material material { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -129,7 +98,6 @@ namespace UnityEngine
             get { return m_Projection ?? (orthographic ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane) : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane)); }
             set { m_Projection = value; }
         }
-        public void ResetProjectionMatrix() { m_Projection = null; }
 
         // view space looks along -z (the camera's forward is +z in the world); the projection matrix gives normalised device coordinates
         public Vector3 WorldToViewportPoint(Vector3 position)
