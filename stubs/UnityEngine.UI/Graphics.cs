@@ -11,7 +11,7 @@ namespace UnityEngine
         [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
 
-        /// <summary>False when an enabled CanvasGroup on t or a parent is not interactable (or, with raycasts, blocks raycasts).</summary>
+        /// <summary>False when an enabled CanvasGroup on t or a parent is not interactable (or, with raycasts, lets raycasts through).</summary>
         internal static bool Allows(Transform t, bool raycasts)
         {
             for (; t != null; t = t.parent)
