@@ -166,7 +166,7 @@ namespace UnityEngine
         }
 
         static void Guard(Action a) { try { a(); } catch (Exception e) { Report(e); } }
-        static void Report(Exception e) { Errors.Add(e); Debug.LogException(e); }
+        internal static void Report(Exception e) { Errors.Add(e); Debug.LogException(e); }
 
         // ---- lifecycle ----
         internal static Component AddComponent(GameObject go, Type type, bool placeholders)

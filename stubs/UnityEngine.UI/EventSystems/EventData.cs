@@ -85,7 +85,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        /// <summary>Calls the handler on every matching component; exceptions are logged as Unity does. True if any component handled it.</summary>
+        /// <summary>Calls the handler on every matching component; exceptions are logged as Unity does (and kept in EngineLoop.Errors). True if any component handled it.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             var handlers = new List<IEventSystemHandler>();
@@ -93,7 +93,7 @@ namespace UnityEngine.EventSystems
             foreach (var h in handlers)
             {
                 try { functor((T)h, eventData); }
-                catch (Exception e) { Debug.LogException(e); }
+                catch (Exception e) { EngineLoop.Report(e); }
             }
             return handlers.Count > 0;
         }
