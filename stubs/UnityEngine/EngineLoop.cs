@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (messages, coroutines, Invoke, Destroy, Instantiate, loop clock).
+// Stand-in for the Unity engine: the player loop (messages, coroutines, Destroy, Instantiate, loop clock).
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -21,22 +21,13 @@ namespace UnityEngine
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Due, Repeat; public bool Dead; }
-
         // ---- the frame ----
         public static void Post(Action a) { if (a != null) s_Posted.Enqueue(a); }
-
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
-            for (int i = 0; i < frames; i++) Step();
-        }
 
         public static void Step()
         {
@@ -46,22 +37,12 @@ namespace UnityEngine
             Input.NextFrame();
             SendMouseEvents();
             RunStarts();
-            foreach (var inv in s_Invokes.ToArray())
-            {
-                if (inv.Dead || Time.time + 1e-5f < inv.Due) continue;
-                if (inv.Owner.m_Destroyed) { inv.Dead = true; continue; }
-                if (inv.Repeat > 0) inv.Due += inv.Repeat; else inv.Dead = true;
-                if (!CallByName(inv.Owner, inv.Method, null)) Debug.LogError("Trying to Invoke method: " + inv.Owner.GetType().Name + "." + inv.Method + " couldn't be called.");
-            }
-            s_Invokes.RemoveAll(i => i.Dead);
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "Update");
             RunStarts();
-            ResumeCoroutines(false);
+            ResumeCoroutines();
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.isActiveAndEnabled) Send(mb, "OnGUI");
-            ResumeCoroutines(true);
-            foreach (var p in s_PendingDestroy.ToArray())
-                if (Time.time + 1e-5f >= p.Value) { s_PendingDestroy.Remove(p); DestroyNow(p.Key); }
+            foreach (var o in s_PendingDestroy.ToArray()) { s_PendingDestroy.Remove(o); DestroyNow(o); }
             SceneManager.EndOfFrame();
             if (Application.QuitRequested && !s_QuitSent)
             {
@@ -84,22 +65,18 @@ namespace UnityEngine
         static bool s_QuitSent;
         static GameObject s_MouseDownOn;
 
-        // OnMouseDown/OnMouseDrag/OnMouseUp(AsButton) on the collider under Input.mousePosition seen from Camera.main
+        // OnMouseDown on the collider under Input.mousePosition seen from Camera.main, then OnMouseDrag to it while the button is held
         static void SendMouseEvents()
         {
             if (!Input.GetMouseButtonDown(0) && s_MouseDownOn == null) return;
-            var cam = Camera.main;
-            GameObject hit = null;
-            RaycastHit h;
-            if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out h, cam.farClipPlane)) hit = h.collider.gameObject;
-            if (Input.GetMouseButtonDown(0)) { s_MouseDownOn = hit; if (hit != null) hit.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); }
-            else if (!Input.GetMouseButton(0))
+            if (Input.GetMouseButtonDown(0))
             {
-                var down = s_MouseDownOn; s_MouseDownOn = null;
-                if (down == null) return;
-                down.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-                if (hit == down) down.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+                var cam = Camera.main;
+                RaycastHit h;
+                s_MouseDownOn = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out h, cam.farClipPlane) ? h.collider.gameObject : null;
+                if (s_MouseDownOn != null) s_MouseDownOn.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             }
+            else if (!Input.GetMouseButton(0)) s_MouseDownOn = null;
             else s_MouseDownOn.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
         }
 
@@ -118,7 +95,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in s_GameObjects.ToArray()) if (go.m_Transform.m_Parent == null) DestroyNow(go);
-            s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear(); Errors.Clear();
+            s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); Errors.Clear();
             Action a; while (s_Posted.TryDequeue(out a)) { }
             Time.Reset(); Input.Reset(); SceneManager.Reset();
             Application.QuitRequested = false; s_QuitSent = false; s_MouseDownOn = null;
@@ -170,7 +147,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(mb, null);
-                if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
         }
@@ -182,14 +159,14 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
             return true;
         }
 
         static void Guard(Action a) { try { a(); } catch (Exception e) { Report(e); } }
-        static void Report(Exception e) { Errors.Add(e); Debug.LogException(e); }
+        internal static void Report(Exception e) { Errors.Add(e); Debug.LogException(e); }
 
         // ---- lifecycle ----
         internal static Component AddComponent(GameObject go, Type type, bool placeholders)
@@ -198,8 +175,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return go.m_Transform;
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("AddComponent: cannot add " + type.Name); return null; }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && go.GetComponent(req) == null) AddComponent(go, req, placeholders);
+                if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, placeholders);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);
@@ -266,10 +242,11 @@ namespace UnityEngine
             if (mb.m_Enabled) Wake(mb); else Disable(mb);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        /// <summary>Destroy: at the end of the frame, as in Unity (an asset at once).</summary>
+        internal static void ScheduleDestroy(Object obj)
         {
             if (!(obj is GameObject) && !(obj is Component)) { obj.m_Destroyed = true; return; }
-            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0, t)));
+            s_PendingDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -287,7 +264,7 @@ namespace UnityEngine
             if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
             if (c != null)
             {
-                if (c is MonoBehaviour mb) { Disable(mb); StopCoroutines(mb, x => true); CancelInvokes(mb, null); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
+                if (c is MonoBehaviour mb) { Disable(mb); StopCoroutines(mb, x => true); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
                 c.m_GameObject?.m_Components.Remove(c);
                 c.m_Destroyed = true;
                 return;
@@ -299,12 +276,12 @@ namespace UnityEngine
         {
             foreach (var ch in go.m_Transform.m_Children.ToArray()) DestroyTree(ch.m_GameObject);
             foreach (var c in go.m_Components.ToArray())
-                if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvokes(mb, null); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
+                if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); if (mb.m_Awoken) Send(mb, "OnDestroy"); }
             foreach (var c in go.m_Components) c.m_Destroyed = true;
             go.m_Destroyed = true;
         }
 
-        // ---- placeholders (missing art and scene wiring): see TEAM.md ----
+        // ---- placeholders (missing art and scene wiring) ----
         static void FillPlaceholders(Component c)
         {
             // only the fields of the project's own scripts: an engine component's own null reference (a Toggle without group...) means none
@@ -332,19 +309,17 @@ namespace UnityEngine
         static bool IsEngineType(Type t) { var ns = t.Namespace ?? ""; return ns == "UnityEngine" || ns.StartsWith("UnityEngine.") || ns == "TMPro"; }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (srcGo == null) { var a = original.CloneAsset(); a.name = original.name + "(Clone)"; return a; }
+            if (srcGo == null) throw new ArgumentException("Only GameObjects and components are instantiated here, not " + original);
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CloneTree(srcGo, map);
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
             root.name = srcGo.name + "(Clone)";
-            if (parent != null) root.m_Transform.SetParent(parent, worldStays);
-            if (pos.HasValue) root.m_Transform.position = pos.Value;
-            if (rot.HasValue) root.m_Transform.rotation = rot.Value;
+            if (parent != null) root.m_Transform.SetParent(parent, false);
             root.SetActive(srcGo.m_ActiveSelf);
             return (Object)map[original];
         }
@@ -353,7 +328,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name);
             go.m_ActiveSelf = false;
-            go.tag = src.tag; go.layer = src.layer;
+            go.tag = src.tag;
             map[src] = go;
             go.m_Transform.CopyFrom(src.m_Transform);
             map[src.m_Transform] = go.m_Transform;
@@ -418,13 +393,12 @@ namespace UnityEngine
                 result = nl; return true;
             }
             var o = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
-            if (v is AnimationCurve ac) ((AnimationCurve)o).keys = ac.keys;
-            else if (!(v is UnityEventBase)) CopyFields(v, o, map, depth + 1);
+            if (!(v is UnityEventBase)) CopyFields(v, o, map, depth + 1);
             result = o; return true;
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
@@ -432,7 +406,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -444,7 +418,7 @@ namespace UnityEngine
             foreach (var c in s_Coroutines) if (c.m_Owner == (object)owner && !c.m_Done && which(c)) c.m_Done = true;
         }
 
-        static void ResumeCoroutines(bool endOfFrame)
+        static void ResumeCoroutines()
         {
             foreach (var co in s_Coroutines.ToArray())
             {
@@ -453,10 +427,8 @@ namespace UnityEngine
                 bool go;
                 switch (co.m_Wait)
                 {
-                    case Coroutine.Wait.EndOfFrame: go = endOfFrame; break;
-                    case Coroutine.Wait.Frame: go = !endOfFrame && Time.frameCount > co.m_Frame; break;
-                    case Coroutine.Wait.Seconds: go = !endOfFrame && Time.frameCount > co.m_Frame && Time.time + 1e-5f >= co.m_Until; break;
-                    case Coroutine.Wait.Other: go = co.m_Other.m_Done; break;
+                    case Coroutine.Wait.Frame: go = Time.frameCount > co.m_Frame; break;
+                    case Coroutine.Wait.Seconds: go = Time.frameCount > co.m_Frame && Time.time + 1e-5f >= co.m_Until; break;
                     default: go = false; break;
                 }
                 if (go) Advance(co);
@@ -481,30 +453,10 @@ namespace UnityEngine
                 var y = top.Current;
                 co.m_Frame = Time.frameCount;
                 if (y is WaitForSeconds w) { co.m_Wait = Coroutine.Wait.Seconds; co.m_Until = Time.time + w.m_Seconds; return; }
-                if (y is WaitForEndOfFrame) { co.m_Wait = Coroutine.Wait.EndOfFrame; return; }
-                if (y is Coroutine other)
-                {
-                    if (other.m_Done) continue;
-                    co.m_Wait = Coroutine.Wait.Other; co.m_Other = other; return;
-                }
                 if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
                 co.m_Wait = Coroutine.Wait.Frame;
                 return;
             }
-        }
-
-        // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.time + Math.Max(0, time), Repeat = repeat });
-        }
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            foreach (var i in s_Invokes) if (i.Owner == (object)owner && (method == null || i.Method == method)) i.Dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(i => !i.Dead && i.Owner == (object)owner && (method == null || i.Method == method));
         }
     }
 
@@ -512,16 +464,13 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Other }
+        internal enum Wait { Frame, Seconds }
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal Wait m_Wait;
         internal int m_Frame;
         internal float m_Until;
-        internal Coroutine m_Other;
         internal Coroutine() { }
     }
 
@@ -530,68 +479,22 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup + 1e-5f < m_WaitUntil;
-                if (!wait) m_WaitUntil = -1;
-                return wait;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt;
+            unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0; frameCount = 0; timeScale = 1; }
     }
 }
