@@ -8,6 +8,4 @@ public interface IAIObject<TAI, TGame>
     void Init(int playernumber, TGame game, bool forceinit);
 
     void Init(int playernumber);
-
-    void ResetInitialization();
 }

@@ -1,9 +1,21 @@
+using System;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Social;
+using Assets._DDNetLibs.Net.SignalRHubs;
+using Promises;
+
 namespace Net
 {
     /// <summary>
-    /// The Achievements calls as reached through Net.Achievements.
+    /// Achievements of the signed-in account (server hub "achievements"), reached as Net.Achievements.
     /// </summary>
-    public class Achievements : Assets._DDNetLibs.Net.Net.Achievements
+    public class Achievements
     {
+        private const string Hub = "achievements";
+
+        public static Promise<AchievementsReplySignal> MyAchievementsForGame(EmptySignal signal)
+        {
+            return ddNetSignalRHubRunner.Execute<AchievementsReplySignal, EmptySignal>(Hub, "MyAchievementsForGame", signal, Guid.NewGuid());
+        }
     }
 }

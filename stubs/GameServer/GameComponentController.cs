@@ -15,6 +15,8 @@ namespace ddNet.Logic.BVB.Controller
     {
         public const int WorkersPerTakeWorker = 2;
         public const int SilverlingsPerBuy = 2;
+        public const int DuplicateBuildingKnowledge = 1;
+        public const int BuyFromDepotKnowledge = 6;
 
         public static PlayerMap CreateMap(int mapId)
         {
@@ -67,7 +69,7 @@ namespace ddNet.Logic.BVB.Controller
             var tile = BoardData.Tiles[tileId];
             if (field.TileId != -1 || tile.Color != field.FieldColor || !map.ReachableFieldIds.Contains(fieldId))
                 return false;
-            return tile.Color != FieldColor.Building || player.CollectedKnowledge.Contains(1) || !BuildingInRegion(map, field.RegionId, tileId);
+            return tile.Color != FieldColor.Building || player.CollectedKnowledge.Contains(DuplicateBuildingKnowledge) || !BuildingInRegion(map, field.RegionId, tileId);
         }
 
         public static List<int> PlaceableFields(Player player, int tileId)

@@ -28,8 +28,6 @@ namespace ddNet.Logic.BVB.Controller
     public class GameLogicController
     {
         const int FreeTakeGoodsKnowledge = 2;
-        const int BuyFromDepotKnowledge = 6;
-        const int DuplicateBuildingKnowledge = 1;
         const int TutorialBank = 10;
 
         /// <summary>
@@ -189,7 +187,7 @@ namespace ddNet.Logic.BVB.Controller
             if (player == null)
                 return;
             bool fromDepot = tileStorageIndex != -1;
-            bool inPlace = fromDepot ? DepotHolds(game, tileStorageIndex, tileSlotIndex, tileId) && player.CollectedKnowledge.Contains(BuyFromDepotKnowledge)
+            bool inPlace = fromDepot ? DepotHolds(game, tileStorageIndex, tileSlotIndex, tileId) && player.CollectedKnowledge.Contains(GameComponentController.BuyFromDepotKnowledge)
                 : tileSlotIndex >= 0 && tileSlotIndex < game.CentralDepot.TileIDs.Length && tileId != -1 && game.CentralDepot.TileIDs[tileSlotIndex] == tileId;
             if (game.GamePhase != GamePhase.Running || game.RoundDescription.ActionToComplete != null || player.UsedSilverlings
                 || player.Silverlings < GameComponentController.SilverlingsPerBuy || !inPlace || playerTileStorageIndex < 0 || playerTileStorageIndex > 2)
@@ -202,7 +200,7 @@ namespace ddNet.Logic.BVB.Controller
             mm.DisplayPlayerPayedSilverlings(playerId, GameComponentController.SilverlingsPerBuy);
             if (fromDepot)
             {
-                mm.DisplayUseKnowledge(playerId, BuyFromDepotKnowledge);
+                mm.DisplayUseKnowledge(playerId, GameComponentController.BuyFromDepotKnowledge);
                 game.TileDepots[tileStorageIndex].TileIDs[tileSlotIndex] = -1;
             }
             else
@@ -622,7 +620,7 @@ namespace ddNet.Logic.BVB.Controller
             var region = map.PlaceTile(fieldId, tileId, game.CurrentPhaseIndex * GameSize.RoundsPerPhase + Math.Max(0, game.CurrentRoundIndex - 1));
             mm.DisplayTilePlaced(id, tileId, storage, fieldId, dieIndex);
             if (duplicate)
-                mm.DisplayUseKnowledge(id, DuplicateBuildingKnowledge);
+                mm.DisplayUseKnowledge(id, GameComponentController.DuplicateBuildingKnowledge);
 
             GameAction bonus = null;
             switch (tile.Color)

@@ -75,7 +75,7 @@ namespace ddNet.Logic.BVB.AI.Move.BVB_Moves
                     if (central[slot] != -1)
                         moves.Add(new BVBMove(BVBMove.MoveType.BuyTile, Worth(player, central[slot]) - 0.5f, central[slot], FreeStorage(player), -1, slot));
                 }
-                for (int depot = 0; depot < GameSize.Depots && player.CollectedKnowledge.Contains(6); depot++)
+                for (int depot = 0; depot < GameSize.Depots && player.CollectedKnowledge.Contains(GameComponentController.BuyFromDepotKnowledge); depot++)
                 {
                     var tiles = game.TileDepots[depot].TileIDs;
                     for (int slot = 0; slot < tiles.Length; slot++)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _DDNetLibs;
 using UnityEngine;
 
 namespace Assets.Scripts.AIBehaveRuntime
@@ -26,7 +25,6 @@ namespace Assets.Scripts.AIBehaveRuntime
         public bool AlwaysAI;
 
         private readonly Dictionary<int, TAIObject> instances = new Dictionary<int, TAIObject>();
-        private readonly Dictionary<int, int> instancePrefabs = new Dictionary<int, int>();
 
         /// <summary>
         /// The seat's AI; a seat that no game start has set up (a tutorial's) gets its selected AI
@@ -35,16 +33,14 @@ namespace Assets.Scripts.AIBehaveRuntime
         public TAIObject SelectedAI(int playernumber)
         {
             TAIObject ai;
-            if (!instances.TryGetValue(playernumber, out ai) && (ai = GetOrCreate(playernumber)) != null)
-                ai.Init(playernumber);
+            if (!instances.TryGetValue(playernumber, out ai))
+                (ai = GetOrCreate(playernumber)).Init(playernumber);
             return ai;
         }
 
         public void InitAI(int playernumber, TGame game, bool forceinit)
         {
-            var ai = GetOrCreate(playernumber);
-            if (ai != null)
-                ai.Init(playernumber, game, forceinit);
+            GetOrCreate(playernumber).Init(playernumber, game, forceinit);
         }
 
         public void InitAIs(TGame game)
@@ -56,50 +52,20 @@ namespace Assets.Scripts.AIBehaveRuntime
         public void ClearAIInstances()
         {
             foreach (var ai in instances.Values)
-            {
-                ai.ResetInitialization();
-                var component = ai as Component;
-                if (component != null)
-                    Destroy(component.gameObject);
-            }
+                Destroy(((Component)(object)ai).gameObject);
             instances.Clear();
-            instancePrefabs.Clear();
         }
 
         private TAIObject GetOrCreate(int playernumber)
         {
             TAIObject ai;
-            var index = playernumber >= 0 && playernumber < SelectedAIIndex.Length ? SelectedAIIndex[playernumber] : 0;
             if (instances.TryGetValue(playernumber, out ai))
-            {
-                if (instancePrefabs[playernumber] == index)
-                    return ai;
-                var old = ai as Component;
-                if (old != null)
-                    Destroy(old.gameObject);
-                instances.Remove(playernumber);
-            }
-            if (AIPrefabs == null || index < 0 || index >= AIPrefabs.Length || AIPrefabs[index] == null)
-            {
-                Db.LogError("AIHolder: no AI prefab " + index + " for seat " + playernumber);
-                return null;
-            }
+                return ai;
+            var index = SelectedAIIndex[playernumber];
             var go = Instantiate(AIPrefabs[index], transform);
             go.name = AIPrefabs[index].name + "_" + playernumber;
-            foreach (var component in go.GetComponents<Component>())
-            {
-                ai = component as TAIObject;
-                if (ai != null)
-                    break;
-            }
-            if (ai == null)
-            {
-                Db.LogError("AIHolder: prefab " + AIPrefabs[index].name + " has no AI component");
-                return null;
-            }
-            ai.ResetInitialization();
+            ai = go.GetComponent<TAIObject>();
             instances[playernumber] = ai;
-            instancePrefabs[playernumber] = index;
             return ai;
         }
     }

@@ -5,6 +5,7 @@ using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Interactions;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Statistics;
 using Promises;
 
 namespace Assets._DDNetLibs.Net.SignalRHubs
@@ -53,14 +54,8 @@ namespace Assets._DDNetLibs.Net.SignalRHubs
 
         public Promise<ChatThreadSignal> RequestChatThreadForGame(GuidSignal signal) { return Run<ChatThreadSignal, GuidSignal>("RequestChatThreadForGame", signal); }
 
-        public Promise<ddNet.BaseLogic.ddNetMessaging.Signals.Statistics.StatisticsReplySignal> Statistics(GuidSignal signal)
-        {
-            return Run<ddNet.BaseLogic.ddNetMessaging.Signals.Statistics.StatisticsReplySignal, GuidSignal>("Statistics", signal);
-        }
+        public Promise<StatisticsReplySignal> Statistics(GuidSignal signal) { return Run<StatisticsReplySignal, GuidSignal>("Statistics", signal); }
 
-        public Promise<ddNet.BaseLogic.ddNetMessaging.Signals.Statistics.RankingReplySignal> Ranking(GuidSignal signal)
-        {
-            return Run<ddNet.BaseLogic.ddNetMessaging.Signals.Statistics.RankingReplySignal, GuidSignal>("Ranking", signal);
-        }
+        public Promise<RankingReplySignal> Ranking(GuidSignal signal) { return Run<RankingReplySignal, GuidSignal>("Ranking", signal); }
     }
 }

@@ -59,7 +59,7 @@ namespace Assets._DDNetLibs.Net.SignalRHubs
         /// <summary>A reply that only tells the error, for promises of reply signals.</summary>
         private static T Failed<T>(string error)
         {
-            if (!typeof(ReplySignal).IsAssignableFrom(typeof(T)) || typeof(T).IsAbstract || typeof(T).GetConstructor(Type.EmptyTypes) == null)
+            if (!typeof(ReplySignal).IsAssignableFrom(typeof(T)))
                 return default(T);
             var reply = (T)Activator.CreateInstance(typeof(T));
             ((ReplySignal)(object)reply).Error = error;
