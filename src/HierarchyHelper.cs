@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Questions about the scene tree: the chain of parents of an object, and which of two UI objects
-/// is drawn in front (later in the tree's order: a later sibling, or a child over its parent).
+/// is drawn in front (later in the tree's order: a later sibling, a later root, or a child over its parent).
 /// </summary>
 public static class HierarchyHelper
 {
@@ -32,10 +32,6 @@ public static class HierarchyHelper
 		while (i < a.Length && i < b.Length && a[i] == b[i])
 		{
 			i++;
-		}
-		if (i == 0)
-		{
-			return false;
 		}
 		if (i == b.Length)
 		{
