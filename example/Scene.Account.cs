@@ -26,6 +26,9 @@ public static partial class Scene
         entry.Badges = new Assets._DDNetSharedScripts.UI.MenuScreen.BadgeTuple[0];
         Clicks(entry.gameObject, "Clicked");
         profile.ProfileSmallButtonPrefab = entry;
+        // In a controller build the profile and friends panels take focus and link the entries.
+        foreach (var part in new Component[] { entry, profile.ProfilePanel, profile.ChangeProfilePicButton, profile.FriendsPanel, profile.SearchInputFieldPanel })
+            part.gameObject.AddComponent<ControllerSelectable>();
         profile.RankImages = new Image[10];
         for (int i = 0; i < profile.RankImages.Length; i++) profile.RankImages[i] = Child<Image>(profile, "ProfileManager.RankImages" + i);
         profile.ProfilePickerTweener = Child<zfUGUITweener>(profile, "ProfileManager.ProfilePickerTweener");

@@ -34,8 +34,10 @@ public static partial class Scene
         // Prefabs replace the blank placeholders of their fields.
         UnityEngine.Object.DestroyImmediate(newGame.MenuPlayerDragPrefab);
         UnityEngine.Object.DestroyImmediate(newGame.MenuPlayerCopyDragPrefab);
-        newGame.MenuPlayerDragPrefab = LocalPrefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
-        newGame.MenuPlayerCopyDragPrefab = LocalPrefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
+        newGame.MenuPlayerDragPrefab = LocalPrefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler), typeof(ControllerSelectable));
+        newGame.MenuPlayerCopyDragPrefab = LocalPrefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler), typeof(ControllerSelectable));
+        // In a controller build the screen (the seats' and the roster's parent) takes focus, and A moves it to the roster's first entry.
+        newGame.gameObject.AddComponent<ControllerSelectable>();
 
         // AIHolder: prefab 0 plays at random (tutorials), 1 and 2 are the new-game screen's levels.
         var ai = Get<AIHolder>();

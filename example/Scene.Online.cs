@@ -19,6 +19,9 @@ public static partial class Scene
         online.ReloadOnlineGamesButton.onClick.AddListener(online.GetOnlineGames);
         online.ReplayToggle.isOn = true;
         online.ReplayToggle.onValueChanged.AddListener(online.ToggleReplay);
+        // In a controller build the list links its entries to the toggle and the reload button.
+        Need<ControllerSelectable>(online.ReplayToggle.gameObject);
+        Need<ControllerSelectable>(online.ReloadOnlineGamesButton.gameObject);
         // The entry of the running games list: a button that opens its game. Like a prefab asset it
         // is active itself and sleeps under an inactive holder.
         var prefabs = new GameObject("OnlinePrefabs");
