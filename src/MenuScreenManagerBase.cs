@@ -66,9 +66,25 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStatistics> : zfMon
         get { return tab; }
         set
         {
+            // In a controller build the focus held on the tab before (on its panel or a screen that
+            // the tabs open) goes with it; the new panel's first selectable, or the play tab's ranked
+            // button, takes it, as the screens that the tabs open do for their own.
+            if (InputTypeHelper.Controller)
+            {
+                var focus = zfMonoBehaviourSingleton<FocusManager>.Instance;
+                focus.RevokeAllFocusInChildren(Panel(tab));
+                foreach (var screen in new Component[] { zfMonoBehaviourSingleton<NewGameManager>.Instance, zfMonoBehaviourSingleton<OnlinePlayManagerBase<TGame, TPlayer, TStatistics>>.Instance,
+                    zfMonoBehaviourSingleton<DLCManagerBase<TGame, TPlayer, TStatistics>>.Instance, zfMonoBehaviourSingleton<ProfileManagerBase>.Instance, zfMonoBehaviourSingleton<ChatThreadsManager>.Instance })
+                    focus.RevokeAllFocus(screen.gameObject);
+            }
             tab = value;
             Db.Log("Menu tab " + value);
             ShowPanels(true);
+            var first = Panel(tab).GetComponentInChildren<ControllerSelectable>(false);
+            if (InputTypeHelper.Controller && first)
+                first.RequestFocus();
+            if (tab == MenuTab.NewGame1)
+                zfMonoBehaviourSingleton<NewGameManager>.Instance.SetFocus();
         }
     }
 
