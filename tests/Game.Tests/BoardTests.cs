@@ -380,4 +380,34 @@ public class BoardTests : Play
         Scene.Wait(1);
         Assert.Equal(moved, content.localPosition);
     }
+
+    // A controller build with no pointer input (the stick takes over first): a game's "back to the menu?" prompt answers
+    // to A, the bumpers open the options past the running list, the stick and A set the language, B goes back, the list
+    // shows the saved game.
+    [Fact]
+    public void AControllerGoesFromAGameThroughTheTabsWithoutThePointer()
+    {
+        InputTypeHelper._.EnableControllerInput = true;
+        Scene.Wait(5);
+        foreach (var line in new[] { "key Down", "call BVBNewGameManager.LocalClicked", "wait 1", "click BVBNewGameManager.PlayerContainer/1", "wait 1",
+            "call BVBNewGameManager.PlayClicked", "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "key Escape", "wait 0.5", "key JoystickButton0", "wait 5" })
+            Do(line);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        try
+        {
+            foreach (var line in new[] { "key RightBumper", "wait 2", "key RightBumper", "key RightBumper", "key Right", "wait 0.2", "key JoystickButton0" })
+                Do(line);
+            Assert.Equal("German", LocalizationManager.CurrentLanguage);
+        }
+        finally
+        {
+            LocalizationManager.CurrentLanguage = "English";
+        }
+        Do("key JoystickButton1");
+        Scene.Wait(0.2f);
+        Do("key RightBumper");
+        Scene.Wait(2);
+        Assert.Equal(1, Scene.Find("OnlinePlayManager.RunningGamesContent").transform.childCount);
+        Assert.Empty(EngineLoop.Errors);
+    }
 }
