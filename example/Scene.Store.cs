@@ -1,6 +1,7 @@
 using System.Reflection;
 using ddNet.Logic.BVB.Model;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scene
 {
@@ -18,6 +19,7 @@ public static partial class Scene
             part.SetParent(panel, false);
             if (field != "Content") part.gameObject.AddComponent<ControllerSelectable>();
         }
+        ((Button)StoreField("restoreButton").GetValue(manager)).onClick.AddListener(manager.Restore);
         // The prefab stays active under an inactive holder: it never wakes, and its copies come out active.
         var prefabs = new GameObject("DLCManager.Prefabs");
         prefabs.SetActive(false);

@@ -95,6 +95,8 @@ public abstract class DLCBase : MonoBehaviour
 
     private void BuyAction()
     {
+        Billing.Store.Purchase(product).Done(result => Init(result.Product, "Active"))
+            .Fail(result => _DDNetLibs.Db.LogWarning(result.Error));
     }
 
     /// <summary>

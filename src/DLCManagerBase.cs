@@ -133,6 +133,7 @@ public abstract class DLCManagerBase<T, P, S> : zfMonoBehaviourSingleton<DLCMana
 
     public void Restore()
     {
+        Billing.Store.RestorePurchases().Fail(result => _DDNetLibs.Db.LogWarning(result.Error)).Always(Init);
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using Assets._DDNetSharedScripts.IAP;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,33 +46,39 @@ public class StoreTests : Play
     }
 
     [Fact]
-    public void BuyLeavesAProductUnowned()
+    public void BuyIsRefusedByTheBillingServiceAndLeavesTheProductUnowned()
     {
         OpenStore();
-        Do("click DLC.ActionButton");
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Do("click DLC.ActionButton#2");
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.Contains("Not purchased: bvb.mappack", log.ToString());
         var rows = OpenStore();
         Assert.Equal(3, rows.Count);
-        Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[0], "ButtonText"));
-        Assert.Equal("Free", Shows(rows[0], "Price"));
+        Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[1], "ButtonText"));
+        Assert.Equal("$1.99", Shows(rows[1], "Price"));
     }
 
     [Fact]
-    public void AProductOwnedByTheTestsOwnCallShowsActivateAndActivatingItShowsItActive()
+    public void RestoreShowsAProductThisAccountBoughtAsActive()
     {
         Billing.Store.GiveReceipt("bvb.mappack");
-        IAPProduct owned = null;
-        Billing.Store.GetProducts(new Uri(WebServiceHelper.Instance.BaseUrlContent + "bvb-iap/products.json"))
-            .Done(products => owned = products.AllProducts.Single(p => p.HasReceipt));
-        var row = OpenStore()[1];
-        row.Init(owned, string.Empty);
-        Assert.Equal(ScriptLocalization.Get("Activate"), Shows(row, "ButtonText"));
-        Assert.Equal(string.Empty, Shows(row, "Price"));
+        Assert.Equal(ScriptLocalization.Get("Buy"), Shows(OpenStore()[1], "ButtonText"));
 
-        row.ClickButton();
+        Do("click DLCManager.restoreButton");
         Scene.Wait(1);
         var rows = Rows();
         Assert.Equal(3, rows.Count);
         Assert.Equal(ScriptLocalization.Get("Active"), Shows(rows[1], "ButtonText"));
+        Assert.Equal(string.Empty, Shows(rows[1], "Price"));
         Assert.False(rows[1].transform.Find("DLC.ActionButton").GetComponent<Button>().interactable);
         Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[2], "ButtonText"));
     }
