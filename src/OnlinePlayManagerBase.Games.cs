@@ -93,8 +93,9 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R>
     }
 
     /// <summary>
-    /// Adds a game saved on this device (see MainGameScreenManager.SaveLocalGame). Files that do
-    /// not hold a game, and games that have ended, are marked for deletion.
+    /// Adds a game saved on this device (see MainGameScreenManager.SaveLocalGame): the seats that it
+    /// names as computer seats are the AI's, the others are played here. Files that do not hold a
+    /// game, and games that have ended, are marked for deletion.
     /// </summary>
     private void LoadGameFromDisk(string serialized, List<string> todelete, string filename)
     {
@@ -115,7 +116,8 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R>
             return;
         }
         var data = new GameData<T, Q, R> { Data = game, IsLocal = true };
-        data.LocalPlayers.AddRange(game.Players.Keys);
+        foreach (var id in game.Players.Keys)
+            (game.MetaGameInfos.AiLevels.ContainsKey(id) ? data.AiPlayers : data.LocalPlayers).Add(id);
         GameHolderBase<T, Q, R>.Instance.Games[game.Id] = data;
         AddGame(game, Guid.Empty);
     }

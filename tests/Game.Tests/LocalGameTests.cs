@@ -107,4 +107,43 @@ public class LocalGameTests : Play
         StartGame(mapMode);
         Assert.Equal(rule, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
     }
+
+    [Fact]
+    public void AGameAgainstTheComputerComesBackWithItsComputerSeatInTheSameRunAndAfterARestart()
+    {
+        StartGame(0);
+        var data = GameHolder.Instance.GetCurrentGameData();
+        Guid ai = data.AiPlayers.Single(), local = data.LocalPlayers.Single();
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        foreach (var restart in new[] { false, true })
+        {
+            if (restart) NewScene();
+            Scene.Wait(5);
+            Do("call MenuManager.RunningClicked");
+            Scene.Wait(3);
+            Do("click RunningGame(Clone)");
+            Scene.Wait(10);
+            data = GameHolder.Instance.GetCurrentGameData();
+            Assert.Equal(new[] { ai }, data.AiPlayers);
+            Assert.Equal(new[] { local }, data.LocalPlayers);
+            Assert.Equal(TreeSearchAI.DIFFICULTY_LEVEL.EASY, ((EasyAI)AIHolder.Instance.SelectedAI(data.Data.PlayerGuidsSorted.IndexOf(ai))).DifficultyLevel);
+            Do("call MainGameScreenManager.ToMainMenuClicked");
+        }
+    }
+
+    [Fact]
+    public void AFinishedGameAgainstTheComputerDoesNotComeBack()
+    {
+        StartGame(0);
+        var id = GameHolder.Instance.CurrentGameGuid;
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Do("call YesNoActionPanelManager.DoAction1");
+        Scene.Wait(30);
+        Assert.True(GameHolder.Instance.Games[id].Data.MetaGameInfos.GameEnded);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(5);
+        Do("call MenuManager.RunningClicked");
+        Scene.Wait(3);
+        Assert.Equal(-1, OnlinePlayManager.Instance.GetIndex(id));
+    }
 }

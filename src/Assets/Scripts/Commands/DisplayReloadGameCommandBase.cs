@@ -42,7 +42,8 @@ namespace Assets.Scripts.Commands
         }
 
         /// <summary>
-        /// Holds the game as the one on screen; online, the signed-in player is its local seat.
+        /// Holds the game as the one on screen; online, the signed-in player is its local seat. Each
+        /// computer seat gets the AI that the game names for it.
         /// </summary>
         internal static GameData<TGame, TPlayer, TStatistics> HoldAsCurrent(TGame game, bool isLocal)
         {
@@ -57,6 +58,8 @@ namespace Assets.Scripts.Commands
             if (!isLocal && data.LocalPlayers.Count == 0 && game.Players.ContainsKey(AccountInformationHolder.Instance.Id))
                 data.LocalPlayers.Add(AccountInformationHolder.Instance.Id);
             holder.CurrentGameGuid = game.Id;
+            foreach (var ai in game.MetaGameInfos.AiLevels)
+                AIHolder.Instance.SelectedAIIndex[game.PlayerGuidsSorted.IndexOf(ai.Key)] = ai.Value;
             return data;
         }
 

@@ -60,6 +60,9 @@ namespace Assets.Scripts.Commands
         {
             var gameData = CreateGameData();
             gameData.AiPlayers.AddRange(aiplayers);
+            // The game's state names the AI of each computer seat, so that a saved game keeps it.
+            foreach (var ai in aiplayers)
+                gameData.Data.MetaGameInfos.AiLevels[ai] = AIHolder.Instance.SelectedAIIndex[gameData.Data.PlayerGuidsSorted.IndexOf(ai)];
             gameData.LocalPlayers.AddRange(localplayers);
             if (gameData.Data.NetworkGameInfos == null)
                 gameData.Data.NetworkGameInfos = new NetworkGameInfos { AdditionalGameData = additionalGameData };

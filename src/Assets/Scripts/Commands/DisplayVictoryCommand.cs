@@ -35,6 +35,8 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
+            // A local game is saved as it ended, so that it is not offered again.
+            MainGameScreenManager._.LastStadium = new Game(GameHolder._.GetCurrentGameData().Data);
             EndGameScreenController.@_.GameOver(Scoreorder).Done(delegate
                         {
                             def.Resolve();

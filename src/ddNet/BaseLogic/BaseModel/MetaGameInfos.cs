@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace ddNet.BaseLogic.BaseModel
 {
     /// <summary>
-    /// Kind of game, whether it ended and the turn clock of each player.
+    /// Kind of game, whether it ended, the turn clock of each player and, in a local game, the
+    /// computer seats with the AI each plays with (its AIHolder prefab index: kind and level).
     /// </summary>
     public class MetaGameInfos
     {
@@ -14,6 +15,7 @@ namespace ddNet.BaseLogic.BaseModel
         public DateTime NextTurnDueTime { get; set; } = DateTime.MaxValue;
         public Dictionary<Guid, DateTime> PlayerDueTimes { get; set; } = new Dictionary<Guid, DateTime>();
         public Dictionary<Guid, TimeSpan> PlayerTurnTimeQuotas { get; set; } = new Dictionary<Guid, TimeSpan>();
+        public Dictionary<Guid, int> AiLevels { get; set; } = new Dictionary<Guid, int>();
 
         public MetaGameInfos() { }
 
@@ -25,6 +27,7 @@ namespace ddNet.BaseLogic.BaseModel
             NextTurnDueTime = other.NextTurnDueTime;
             PlayerDueTimes = other.PlayerDueTimes == null ? null : new Dictionary<Guid, DateTime>(other.PlayerDueTimes);
             PlayerTurnTimeQuotas = other.PlayerTurnTimeQuotas == null ? null : new Dictionary<Guid, TimeSpan>(other.PlayerTurnTimeQuotas);
+            AiLevels = other.AiLevels == null ? null : new Dictionary<Guid, int>(other.AiLevels);
         }
     }
 }
