@@ -82,8 +82,11 @@ public static class Program
                     EngineLoop.Step();
                     break;
                 case "drag":
+                    var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    // Two names: a UI object dragged and dropped on another.
+                    if (words.Length == 2) { Report(EventSystem.Drag(Need(words[0]), Need(words[1])), "drag " + rest); EngineLoop.Step(); break; }
                     // The pointer presses mouse button 0 at the first point, moves to the second over a few frames and lets go there.
-                    var d = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                    var d = words.Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                     Vector3 from = new Vector3(d[0], d[1], 0), to = new Vector3(d[2], d[3], 0);
                     Input.mousePosition = from;
                     Input.Hold("Mouse0", true);

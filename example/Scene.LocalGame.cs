@@ -36,6 +36,10 @@ public static partial class Scene
         UnityEngine.Object.DestroyImmediate(newGame.MenuPlayerCopyDragPrefab);
         newGame.MenuPlayerDragPrefab = LocalPrefab("MenuPlayerDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerDragHandler));
         newGame.MenuPlayerCopyDragPrefab = LocalPrefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler));
+        // Play, the shuffle toggle and the map dropdown call the screen's handlers.
+        newGame.PlayButton.onClick.AddListener(newGame.PlayClicked);
+        newGame.SuffleToggle.onValueChanged.AddListener(newGame.ToggleShuffle);
+        newGame.CustomMapDropdown.onValueChanged.AddListener(newGame.SetCustomMap);
 
         // AIHolder: prefab 0 plays at random (tutorials), 1 and 2 are the new-game screen's levels.
         var ai = Get<AIHolder>();

@@ -113,16 +113,18 @@ namespace UnityEngine.UI
             [SerializeField] private string m_Text;
             public string text { get { return m_Text; } set { m_Text = value; } }
         }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
 
         public List<OptionData> options { get { return m_Options; } }
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
         public int value
         {
             get { return m_Value; }
-            set { if (value == m_Value || m_Options.Count == 0) return; m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1); }
+            set { if (value == m_Value || m_Options.Count == 0) return; m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1); onValueChanged.Invoke(m_Value); }
         }
 
         public void ClearOptions()

@@ -146,4 +146,35 @@ public class LocalGameTests : Play
         Scene.Wait(3);
         Assert.Equal(-1, OnlinePlayManager.Instance.GetIndex(id));
     }
+
+    [Fact]
+    public void PlayTheShuffleToggleAndTheMapDropdownTakeClicksAndTheChoicesAreKept()
+    {
+        SeatLocalAndAI();
+        Do("click BVBNewGameManager.SuffleToggle");
+        Do("type BVBNewGameManager.CustomMapDropdown 2");
+        Do("click BVBNewGameManager.PlayButton");
+        Scene.Wait(3);
+        Assert.Equal(SetupRule.Choice, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Do("call BVBNewGameManager.LocalClicked");
+        Scene.Wait(1);
+        Assert.True(BVBNewGameManager.Instance.SuffleToggle.isOn);
+        Assert.Equal(2, ((BVBNewGameManager)BVBNewGameManager.Instance).CustomMapDropdown.value);
+    }
+
+    [Fact]
+    public void ARosterEntryDraggedOntoAnEmptySeatTakesItAndOntoATakenSeatSendsItsPlayerBack()
+    {
+        Scene.Wait(5);
+        Do("call BVBNewGameManager.LocalClicked");
+        Scene.Wait(1);
+        Do("drag BVBNewGameManager.PlayerContainer/2 BVBNewGameManager.DropHandlers1");
+        Assert.True(PlayButton.interactable);
+        Assert.Equal("Computer Normal", Scene.Find("BVBNewGameManager.DropHandlers1").GetComponentInChildren<MenuPlayer>(false).Name);
+        Do("drag BVBNewGameManager.PlayerContainer/1 BVBNewGameManager.DropHandlers0");
+        Assert.Equal("Computer Easy", Scene.Find("BVBNewGameManager.DropHandlers0").GetComponentInChildren<MenuPlayer>(false).Name);
+        Assert.NotNull(BVBNewGameManager.Instance.PlayerContainer.GetComponentInChildren<PlayerDragHandler>());
+    }
 }

@@ -138,7 +138,7 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>Typed text: an InputField gets it as its new text and then ends editing (onEndEdit);
-        /// a Slider takes it as its value. Refused like a click.</summary>
+        /// a Slider takes it as its value, a Dropdown as the index of its option. Refused like a click.</summary>
         public static bool Type(GameObject go, string text)
         {
             if (!Reachable(go)) return false;
@@ -160,7 +160,28 @@ namespace UnityEngine.EventSystems
                 slider.value = f;
                 return true;
             }
-            return false;
+            var dropdown = go.GetComponent<Dropdown>();
+            int i;
+            if (dropdown == null || !dropdown.IsInteractable() || !int.TryParse(text, out i) || i < 0 || i >= dropdown.options.Count) return false;
+            dropdown.value = i;
+            return true;
+        }
+
+        /// <summary>A drag of from (or the parent that can be dragged) dropped on to: begin drag, drag, drop (on to or the
+        /// parent that takes it) and end drag, the pointer moving from the one's position to the other's. Refused like a click.</summary>
+        public static bool Drag(GameObject from, GameObject to)
+        {
+            var dragged = Reachable(from) ? ExecuteEvents.GetEventHandler<IDragHandler>(from) : null;
+            if (dragged == null) return false;
+            PointerTarget = from;
+            var data = new PointerEventData(current) { pointerDrag = dragged, position = from.transform.position, delta = to.transform.position - from.transform.position };
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
+            data.position = to.transform.position;
+            PointerTarget = to;
+            if (Reachable(to)) ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.endDragHandler);
+            return true;
         }
     }
 }
