@@ -81,12 +81,15 @@ public static partial class Scene
         var iris = Get<IrisController>();
         Set(iris, "blades", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), i => Child(iris.gameObject, "IrisController.blades" + i).transform));
 
-        // The next-game button sits in a holder that it hides when offline.
+        // The next-game button sits in a holder that it shows when another game awaits this player
+        // and hides when offline or when none does; a click opens that game.
         var next = Get<GoToNextGameManager>().gameObject;
         var holder = new GameObject("GoToNextGameManager.Holder");
         holder.SetActive(false);
         next.transform.SetParent(holder.transform, false);
-        Roots[Roots.IndexOf(next)] = holder;
+        next.SetActive(true);
+        next.AddComponent<Button>().onClick.AddListener(Get<GoToNextGameManager>().Clicked);
+        Roots.Remove(next);
     }
 
     static T LocalBlank<T>(string name) where T : UnityEngine.Object

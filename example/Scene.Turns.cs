@@ -108,11 +108,12 @@ public static partial class Scene
         bool rows = Field<EndGamePlayer[]>(end, "players").Length == 0;
         Fill(end, "players", 4);
         foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
-        // Each row's map button shows that player's final board.
+        // Each row sits in the score window, hidden until the game is over; its map button shows that player's final board.
         foreach (var p in Field<EndGamePlayer[]>(end, "players"))
         {
             Fill(p, "Awards", 6); Fill(p, "AwardText", 6);
             var row = p;
+            if (rows) p.transform.SetParent(Field<CanvasGroup>(end, "mainWindow").transform, false);
             if (rows) Field<Button>(p, "ShowMapButton").onClick.AddListener(() => row.ShowPlayerMap());
         }
     }

@@ -402,4 +402,24 @@ public class OnlineTests : Play
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
     }
+
+    [Fact]
+    public void TheNextGameButtonOpensTheOtherGameAndTheEndScreenRowsWaitForTheEnd()
+    {
+        var current = RankedGame(rivalFirst: false);
+        var waiting = RankedGame(signIn: false);
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        Assert.Equal(current, GameHolder.Instance.CurrentGameGuid);
+        Assert.False(UnityEngine.EventSystems.EventSystem.Click(Scene.Find("EndGamePlayer.ShowMapButton")));
+        Assert.False(Shown("GoToNextGameManager"));
+        // The other side's castle in the other game makes that game wait for this player.
+        var served = Server.State.Games[waiting];
+        var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[served.Game.AwaitingInputFromPlayers.Single()])[0];
+        OnServer(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = waiting, Signals = { new RequestMapChoiceAndPlaceCastleSignal { GameId = waiting, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] } } });
+        Scene.Wait(2);
+        Do("click GoToNextGameManager");
+        Scene.Wait(5);
+        Assert.Equal(waiting, GameHolder.Instance.CurrentGameGuid);
+    }
 }
