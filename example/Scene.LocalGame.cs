@@ -38,6 +38,10 @@ public static partial class Scene
         newGame.MenuPlayerCopyDragPrefab = LocalPrefab("MenuPlayerCopyDrag", typeof(MenuPlayer), typeof(Button), typeof(PlayerCopyDragHandler), typeof(ControllerSelectable));
         // In a controller build the screen (the seats' and the roster's parent) takes focus, and A moves it to the roster's first entry.
         newGame.gameObject.AddComponent<ControllerSelectable>();
+        // Play, the shuffle toggle and the map dropdown call the screen's handlers.
+        newGame.PlayButton.onClick.AddListener(newGame.PlayClicked);
+        newGame.SuffleToggle.onValueChanged.AddListener(newGame.ToggleShuffle);
+        newGame.CustomMapDropdown.onValueChanged.AddListener(newGame.SetCustomMap);
 
         // AIHolder: prefab 0 plays at random (tutorials), 1 and 2 are the new-game screen's levels.
         var ai = Get<AIHolder>();
@@ -79,12 +83,15 @@ public static partial class Scene
         var iris = Get<IrisController>();
         Set(iris, "blades", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), i => Child(iris.gameObject, "IrisController.blades" + i).transform));
 
-        // The next-game button sits in a holder that it hides when offline.
+        // The next-game button sits in a holder that it shows when another game awaits this player
+        // and hides when offline or when none does; a click opens that game.
         var next = Get<GoToNextGameManager>().gameObject;
         var holder = new GameObject("GoToNextGameManager.Holder");
         holder.SetActive(false);
         next.transform.SetParent(holder.transform, false);
-        Roots[Roots.IndexOf(next)] = holder;
+        next.SetActive(true);
+        next.AddComponent<Button>().onClick.AddListener(Get<GoToNextGameManager>().Clicked);
+        Roots.Remove(next);
     }
 
     static T LocalBlank<T>(string name) where T : UnityEngine.Object
