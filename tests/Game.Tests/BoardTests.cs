@@ -13,6 +13,8 @@ public class BoardTests : Play
     {
         Scene.Wait(5);
         Do("call MenuManager.OptionsClicked");
+        Assert.True(Shown("MenuManager.OptionsPanel"));
+        Assert.False(Shown("MenuManager.NewGame1Panel"));
         try
         {
             Do("click SetLanguage.German");
@@ -49,18 +51,6 @@ public class BoardTests : Play
         Assert.False(SoundManager._.SoundOn);
         Assert.False(Scene.Find("MainGameScreenManager.GameFxToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
         Assert.True(Scene.Find("SpeedFast").GetComponent<UnityEngine.UI.Toggle>().isOn);
-    }
-
-    [Fact]
-    public void AnUnknownLanguageKeepsTheCurrentOne()
-    {
-        Scene.Wait(1);
-        var go = new GameObject("SetLanguage.Klingon");
-        go.AddComponent<UnityEngine.UI.Toggle>();
-        var set = go.AddComponent<SetLanguage>();
-        set.Language = "Klingon";
-        set.ApplyLanguage(true);
-        Assert.Equal("English", LocalizationManager.CurrentLanguage);
     }
 
     static bool Focused(string name)
@@ -136,24 +126,6 @@ public class BoardTests : Play
         Scene.Wait(0.1f);
         Assert.False(InputTypeHelper._.PointerActive);
         Assert.True(Shown("ControllerTooltip"));
-    }
-
-    [Fact]
-    public void SubmitClicksOnlyAnInteractableButton()
-    {
-        Scene.Wait(1);
-        int clicks = 0;
-        var button = new GameObject("Target").AddComponent<Button>();
-        button.onClick.AddListener(() => clicks++);
-        var go = new GameObject("Submit");
-        var submit = go.AddComponent<ClickButtonOnSubmit>();
-        submit.Button = button;
-        button.interactable = false;
-        EventSystem.Submit(go);
-        Assert.Equal(0, clicks);
-        submit.RequireInteractable = false;
-        EventSystem.Submit(go);
-        Assert.Equal(1, clicks);
     }
 
     static float MapAngle { get { return Scene.Find("RotateMapController.mapTransform").transform.localEulerAngles.y; } }

@@ -10,14 +10,4 @@ public class StartTests : Play
         Assert.True(Shown("MenuManager.NewGame1Panel"));
         Assert.False(Shown("MenuManager.OptionsPanel"));
     }
-
-    [Fact]
-    public void AMenuTabClickSwitchesTheTab()
-    {
-        Scene.Wait(5);
-        Do("call MenuManager.OptionsClicked");
-        Scene.Wait(1);
-        Assert.True(Shown("MenuManager.OptionsPanel"));
-        Assert.False(Shown("MenuManager.NewGame1Panel"));
-    }
 }
