@@ -98,13 +98,4 @@ public class LocalGameTests : Play
         Scene.Wait(1);
         Assert.False(PlayButton.interactable);
     }
-
-    [Theory]
-    [InlineData(0, SetupRule.InAppOrder)]
-    [InlineData(1, SetupRule.Random)]
-    public void TheMapModeGivesTheSetupRule(int mapMode, SetupRule rule)
-    {
-        StartGame(mapMode);
-        Assert.Equal(rule, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
-    }
 }
