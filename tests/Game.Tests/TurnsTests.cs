@@ -284,7 +284,7 @@ public class TurnsTests : Play
     }
 
     [Fact]
-    public void TheTurnIsUndoneAndASurrenderedSeatEndsTheGame()
+    public void TheTurnIsUndoneAndASurrenderedSeatEndsTheGameWhoseEndScreenLeadsBackToTheMenu()
     {
         StartLocalGame(true);
         int workers = Me.Workers;
@@ -303,16 +303,8 @@ public class TurnsTests : Play
         Assert.True(Me.DroppedOut);
         Assert.Equal(GamePhase.Ended, Current.Data.GamePhase);
         Assert.Equal(Current.AiPlayers[0].ToString(), Current.Data.PlayerGuidsSorted.OrderBy(id => Current.Data.Players[id].DroppedOut).First().ToString());
-    }
-
-    [Fact]
-    public void TheEndScreenLeadsBackToTheMenu()
-    {
-        StartLocalGame(true);
-        GameLogicController.EndPhase(Current.Data, MessageManager.Instance);
-        WaitForEnd();
         Assert.Equal(1f, EndScreenAlpha);
-        // Each row shows its player's final board.
+        // Each row shows its player's final board; the end screen leads back to the menu.
         Do("click EndGamePlayer.ShowMapButton#2");
         Scene.Wait(10);
         Assert.Equal(0f, EndScreenAlpha);
