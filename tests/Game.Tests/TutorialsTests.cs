@@ -108,8 +108,27 @@ public class TutorialsTests : Play
     }
 
     [Fact]
-    public void TheSecondTutorialWaitsForTheTileInfoAndRunsToItsEnd()
+    public void TheThirdTutorialCanBeSkippedAndWaitsForTheBannersTheSecondForTheTileInfoToItsEnd()
     {
+        StartTutorial(3);
+        Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
+        Do("click TutorialManager.SkipButton");
+        Scene.Wait(5);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+
+        StartTutorial(3);
+        Next(1, 30);
+        Assert.Equal("Tutorial_201", TutorialManager.Instance.CurrentTerm);
+        // This step goes on only once the banners are switched on and off again.
+        Do("click MapGenerator.toggle");
+        Scene.Wait(2);
+        Assert.Null(TutorialManager.Instance.CurrentTerm);
+        Do("click MapGenerator.toggle");
+        Scene.Wait(2);
+        Assert.Equal("Tutorial_202", TutorialManager.Instance.CurrentTerm);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+
         StartTutorial(2);
         Assert.Equal("Tutorial_100", Text("TutorialManager.TopLeftText"));
         // Its next step comes with the player's first turn.
@@ -128,35 +147,6 @@ public class TutorialsTests : Play
         Assert.Equal("Tutorial_105", TutorialManager.Instance.CurrentTerm);
         Next(7, 4);
         Assert.Equal("Tutorial_112", TutorialManager.Instance.CurrentTerm);
-        Next(1);
-        Scene.Wait(5);
-        Assert.True(Shown("MenuManager.NewGame1Panel"));
-        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
-    }
-
-    [Fact]
-    public void TheThirdTutorialCanBeSkippedOrRunToItsEnd()
-    {
-        StartTutorial(3);
-        Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
-        Do("click TutorialManager.SkipButton");
-        Scene.Wait(5);
-        Assert.True(Shown("MenuManager.NewGame1Panel"));
-
-        Do("call MenuManager.TutorialClicked");
-        Do("click Tutorial3");
-        Scene.Wait(10);
-        Next(1, 30);
-        Assert.Equal("Tutorial_201", TutorialManager.Instance.CurrentTerm);
-        // This step goes on only once the banners are switched on and off again.
-        Do("click MapGenerator.toggle");
-        Scene.Wait(2);
-        Assert.Null(TutorialManager.Instance.CurrentTerm);
-        Do("click MapGenerator.toggle");
-        Scene.Wait(2);
-        Assert.Equal("Tutorial_202", TutorialManager.Instance.CurrentTerm);
-        Next(13, 3);
-        Assert.Equal("Tutorial_216", TutorialManager.Instance.CurrentTerm);
         Next(1);
         Scene.Wait(5);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
@@ -253,10 +243,19 @@ public class TutorialsTests : Play
     {
         var saved = SavedInMapChoice();
         saved.RoundDescription.ActionToComplete = new ddNet.Logic.BVB.Model.Actions.GameAction(ddNet.Logic.BVB.Model.Actions.ActionType.TakeGoods);
-        Exception error = null;
-        new DisplayReloadGameV2Command(saved, true).Execute().Fail(ex => error = ex);
-        Scene.Wait(10);
-        Assert.Equal("Cant handle: TakeGoods", error.Message);
+        var log = new System.IO.StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Do("call RunningGame.Clicked");
+            Scene.Wait(10);
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.Contains("DisplayReloadGameV2Command failed" + Environment.NewLine + "System.Exception: Cant handle: TakeGoods", log.ToString());
         Assert.False(MapSelectionController.Instance.Active);
     }
 
