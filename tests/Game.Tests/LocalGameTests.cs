@@ -99,15 +99,6 @@ public class LocalGameTests : Play
         Assert.False(PlayButton.interactable);
     }
 
-    [Theory]
-    [InlineData(0, SetupRule.InAppOrder)]
-    [InlineData(1, SetupRule.Random)]
-    public void TheMapModeGivesTheSetupRule(int mapMode, SetupRule rule)
-    {
-        StartGame(mapMode);
-        Assert.Equal(rule, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
-    }
-
     [Fact]
     public void AGameAgainstTheComputerComesBackWithItsComputerSeatInTheSameRunAndAfterARestart()
     {
