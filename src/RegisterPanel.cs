@@ -36,7 +36,7 @@ public class RegisterPanel : zfMonoBehaviourSingleton<RegisterPanel>
 			ErrorText.text = ScriptLocalization.Get("Passwords do not match");
 			return;
 		}
-		zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.SignIn(EmailField.text.Trim(), PasswordField.text).Done(_ =>
+		zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.SignIn(EmailField.text.Trim(), PasswordField.text, true).Done(_ =>
 		{
 			Cancel();
 			zfMonoBehaviourSingleton<PrivacySignerManager>.Instance.Init(true, true, true);

@@ -9,7 +9,8 @@ using Promises;
 /// The account of this device. RegisterOrLogin signs in with the user key kept under "GalterixUser"
 /// (a new account is registered when there is none) and resolves with the session; Logout ends the
 /// session and stops the message feed. SignIn uses an e-mail address and password instead (the login
-/// and register panels); a refused sign-in falls back to the device's key.
+/// and register panels; only registering makes an account for an unknown address); a refused sign-in
+/// falls back to the device's key.
 /// </summary>
 public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManager>
 {
@@ -20,6 +21,8 @@ public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManage
     private string email;
 
     private string password;
+
+    private bool register;
 
     public string GamePrefix { get; private set; }
 
@@ -42,7 +45,8 @@ public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManage
             ProfilePicUrl = PPrefs.GetString("ProfileImage", GamePrefix + "_STD"),
             GamePrefix = GamePrefix,
             Email = email,
-            Password = password
+            Password = password,
+            Register = register
         };
         AccountService.Login(signal).Done((SessionInfo session) =>
         {
@@ -62,12 +66,13 @@ public class ddNetIdentityManager : zfMonoBehaviourSingleton<ddNetIdentityManage
         return def.Promise();
     }
 
-    /// <summary>Ends the session and signs in again with that e-mail address and password.</summary>
-    public Promise<string> SignIn(string emailAddress, string pass)
+    /// <summary>Ends the session and signs in again with that e-mail address and password (registering: a new account for it).</summary>
+    public Promise<string> SignIn(string emailAddress, string pass, bool registering = false)
     {
         Logout();
         email = emailAddress;
         password = pass;
+        register = registering;
         return RegisterOrLogin();
     }
 

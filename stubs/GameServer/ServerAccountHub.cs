@@ -58,7 +58,7 @@ namespace GameServer
 
         /// <summary>
         /// Signs in by e-mail and password when they are given, else by the device's user key; an
-        /// unknown e-mail or key (or none) registers a new account.
+        /// unknown key (or none), or an unknown e-mail with Register, registers a new account.
         /// </summary>
         private SessionInfo Login(LoginSignal signal)
         {
@@ -66,7 +66,7 @@ namespace GameServer
             if (!string.IsNullOrEmpty(signal.Email))
             {
                 account = s.Accounts.Values.FirstOrDefault(a => string.Equals(a.Email, signal.Email, StringComparison.OrdinalIgnoreCase));
-                if (account != null && account.Password != signal.Password) throw new ServerException("Wrong e-mail address or password");
+                if (account == null ? !signal.Register : account.Password != signal.Password) throw new ServerException("Wrong e-mail address or password");
             }
             else
             {

@@ -24,7 +24,7 @@ public class AccountTests : Play
     static SessionInfo SignIn(string email, string password)
     {
         SessionInfo session = null;
-        AccountService.Login(new LoginSignal { Email = email, Password = password, DisplayName = "Mailer" }).Done(s => session = s);
+        AccountService.Login(new LoginSignal { Email = email, Password = password, DisplayName = "Mailer", Register = true }).Done(s => session = s);
         Scene.Wait(0.1f);
         return session;
     }

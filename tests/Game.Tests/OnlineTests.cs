@@ -82,7 +82,7 @@ public class OnlineTests : Play
     [Fact]
     public void ARefusedLoginShowsWhyAndLeavesThePlayerSignedOut()
     {
-        OnServer(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right" });
+        OnServer(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right", Register = true });
         Scene.Wait(5);
         Do("call LoginPanel.Show");
         Do("type LoginPanel.EmailField bob@example.org");
@@ -401,5 +401,20 @@ public class OnlineTests : Play
         Assert.True(Server.State.Games[id].Started);
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
         Assert.Equal(0, OnlinePlayManager.Instance.GetIndex(id));
+    }
+
+    [Fact]
+    public void ALoginWithAnUnknownAddressIsRefusedAndMakesNoAccount()
+    {
+        Scene.Wait(5);
+        int accounts = Server.State.Accounts.Count;
+        Do("call LoginPanel.Show");
+        Do("type LoginPanel.EmailField nobody@example.org");
+        Do("type LoginPanel.PasswordField secret");
+        Do("call LoginPanel.LoginClicked");
+        Scene.Wait(1);
+        Assert.True(LoginPanel.Instance.Shown);
+        Assert.Equal("Wrong e-mail address or password", Text("LoginPanel.ErrorText"));
+        Assert.Equal(accounts, Server.State.Accounts.Count);
     }
 }

@@ -4,7 +4,8 @@ namespace ddNet.BaseLogic.Messaging.ddNetMessaging.Signals
 {
     /// <summary>
     /// Signs in with Email and Password when given, else the account kept on this device under
-    /// UserKey; an unknown key or e-mail registers a new account with the given name and picture.
+    /// UserKey; an unknown key, or an unknown e-mail with Register, registers a new account with the
+    /// given name and picture.
     /// </summary>
     public class LoginSignal : IddNetSignal
     {
@@ -14,5 +15,6 @@ namespace ddNet.BaseLogic.Messaging.ddNetMessaging.Signals
         public string GamePrefix { get; set; }
         public string Email { get; set; }
         public string Password { get; set; }
+        public bool Register { get; set; }
     }
 }
