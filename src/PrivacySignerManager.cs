@@ -148,6 +148,8 @@ public class PrivacySignerManager : zfMonoBehaviourSingleton<PrivacySignerManage
 		zfMonoBehaviourSingleton<MenuScreenManagerBase<Game,Player,Statistics>>.Instance.PlayClicked();
 		zfMonoBehaviourSingleton<RegisterPanel>.Instance.Cancel();
 		zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.Logout();
+		// The key of the rejected account is forgotten, as on logging out.
+		PPrefs.SetString("GalterixUser", "null");
 		Tweener.StartTransition("Exit");
 		
 		if (InputTypeHelper.Controller)

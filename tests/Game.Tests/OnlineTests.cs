@@ -417,4 +417,23 @@ public class OnlineTests : Play
         Assert.Equal("Wrong e-mail address or password", Text("LoginPanel.ErrorText"));
         Assert.Equal(accounts, Server.State.Accounts.Count);
     }
+
+    [Fact]
+    public void RejectingThePrivacyPolicyCancelsTheRegistration()
+    {
+        Scene.Wait(5);
+        Do("call RegisterPanel.Show");
+        Do("type RegisterPanel.EmailField rita@example.org");
+        Do("type RegisterPanel.PasswordField secret");
+        Do("type RegisterPanel.RepeatField secret");
+        Do("call RegisterPanel.RegisterClicked");
+        Scene.Wait(1);
+        var rejected = ddNetIdentityManager.Instance.ddNetId;
+        Do("call PrivacySignerManager.RejectClicked");
+        Assert.Null(ServerConnection.Token);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(2);
+        Assert.NotEqual(Guid.Empty, ddNetIdentityManager.Instance.ddNetId);
+        Assert.NotEqual(rejected, ddNetIdentityManager.Instance.ddNetId);
+    }
 }
