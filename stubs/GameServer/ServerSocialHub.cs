@@ -69,9 +69,9 @@ namespace GameServer
                     return new BoolSignal(true);
                 case "RemovePersistedNotification":
                     var remove = (RemovePersistedNotificationSignal)signal;
-                    int removed = s.NotificationsOf(me.Id).ChatMessages.RemoveAll(m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
+                    int removed = s.Remove(s.NotificationsOf(me.Id), m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
                     if (remove.CreatorID != Guid.Empty)
-                        removed += s.ThreadOf(me.Id, remove.CreatorID).ChatMessages.RemoveAll(m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
+                        removed += s.Remove(s.ThreadOf(me.Id, remove.CreatorID), m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
                     return new BoolSignal(removed > 0);
                 case "Replays":
                     var whose = (GuidAndPrefixSignal)signal;
@@ -116,7 +116,7 @@ namespace GameServer
         {
             ServerAccount other;
             if (!s.Accounts.TryGetValue(answer.FriendId, out other)) return false;
-            s.ThreadOf(me.Id, other.Id).ChatMessages.RemoveAll(m => m.Notification is NotifyFriendRequest);
+            s.Remove(s.ThreadOf(me.Id, other.Id), m => m.Notification is NotifyFriendRequest);
             if (answer.Accept && !answer.Block)
             {
                 me.Friends[other.Id] = new ServerFriendship { AcceptedSelf = true, AcceptedOther = other.Friends.ContainsKey(me.Id) && other.Friends[me.Id].AcceptedSelf };

@@ -103,6 +103,18 @@ namespace GameServer
             thread.ChatMessages.Add(new ChatThreadMessage { ChatThreadId = thread.ChatThreadId, Sender = sender, TimeUTC = DateTime.UtcNow, Notification = notification, Message = string.Empty });
         }
 
+        /// <summary>Takes the matching lines out of the thread; each user's read count loses those of them that it counted.</summary>
+        public int Remove(ChatThread thread, Predicate<ChatThreadMessage> match)
+        {
+            foreach (var user in thread.Users)
+            {
+                int read;
+                if (Accounts.ContainsKey(user) && Accounts[user].ReadCounts.TryGetValue(thread.ChatThreadId, out read))
+                    Accounts[user].ReadCounts[thread.ChatThreadId] = read - thread.ChatMessages.Take(read).Count(m => match(m));
+            }
+            return thread.ChatMessages.RemoveAll(match);
+        }
+
         public FriendInfo FriendInfoOf(ServerAccount other, ServerFriendship friendship)
         {
             return new FriendInfo

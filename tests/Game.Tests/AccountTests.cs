@@ -450,4 +450,24 @@ public class AccountTests : Play
         Assert.False(AllSmallProfilesManager.Instance.SmallProfiles[0].AddButton.interactable);
         Assert.False(Shown("AllSmallProfilesManager.SmallProfiles2"));
     }
+
+    [Fact]
+    public void AMessageAfterAnAnsweredFriendRequestShowsAsUnread()
+    {
+        var friend = AccountOnServer(NewName("Asker"));
+        OpenProfile();
+        var me = Me().Id;
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(0.5f);
+        Do("click FriendNotification.AcceptButton");
+        Scene.Wait(0.5f);
+        Say(friend, me, "thanks");
+        Do("call MenuManager.PlayClicked");
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
+    }
 }
