@@ -106,7 +106,7 @@ public static partial class Scene
         Set(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
         Set(awards, "info", info);
 
-        // The achievements list: one locked and one unlocked icon for each achievement the server awards.
+        // The achievements list: one locked and one unlocked icon for each achievement the server awards, locked at first.
         var achievements = FindComponent("AchievementsDisplayManager");
         var icons = new[] { "PlayOnlineGame", "WinOnlineGame" };
         var holders = new Assets.Scripts.UIScripts.AchievementHolder[icons.Length];
@@ -115,6 +115,7 @@ public static partial class Scene
             holders[i] = new Assets.Scripts.UIScripts.AchievementHolder { Name = icons[i] };
             holders[i].LockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Locked").gameObject;
             holders[i].UnlockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Unlocked").gameObject;
+            holders[i].UnlockedImage.SetActive(false);
         }
         Set(achievements, "AchievementIconsList", holders);
 

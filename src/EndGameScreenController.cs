@@ -74,6 +74,10 @@ public class EndGameScreenController : zfMonoBehaviourSingleton<EndGameScreenCon
 		var endGameHandler = new Deferred();
 
 		var game = zfMonoBehaviourSingleton<GameHolderBase<Game,Player,Statistics>>.Instance.GetCurrentGameData().Data;
+		if (!zfMonoBehaviourSingleton<GameHolderBase<Game,Player,Statistics>>.Instance.GetCurrentGameData().IsLocal)
+		{
+			zfMonoBehaviourSingleton<AchievementsManager>.Instance.QueueEarnedAchievements();
+		}
 
 		// Four row slots are fixed; rows beyond the number of players are hidden.
 		for(int i=0; i<4; i++)

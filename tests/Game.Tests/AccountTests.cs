@@ -470,4 +470,24 @@ public class AccountTests : Play
         Scene.Wait(0.5f);
         Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
     }
+
+    [Fact]
+    public void AchievementsEarnedInAnOnlineGameAreAnnouncedOnLeavingIt()
+    {
+        var other = AccountOnServer(NewName("Rival"));
+        OpenProfile();
+        var game = Server.State.Games[RankedGameWith(other.Token, false)];
+        As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Do("call YesNoActionPanelManager.DoAction1");
+        for (int i = 0; i < 30 && Text("EndGamePlayer.PlayerName") == ""; i++) Scene.Wait(1);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(3);
+        Assert.True(Shown("NotificationsManager"));
+        Assert.StartsWith("Achievement unlocked", NotificationsManager.Instance.Text.text);
+        Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
+        Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
+    }
 }
