@@ -697,6 +697,16 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
             else
                 Db.Log("Message Received for game that does not exist on client", null);
         });
+        // A chat line of the game on screen goes to its chat with the new-message mark; other games
+        // show it from their chat history when they are opened.
+        LPManager._.AddListener(typeof(NotifyNewGameChatMessage), (sender, args) =>
+        {
+            var chat = (NotifyNewGameChatMessage) args.Message;
+            if (chat.GameId != GameHolderBase<Game, Player, Statistics>._.CurrentGameGuid)
+                return;
+            var game = GameHolderBase<Game, Player, Statistics>._.Games[chat.GameId].Data;
+            GameChatManager.Instance.AddChat(chat.Msg.Message, game.PlayerGuidsSorted.IndexOf(chat.PlayerId), game.Players[chat.PlayerId].Name, true);
+        });
     }
 
     #endregion

@@ -13,6 +13,7 @@ using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Statistics;
 using ddNet.BaseLogic.MatchMaking;
 using ddNet.Logic.Base;
+using ddNet.Logic.Base.ddNetMessaging;
 using ddNet.Logic.BVB.Controller;
 using ddNet.Logic.BVB.Messages;
 using ddNet.Logic.BVB.Messages.Messages;
@@ -70,7 +71,10 @@ namespace GameServer
                 case "ChatInGame":
                     var chat = (ChatInGameSignal)signal;
                     var chatGame = Mine(me, chat.GameId);
-                    chatGame.Chat.ChatMessages.Add(new ChatThreadMessage { ChatThreadId = chatGame.Chat.ChatThreadId, Sender = me.Id, Message = chat.ChatThreadMessage == null ? string.Empty : chat.ChatThreadMessage.Message, TimeUTC = DateTime.UtcNow });
+                    var line = new ChatThreadMessage { ChatThreadId = chatGame.Chat.ChatThreadId, Sender = me.Id, Message = chat.ChatThreadMessage == null ? string.Empty : chat.ChatThreadMessage.Message, TimeUTC = DateTime.UtcNow };
+                    chatGame.Chat.ChatMessages.Add(line);
+                    foreach (var player in chatGame.Players)
+                        if (player != me.Id) s.Push(player, new NotifyNewGameChatMessage { GameId = chatGame.Id, PlayerId = me.Id, Msg = line });
                     return new BoolSignal(true);
                 case "RequestChatThreadForGame":
                     return new ChatThreadSignal { ChatThread = Mine(me, ((GuidSignal)signal).Guid).Chat };

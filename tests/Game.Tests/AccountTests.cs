@@ -490,4 +490,18 @@ public class AccountTests : Play
         Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
         Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
     }
+
+    [Fact]
+    public void AnInGameChatLineReachesTheOtherPlayersOpenGameMarked()
+    {
+        var other = AccountOnServer(NewName("Rival"));
+        OpenProfile();
+        var game = Server.State.Games[RankedGameWith(other.Token)];
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        As(other, () => MessageManager.GameHub.ChatInGame(new ChatInGameSignal { GameId = game.Id, ChatThreadMessage = new ChatThreadMessage { Message = "hf" } }));
+        Scene.Wait(1);
+        Assert.Equal(other.DisplayName + ": hf", GameChatManager.Instance.ContentTransform.GetComponentsInChildren<GameChatElement>().Last().ContentText.text);
+        Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
+    }
 }
