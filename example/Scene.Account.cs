@@ -12,12 +12,7 @@ public static partial class Scene
         Need<zfUGUITweener>(reset.gameObject);
         Set(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
         // The login panel's "forgot password" button opens it; cancelling it goes back to the login panel.
-        var forgot = Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton");
-        forgot.onClick.AddListener(() =>
-        {
-            LoginPanel.Instance.Cancel();
-            ResetPasswordManager.Instance.Init(LoginPanel.Instance.Show);
-        });
+        Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton").onClick.AddListener(Get<LoginPanel>().ForgotPasswordClicked);
 
         // Profile: a friend or search result entry (prefab), the rank images, the picker panel, and
         // the search results inside a scroll view.

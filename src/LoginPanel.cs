@@ -47,6 +47,16 @@ public class LoginPanel : zfMonoBehaviourSingleton<LoginPanel>
 		});
 	}
 
+	/// <summary>
+	/// The "forgot password" button: the login panel makes way for the password reset, which brings
+	/// it back when it is done.
+	/// </summary>
+	public void ForgotPasswordClicked()
+	{
+		Cancel();
+		zfMonoBehaviourSingleton<ResetPasswordManager>.Instance.Init(Show);
+	}
+
 	public void Cancel()
 	{
 		Shown = false;
