@@ -77,6 +77,12 @@ public static partial class Scene
         var iris = Get<IrisController>();
         Set(iris, "blades", Array.ConvertAll(Enumerable.Range(0, 6).ToArray(), i => Child(iris.gameObject, "IrisController.blades" + i).transform));
 
+        // The parental lock before a custom game: the question's input field gives the answer.
+        // Setting: GAME_PARENTAL_LOCK=1 makes a build with the lock on.
+        var parameters = Get<ParameterHolder>();
+        parameters.UseParentalLock = parameters.ParentalLockOn = Environment.GetEnvironmentVariable("GAME_PARENTAL_LOCK") == "1";
+        Child<InputField>(Get<ParentalLockManager>(), "ParentalLockManager.AnswerField").onEndEdit.AddListener(Get<ParentalLockManager>().AnswerEntered);
+
         // The next-game button sits in a holder that it hides when offline.
         var next = Get<GoToNextGameManager>().gameObject;
         var holder = new GameObject("GoToNextGameManager.Holder");

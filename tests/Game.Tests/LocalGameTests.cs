@@ -107,4 +107,22 @@ public class LocalGameTests : Play
         StartGame(mapMode);
         Assert.Equal(rule, GameHolder.Instance.GetCurrentGameData().Data.SetupRule);
     }
+
+    [Fact]
+    public void WithTheParentalLockOnlyTheRightAnswerOpensTheCustomGame()
+    {
+        Environment.SetEnvironmentVariable("GAME_PARENTAL_LOCK", "1");
+        NewScene();
+        Environment.SetEnvironmentVariable("GAME_PARENTAL_LOCK", null);
+        Scene.Wait(5);
+        foreach (int wrong in new[] { 1, 0 })
+        {
+            Do("call BVBNewGameManager.CustomClicked");
+            var question = Text("ParentalLockManager.QuestionText").Split(' ');
+            Do("type ParentalLockManager.AnswerField " + (int.Parse(question[0]) + int.Parse(question[2]) + wrong));
+            Scene.Wait(1);
+            Assert.False(Shown("ParentalLockManager"));
+            Assert.Equal(wrong == 0, BVBNewGameManager.Instance.DropHandlers[0].Content != null);
+        }
+    }
 }
