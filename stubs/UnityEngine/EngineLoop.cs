@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
@@ -29,8 +30,19 @@ namespace UnityEngine
         // ---- the frame ----
         public static void Post(Action a) { if (a != null) s_Posted.Enqueue(a); }
 
+        /// <summary>The main thread's SynchronizationContext, as the engine sets it before scripts run: what is posted to it runs at the start of the next frame.</summary>
+        sealed class LoopContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { EngineLoop.Post(() => d(state)); }
+        }
+
+        static readonly LoopContext s_Context = new LoopContext();
+
+        static void OwnThread() { if (SynchronizationContext.Current != s_Context) SynchronizationContext.SetSynchronizationContext(s_Context); }
+
         public static void Step()
         {
+            OwnThread();
             Action a;
             while (s_Posted.TryDequeue(out a)) Guard(a);
             Time.Advance(FrameTime);
@@ -211,6 +223,7 @@ namespace UnityEngine
 
         static void Wake(MonoBehaviour mb)
         {
+            OwnThread();
             if (!mb.m_Awoken) { mb.m_Awoken = true; Send(mb, "Awake"); }
             if (mb.m_Enabled && !mb.m_OnEnableCalled && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) { mb.m_OnEnableCalled = true; Send(mb, "OnEnable"); }
         }

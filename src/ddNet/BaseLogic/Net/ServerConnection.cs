@@ -5,13 +5,13 @@ using System.Threading;
 using ddNet.BaseLogic.Messaging;
 using ddNet.BaseLogic.Messaging.ddNetMessaging;
 using ddNet.BaseLogic.Signals;
-using UnityEngine;
 
 namespace ddNet.BaseLogic.Net
 {
     /// <summary>
     /// JSON over HTTP to the game server named by the setting GAME_SERVER_URL. Answers are handed to
-    /// the engine loop (EngineLoop.Post), so callbacks run on the loop thread like everything else.
+    /// the SynchronizationContext of the main thread that made the call, so callbacks run there like
+    /// everything else.
     /// </summary>
     public static class ServerConnection
     {
@@ -39,7 +39,7 @@ namespace ddNet.BaseLogic.Net
             }
         }
 
-        /// <summary>Blocks until every answer is posted to the loop or the time is up; true when none is left.</summary>
+        /// <summary>Blocks until every answer is posted to the main thread or the time is up; true when none is left.</summary>
         public static bool WaitForPending(int milliseconds)
         {
             var end = DateTime.UtcNow.AddMilliseconds(milliseconds);
@@ -49,6 +49,7 @@ namespace ddNet.BaseLogic.Net
 
         public static void Call(HubCall call, Action<HubReply> done, Action<string> fail)
         {
+            var mainThread = SynchronizationContext.Current;
             Interlocked.Increment(ref pending);
             var request = new HttpRequestMessage(HttpMethod.Post, Url + "hub/" + call.Hub + "/" + call.Method)
             {
@@ -69,11 +70,11 @@ namespace ddNet.BaseLogic.Net
                 {
                     error = "Server not reachable: " + (e.InnerException ?? e).Message;
                 }
-                EngineLoop.Post(() =>
+                mainThread.Post(_ =>
                 {
                     if (reply != null) done(reply);
                     else fail(error);
-                });
+                }, null);
                 Interlocked.Decrement(ref pending);
             });
         }
