@@ -12,12 +12,7 @@ public static partial class Scene
         Need<zfUGUITweener>(reset.gameObject);
         Set(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
         // The login panel's "forgot password" button opens it; cancelling it goes back to the login panel.
-        var forgot = Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton");
-        forgot.onClick.AddListener(() =>
-        {
-            LoginPanel.Instance.Cancel();
-            ResetPasswordManager.Instance.Init(LoginPanel.Instance.Show);
-        });
+        Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton").onClick.AddListener(Get<LoginPanel>().ForgotPasswordClicked);
 
         // Profile: a friend or search result entry (prefab), the rank images, the picker panel, and
         // the search results inside a scroll view.
@@ -109,7 +104,7 @@ public static partial class Scene
         Set(info, "playerColors", new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white });
         Set(awards, "info", info);
 
-        // The achievements list: one locked and one unlocked icon for each achievement the server awards.
+        // The achievements list: one locked and one unlocked icon for each achievement the server awards, locked at first.
         var achievements = FindComponent("AchievementsDisplayManager");
         var icons = new[] { "PlayOnlineGame", "WinOnlineGame" };
         var holders = new Assets.Scripts.UIScripts.AchievementHolder[icons.Length];
@@ -118,6 +113,7 @@ public static partial class Scene
             holders[i] = new Assets.Scripts.UIScripts.AchievementHolder { Name = icons[i] };
             holders[i].LockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Locked").gameObject;
             holders[i].UnlockedImage = Child<Image>(achievements, "Achievement." + icons[i] + ".Unlocked").gameObject;
+            holders[i].UnlockedImage.SetActive(false);
         }
         Set(achievements, "AchievementIconsList", holders);
 

@@ -24,7 +24,7 @@ public class AccountTests : Play
     static SessionInfo SignIn(string email, string password)
     {
         SessionInfo session = null;
-        AccountService.Login(new LoginSignal { Email = email, Password = password, DisplayName = "Mailer" }).Done(s => session = s);
+        AccountService.Login(new LoginSignal { Email = email, Password = password, DisplayName = "Mailer", Register = true }).Done(s => session = s);
         Scene.Wait(0.1f);
         return session;
     }
@@ -449,5 +449,59 @@ public class AccountTests : Play
         Assert.True(card.AddButton.interactable);
         Assert.False(AllSmallProfilesManager.Instance.SmallProfiles[0].AddButton.interactable);
         Assert.False(Shown("AllSmallProfilesManager.SmallProfiles2"));
+    }
+
+    [Fact]
+    public void AMessageAfterAnAnsweredFriendRequestShowsAsUnread()
+    {
+        var friend = AccountOnServer(NewName("Asker"));
+        OpenProfile();
+        var me = Me().Id;
+        As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Do("click ChatThreadInfoObject(Clone)");
+        Scene.Wait(0.5f);
+        Do("click FriendNotification.AcceptButton");
+        Scene.Wait(0.5f);
+        Say(friend, me, "thanks");
+        Do("call MenuManager.PlayClicked");
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
+    }
+
+    [Fact]
+    public void AchievementsEarnedInAnOnlineGameAreAnnouncedOnLeavingIt()
+    {
+        var other = AccountOnServer(NewName("Rival"));
+        OpenProfile();
+        var game = Server.State.Games[RankedGameWith(other.Token, false)];
+        As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Do("call YesNoActionPanelManager.DoAction1");
+        for (int i = 0; i < 30 && Text("EndGamePlayer.PlayerName") == ""; i++) Scene.Wait(1);
+        Do("call EndGameScreenController.QuitClicked");
+        Scene.Wait(3);
+        Assert.True(Shown("NotificationsManager"));
+        Assert.StartsWith("Achievement unlocked", NotificationsManager.Instance.Text.text);
+        Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
+        Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
+    }
+
+    [Fact]
+    public void AnInGameChatLineReachesTheOtherPlayersOpenGameMarked()
+    {
+        var other = AccountOnServer(NewName("Rival"));
+        OpenProfile();
+        var game = Server.State.Games[RankedGameWith(other.Token)];
+        Do("click RunningGame(Clone)");
+        Scene.Wait(3);
+        As(other, () => MessageManager.GameHub.ChatInGame(new ChatInGameSignal { GameId = game.Id, ChatThreadMessage = new ChatThreadMessage { Message = "hf" } }));
+        Scene.Wait(1);
+        Assert.Equal(other.DisplayName + ": hf", GameChatManager.Instance.ContentTransform.GetComponentsInChildren<GameChatElement>().Last().ContentText.text);
+        Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
     }
 }

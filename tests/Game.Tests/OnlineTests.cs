@@ -82,7 +82,7 @@ public class OnlineTests : Play
     [Fact]
     public void ARefusedLoginShowsWhyAndLeavesThePlayerSignedOut()
     {
-        OnServer(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right" });
+        OnServer(null, "account", "Login", new LoginSignal { Email = "bob@example.org", Password = "right", Register = true });
         Scene.Wait(5);
         Do("call LoginPanel.Show");
         Do("type LoginPanel.EmailField bob@example.org");
@@ -429,5 +429,39 @@ public class OnlineTests : Play
         Do("click GoToNextGameManager");
         Scene.Wait(5);
         Assert.Equal(waiting, GameHolder.Instance.CurrentGameGuid);
+    }
+
+    [Fact]
+    public void ALoginWithAnUnknownAddressIsRefusedAndMakesNoAccount()
+    {
+        Scene.Wait(5);
+        int accounts = Server.State.Accounts.Count;
+        Do("call LoginPanel.Show");
+        Do("type LoginPanel.EmailField nobody@example.org");
+        Do("type LoginPanel.PasswordField secret");
+        Do("call LoginPanel.LoginClicked");
+        Scene.Wait(1);
+        Assert.True(LoginPanel.Instance.Shown);
+        Assert.Equal("Wrong e-mail address or password", Text("LoginPanel.ErrorText"));
+        Assert.Equal(accounts, Server.State.Accounts.Count);
+    }
+
+    [Fact]
+    public void RejectingThePrivacyPolicyCancelsTheRegistration()
+    {
+        Scene.Wait(5);
+        Do("call RegisterPanel.Show");
+        Do("type RegisterPanel.EmailField rita@example.org");
+        Do("type RegisterPanel.PasswordField secret");
+        Do("type RegisterPanel.RepeatField secret");
+        Do("call RegisterPanel.RegisterClicked");
+        Scene.Wait(1);
+        var rejected = ddNetIdentityManager.Instance.ddNetId;
+        Do("call PrivacySignerManager.RejectClicked");
+        Assert.Null(ServerConnection.Token);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(2);
+        Assert.NotEqual(Guid.Empty, ddNetIdentityManager.Instance.ddNetId);
+        Assert.NotEqual(rejected, ddNetIdentityManager.Instance.ddNetId);
     }
 }
