@@ -60,7 +60,7 @@ public static partial class Scene
         for (int i = 0; i < all.Length; i++)
         {
             Set(all[i], "Index", i);
-            Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
+            Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
             Fill(all[i], "TradeGoods", 6); Fill(all[i], "TradeGoodCount", 6);
         }
         var round = Get<RoundInfoManager>();

@@ -149,7 +149,7 @@ public class MapSelectionController : zfMonoBehaviourSingleton<MapSelectionContr
         for (int i = 0; i < map.Fields.Length; i ++)
         {
 			// Only grey fields can take the castle.
-			if (map.Fields[i] != null && map.Fields[i].FieldColor == FieldColor.Gray)
+			if (map.Fields[i] != null && map.Fields[i].FieldColor == FieldColor.Grey)
             {
                 highlights.Add(map.Fields[i].Id);
             }            
@@ -185,9 +185,9 @@ public class MapSelectionController : zfMonoBehaviourSingleton<MapSelectionContr
     {
         // fieldId indexes Fields directly, so it must be a valid index; -1 would throw before the
         // check below is reached.
-        if (chooseA && mapA.Fields[fieldId].FieldColor != FieldColor.Gray)
+        if (chooseA && mapA.Fields[fieldId].FieldColor != FieldColor.Grey)
             return;
-        if (!chooseA && mapB.Fields[fieldId].FieldColor != FieldColor.Gray)
+        if (!chooseA && mapB.Fields[fieldId].FieldColor != FieldColor.Grey)
             return;
 
         castlePosition = fieldId;

@@ -380,4 +380,29 @@ public class BoardTests : Play
         Scene.Wait(1);
         Assert.Equal(moved, content.localPosition);
     }
+
+    // A depot tile opens no tile information (nothing gives it an id); a knowledge tile's names its type and counts its
+    // own copies; a castle tile's shows no knowledge counters, and the castle went on its grey field.
+    [Fact]
+    public void DepotKnowledgeAndCastleTilesShowTheirOwnInformation()
+    {
+        var game = StartLocalGame();
+        Do("click DepotComponent.Tiles.0");
+        Do("click DepotComponent.Tiles.0");
+        Scene.Wait(1);
+        Assert.Equal("", Text("TileInfoController.Title"));
+        Do("call TileInfoController.ShowTileInfo 30");
+        Scene.Wait(1);
+        Assert.Equal("TileInfo_Knowledge_" + game.Data.AllTiles[30].KnowledgeType, Text("TileInfoController.Info"));
+        Assert.True(Shown("TileInfoController.ressourceText"));
+        Assert.Equal(game.Data.KnowledgeTilePool.Count(t => t == 30).ToString(), Text("TileInfoController.ressourceText"));
+        Assert.False(Shown("TileInfoController.blackRessourceText"));
+        Do("click TileInfoController.Close");
+        Scene.Wait(1);
+        Do("call TileInfoController.ShowTileInfo 0");
+        Scene.Wait(1);
+        Assert.Equal("TileInfo_Castle", Text("TileInfoController.Info"));
+        Assert.False(Shown("TileInfoController.ressourceText"));
+        Assert.Equal(0, game.Data.Players[game.LocalPlayers[0]].Map.Fields[24].TileId);
+    }
 }

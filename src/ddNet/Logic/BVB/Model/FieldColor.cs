@@ -14,10 +14,11 @@ namespace ddNet.Logic.BVB.Model
         Knowledge = 4,
         Pasture = 5,
 
-        Gray = Castle,
+        Grey = Castle,
         Blue = Ship,
         Brown = Building,
         TanToQuestion = Knowledge,
+        Gray = Knowledge,
         Yellow = Pasture
     }
 }
