@@ -62,6 +62,8 @@ public static partial class Scene
             Set(all[i], "Index", i);
             Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
             Fill(all[i], "TradeGoods", 6); Fill(all[i], "TradeGoodCount", 6);
+            // Each good's count sits on its icon and goes with it.
+            for (int g = 0; g < 6; g++) Field<Text[]>(all[i], "TradeGoodCount")[g].transform.SetParent(Field<Image[]>(all[i], "TradeGoods")[g].transform, false);
         }
         var round = Get<RoundInfoManager>();
         Fill(round, "tradeGoods", 5); Fill(round, "tradeGoodShadows", 5);

@@ -146,7 +146,7 @@ public static partial class Scene
         return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    /// <summary>What is shown under that object: active or not, texts, sprite names (hidden: a switched-off sprite), interactable.</summary>
+    /// <summary>What is shown under that object: active or not, texts, sprite names (hidden: a switched-off sprite or image), a panel's alpha, the sound playing, interactable.</summary>
     public static string Show(GameObject go, int depth = 0)
     {
         var sb = new System.Text.StringBuilder();
@@ -154,8 +154,10 @@ public static partial class Scene
         sb.Append(pad).Append(go.name).Append(go.activeSelf ? " [active]" : " [inactive]");
         foreach (var t in go.GetComponents<Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
         foreach (var t in go.GetComponents<TMPro.TMP_Text>()) sb.Append(" text=\"").Append(t.text).Append('"');
-        foreach (var i in go.GetComponents<Image>()) if (i.sprite != null) sb.Append(" sprite=").Append(i.sprite.name);
+        foreach (var i in go.GetComponents<Image>()) sb.Append(!i.enabled ? " hidden" : i.sprite != null ? " sprite=" + i.sprite.name : "");
         foreach (var r in go.GetComponents<SpriteRenderer>()) sb.Append(!r.enabled ? " hidden" : r.sprite != null ? " sprite=" + r.sprite.name : "");
+        foreach (var g in go.GetComponents<CanvasGroup>()) sb.Append(" alpha=").Append(g.alpha);
+        foreach (var a in go.GetComponents<AudioSource>()) sb.Append(" playing=").Append(a.isPlaying ? a.clip.name : "none");
         foreach (var r in go.GetComponents<RawImage>()) if (r.texture != null) sb.Append(" texture=").Append(r.texture.name).Append(' ').Append(r.texture.width).Append('x').Append(r.texture.height);
         foreach (var f in go.GetComponents<InputField>()) sb.Append(" input=\"").Append(f.text).Append('"');
         foreach (var s in go.GetComponents<Selectable>()) sb.Append(" interactable=").Append(s.interactable);

@@ -1,9 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds by name. There is no audio output here: it keeps the sound and music
+/// Plays the game's sounds by name through the AudioSource beside it while the sound switch is on
+/// (there are no packed sounds: each is a blank clip of its name), and keeps the sound and music
 /// switches that the options toggles set (saved under "Sound" and "Music").
 /// </summary>
+[RequireComponent(typeof(AudioSource))]
 public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 {
 	public bool SoundOn = true;
@@ -18,20 +20,29 @@ public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 
 	public void Play(string sound)
 	{
+		if (!SoundOn)
+			return;
+		var source = GetComponent<AudioSource>();
+		source.clip = AudioClip.Create(sound, 1, 1, 44100, false);
+		source.Play();
 	}
 
 	public void StopAllSounds()
 	{
+		GetComponent<AudioSource>().Stop();
 	}
 
 	public void StopPlayingGameMusic()
 	{
+		GetComponent<AudioSource>().Stop();
 	}
 
 	public void ToggleSound(bool on)
 	{
 		SoundOn = on;
 		PPrefs.SetInt("Sound", on ? 1 : 0);
+		if (!on)
+			StopAllSounds();
 	}
 
 	public void ToggleMusic(bool on)

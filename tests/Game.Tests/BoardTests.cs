@@ -405,4 +405,26 @@ public class BoardTests : Play
         Assert.False(Shown("TileInfoController.ressourceText"));
         Assert.Equal(0, game.Data.Players[game.LocalPlayers[0]].Map.Fields[24].TileId);
     }
+
+    // What show tells: the sound playing (none with the sound switch off), a switched-off image, a panel's alpha,
+    // and a depot's goods count only while its good is there.
+    [Fact]
+    public void ShowTellsTheSoundHiddenImagesPanelAlphaAndGoodsCounts()
+    {
+        var game = StartLocalGame();
+        Do("call MainGameScreenManager.ToMenuView");
+        Assert.StartsWith("SoundManager [active] playing=SlideOpenPlayerUI", Scene.Show(Scene.Find("SoundManager")));
+        Do("click MainGameScreenManager.GameFxToggle");
+        Do("call InteractionScreenManager.PlayTileSound 30");
+        Assert.StartsWith("SoundManager [active] playing=none", Scene.Show(Scene.Find("SoundManager")));
+        Assert.Contains("HelpOverlay.canvas [active] alpha=0", Scene.Show(Scene.Find("HelpOverlay")));
+        var depot = DepotsManager.Instance.GetDepot(0);
+        game.Data.TileDepots[0].TileIDs[0] = -1;
+        depot.UpdateData(game.Data, 0, new[] { 2, 0, 0, 0, 0, 0 });
+        var shown = Scene.Show(depot.gameObject);
+        Assert.Contains("DepotComponent.Slots.0 [active] hidden", shown);
+        Assert.Contains("DepotComponent.TradeGoodCount.0 [active] text=\"2\"", shown);
+        depot.UpdateData(game.Data, 0, new int[6]);
+        Assert.DoesNotContain("text=\"2\"", Scene.Show(depot.gameObject));
+    }
 }
