@@ -176,16 +176,25 @@ public class TutorialManager : zfMonoBehaviourSingleton<TutorialManager>
 	}
 
 	/// <summary>
-	/// The tutorial is over: everything it shows goes away, held steps go on, and the player is
-	/// taken back to the main menu.
+	/// The tutorial is over: everything it shows goes away and the player is taken back to the
+	/// main menu (held steps are dropped with the game, see DropHolds).
 	/// </summary>
 	public void EndOfTutorial()
 	{
 		Ended = true;
 		Hide();
 		StopPulse();
-		ReleaseHolds();
 		zfMonoBehaviourSingleton<MainGameScreenManager>._.ToMainMenuClicked();
+	}
+
+	/// <summary>
+	/// The game on screen is left: its held steps never go on. True when one was held.
+	/// </summary>
+	public bool DropHolds()
+	{
+		bool held = holds.Count > 0;
+		holds.Clear();
+		return held;
 	}
 
 	private void Update()

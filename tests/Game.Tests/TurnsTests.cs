@@ -347,4 +347,18 @@ public class TurnsTests : Play
         Assert.Equal(tile, Me.TileIDsStorage[0]);
         Assert.Equal(0, Me.Silverlings);
     }
+
+    // Left for the running games while the new round is set up: that display ends before the game is cleared.
+    [Fact]
+    public void LeavingWhileTheRoundIsSetUpGoesToTheRunningGamesCleanly()
+    {
+        Scene.Wait(5);
+        foreach (var line in new[] { "call BVBNewGameManager.LocalClicked", "wait 1", "click BVBNewGameManager.PlayerContainer/1", "wait 1", "call BVBNewGameManager.PlayClicked",
+            "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "call MapSelectionController.SelectField 24", "call MapSelectionController.Confirm", "wait 3",
+            "call EndTurnButton.EndTurn", "wait 4", "call MainGameScreenManager.ToRunningGamesClicked", "wait 20" })
+            Do(line);
+        Assert.Empty(UnityEngine.EngineLoop.Errors);
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.RunningGamesPanel"));
+    }
 }

@@ -366,4 +366,16 @@ public class TutorialsTests : Play
         Assert.Null(UnityEngine.Object.FindObjectOfType<Replay>());
         Assert.DoesNotContain(kept.GameId, GameServer.Server.State.Account(AccountInformationHolder.Instance.Id).Replays);
     }
+
+    // Skipped at its first text, the tutorial's held setup is dropped with the game: nothing runs on into the menu.
+    [Fact]
+    public void ATutorialSkippedAtItsFirstTextLeavesCleanlyToTheMenu()
+    {
+        StartTutorial(1);
+        Do("click TutorialManager.SkipButton");
+        Scene.Wait(10);
+        Assert.Empty(UnityEngine.EngineLoop.Errors);
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+    }
 }

@@ -192,16 +192,31 @@ namespace Assets._DDNetSharedScripts.MessageManagerNamespace
         }
 
         /// <summary>
-        /// Leaves the game on screen, to the running games list or to the main menu.
+        /// Leaves the game on screen, to the running games list or to the main menu. The queued
+        /// commands are dropped; one that runs ends in its game before the game is left (a step
+        /// the tutorial holds is dropped with it), and none starts until EndGame has cleared the
+        /// game and emptied the queues.
         /// </summary>
         public void RequestBackToMenu(bool toRunning = false)
         {
-            EmptyQueues();
+            bool held = TutorialManager.Instance.DropHolds();
+            lock (sync)
+            {
+                displayQueue.Clear();
+                interactionQueue.Clear();
+                requestQueue.Clear();
+                if (held)
+                {
+                    running = null;
+                    runId++;
+                }
+                displayQueue.Enqueue(new LeaveCommand(toRunning));
+            }
             QueuedServerMessages.Clear();
             var replay = DisplayReplayGameCommand.Current;
             if (replay != null)
                 replay.Stop();
-            MainGameScreenManager.Instance.EndGame(toRunning);
+            RunQueues();
         }
 
         /// <summary>
@@ -249,6 +264,26 @@ namespace Assets._DDNetSharedScripts.MessageManagerNamespace
             QueuedServerMessages.Clear();
             GameHolderBase<TGame, TPlayer, TStatistics>.Instance.CurrentGameGuid = Guid.Empty;
             SceneManager.LoadScene(0);
+        }
+
+        /// <summary>
+        /// Leaves the game on screen. It is never done by itself: EndGame empties the queues once
+        /// the game is cleared.
+        /// </summary>
+        private class LeaveCommand : ICommand
+        {
+            private readonly bool toRunning;
+
+            public LeaveCommand(bool toRunning)
+            {
+                this.toRunning = toRunning;
+            }
+
+            public Promises.Promise<Exception> Execute()
+            {
+                MainGameScreenManager.Instance.EndGame(toRunning);
+                return new Promises.Deferred<Exception>().Promise();
+            }
         }
 
         /// <summary>
