@@ -60,8 +60,10 @@ public static partial class Scene
         for (int i = 0; i < all.Length; i++)
         {
             Set(all[i], "Index", i);
-            Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button), typeof(TileInfoButton)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
+            Fill(all[i], "Slots", 4, typeof(Image)); Fill(all[i], "Tiles", 4, typeof(Button)); Fill(all[i], "AnimTiles", 4, typeof(CanvasGroup));
             Fill(all[i], "TradeGoods", 6); Fill(all[i], "TradeGoodCount", 6);
+            // Each good's count sits on its icon and goes with it.
+            for (int g = 0; g < 6; g++) Field<Text[]>(all[i], "TradeGoodCount")[g].transform.SetParent(Field<Image[]>(all[i], "TradeGoods")[g].transform, false);
         }
         var round = Get<RoundInfoManager>();
         Fill(round, "tradeGoods", 5); Fill(round, "tradeGoodShadows", 5);

@@ -382,4 +382,51 @@ public class BoardTests : Play
         Assert.Equal(1, Scene.Find("OnlinePlayManager.RunningGamesContent").transform.childCount);
         Assert.Empty(EngineLoop.Errors);
     }
+
+    // A depot tile opens no tile information (nothing gives it an id); a knowledge tile's names its type and counts its
+    // own copies; a castle tile's shows no knowledge counters, and the castle went on its grey field.
+    [Fact]
+    public void DepotKnowledgeAndCastleTilesShowTheirOwnInformation()
+    {
+        var game = StartLocalGame();
+        Do("click DepotComponent.Tiles.0");
+        Do("click DepotComponent.Tiles.0");
+        Scene.Wait(1);
+        Assert.Equal("", Text("TileInfoController.Title"));
+        Do("call TileInfoController.ShowTileInfo 30");
+        Scene.Wait(1);
+        Assert.Equal("TileInfo_Knowledge_" + game.Data.AllTiles[30].KnowledgeType, Text("TileInfoController.Info"));
+        Assert.True(Shown("TileInfoController.ressourceText"));
+        Assert.Equal(game.Data.KnowledgeTilePool.Count(t => t == 30).ToString(), Text("TileInfoController.ressourceText"));
+        Assert.False(Shown("TileInfoController.blackRessourceText"));
+        Do("click TileInfoController.Close");
+        Scene.Wait(1);
+        Do("call TileInfoController.ShowTileInfo 0");
+        Scene.Wait(1);
+        Assert.Equal("TileInfo_Castle", Text("TileInfoController.Info"));
+        Assert.False(Shown("TileInfoController.ressourceText"));
+        Assert.Equal(0, game.Data.Players[game.LocalPlayers[0]].Map.Fields[24].TileId);
+    }
+
+    // What show tells: the sound playing (none with the sound switch off), a switched-off image, a panel's alpha,
+    // and a depot's goods count only while its good is there.
+    [Fact]
+    public void ShowTellsTheSoundHiddenImagesPanelAlphaAndGoodsCounts()
+    {
+        var game = StartLocalGame();
+        Do("call MainGameScreenManager.ToMenuView");
+        Assert.StartsWith("SoundManager [active] playing=SlideOpenPlayerUI", Scene.Show(Scene.Find("SoundManager")));
+        Do("click MainGameScreenManager.GameFxToggle");
+        Do("call InteractionScreenManager.PlayTileSound 30");
+        Assert.StartsWith("SoundManager [active] playing=none", Scene.Show(Scene.Find("SoundManager")));
+        Assert.Contains("HelpOverlay.canvas [active] alpha=0", Scene.Show(Scene.Find("HelpOverlay")));
+        var depot = DepotsManager.Instance.GetDepot(0);
+        game.Data.TileDepots[0].TileIDs[0] = -1;
+        depot.UpdateData(game.Data, 0, new[] { 2, 0, 0, 0, 0, 0 });
+        var shown = Scene.Show(depot.gameObject);
+        Assert.Contains("DepotComponent.Slots.0 [active] hidden", shown);
+        Assert.Contains("DepotComponent.TradeGoodCount.0 [active] text=\"2\"", shown);
+        depot.UpdateData(game.Data, 0, new int[6]);
+        Assert.DoesNotContain("text=\"2\"", Scene.Show(depot.gameObject));
+    }
 }
