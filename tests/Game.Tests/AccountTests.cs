@@ -312,7 +312,7 @@ public class AccountTests : Play
     }
 
     [Fact]
-    public void AFriendRequestInTheThreadIsAccepted()
+    public void AFriendRequestInTheThreadIsAcceptedAndTheNextMessageShowsAsUnread()
     {
         var friend = AccountOnServer(NewName("Asker"));
         OpenProfile();
@@ -327,6 +327,12 @@ public class AccountTests : Play
         Scene.Wait(0.5f);
         Assert.True(Me().Friends[friend.AccountId].AcceptedSelf);
         Assert.True(Server.State.Accounts[friend.AccountId].Friends[me].AcceptedOther);
+        // The answered request leaves the thread; the next message shows as unread.
+        Say(friend, me, "thanks");
+        Do("call MenuManager.PlayClicked");
+        Do("call MenuManager.MessagesClicked");
+        Scene.Wait(0.5f);
+        Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
     }
 
     // ---- privacy, achievements, account merge ----
@@ -449,26 +455,6 @@ public class AccountTests : Play
         Assert.True(card.AddButton.interactable);
         Assert.False(AllSmallProfilesManager.Instance.SmallProfiles[0].AddButton.interactable);
         Assert.False(Shown("AllSmallProfilesManager.SmallProfiles2"));
-    }
-
-    [Fact]
-    public void AMessageAfterAnAnsweredFriendRequestShowsAsUnread()
-    {
-        var friend = AccountOnServer(NewName("Asker"));
-        OpenProfile();
-        var me = Me().Id;
-        As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
-        Do("call MenuManager.MessagesClicked");
-        Scene.Wait(0.5f);
-        Do("click ChatThreadInfoObject(Clone)");
-        Scene.Wait(0.5f);
-        Do("click FriendNotification.AcceptButton");
-        Scene.Wait(0.5f);
-        Say(friend, me, "thanks");
-        Do("call MenuManager.PlayClicked");
-        Do("call MenuManager.MessagesClicked");
-        Scene.Wait(0.5f);
-        Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
     }
 
     [Fact]
