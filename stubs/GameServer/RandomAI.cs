@@ -29,9 +29,12 @@ namespace ddNet.Logic.BVB.AI
         {
         }
 
+        /// <summary>
+        /// A turn in the map phase (a game reloaded there asks for a turn) is the map choice.
+        /// </summary>
         public void DoPlayerTurn(Game game, IBVBMessageManager mm, Guid playerId)
         {
-            Play(game, mm, playerId, MoveGenerator.TurnMoves(game, game.Players[playerId], false));
+            Play(game, mm, playerId, game.GamePhase == GamePhase.ChooseMap ? MoveGenerator.MapMoves(game, game.Players[playerId]) : MoveGenerator.TurnMoves(game, game.Players[playerId], false));
         }
 
         public void DoCastleBonusAction(Game game, IBVBMessageManager mm, Guid playerId)

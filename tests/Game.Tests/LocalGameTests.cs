@@ -105,21 +105,40 @@ public class LocalGameTests : Play
         StartGame(0);
         var data = GameHolder.Instance.GetCurrentGameData();
         Guid ai = data.AiPlayers.Single(), local = data.LocalPlayers.Single();
+        // The castle is placed and the turn handed to the computer, which is left before it chooses.
+        Do("call MapSelectionController.SelectMap false");
+        Scene.Wait(3);
+        Do("call MapSelectionController.SelectField 24");
+        Do("call MapSelectionController.Confirm");
+        Scene.Wait(2);
+        Do("call EndTurnButton.EndTurn");
         Do("call MainGameScreenManager.ToMainMenuClicked");
-        foreach (var restart in new[] { false, true })
+        var log = new System.IO.StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
         {
-            if (restart) NewScene();
-            Scene.Wait(5);
-            Do("call MenuManager.RunningClicked");
-            Scene.Wait(3);
-            Do("click RunningGame(Clone)");
-            Scene.Wait(10);
-            data = GameHolder.Instance.GetCurrentGameData();
-            Assert.Equal(new[] { ai }, data.AiPlayers);
-            Assert.Equal(new[] { local }, data.LocalPlayers);
-            Assert.Equal(TreeSearchAI.DIFFICULTY_LEVEL.EASY, ((EasyAI)AIHolder.Instance.SelectedAI(data.Data.PlayerGuidsSorted.IndexOf(ai))).DifficultyLevel);
-            Do("call MainGameScreenManager.ToMainMenuClicked");
+            foreach (var restart in new[] { false, true })
+            {
+                if (restart) NewScene();
+                Scene.Wait(5);
+                Do("call MenuManager.RunningClicked");
+                Scene.Wait(3);
+                Do("click RunningGame(Clone)");
+                Scene.Wait(10);
+                data = GameHolder.Instance.GetCurrentGameData();
+                Assert.Equal(new[] { ai }, data.AiPlayers);
+                Assert.Equal(new[] { local }, data.LocalPlayers);
+                Assert.Equal(TreeSearchAI.DIFFICULTY_LEVEL.EASY, ((EasyAI)AIHolder.Instance.SelectedAI(data.Data.PlayerGuidsSorted.IndexOf(ai))).DifficultyLevel);
+                Assert.NotNull(data.Data.Players[ai].Map);
+                Do("call MainGameScreenManager.ToMainMenuClicked");
+            }
         }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.DoesNotContain("refused", log.ToString());
     }
 
     [Fact]
