@@ -266,9 +266,6 @@ public static partial class Scene
         var creditsTab = Child(menu.gameObject, "CreditsTab");
         creditsTab.transform.SetAsFirstSibling();
         creditsTab.AddComponent<Button>().onClick.AddListener(() => { menu.CreditsClicked(); credits.StartScrolling(); stick.RequestFocus(); });
-
-        Need<ControllerSelectable>(NewGameManager._.EnterRankedGameButton);
-        Need<ControllerSelectable>(NewGameManager._.ExitRankedGameButton);
     }
 
     static UnityEngine.UI.Extensions.TextPic.IconName BoardIcon(string name)

@@ -43,6 +43,31 @@ public static partial class Scene
         newGame.SuffleToggle.onValueChanged.AddListener(newGame.ToggleShuffle);
         newGame.CustomMapDropdown.onValueChanged.AddListener(newGame.SetCustomMap);
 
+        // The play tab's buttons: enter or leave the ranked queue (one shown at a time), the casual
+        // (custom) game below them and the local game below that. In a controller build the stick
+        // moves between them and A presses them.
+        var play = Get<MenuManager>().NewGame1Panel;
+        var enter = Need<Button>(newGame.EnterRankedGameButton);
+        var exit = Need<Button>(newGame.ExitRankedGameButton);
+        enter.onClick.AddListener(Get<MatchmakingManager>().JoinMatchMakingQueue);
+        enter.onClick.AddListener(newGame.EnterRankedClicked);
+        exit.onClick.AddListener(newGame.ExitRankedClicked);
+        newGame.CasualGame.onClick.AddListener(newGame.CustomClicked);
+        foreach (var button in new[] { enter, exit, newGame.CasualGame })
+            button.transform.SetParent(play.transform, false);
+        var local = Child(play, "LocalGameButton").AddComponent<Button>();
+        local.onClick.AddListener(newGame.LocalClicked);
+        foreach (var button in new[] { enter, exit, newGame.CasualGame, local })
+            Need<ControllerSelectable>(button.gameObject);
+        exit.gameObject.SetActive(false);
+        var casual = newGame.CasualGame.GetComponent<ControllerSelectable>();
+        enter.GetComponent<ControllerSelectable>().SetNavigation(down: casual);
+        exit.GetComponent<ControllerSelectable>().SetNavigation(down: casual);
+        casual.SetNavigation(up: enter.GetComponent<ControllerSelectable>(), down: local.GetComponent<ControllerSelectable>());
+        local.GetComponent<ControllerSelectable>().SetNavigation(up: casual);
+        // The ranked buttons re-point the casual game's up link (NavigationHelper.Set) at the one shown.
+        newGame.CasualGame.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = enter, selectOnDown = local };
+
         // AIHolder: prefab 0 plays at random (tutorials), 1 and 2 are the new-game screen's levels.
         var ai = Get<AIHolder>();
         ai.AIPrefabs = new[] { LocalPrefab("RandomAI", typeof(RandomAI)), LocalPrefab("EasyAI", typeof(EasyAI)), LocalPrefab("NormalAI", typeof(EasyAI)) };

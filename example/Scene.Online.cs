@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The online part of the scene: the login and register panels' tweeners, the running games
-/// screen's canvas group, reload button and replay toggle, the template of its entries, and the
-/// top panel's victory and skip buttons.
+/// screen's canvas group, reload button and replay toggle, the template of its entries (with their
+/// A, B, X and Y actions), and the top panel's victory and skip buttons.
 /// </summary>
 public static partial class Scene
 {
@@ -22,6 +22,9 @@ public static partial class Scene
         // In a controller build the list links its entries to the toggle and the reload button.
         Need<ControllerSelectable>(online.ReplayToggle.gameObject);
         Need<ControllerSelectable>(online.ReloadOnlineGamesButton.gameObject);
+        // The toggle, the reload button and the list (last, in front) sit on the menu's running games panel and hide with it.
+        foreach (var part in new Component[] { online.ReplayToggle, online.ReloadOnlineGamesButton, online.RunningGamesContent })
+            part.transform.SetParent(Get<MenuManager>().RunningGamesPanel.transform, false);
         // The entry of the running games list: a button that opens its game. Like a prefab asset it
         // is active itself and sleeps under an inactive holder.
         var prefabs = new GameObject("OnlinePrefabs");
@@ -30,6 +33,7 @@ public static partial class Scene
         entry.transform.SetParent(prefabs.transform, false);
         entry.AddComponent<Button>();
         entry.AddComponent<RunningGame>();
+        entry.AddComponent<ControllerSelectable>();
         entry.AddComponent<RunningGameButtons>();
         online.RunningGamePrefab = entry;
 
@@ -60,7 +64,7 @@ public static partial class Scene
 
 /// <summary>
 /// The click events that the entry prefab of the running games list holds: each button calls its
-/// method on the entry's own RunningGame.
+/// method on the entry's own RunningGame, and in a controller build A, B, X and Y call its DoA to DoY.
 /// </summary>
 public class RunningGameButtons : MonoBehaviour
 {
@@ -68,6 +72,11 @@ public class RunningGameButtons : MonoBehaviour
     {
         var entry = GetComponent<RunningGame>();
         GetComponent<Button>().onClick.AddListener(entry.Clicked);
+        var pad = GetComponent<ControllerSelectable>();
+        pad.OnA.AddListener(entry.DoA);
+        pad.OnB.AddListener(entry.DoB);
+        pad.OnX.AddListener(entry.DoX);
+        pad.OnY.AddListener(entry.DoY);
         entry.SurrenderButton.onClick.AddListener(entry.SurrenderClicked);
         entry.VictoryButton.onClick.AddListener(entry.VictoryClicked);
         entry.AcceptButton.onClick.AddListener(entry.AcceptInvite);

@@ -19,6 +19,8 @@ public static partial class Scene
             part.SetParent(panel, false);
             if (field != "Content") part.gameObject.AddComponent<ControllerSelectable>();
         }
+        // Nothing in the scripts shows the go-online button: the restore button is the one below the rows.
+        ((Component)StoreField("goOnlineButton").GetValue(manager)).gameObject.SetActive(false);
         ((Button)StoreField("restoreButton").GetValue(manager)).onClick.AddListener(manager.Restore);
         // The prefab stays active under an inactive holder: it never wakes, and its copies come out active.
         var prefabs = new GameObject("DLCManager.Prefabs");
@@ -28,10 +30,20 @@ public static partial class Scene
         row.transform.SetParent(prefabs.transform, false);
         row.AddComponent<ControllerSelectable>();
         StoreField("DLCPrefab").SetValue(manager, row.AddComponent<DLC>());
+        row.AddComponent<DLCRowButton>();
     }
 
     static FieldInfo StoreField(string name)
     {
         return typeof(DLCManagerBase<Game, Player, Statistics>).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+    }
+}
+
+/// <summary>The A action that the add-on row prefab holds: A on a row presses the row's button.</summary>
+public class DLCRowButton : MonoBehaviour
+{
+    void Awake()
+    {
+        GetComponent<ControllerSelectable>().OnA.AddListener(GetComponent<DLC>().ClickButton);
     }
 }

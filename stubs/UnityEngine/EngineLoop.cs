@@ -44,8 +44,9 @@ namespace UnityEngine
         {
             OwnThread();
             Action a;
-            while (s_Posted.TryDequeue(out a)) Guard(a);
+            // What was posted runs in the new frame: a coroutine that it starts resumes in the next one.
             Time.Advance(FrameTime);
+            while (s_Posted.TryDequeue(out a)) Guard(a);
             Input.NextFrame();
             SendMouseEvents();
             RunStarts();

@@ -91,7 +91,7 @@ public class BoardTests : Play
     {
         InputTypeHelper._.EnableControllerInput = true;
         Scene.Wait(5);
-        Do("key Down");
+        Do("key Up");
         NewGameManager._.SetFocus();
         Scene.Wait(0.1f);
         Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
@@ -380,6 +380,50 @@ public class BoardTests : Play
         Do("key RightBumper");
         Scene.Wait(2);
         Assert.Equal(1, Scene.Find("OnlinePlayManager.RunningGamesContent").transform.childCount);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    // A controller build with only gamepad keys: the play tab's local game against the computer, the running list's entry
+    // (X the replay toggle, B the surrender prompt, Y reload, the stick to the toggle, A opens the game), the store's Buy
+    // on a row and Restore below the rows, with no exception.
+    [Fact]
+    public void AControllerStartsAndOpensALocalGameAndBuysAndRestoresInTheStore()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_CONTROLLER", "1");
+        Billing.Store.ClearReceipts();
+        var log = new System.IO.StringWriter();
+        var stdout = System.Console.Out;
+        try
+        {
+            NewScene();
+            System.Console.SetOut(log);
+            foreach (var line in new[] { "wait 5", "key Down", "wait 0.2", "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key JoystickButton0", "wait 0.2",
+                "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key RightTrigger", "wait 5" })
+                Do(line);
+            var game = GameHolder.Instance.CurrentGameGuid;
+            Assert.Single(GameHolder.Instance.Games[game].AiPlayers);
+            foreach (var line in new[] { "key Escape", "wait 0.5", "key JoystickButton0", "wait 5", "key RightBumper", "wait 3", "key XButton", "key JoystickButton1", "wait 0.5" })
+                Do(line);
+            Assert.False(OnlinePlayManager._.ReplayToggle.isOn);
+            Assert.True(YesNoActionPanelManager._.Active);
+            foreach (var line in new[] { "key JoystickButton1", "wait 0.5", "key YButton", "wait 3", "key Left", "wait 0.2" })
+                Do(line);
+            Assert.Equal(OnlinePlayManager._.ReplayToggle.gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.Equal(System.Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+            foreach (var line in new[] { "key Up", "wait 0.2", "key JoystickButton0", "wait 5" })
+                Do(line);
+            Assert.Equal(game, GameHolder.Instance.CurrentGameGuid);
+            foreach (var line in new[] { "key Escape", "wait 0.5", "key JoystickButton0", "wait 5", "key RightBumper", "wait 2", "key RightBumper", "key RightBumper", "key RightBumper",
+                "wait 2", "key Up", "wait 0.2", "key JoystickButton0", "wait 1", "key Down", "wait 0.2", "key JoystickButton0", "wait 2" })
+                Do(line);
+        }
+        finally
+        {
+            System.Console.SetOut(stdout);
+            System.Environment.SetEnvironmentVariable("GAME_CONTROLLER", null);
+        }
+        Assert.Contains("Not purchased: bvb.tileset", log.ToString());
+        Assert.Contains("Nothing to restore", log.ToString());
         Assert.Empty(EngineLoop.Errors);
     }
 

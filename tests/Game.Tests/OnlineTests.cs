@@ -261,7 +261,7 @@ public class OnlineTests : Play
         Scene.Wait(1);
         Assert.Contains(id, Server.State.Accounts[ddNetIdentityManager.Instance.ddNetId].Archived);
         Assert.False(GameHolder.Instance.Games.ContainsKey(id));
-        Do("click OnlinePlayManager.ReloadOnlineGamesButton");
+        Do("call MenuManager.RunningClicked");
         Scene.Wait(2);
         Assert.Equal(-1, OnlinePlayManager.Instance.GetIndex(id));
     }
@@ -291,11 +291,11 @@ public class OnlineTests : Play
         Do("call MatchmakingManager.JoinMatchMakingQueue");
         Scene.Wait(2);
         Assert.Equal(UnityEngine.Color.green, Light("matchmakerImage"));
-        Assert.True(Shown("BVBNewGameManager.ExitRankedGameButton"));
+        Assert.True(Scene.Find("BVBNewGameManager.ExitRankedGameButton").activeSelf);
         OnServer(AccountOnServer("Rival").Token, "bvb", "JoinQueue", new JoinQueueSignal { GameRequestCount = 1 });
         Scene.Wait(3);
         Assert.Equal(UnityEngine.Color.white, Light("matchmakerImage"));
-        Assert.True(Shown("BVBNewGameManager.EnterRankedGameButton"));
+        Assert.True(Scene.Find("BVBNewGameManager.EnterRankedGameButton").activeSelf);
     }
 
     [Fact]
