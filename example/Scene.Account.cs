@@ -1,4 +1,7 @@
+using System;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>The account part of the scene: the panels, lists and prefabs that the profile, friends, chat, ranking and password-reset screens index.</summary>
@@ -10,9 +13,11 @@ public static partial class Scene
         // The reset panel moves in and out with its own tweener; step two is a panel of its own.
         var reset = Get<ResetPasswordManager>();
         Need<zfUGUITweener>(reset.gameObject);
-        Set(reset, "Step2Tweener", Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener"));
+        var step2 = Child<zfUGUITweener>(reset, "ResetPasswordManager.Step2Tweener");
+        Set(reset, "Step2Tweener", step2);
         // The login panel's "forgot password" button opens it; cancelling it goes back to the login panel.
-        Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton").onClick.AddListener(Get<LoginPanel>().ForgotPasswordClicked);
+        var forgot = Child<Button>(Get<LoginPanel>(), "LoginPanel.ForgotPasswordButton");
+        forgot.onClick.AddListener(Get<LoginPanel>().ForgotPasswordClicked);
 
         // Profile: a friend or search result entry (prefab), the rank images, the picker panel, and
         // the search results inside a scroll view.
@@ -57,6 +62,7 @@ public static partial class Scene
             cell.transform.SetParent(row.transform, false);
             cell.AddComponent<RawImage>();
             cell.AddComponent<Button>();
+            cell.AddComponent<ControllerSelectable>();
         }
         Get<ProfilePicChooserManager>().PicRowPrefab = row;
 
@@ -64,6 +70,8 @@ public static partial class Scene
         var chat = Get<ChatThreadsManager>();
         var thread = Template<ChatThreadInfoObject>("ChatThreadInfoObject");
         thread.gameObject.AddComponent<Image>();
+        thread.gameObject.AddComponent<ControllerSelectable>();
+        thread.gameObject.AddComponent<SubmitClicks>();
         chat.ChatThreadPrefab = thread;
         chat.ChatElementPrefab = Template<ChatElement>("ChatElement");
         chat.FriendNotificationPrefab = Template<FriendNotification>("FriendNotification");
@@ -74,6 +82,8 @@ public static partial class Scene
         foreach (var toggle in new[] { "EulaToggle", "PrivacyToggle", "TermsOfUseToggle" })
             Field<Toggle>(privacy, toggle).onValueChanged.AddListener(on => privacy.ToggleChange());
         Field<Button>(privacy, "AcceptButton").onClick.AddListener(privacy.AcceptClicked);
+        // In a controller build the stick goes down the toggles (A ticks one) to the accept button.
+        Linked(false, Field<Toggle>(privacy, "EulaToggle"), Field<Toggle>(privacy, "PrivacyToggle"), Field<Toggle>(privacy, "TermsOfUseToggle"), Field<Button>(privacy, "AcceptButton"));
 
         // In-game chat: one line prefab per seat.
         var gameChat = Get<GameChatManager>();
@@ -121,6 +131,141 @@ public static partial class Scene
         var ranking = Get<RankingManager>();
         ranking.Top10Ranks = Rows(ranking, "RankingManager.Top10Ranks", 10);
         ranking.CloseRanks = Rows(ranking, "RankingManager.CloseRanks", 5);
+
+        AccountNavigation(profile, forgot, step2);
+    }
+
+    /// <summary>
+    /// The controller build's account screens (GAME_CONTROLLER=1): what their code asks focus for holds a
+    /// ControllerSelectable, a panel's buttons and lists sit inside the panel (in front of it), and the
+    /// stick, A and B lead from one to the next.
+    /// </summary>
+    static void AccountNavigation(ProfileManager profile, Button forgot, zfUGUITweener step2)
+    {
+        // The profile panel's buttons: A on the panel asks focus for one of them, a click or A does its job, B goes back.
+        var panel = profile.ProfilePanel.GetComponent<ControllerSelectable>();
+        var own = new (Button button, UnityAction click)[] { (profile.ChangeProfilePicButton, profile.ShowProfilePicPicker),
+            (profile.AddButton, profile.AddFriendClicked), (profile.AcceptButton, profile.AcceptFriendship),
+            (profile.RejectButton, profile.RejectFriendship), (profile.RemoveButton, profile.RemoveFriendClicked) };
+        foreach (var (button, click) in own)
+        {
+            button.transform.SetParent(panel.transform, false);
+            button.onClick.AddListener(click);
+            var selectable = Need<ControllerSelectable>(button.gameObject);
+            selectable.OnB.AddListener(selectable.RevokeFocus);
+        }
+
+        // The picture chooser: its cancel button (a click, A or B) closes it.
+        var cancel = Get<ProfilePicChooserManager>().CancelButton;
+        cancel.onClick.AddListener(profile.HideProfilePicPicker);
+        cancel.gameObject.AddComponent<ControllerSelectable>().OnB.AddListener(profile.HideProfilePicPicker);
+
+        // The profile's sub-tabs side by side above the panel: a click or A shows that part (the friends are the
+        // profile's first part, and the panel starts linked to them as the friends tab links it).
+        var tabs = Linked(true, profile.FriendsTab, profile.AchievementsTab, profile.StatisticsTab, profile.RankingTab, profile.ReplayTab);
+        var parts = new UnityAction[] { profile.ProfileClicked, profile.AchievementsClicked, profile.StatisticsClicked, profile.RankingClicked, profile.ReplayClicked };
+        for (int i = 0; i < tabs.Length; i++)
+        {
+            tabs[i].GetComponent<Button>().onClick.AddListener(parts[i]);
+            tabs[i].AddNavigation(down: panel);
+        }
+        // Each part's panel leads back up to the profile panel; the replays are listed in theirs.
+        foreach (var part in new[] { profile.FriendsPanel, profile.AchievementsPanel, profile.RankingPanel, profile.ReplayPanel })
+            Need<ControllerSelectable>(part.gameObject).AddNavigation(up: panel);
+        profile.ReplaysContent.SetParent(profile.ReplayPanel.transform, false);
+        profile.ReplayPrefab.AddComponent<ControllerSelectable>();
+
+        // Friends: the list and the search sit in the friends panel; A on the search hands focus to its field, the
+        // search button is beside it.
+        var friends = profile.FriendsPanel.GetComponent<ControllerSelectable>();
+        profile.FriendsContent.SetParent(friends.transform, false);
+        var search = profile.SearchInputFieldPanel.GetComponent<ControllerSelectable>();
+        search.transform.SetParent(friends.transform, false);
+        profile.SearchInputField.transform.SetParent(search.transform, false);
+        profile.SearchButton.transform.SetParent(search.transform, false);
+        search.OnA.AddListener(() => FocusManager.Instance.RequestFocus(profile.SearchInputField.gameObject));
+        profile.SearchButton.onClick.AddListener(profile.SearchFriendsClicked);
+        var searchButton = profile.SearchButton.gameObject.AddComponent<ControllerSelectable>();
+        search.AddNavigation(right: searchButton);
+        searchButton.AddNavigation(left: search);
+
+        // The login and register panels open from two buttons beside the profile panel.
+        var login = Get<LoginPanel>();
+        var toLogin = Opener(profile.ProfilePanel, "ProfileManager.LoginButton", login.Show, login.Cancel, login.EmailField, login.PasswordField, forgot);
+        var register = Get<RegisterPanel>();
+        var done = Child<Button>(register, "RegisterPanel.RegisterButton");
+        done.onClick.AddListener(register.RegisterClicked);
+        var toRegister = Opener(profile.ProfilePanel, "ProfileManager.RegisterButton", register.Show, register.Cancel, register.EmailField, register.PasswordField, register.RepeatField, done);
+        panel.SetNavigation(tabs[0], friends, toLogin, toRegister);
+        toLogin.AddNavigation(right: panel);
+        toRegister.AddNavigation(left: panel);
+
+        // Messages: the messages pane (its lines inside its scroll view), and the input field in its container (A
+        // hands focus to the field).
+        var chat = Get<ChatThreadsManager>();
+        chat.MessagesContent.SetParent(chat.MessagesScrollRect.transform, false);
+        chat.MessagesScrollRect.content = (RectTransform)chat.MessagesContent;
+        chat.MessagesContainer = chat.MessagesScrollRect.gameObject.AddComponent<ControllerSelectable>();
+        var input = Child(chat.gameObject, "ChatThreadsManager.InputFieldContainer");
+        chat.MessageInputField.transform.SetParent(input.transform, false);
+        chat.MessageInputButton.transform.SetParent(input.transform, false);
+        chat.InputFieldContainer = input.AddComponent<ControllerSelectable>();
+        chat.InputFieldContainer.OnA.AddListener(() => FocusManager.Instance.RequestFocus(chat.MessageInputField.gameObject));
+
+        // The password reset: step one's address fields sit in a row (which takes focus first; A hands it to the
+        // first field), step two's in its own panel; each ends in its button, and B leaves the reset.
+        var reset = Get<ResetPasswordManager>();
+        var row = Child(reset.gameObject, "ResetPasswordManager.EmailRow").AddComponent<ControllerSelectable>();
+        var send = Child<Button>(row, "ResetPasswordManager.RequestCodeButton");
+        send.onClick.AddListener(reset.RequestCode);
+        var resetButton = Child<Button>(step2, "ResetPasswordManager.ResetButton");
+        resetButton.onClick.AddListener(reset.ResetPassword);
+        var steps = new[] { Linked(true, Field<InputField>(reset, "EmailTextField1"), Field<InputField>(reset, "EmailTextField2"), Field<InputField>(reset, "EmailTextField3"), send),
+            Linked(false, Field<InputField>(reset, "CodeTextField"), Field<InputField>(reset, "PasswordTextField"), Field<InputField>(reset, "RepeatTextField"), resetButton) };
+        row.OnA.AddListener(() => row.MoveFocus(steps[0][0].gameObject));
+        row.OnB.AddListener(reset.Cancel);
+        for (int s = 0; s < steps.Length; s++)
+            foreach (var item in steps[s])
+            {
+                item.transform.SetParent(s == 0 ? row.transform : step2.transform, false);
+                item.OnB.AddListener(reset.Cancel);
+            }
+    }
+
+    /// <summary>
+    /// A button in the profile panel that opens another panel: a click or A shows it, and A hands focus on to
+    /// the panel's first part; the stick goes down its parts, and B on them closes it and comes back.
+    /// </summary>
+    static ControllerSelectable Opener(Component panel, string name, UnityAction show, UnityAction cancel, params Component[] parts)
+    {
+        var button = Child<Button>(panel, name);
+        button.onClick.AddListener(show);
+        var opener = button.gameObject.AddComponent<ControllerSelectable>();
+        var items = Linked(false, parts);
+        opener.OnA.AddListener(() => opener.MoveFocus(items[0].gameObject));
+        foreach (var item in items)
+            item.OnB.AddListener(() => { cancel(); item.MoveFocus(opener.gameObject); });
+        return opener;
+    }
+
+    /// <summary>The parts' ControllerSelectables, each linked to the next by the stick: across (left, right) or down (up, down).</summary>
+    static ControllerSelectable[] Linked(bool across, params Component[] parts)
+    {
+        var items = Array.ConvertAll(parts, part => Need<ControllerSelectable>(part.gameObject));
+        for (int i = 1; i < items.Length; i++)
+        {
+            if (across)
+            {
+                items[i - 1].AddNavigation(right: items[i]);
+                items[i].AddNavigation(left: items[i - 1]);
+            }
+            else
+            {
+                items[i - 1].AddNavigation(down: items[i]);
+                items[i].AddNavigation(up: items[i - 1]);
+            }
+        }
+        return items;
     }
 
     /// <summary>Blank sprites named name0, name1 ... (missing art).</summary>
@@ -182,6 +327,15 @@ public static partial class Scene
         void Awake()
         {
             GetComponent<Button>().onClick.AddListener(() => SendMessage(Method));
+        }
+    }
+
+    /// <summary>A (submit) on an object that a click opens, such as a chat thread's row, clicks it.</summary>
+    class SubmitClicks : MonoBehaviour, ISubmitHandler
+    {
+        public void OnSubmit(BaseEventData eventData)
+        {
+            ExecuteEvents.Execute(gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
     }
 }

@@ -47,11 +47,16 @@ public class RegisterPanel : zfMonoBehaviourSingleton<RegisterPanel>
 	}
 
 	/// <summary>
-	/// Leaves the registration: the panel goes off screen.
+	/// Leaves the registration: the panel goes off screen, and in a controller build lets go of the focus held in it
+	/// (so that the privacy prompt that follows a registration takes it).
 	/// </summary>
 	public void Cancel()
 	{
 		Shown = false;
 		GetComponent<zfUGUITweener>().StartTransition("Exit");
+		if (InputTypeHelper.Controller)
+		{
+			zfMonoBehaviourSingleton<FocusManager>.Instance.RevokeAllFocus(gameObject);
+		}
 	}
 }

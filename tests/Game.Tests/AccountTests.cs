@@ -335,6 +335,61 @@ public class AccountTests : Play
         Assert.True(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
     }
 
+    // ---- a controller build ----
+
+    /// <summary>Typed lines as the start runs them, a key followed by the frames that move the focus.</summary>
+    static void Walk(params string[] lines)
+    {
+        foreach (var line in lines)
+        {
+            Do(line);
+            if (line.StartsWith("key")) Scene.Wait(0.2f);
+        }
+    }
+
+    // A controller build with no pointer input: the stick, A, B and the bumpers change the picture, accept a friend
+    // request, find and add a friend, write in a thread, register and accept the privacy prompt, and reset the password
+    // from the login panel, with no exception.
+    [Fact]
+    public void AControllerWalksTheAccountScreens()
+    {
+        const string A = "key JoystickButton0", B = "key JoystickButton1";
+        Environment.SetEnvironmentVariable("GAME_CONTROLLER", "1");
+        try
+        {
+            NewScene();
+            Walk("wait 5", "key Down", "key LeftBumper", "wait 2", A, A, "wait 1", "key Down", "key Right", A, "wait 1", B);
+            Assert.Equal("bvb_1", Me().ProfilePicUrl);
+            var asker = AccountOnServer(NewName("Asker"));
+            var me = Me().Id;
+            As(asker, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+            Walk("key RightBumper", "key LeftBumper", "wait 2", "key Down", A, A, "wait 1", A, A, "wait 1");
+            Assert.True(Me().Friends[asker.AccountId].AcceptedSelf);
+            var pal = AccountOnServer(NewName("Pal"));
+            Walk("key Down", A, "key Right", A, "type ProfileManager.SearchInputField " + pal.DisplayName, "wait 1", A, "wait 1", A, A, "wait 1");
+            Assert.True(Me().Friends[pal.AccountId].AcceptedSelf);
+            Walk("key LeftBumper", "wait 1", A, "wait 1", "key Right", "key Down", A, "type ChatThreadsManager.MessageInputField hello", "wait 1");
+            Assert.Contains("hello", Lines());
+            var email = NewEmail();
+            Walk("key RightBumper", "key LeftBumper", "wait 2", "key Right", A, "type RegisterPanel.EmailField " + email, "key Down", "type RegisterPanel.PasswordField old",
+                "key Down", "type RegisterPanel.RepeatField old", "key Down", A, "wait 1", A, "key Down", A, "key Down", A, "key Down", A, "wait 1");
+            Assert.True(Server.State.Accounts.Values.Single(a => a.Email == email).PrivacySigned);
+            var parts = email.Split('@', '.');
+            Walk("key RightBumper", "key LeftBumper", "wait 2", "key Left", A, "key Down", "key Down", A, A, "type ResetPasswordManager.EmailTextField1 " + parts[0], "key Right",
+                "type ResetPasswordManager.EmailTextField2 " + parts[1], "key Right", "type ResetPasswordManager.EmailTextField3 " + parts[2], "key Right", A, "wait 1");
+            var code = Server.State.Mailbox[email].Last().Split(' ').Last();
+            Walk("type ResetPasswordManager.CodeTextField " + code, "key Down", "type ResetPasswordManager.PasswordTextField new", "key Down",
+                "type ResetPasswordManager.RepeatTextField new", "key Down", A, "wait 1");
+            Assert.True(LoginPanel.Instance.Shown);
+            Assert.NotNull(SignIn(email, "new"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_CONTROLLER", null);
+        }
+    }
+
     // ---- privacy, achievements, account merge ----
 
     [Fact]
