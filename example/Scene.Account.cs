@@ -191,7 +191,9 @@ public static partial class Scene
 
         // The login and register panels open from two buttons beside the profile panel.
         var login = Get<LoginPanel>();
-        var toLogin = Opener(profile.ProfilePanel, "ProfileManager.LoginButton", login.Show, login.Cancel, login.EmailField, login.PasswordField, forgot);
+        var signIn = Child<Button>(login, "LoginPanel.LoginButton");
+        signIn.onClick.AddListener(login.LoginClicked);
+        var toLogin = Opener(profile.ProfilePanel, "ProfileManager.LoginButton", login.Show, login.Cancel, login.EmailField, login.PasswordField, signIn, forgot);
         var register = Get<RegisterPanel>();
         var done = Child<Button>(register, "RegisterPanel.RegisterButton");
         done.onClick.AddListener(register.RegisterClicked);
