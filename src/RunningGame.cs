@@ -13,6 +13,8 @@ using UnityEngine;
 /// </summary>
 public class RunningGame : RunningGameBase<Game, Player, Statistics>
 {
+    private bool local;
+
     public override void Init(Game g, bool infocus)
     {
         game = g;
@@ -29,12 +31,14 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
             ProfileManagerBase.GetProfileImage(opponent.ImageUrl).Done(texture => { OpponentRawImage.texture = texture; });
 
         var ended = g.MetaGameInfos.GameEnded;
+        GameData<Game, Player, Statistics> data;
+        local = GameHolder.Instance.Games.TryGetValue(g.Id, out data) && data.IsLocal;
         var myTurn = !ended && g.AwaitingInputFromPlayers.Contains(me);
         ActionPending.text = ScriptLocalization.Get(ended ? "Game Over" : myTurn ? "Your Turn" : "Waiting");
         ActionPending.color = myTurn ? Color.green : Color.white;
         Turn.text = ScriptLocalization.Get("Round") + " " + g.CurrentRoundIndex;
         VictoryButton.gameObject.SetActive(ended);
-        SurrenderButton.gameObject.SetActive(!ended);
+        SurrenderButton.gameObject.SetActive(!ended && !local);
         TimeLeft.gameObject.SetActive(!ended);
         updatetime = !ended;
         UpdateTimeLeft();
@@ -98,8 +102,14 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
         MenuManager.Instance.ReloadGame(game);
     }
 
+    /// <summary>
+    /// Only an online game is given up from the list (the server is told); a local game is given
+    /// up in the game, whose screen ends it.
+    /// </summary>
     public void SurrenderClicked()
     {
+        if (local)
+            return;
         var me = AccountInformationHolder.Instance.Id;
         zfMonoBehaviourSingleton<YesNoActionPanelManager>.Instance.Init(ScriptLocalization.Get("Surrender Popup"), () =>
         {
