@@ -101,6 +101,8 @@ public static partial class Scene
         // Tweeners and the end screen.
         var main = FindComponent("MainGameScreenManager");
         Fill(main, "MenuTweener", 1); Fill(main, "ChatTweener", 1);
+        // The chat button (shown on narrow screens) opens and closes the game's chat.
+        Get<GameChatManager>().ChatButton.onClick.AddListener(() => main.SendMessage("ChatClicked"));
         Fill(Get<TurnAllertController>(), "tween", 1); Fill(Get<TurnAllertController>(), "playerColors", 4);
         Fill(Get<MapSelectionController>(), "selectionTween", 1); Fill(Get<MapSelectionController>(), "colorVariants", 4);
         var confirmCastle = Field<GameObject>(Get<MapSelectionController>(), "confimButton");
@@ -110,6 +112,8 @@ public static partial class Scene
         bool rows = Field<EndGamePlayer[]>(end, "players").Length == 0;
         Fill(end, "players", 4);
         foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
+        // The button that leads back from a player's board to the score.
+        Need<Button>(Field<RectTransform>(end, "showButton").gameObject).onClick.AddListener(end.ShowScore);
         // Each row sits in the score window, hidden until the game is over; its map button shows that player's final board.
         foreach (var p in Field<EndGamePlayer[]>(end, "players"))
         {
