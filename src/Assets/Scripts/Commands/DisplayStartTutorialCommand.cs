@@ -156,6 +156,9 @@ namespace Assets.Scripts.Commands
                         // advances after that so its first step sees a running game.
                         GameOverlaysManager.Instance.DoStartAnimation(list).Done(delegate
                         {
+                            // The computer seats are made here, on the main thread, before their
+                            // first move asks for them on a worker thread.
+                            foreach (var ai in GameHolderBase<Game, Player, Statistics>.Instance.Games[gameId].AiPlayers) AIHolder.Instance.SelectedAI(currentGameData.PlayerGuidsSorted.IndexOf(ai));
                             Assets.Scripts.Bridges.GameControllerBridge.StartGame(currentGameData, MessageManager.Instance);
                             MainGameScreenManager.@_.Reloading = false;
                             MainGameScreenManager.@_.AdvanceTutorial();
