@@ -65,9 +65,18 @@ namespace Assets._DDNetSharedScripts.MessageManagerNamespace
             Enqueue(interactionQueue, command);
         }
 
+        /// <summary>
+        /// A move that comes when its game is no longer on screen (the computer's, made on its
+        /// thread while the game was left) is dropped; EndGame clears the game before it empties
+        /// the queues, so none slips in between.
+        /// </summary>
         public void TryRequest(ICommand command)
         {
-            Enqueue(requestQueue, command);
+            lock (sync)
+            {
+                if (GameHolderBase<TGame, TPlayer, TStatistics>.Instance.CurrentGameGuid != Guid.Empty)
+                    requestQueue.Enqueue(command);
+            }
         }
 
         private void Enqueue(Queue<ICommand> queue, ICommand command)
