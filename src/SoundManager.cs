@@ -20,7 +20,8 @@ public class SoundManager : zfMonoBehaviourSingleton<SoundManager>
 
 	public void Play(string sound)
 	{
-		if (!SoundOn)
+		// The saved switch is read here too: the scene's setup may ask for a sound before Awake.
+		if (!SoundOn || PPrefs.GetInt("Sound", 1) != 1)
 			return;
 		var source = GetComponent<AudioSource>();
 		source.clip = AudioClip.Create(sound, 1, 1, 44100, false);
