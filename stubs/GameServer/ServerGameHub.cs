@@ -344,7 +344,9 @@ namespace GameServer
         private void Finish(ServerGame game)
         {
             game.Ended = DateTime.UtcNow;
-            var best = game.Game.Players.Values.Max(p => p.Score);
+            // A seat that was given up (played on by the AI) counts as lost, whatever its score.
+            var best = game.Game.Players.Values.Where(p => !p.DroppedOut).Select(p => p.Score).DefaultIfEmpty().Max();
+            Func<Guid, bool> wins = p => game.Game.Players.ContainsKey(p) && !game.Game.Players[p].DroppedOut && game.Game.Players[p].Score >= best;
             var ranked = game.AdditionalData.GameType != GameType.Contest;
             var elo = game.Players.ToDictionary(p => p, p => s.Accounts.ContainsKey(p) ? s.Accounts[p].StatisticsFor(game.Prefix).Elo : 1000);
             foreach (var id in game.Players)
@@ -352,7 +354,7 @@ namespace GameServer
                 ServerAccount account;
                 if (!s.Accounts.TryGetValue(id, out account)) continue;
                 var stats = account.StatisticsFor(game.Prefix);
-                bool won = game.Game.Players.ContainsKey(id) && game.Game.Players[id].Score >= best;
+                bool won = wins(id);
                 if (ranked)
                 {
                     stats.Played++;
@@ -360,7 +362,7 @@ namespace GameServer
                     foreach (var other in game.Players.Where(o => o != id))
                     {
                         double expected = 1.0 / (1.0 + Math.Pow(10, (elo[other] - elo[id]) / 400.0));
-                        bool otherWon = game.Game.Players.ContainsKey(other) && game.Game.Players[other].Score >= best;
+                        bool otherWon = wins(other);
                         double result = won == otherWon ? 0.5 : (won ? 1 : 0);
                         stats.Elo += (int)Math.Round(EloFactor * (result - expected));
                     }
