@@ -61,11 +61,14 @@ public class AccountTests : Play
         Do("call ResetPasswordManager.RequestCode");
         Scene.Wait(0.5f);
         Assert.True(ResetPasswordManager.Instance.Shown);
+        // Each answer takes the block away.
+        Assert.False(LoadingBlockerManager.Instance.Shown);
         var code = GameServer.Server.State.Mailbox[email].Last().Split(' ').Last();
         TypeCode(code, "new", "new");
         Do("call ResetPasswordManager.ResetPassword");
         Scene.Wait(0.5f);
         Assert.True(LoginPanel.Instance.Shown);
+        Assert.False(LoadingBlockerManager.Instance.Shown);
         Assert.Null(SignIn(email, "old"));
         Assert.NotNull(SignIn(email, "new"));
     }
@@ -368,9 +371,10 @@ public class AccountTests : Play
         Scene.Wait(1);
         Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
         Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
-        bool won = game.Game.Players[me.Id].Score >= game.Game.Players.Values.Max(p => p.Score);
-        Assert.Equal(won, Shown("Achievement.WinOnlineGame.Unlocked"));
-        Assert.Equal(!won, Shown("Achievement.WinOnlineGame.Locked"));
+        // A seat that was given up counts as lost, whatever its score.
+        Assert.False(Shown("Achievement.WinOnlineGame.Unlocked"));
+        Assert.True(Shown("Achievement.WinOnlineGame.Locked"));
+        Assert.All(new[] { me.Id, other.AccountId }, id => Assert.Equal(1, Server.State.Accounts[id].StatisticsFor("bvb").Lost));
     }
 
     [Fact]
@@ -489,5 +493,9 @@ public class AccountTests : Play
         Scene.Wait(1);
         Assert.Equal(other.DisplayName + ": hf", GameChatManager.Instance.ContentTransform.GetComponentsInChildren<GameChatElement>().Last().ContentText.text);
         Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
+        // The chat button (narrow screens) opens the chat, which takes the mark away.
+        Do("click GameChatManager.ChatButton");
+        Assert.True(GameChatManager.Instance.Shown);
+        Assert.False(Shown("GameChatManager.AvailableCharMessageImage"));
     }
 }

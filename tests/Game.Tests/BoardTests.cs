@@ -45,6 +45,8 @@ public class BoardTests : Play
         OptionsManager._.SetSpeed(1);
         SoundManager._.ToggleSound(false);
         NewScene();
+        // With the sound off, the new scene's setup plays nothing.
+        Assert.Contains("playing=none", Scene.Show(Scene.Find("SoundManager")));
         ParameterHolder._.GUIMovementDuration = 1f;
         OptionsManager._.SetSpeed(-1);
         Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);

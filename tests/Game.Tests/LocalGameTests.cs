@@ -118,12 +118,17 @@ public class LocalGameTests : Play
         Console.SetOut(log);
         try
         {
+            // The computer's move that comes once the game is left (made on its thread) is dropped.
+            Scene.Wait(5);
+            Do("call MessageManager.RequestPlaceTile " + ai + " 0 0 17");
             foreach (var restart in new[] { false, true })
             {
                 if (restart) NewScene();
                 Scene.Wait(5);
                 Do("call MenuManager.RunningClicked");
                 Scene.Wait(3);
+                // A local game is given up in the game, not from the list.
+                Assert.False(Shown("RunningGame.SurrenderButton"));
                 Do("click RunningGame(Clone)");
                 Scene.Wait(10);
                 data = GameHolder.Instance.GetCurrentGameData();
@@ -139,6 +144,7 @@ public class LocalGameTests : Play
             Console.SetOut(stdout);
         }
         Assert.DoesNotContain("refused", log.ToString());
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]

@@ -309,7 +309,7 @@ public class TurnsTests : Play
         Scene.Wait(10);
         Assert.Equal(0f, EndScreenAlpha);
         Assert.Equal(Current.Data.PlayerGuidsSorted.Single(id => Current.Data.Players[id].Score == float.Parse(Text("EndGamePlayer.Score#2"))), PlayerInfoController.Instance.currentPlayer);
-        Do("call EndGameScreenController.ShowScore");
+        Do("click EndGameScreenController.showButton");
         Scene.Wait(3);
         Assert.Equal(1f, EndScreenAlpha);
         Do("call EndGameScreenController.QuitClicked");

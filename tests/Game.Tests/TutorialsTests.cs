@@ -33,7 +33,8 @@ public class TutorialsTests : Play
         var me = game.Data.Players[game.LocalPlayers[0]];
         Assert.Equal(GameType.TUTORIAL, game.Data.MetaGameInfos.GameType);
         Assert.Equal(2, game.AiPlayers.Count);
-        // The AI seats play with the AI selected for them, made when first asked.
+        // The AI seats play with the AI selected for them, made on the main thread before their first move.
+        Assert.Equal(2, AIHolder.Instance.transform.childCount);
         Assert.NotNull(AIHolder.Instance.SelectedAI(game.Data.PlayerGuidsSorted.IndexOf(game.AiPlayers[0])).AI);
         Assert.Equal("Tutorial_000", Text("TutorialManager.TopLeftText"));
         Assert.True(Shown("TutorialManager.SkipButton"));
