@@ -378,7 +378,7 @@ public class AccountTests : Play
                 "key Down", "type RegisterPanel.RepeatField old", "key Down", A, "wait 1", A, "key Down", A, "key Down", A, "key Down", A, "wait 1");
             Assert.True(Server.State.Accounts.Values.Single(a => a.Email == email).PrivacySigned);
             var parts = email.Split('@', '.');
-            Walk("key RightBumper", "key LeftBumper", "wait 2", "key Left", A, "key Down", "key Down", A, A, "type ResetPasswordManager.EmailTextField1 " + parts[0], "key Right",
+            Walk("key RightBumper", "key LeftBumper", "wait 2", "key Left", A, "key Down", "key Down", "key Down", A, A, "type ResetPasswordManager.EmailTextField1 " + parts[0], "key Right",
                 "type ResetPasswordManager.EmailTextField2 " + parts[1], "key Right", "type ResetPasswordManager.EmailTextField3 " + parts[2], "key Right", A, "wait 1");
             var code = Server.State.Mailbox[email].Last().Split(' ').Last();
             Walk("type ResetPasswordManager.CodeTextField " + code, "key Down", "type ResetPasswordManager.PasswordTextField new", "key Down",

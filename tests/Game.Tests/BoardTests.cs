@@ -386,7 +386,7 @@ public class BoardTests : Play
     }
 
     // A controller build with only gamepad keys: the play tab's local game against the computer, the running list's entry
-    // (X the replay toggle, B the surrender prompt, Y reload, the stick to the toggle, A opens the game), the store's Buy
+    // (X the replay toggle, B no surrender for a local game, Y reload, the stick to the toggle, A opens the game), the store's Buy
     // on a row and Restore below the rows, with no exception.
     [Fact]
     public void AControllerStartsAndOpensALocalGameAndBuysAndRestoresInTheStore()
@@ -407,8 +407,9 @@ public class BoardTests : Play
             foreach (var line in new[] { "key Escape", "wait 0.5", "key JoystickButton0", "wait 5", "key RightBumper", "wait 3", "key XButton", "key JoystickButton1", "wait 0.5" })
                 Do(line);
             Assert.False(OnlinePlayManager._.ReplayToggle.isOn);
-            Assert.True(YesNoActionPanelManager._.Active);
-            foreach (var line in new[] { "key JoystickButton1", "wait 0.5", "key YButton", "wait 3", "key Left", "wait 0.2" })
+            // B falls back to the entry's surrender, which a local game does not offer.
+            Assert.False(YesNoActionPanelManager._.Active);
+            foreach (var line in new[] { "key YButton", "wait 3", "key Left", "wait 0.2" })
                 Do(line);
             Assert.Equal(OnlinePlayManager._.ReplayToggle.gameObject, EventSystem.current.currentSelectedGameObject);
             Assert.Equal(System.Guid.Empty, GameHolder.Instance.CurrentGameGuid);
