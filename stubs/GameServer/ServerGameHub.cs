@@ -25,8 +25,8 @@ namespace GameServer
 {
     public class ServerGameHub
     {
-        /// <summary>The turn length of ranked games: a day, or the minutes of the setting GAME_TURN_MINUTES.</summary>
-        public static readonly int TurnTimeInMinutes = int.TryParse(Environment.GetEnvironmentVariable("GAME_TURN_MINUTES"), out var minutes) ? minutes : 24 * 60;
+        /// <summary>The turn length of ranked games: a day, or the minutes of the setting GAME_TURN_MINUTES (read as each game is made).</summary>
+        public static int TurnTimeInMinutes { get { return int.TryParse(Environment.GetEnvironmentVariable("GAME_TURN_MINUTES"), out var minutes) ? minutes : 24 * 60; } }
         private const int EloFactor = 32;
         private readonly ServerState s;
 

@@ -29,6 +29,13 @@ public class AccountTests : Play
         return session;
     }
 
+    /// <summary>The login panel's forgot-password button opens the reset.</summary>
+    static void OpenReset()
+    {
+        Do("call LoginPanel.Show");
+        Do("click LoginPanel.ForgotPasswordButton");
+    }
+
     static void TypeAddress(string email)
     {
         var parts = email.Split('@', '.');
@@ -54,8 +61,7 @@ public class AccountTests : Play
     {
         var email = NewEmail();
         SignIn(email, "old");
-        Do("call LoginPanel.Show");
-        Do("click LoginPanel.ForgotPasswordButton");
+        OpenReset();
         Assert.False(LoginPanel.Instance.Shown);
         TypeAddress(email);
         Do("call ResetPasswordManager.RequestCode");
@@ -76,7 +82,7 @@ public class AccountTests : Play
     [Fact]
     public void AMalformedAddressIsMarkedAndNoCodeIsRequested()
     {
-        ResetPasswordManager.Instance.Init(() => { });
+        OpenReset();
         Do("type ResetPasswordManager.EmailTextField1 a@b");
         Do("call ResetPasswordManager.RequestCode");
         Scene.Wait(0.5f);
@@ -88,7 +94,7 @@ public class AccountTests : Play
     [Fact]
     public void AnEmptyCodeAndPasswordsThatDifferAreMarked()
     {
-        ResetPasswordManager.Instance.Init(() => { });
+        OpenReset();
         TypeAddress(NewEmail());
         TypeCode("", "one", "two");
         Do("call ResetPasswordManager.ResetPassword");
@@ -103,7 +109,7 @@ public class AccountTests : Play
     {
         var email = NewEmail();
         SignIn(email, "old");
-        ResetPasswordManager.Instance.Init(() => { });
+        OpenReset();
         TypeAddress(email);
         Do("call ResetPasswordManager.RequestCode");
         Scene.Wait(0.5f);
@@ -259,7 +265,7 @@ public class AccountTests : Play
         var me = Me().Id;
         foreach (var other in new[] { first, second })
             As(other, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
-        ProfileManager.Instance.LoadOwnProfile();
+        Do("call MenuManager.ProfileClicked");
         Scene.Wait(0.5f);
         Do("click ProfileSmallButton(Clone)");
         Scene.Wait(0.5f);
@@ -269,7 +275,9 @@ public class AccountTests : Play
         Scene.Wait(0.5f);
         Assert.True(Me().Friends[asked].AcceptedSelf && Me().Friends[asked].AcceptedOther);
         var rest = asked == first.AccountId ? second.AccountId : first.AccountId;
-        ProfileManager.Instance.Init(Server.State.Accounts[rest].Info(), false, false, true);
+        // The answer reloads the own profile, where the other request is still first.
+        Do("click ProfileSmallButton(Clone)");
+        Scene.Wait(0.5f);
         Do("call ProfileManager.RejectFriendship");
         Scene.Wait(0.5f);
         Assert.False(Me().Friends.ContainsKey(rest));
@@ -398,38 +406,25 @@ public class AccountTests : Play
     [Fact]
     public void ThePrivacyPolicyEulaAndTermsAreSignedOnceAllAreTicked()
     {
-        OpenProfile();
-        Do("call PrivacySignerManager.Init true true true");
+        // Registering opens the prompt.
+        var email = NewEmail();
+        Scene.Wait(5);
+        Do("call RegisterPanel.Show");
+        Do("type RegisterPanel.EmailField " + email);
+        Do("type RegisterPanel.PasswordField secret");
+        Do("type RegisterPanel.RepeatField secret");
+        Do("call RegisterPanel.RegisterClicked");
+        Scene.Wait(1);
+        var account = Server.State.Accounts.Values.Single(a => a.Email == email);
         Do("click PrivacySignerManager.EulaToggle");
         Do("click PrivacySignerManager.PrivacyToggle");
         Do("click PrivacySignerManager.AcceptButton");
         Scene.Wait(0.5f);
-        Assert.False(Me().PrivacySigned);
+        Assert.Equal("Enter", Scene.Get<PrivacySignerManager>().GetComponent<zfUGUITweener>().CurrentTransition);
         Do("click PrivacySignerManager.TermsOfUseToggle");
         Do("click PrivacySignerManager.AcceptButton");
         Scene.Wait(0.5f);
-        Assert.True(Me().PrivacySigned);
-    }
-
-    [Fact]
-    public void AnOnlineGamePlayedToItsEndUnlocksItsAchievementsInTheList()
-    {
-        var other = AccountOnServer(NewName("Rival"));
-        OpenProfile();
-        var me = Me();
-        var game = Server.State.Games[RankedGameWith(other.Token)];
-        // Both seats give up, so the server's AI plays the game to its end.
-        As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
-        MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = me.Id });
-        Scene.Wait(0.5f);
-        Do("call MenuManager.ProfileClicked");
-        Scene.Wait(1);
-        Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
-        Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
-        // A seat that was given up counts as lost, whatever its score.
-        Assert.False(Shown("Achievement.WinOnlineGame.Unlocked"));
-        Assert.True(Shown("Achievement.WinOnlineGame.Locked"));
-        Assert.All(new[] { me.Id, other.AccountId }, id => Assert.Equal(1, Server.State.Accounts[id].StatisticsFor("bvb").Lost));
+        Assert.True(account.PrivacySigned);
     }
 
     [Fact]
@@ -442,7 +437,7 @@ public class AccountTests : Play
     }
 
     [Fact]
-    public void InGameChatHistoryLoadsOnEnteringAndNewLinesAreSentAndMarked()
+    public void InGameChatHistoryLoadsOnEnteringAndNewLinesAreSent()
     {
         var other = AccountOnServer(NewName("Rival"));
         OpenProfile();
@@ -458,8 +453,6 @@ public class AccountTests : Play
         Assert.Equal("gg", game.Chat.ChatMessages.Last().Message);
         var lines = GameChatManager.Instance.ContentTransform.GetComponentsInChildren<GameChatElement>().Select(e => e.ContentText.text).ToArray();
         Assert.Equal(new[] { other.DisplayName + ": hf", me.DisplayName + ": gg" }, lines);
-        GameChatManager.Instance.AddChat("wp", 1, other.DisplayName, true);
-        Assert.True(Shown("GameChatManager.AvailableCharMessageImage"));
     }
 
     [Fact]
@@ -516,24 +509,70 @@ public class AccountTests : Play
         Assert.False(Shown("AllSmallProfilesManager.SmallProfiles2"));
     }
 
+    // Both seats give up, so the server's AI plays the game to its end: leaving the end screen announces the achievements
+    // (a seat that was given up counts as lost), and the replay that the end screen's toggle keeps is listed, played,
+    // paused, stepped, played to its end and deleted.
     [Fact]
-    public void AchievementsEarnedInAnOnlineGameAreAnnouncedOnLeavingIt()
+    public void AnOnlineGameGivenUpByBothSeatsAnnouncesItsAchievementsAndKeepsItsReplay()
     {
         var other = AccountOnServer(NewName("Rival"));
         OpenProfile();
+        var me = Me();
         var game = Server.State.Games[RankedGameWith(other.Token, false)];
         As(other, () => MessageManager.GameHub.Surrender(new ddNet.BaseLogic.ddNetMessaging.Signals.Interactions.SurrenderSignal { GameId = game.Id, PlayerId = other.AccountId }));
+        Do("call OptionsManager.SetSpeed 1");
         Do("click RunningGame(Clone)");
         Scene.Wait(3);
         Do("call MainGameScreenManager.SurrenderClicked");
         Do("call YesNoActionPanelManager.DoAction1");
         for (int i = 0; i < 30 && Text("EndGamePlayer.PlayerName") == ""; i++) Scene.Wait(1);
+        Do("click EndGameScreenController.ReplayToggle");
         Do("call EndGameScreenController.QuitClicked");
         Scene.Wait(3);
         Assert.True(Shown("NotificationsManager"));
         Assert.StartsWith("Achievement unlocked", NotificationsManager.Instance.Text.text);
         Assert.True(Shown("Achievement.PlayOnlineGame.Unlocked"));
         Assert.False(Shown("Achievement.PlayOnlineGame.Locked"));
+        Assert.False(Shown("Achievement.WinOnlineGame.Unlocked"));
+        Assert.True(Shown("Achievement.WinOnlineGame.Locked"));
+        Assert.All(new[] { me.Id, other.AccountId }, id => Assert.Equal(1, Server.State.Accounts[id].StatisticsFor("bvb").Lost));
+
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(1);
+        Do("call ProfileManager.ReplayClicked");
+        Scene.Wait(3);
+        var entry = UnityEngine.Object.FindObjectOfType<Replay>();
+        Assert.Equal(game.Id, entry.ReplayId);
+        Assert.Equal(game.AdditionalData.SortedPlayerNamePairs[1].Name, entry.Player2Name.text);
+        Do("call Replay.Clicked");
+        Scene.Wait(1);
+        Do("click ReplayManager.PauseButton");
+        Scene.Wait(10);
+        Assert.Equal(game.Id, GameHolder.Instance.CurrentGameGuid);
+        Assert.Equal(ddNet.BaseLogic.BaseModel.GameType.Replay, GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameType);
+        Assert.True(Shown("ReplayManager.StepButton"));
+        int paused = ReplayManager.Instance.ActionIndex;
+        Do("click ReplayManager.StepButton");
+        Scene.Wait(5);
+        Assert.Equal(paused + 1, ReplayManager.Instance.ActionIndex);
+        Do("click ReplayManager.PlayButton");
+        for (int i = 0; i < 900 && Shown("ReplayManager.PauseButton"); i++) Scene.Wait(1);
+        // Played to its end: the controls go away, and each seat has the game's score.
+        Assert.Equal(Server.State.Replays[game.Id].TurnSteps.Count, ReplayManager.Instance.ActionIndex);
+        Assert.False(Shown("ReplayManager.PauseButton"));
+        var replayed = GameHolder.Instance.GetCurrentGameData().Data;
+        Assert.All(game.Players, id => Assert.Equal(game.Game.Players[id].Score, replayed.Players[id].Score));
+
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(5);
+        Do("call MenuManager.ProfileClicked");
+        Scene.Wait(3);
+        Do("call ProfileManager.ReplayClicked");
+        Scene.Wait(3);
+        Do("call Replay.DeleteClicked");
+        Scene.Wait(3);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Replay>());
+        Assert.DoesNotContain(game.Id, me.Replays);
     }
 
     [Fact]

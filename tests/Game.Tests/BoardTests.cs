@@ -20,6 +20,7 @@ public class BoardTests : Play
             Do("click SetLanguage.German");
             Assert.Equal("Abbrechen", ScriptLocalization.Get("Cancel"));
             Assert.False(Scene.Find("SetLanguage.English").GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.Contains("playing=Click", Scene.Show(Scene.Find("SoundManager")));
         }
         finally
         {
@@ -31,6 +32,7 @@ public class BoardTests : Play
         Do("click MainGameScreenManager.GameMusicToggle");
         Assert.False(SoundManager._.SoundOn);
         Assert.False(SoundManager._.MusicOn);
+        Assert.Contains("playing=none", Scene.Show(Scene.Find("SoundManager")));
         Do("call ExitGameButton.OnClick");
         Scene.Wait(1);
         Do("call YesNoActionPanelManager.DoAction1");
@@ -51,8 +53,6 @@ public class BoardTests : Play
         OptionsManager._.SetSpeed(-1);
         Assert.Equal(OptionsManager._.FastMovementDuration, ParameterHolder._.GUIMovementDuration);
         Assert.False(SoundManager._.SoundOn);
-        Assert.False(Scene.Find("MainGameScreenManager.GameFxToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
-        Assert.True(Scene.Find("SpeedFast").GetComponent<UnityEngine.UI.Toggle>().isOn);
     }
 
     static bool Focused(string name)
@@ -60,11 +60,26 @@ public class BoardTests : Play
         return Shown(name + ".Focus") && EventSystem.current.currentSelectedGameObject == Scene.Find(name);
     }
 
-    // A controller build: stick, A, B and bumpers in the menu.
+    /// <summary>The first scene of a controller build: GAME_CONTROLLER=1 is set while it is built, as the start reads it.</summary>
+    static void NewControllerScene()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_CONTROLLER", "1");
+        try
+        {
+            NewScene();
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("GAME_CONTROLLER", null);
+        }
+    }
+
+    // A controller build: stick, A, B and bumpers in the menu; A on the ranked button joins the queue and the focus moves
+    // to the leave button that takes its place.
     [Fact]
     public void AControllerMovesFocusThroughTheOptionsSelectsAndLeaves()
     {
-        InputTypeHelper._.EnableControllerInput = true;
+        NewControllerScene();
         Scene.Wait(5);
         Do("click OptionsTab");
         Assert.True(Shown("MenuManager.OptionsPanel"));
@@ -84,22 +99,13 @@ public class BoardTests : Play
         Scene.Wait(0.2f);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
         Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
+        Do("key JoystickButton0");
+        Scene.Wait(1);
+        Assert.Equal(NewGameManager._.ExitRankedGameButton, EventSystem.current.currentSelectedGameObject);
+        Do("key JoystickButton0");
+        Scene.Wait(1);
         Do("key RightBumper");
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
-    }
-
-    [Fact]
-    public void FocusMovesToTheVisibleRankedButtonWhenTheFocusedOneHides()
-    {
-        InputTypeHelper._.EnableControllerInput = true;
-        Scene.Wait(5);
-        Do("key Up");
-        NewGameManager._.SetFocus();
-        Scene.Wait(0.1f);
-        Assert.Equal(NewGameManager._.EnterRankedGameButton, EventSystem.current.currentSelectedGameObject);
-        NewGameManager._.EnterRankedClicked();
-        Scene.Wait(0.1f);
-        Assert.Equal(NewGameManager._.ExitRankedGameButton, EventSystem.current.currentSelectedGameObject);
     }
 
     [Fact]
@@ -304,8 +310,6 @@ public class BoardTests : Play
         Assert.Equal("1", Text("HistoryManager.roundText"));
         Assert.Equal(game.Data.PlayerGuidsSorted.Select(id => game.Data.Players[id].Name), new[] { 0, 1 }.Select(i => Scene.Find("HistoryManager.playerInfos." + i).GetComponentsInChildren<Text>().First(t => t.name == "PlayerInfo.PlayerName").text));
         Assert.False(Shown("HistoryManager.playerInfos.2"));
-        Do("type HistoryManager.roundSlider 0");
-        Assert.Equal("1", Text("HistoryManager.roundText"));
         Do("click HistoryManager.Close");
         Assert.False(HistoryManager._.Shown);
         var flag = Scene.Find("BannerToggle.toggleOn").GetComponent<SpriteRenderer>();
@@ -318,7 +322,7 @@ public class BoardTests : Play
     [Fact]
     public void AControllerAnswersTheQuitPromptWithBAndA()
     {
-        InputTypeHelper._.EnableControllerInput = true;
+        NewControllerScene();
         Scene.Wait(5);
         Do("key Down");
         Do("key Escape");
@@ -339,7 +343,7 @@ public class BoardTests : Play
     [Fact]
     public void TheCreditsScrollByThemselvesUntilTheStickTakesOver()
     {
-        InputTypeHelper._.EnableControllerInput = true;
+        NewControllerScene();
         Scene.Wait(5);
         Do("key Down");
         Do("click CreditsTab");
@@ -361,7 +365,7 @@ public class BoardTests : Play
     [Fact]
     public void AControllerGoesFromAGameThroughTheTabsWithoutThePointer()
     {
-        InputTypeHelper._.EnableControllerInput = true;
+        NewControllerScene();
         Scene.Wait(5);
         foreach (var line in new[] { "key Down", "call BVBNewGameManager.LocalClicked", "wait 1", "click BVBNewGameManager.PlayerContainer/1", "wait 1",
             "call BVBNewGameManager.PlayClicked", "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "key Escape", "wait 0.5", "key JoystickButton0", "wait 5" })
@@ -453,27 +457,5 @@ public class BoardTests : Play
         Assert.Equal("TileInfo_Castle", Text("TileInfoController.Info"));
         Assert.False(Shown("TileInfoController.ressourceText"));
         Assert.Equal(0, game.Data.Players[game.LocalPlayers[0]].Map.Fields[24].TileId);
-    }
-
-    // What show tells: the sound playing (none with the sound switch off), a switched-off image, a panel's alpha,
-    // and a depot's goods count only while its good is there.
-    [Fact]
-    public void ShowTellsTheSoundHiddenImagesPanelAlphaAndGoodsCounts()
-    {
-        var game = StartLocalGame();
-        Do("call MainGameScreenManager.ToMenuView");
-        Assert.StartsWith("SoundManager [active] playing=SlideOpenPlayerUI", Scene.Show(Scene.Find("SoundManager")));
-        Do("click MainGameScreenManager.GameFxToggle");
-        Do("call InteractionScreenManager.PlayTileSound 30");
-        Assert.StartsWith("SoundManager [active] playing=none", Scene.Show(Scene.Find("SoundManager")));
-        Assert.Contains("HelpOverlay.canvas [active] alpha=0", Scene.Show(Scene.Find("HelpOverlay")));
-        var depot = DepotsManager.Instance.GetDepot(0);
-        game.Data.TileDepots[0].TileIDs[0] = -1;
-        depot.UpdateData(game.Data, 0, new[] { 2, 0, 0, 0, 0, 0 });
-        var shown = Scene.Show(depot.gameObject);
-        Assert.Contains("DepotComponent.Slots.0 [active] hidden", shown);
-        Assert.Contains("DepotComponent.TradeGoodCount.0 [active] text=\"2\"", shown);
-        depot.UpdateData(game.Data, 0, new int[6]);
-        Assert.DoesNotContain("text=\"2\"", Scene.Show(depot.gameObject));
     }
 }

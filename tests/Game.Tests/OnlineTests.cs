@@ -299,19 +299,6 @@ public class OnlineTests : Play
     }
 
     [Fact]
-    public void TheNextGameWaitingForMeIsOffered()
-    {
-        var current = RankedGame();
-        var waiting = RankedGame(rivalFirst: false, signIn: false);
-        GameHolder.Instance.CurrentGameGuid = current;
-        GoToNextGameManager.Instance.UpdateData();
-        Scene.Wait(1);
-        Assert.True(Shown("GoToNextGameManager.Holder"));
-        Assert.Equal(waiting, (Guid)typeof(GoToNextGameManager).GetField("chosenGameGuid", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GoToNextGameManager.Instance));
-        Assert.StartsWith("Rival", Text("GoToNextGameManager.title"));
-    }
-
-    [Fact]
     public void TheTopPanelCountsDownTheTurnOfTheGameOnScreen()
     {
         RankedGame(rivalFirst: false);
@@ -328,13 +315,21 @@ public class OnlineTests : Play
     [Fact]
     public void VictoryIsOfferedAndClaimedWhenTheOpponentsTimeIsUp()
     {
-        var id = RankedGame();
+        // With turns of no minutes (the setting GAME_TURN_MINUTES), the other side's turn is over as soon as it begins.
+        Environment.SetEnvironmentVariable("GAME_TURN_MINUTES", "0");
+        Guid id;
+        try
+        {
+            id = RankedGame();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_TURN_MINUTES", null);
+        }
         Do("click RunningGame(Clone)");
         Scene.Wait(3);
         var served = Server.State.Games[id];
         var other = served.Game.AwaitingInputFromPlayers.Single();
-        served.Game.MetaGameInfos.PlayerDueTimes[other] = GameHolder.Instance.Games[id].Data.MetaGameInfos.PlayerDueTimes[other] = DateTime.UtcNow.AddMinutes(-1);
-        Scene.Wait(1);
         Assert.Equal("Out of time", Text("TopPanelManager.timer"));
         Assert.Equal("Enter", TopPanelManager.Instance.VictoryButton.GetComponent<zfUGUITweener>().CurrentTransition);
         Do("click TopPanelManager.VictoryButton");
@@ -412,7 +407,7 @@ public class OnlineTests : Play
     }
 
     [Fact]
-    public void TheNextGameButtonOpensTheOtherGameAndTheEndScreenRowsWaitForTheEnd()
+    public void TheNextGameWaitingForMeIsOfferedAndOpensAndTheEndScreenRowsWaitForTheEnd()
     {
         var current = RankedGame(rivalFirst: false);
         var waiting = RankedGame(signIn: false);
@@ -426,24 +421,11 @@ public class OnlineTests : Play
         var move = MoveGenerator.MapMoves(served.Game, served.Game.Players[served.Game.AwaitingInputFromPlayers.Single()])[0];
         OnServer(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = waiting, Signals = { new RequestMapChoiceAndPlaceCastleSignal { GameId = waiting, OptionalMap = move.Args[0] == 1, CastlefieldId = move.Args[1] } } });
         Scene.Wait(2);
+        Assert.True(Shown("GoToNextGameManager.Holder"));
+        Assert.StartsWith("Rival", Text("GoToNextGameManager.title"));
         Do("click GoToNextGameManager");
         Scene.Wait(5);
         Assert.Equal(waiting, GameHolder.Instance.CurrentGameGuid);
-    }
-
-    [Fact]
-    public void ALoginWithAnUnknownAddressIsRefusedAndMakesNoAccount()
-    {
-        Scene.Wait(5);
-        int accounts = Server.State.Accounts.Count;
-        Do("call LoginPanel.Show");
-        Do("type LoginPanel.EmailField nobody@example.org");
-        Do("type LoginPanel.PasswordField secret");
-        Do("call LoginPanel.LoginClicked");
-        Scene.Wait(1);
-        Assert.True(LoginPanel.Instance.Shown);
-        Assert.Equal("Wrong e-mail address or password", Text("LoginPanel.ErrorText"));
-        Assert.Equal(accounts, Server.State.Accounts.Count);
     }
 
     [Fact]

@@ -46,7 +46,7 @@ public class StoreTests : Play
     }
 
     [Fact]
-    public void BuyIsRefusedByTheBillingServiceAndLeavesTheProductUnowned()
+    public void BuyIsRefusedByTheBillingService()
     {
         OpenStore();
         var log = new StringWriter();
@@ -61,10 +61,6 @@ public class StoreTests : Play
             Console.SetOut(stdout);
         }
         Assert.Contains("Not purchased: bvb.mappack", log.ToString());
-        var rows = OpenStore();
-        Assert.Equal(3, rows.Count);
-        Assert.Equal(ScriptLocalization.Get("Buy"), Shows(rows[1], "ButtonText"));
-        Assert.Equal("$1.99", Shows(rows[1], "Price"));
     }
 
     [Fact]

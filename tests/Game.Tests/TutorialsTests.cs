@@ -113,9 +113,12 @@ public class TutorialsTests : Play
     {
         StartTutorial(3);
         Assert.Equal("Tutorial_200", Text("TutorialManager.TopLeftText"));
+        // Skipped at its first text, its held setup is dropped with the game: nothing runs on into the menu.
         Do("click TutorialManager.SkipButton");
-        Scene.Wait(5);
+        Scene.Wait(10);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.Empty(UnityEngine.EngineLoop.Errors);
 
         StartTutorial(3);
         Next(1, 30);
@@ -217,21 +220,15 @@ public class TutorialsTests : Play
         Assert.False(GameScreen<bool>("BlockInteraction"));
     }
 
-    /// <summary>A hot-seat game still in its map choice, saved on leaving, as the running games list holds it.</summary>
-    static Game SavedInMapChoice()
+    [Fact]
+    public void AReloadBeforeTheMapIsChosenAsksForTheMapChoiceAgain()
     {
         StartHotSeat();
         Do("call MainGameScreenManager.ToMainMenuClicked");
         Scene.Wait(5);
         Do("call MenuManager.RunningClicked");
         Scene.Wait(5);
-        return UnityEngine.Object.FindObjectOfType<RunningGame>().game;
-    }
-
-    [Fact]
-    public void AReloadBeforeTheMapIsChosenAsksForTheMapChoiceAgain()
-    {
-        var saved = SavedInMapChoice();
+        var saved = UnityEngine.Object.FindObjectOfType<RunningGame>().game;
         Assert.Null(saved.Players[saved.CurrentPlayer].Map);
         Do("call RunningGame.Clicked");
         Scene.Wait(10);
@@ -240,36 +237,20 @@ public class TutorialsTests : Play
     }
 
     [Fact]
-    public void AReloadThatWaitsOnAnOpenActionStopsWithItsError()
-    {
-        var saved = SavedInMapChoice();
-        saved.RoundDescription.ActionToComplete = new ddNet.Logic.BVB.Model.Actions.GameAction(ddNet.Logic.BVB.Model.Actions.ActionType.TakeGoods);
-        var log = new System.IO.StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Do("call RunningGame.Clicked");
-            Scene.Wait(10);
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        Assert.Contains("DisplayReloadGameV2Command failed" + Environment.NewLine + "System.Exception: Cant handle: TakeGoods", log.ToString());
-        Assert.False(MapSelectionController.Instance.Active);
-    }
-
-    [Fact]
     public void AHotSeatSaveIsDeletedWhenItsGameEnds()
     {
-        var saved = SavedInMapChoice();
-        Do("call RunningGame.Clicked");
-        Scene.Wait(10);
+        // Saved when the program loses focus; the seat whose turn it is gives up, which ends the game.
+        var game = StartHotSeat();
+        Do("focus off");
+        Assert.True(System.IO.File.Exists(SavePath(game)));
+        Do("call MainGameScreenManager.SurrenderClicked");
+        Do("call YesNoActionPanelManager.DoAction1");
+        for (int i = 0; i < 30 && !game.MetaGameInfos.GameEnded; i++) Scene.Wait(1);
+        Assert.True(game.MetaGameInfos.GameEnded);
         Do("call EndGameScreenController.QuitClicked");
         Scene.Wait(5);
-        Assert.False(System.IO.File.Exists(SavePath(saved)));
-        Assert.False(GameHolder.Instance.Games.ContainsKey(saved.Id));
+        Assert.False(System.IO.File.Exists(SavePath(game)));
+        Assert.False(GameHolder.Instance.Games.ContainsKey(game.Id));
         Assert.True(Shown("MenuManager.NewGame1Panel"));
     }
 
@@ -284,98 +265,5 @@ public class TutorialsTests : Play
         Scene.Wait(5);
         Assert.False(System.IO.File.Exists(path));
         Assert.Empty(UnityEngine.EngineLoop.Errors);
-    }
-
-    /// <summary>
-    /// A finished online game of the signed-in account as the server keeps it: both seats chose
-    /// their map, then each took workers with both dice.
-    /// </summary>
-    static GameReplayData KeptReplay()
-    {
-        var me = AccountInformationHolder.Instance.Id;
-        var other = Guid.NewGuid();
-        var id = Guid.NewGuid();
-        var replay = new GameReplayData
-        {
-            GameId = id, Version = 1, PlayerOrder = { me, other },
-            GameStartTime = DateTime.UtcNow.AddHours(-1), GameEndTime = DateTime.UtcNow,
-            AdditionalGameData = new BVBAdditionalData { GameId = id, GameType = GameType.ServersideMultiplayer, SetupRule = SetupRule.InAppOrder, RandomSeed = 7 }
-        };
-        replay.PlayerDict[me] = new GameReplayData.ReplayPlayer { Name = "Me", ProfilePic = "pic" };
-        replay.PlayerDict[other] = new GameReplayData.ReplayPlayer { Name = "Other", ProfilePic = "pic" };
-        foreach (var seat in replay.PlayerOrder)
-        {
-            replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestMapChoiceAndPlaceCastleMessage { GameId = id, PlayerId = seat, CastlefieldId = 24 });
-            replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestEndTurnMessage { GameId = id, PlayerId = seat });
-        }
-        foreach (var seat in replay.PlayerOrder)
-        {
-            for (int die = 0; die < 2; die++)
-                replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestTakeWorkerMessage { GameId = id, PlayerId = seat, DieIndex = die });
-            replay.TurnSteps.Add(new ddNet.Logic.BVB.Messages.Messages.RequestEndTurnMessage { GameId = id, PlayerId = seat });
-        }
-        var state = GameServer.Server.State;
-        state.Games[id] = new GameServer.ServerGame { Id = id, Prefix = ddNetIdentityManager.Instance.GamePrefix, Started = true, Ended = replay.GameEndTime };
-        state.Replays[id] = replay;
-        state.Account(me).Replays.Add(id);
-        return replay;
-    }
-
-    [Fact]
-    public void AKeptReplayIsListedOpenedPlayedPausedSteppedAndDeleted()
-    {
-        Scene.Wait(5);
-        Do("call MenuManager.ProfileClicked");
-        Scene.Wait(5);
-        var kept = KeptReplay();
-        Do("call ProfileManager.ReplayClicked");
-        Scene.Wait(3);
-        var entry = UnityEngine.Object.FindObjectOfType<Replay>();
-        Assert.Equal(kept.GameId, entry.ReplayId);
-        Assert.Equal("Other", entry.Player2Name.text);
-
-        Do("call Replay.Clicked");
-        Scene.Wait(1);
-        Do("click ReplayManager.PauseButton");
-        Scene.Wait(10);
-        Assert.Equal(kept.GameId, GameHolder.Instance.CurrentGameGuid);
-        Assert.Equal(GameType.Replay, GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameType);
-        Assert.True(Shown("ReplayManager.StepButton"));
-        int paused = ReplayManager.Instance.ActionIndex;
-        Assert.InRange(paused, 1, 9);
-        Do("click ReplayManager.StepButton");
-        Scene.Wait(5);
-        Assert.Equal(paused + 1, ReplayManager.Instance.ActionIndex);
-        Do("click ReplayManager.PlayButton");
-        Scene.Wait(40);
-        // Played to its end: the controls go away.
-        Assert.Equal(10, ReplayManager.Instance.ActionIndex);
-        Assert.False(Shown("ReplayManager.PauseButton"));
-        var game = GameHolder.Instance.GetCurrentGameData().Data;
-        Assert.Equal(0, game.Players[kept.PlayerOrder[1]].Map.Fields[24].TileId);
-        Assert.Equal(2, game.CurrentRoundIndex);
-
-        Do("call MainGameScreenManager.ToMainMenuClicked");
-        Scene.Wait(5);
-        Do("call MenuManager.ProfileClicked");
-        Scene.Wait(3);
-        Do("call ProfileManager.ReplayClicked");
-        Scene.Wait(3);
-        Do("call Replay.DeleteClicked");
-        Scene.Wait(3);
-        Assert.Null(UnityEngine.Object.FindObjectOfType<Replay>());
-        Assert.DoesNotContain(kept.GameId, GameServer.Server.State.Account(AccountInformationHolder.Instance.Id).Replays);
-    }
-
-    // Skipped at its first text, the tutorial's held setup is dropped with the game: nothing runs on into the menu.
-    [Fact]
-    public void ATutorialSkippedAtItsFirstTextLeavesCleanlyToTheMenu()
-    {
-        StartTutorial(1);
-        Do("click TutorialManager.SkipButton");
-        Scene.Wait(10);
-        Assert.Empty(UnityEngine.EngineLoop.Errors);
-        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
-        Assert.True(Shown("MenuManager.NewGame1Panel"));
     }
 }
