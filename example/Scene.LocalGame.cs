@@ -40,6 +40,8 @@ public static partial class Scene
         newGame.gameObject.AddComponent<ControllerSelectable>();
         // Play, the shuffle toggle and the map dropdown call the screen's handlers.
         newGame.PlayButton.onClick.AddListener(newGame.PlayClicked);
+        // Play starts off: it is usable once a set-up screen has seated two players.
+        newGame.PlayButton.interactable = false;
         newGame.SuffleToggle.onValueChanged.AddListener(newGame.ToggleShuffle);
         newGame.CustomMapDropdown.onValueChanged.AddListener(newGame.SetCustomMap);
 
@@ -51,6 +53,8 @@ public static partial class Scene
         var exit = Need<Button>(newGame.ExitRankedGameButton);
         enter.onClick.AddListener(Get<MatchmakingManager>().JoinMatchMakingQueue);
         enter.onClick.AddListener(newGame.EnterRankedClicked);
+        // Leaving asks the server to take the account out of the queue (its FastQueue false); its queue-cancelled message syncs the buttons.
+        exit.onClick.AddListener(() => MessageManager.GameHub.FastQueue(new ddNet.BaseLogic.ddNetMessaging.Signals.BoolSignal(false)));
         exit.onClick.AddListener(newGame.ExitRankedClicked);
         newGame.CasualGame.onClick.AddListener(newGame.CustomClicked);
         foreach (var button in new[] { enter, exit, newGame.CasualGame })

@@ -105,8 +105,8 @@ public static partial class Scene
             return parent != null && n < parent.transform.childCount ? parent.transform.GetChild(n).gameObject : null;
         }
         int hash = name.LastIndexOf('#');
-        int skip = hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0 ? n - 1 : 0;
-        var all = EngineLoop.FindAll(skip > 0 ? name.Substring(0, hash) : name, true);
+        int skip = hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0 ? n - 1 : -1;
+        var all = EngineLoop.FindAll(skip >= 0 ? name.Substring(0, hash) : name, true);
         return all.Where(g => g.activeInHierarchy).Concat(all.Where(g => !g.activeInHierarchy)).Skip(skip).FirstOrDefault();
     }
 

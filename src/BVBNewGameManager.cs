@@ -45,6 +45,7 @@ public class BVBNewGameManager : NewGameManager
     }
     public override void InitCustomGame()
     {
+        MenuManager.Instance.Tab = MenuManager.MenuTab.NewGame3;
         Clear();
         // Shuffle is read from PlayerPrefs, while the map mode goes through PPrefs.
         SuffleToggle.isOn = 1 == PlayerPrefs.GetInt("Shuffle", 0);
@@ -122,6 +123,10 @@ public class BVBNewGameManager : NewGameManager
                             });
                         }
 
+                        if (InputTypeHelper.Controller)
+                        {
+                            LinkPlayers();
+                        }
                     });
                 });
             });

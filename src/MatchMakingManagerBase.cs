@@ -88,6 +88,9 @@ public abstract class MatchMakingManagerBase<T, Q, R> : zfMonoBehaviourSingleton
         LPManager.Instance.AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMaking.MatchmakingCanceledStreamMessage),
             (sender, msg) =>
             {
+                _DDNetSharedScripts.Helpers.NetHelpers.CheckIfUserIsInRankedQueue(
+                    SuperStarfighter.ddNetIdentityManager._.GamePrefix
+                );
             }
         );
 

@@ -366,6 +366,11 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
         if (mode == GameManagerMode.Local)
         {
+            // The game takes over from this screen, whose objects stay active: the screen lets go of the focus.
+            if (InputTypeHelper.Controller)
+            {
+                zfMonoBehaviourSingleton<FocusManager>.Instance.RevokeAllFocus(PlayerSlots[0].parent.gameObject);
+            }
             // Only seated players are passed, in dictionary enumeration order; empty seats are
             // skipped, so the array may be shorter than the seat count.
             StartLocalPlayAction(menuPlayers.Values.Where(player => player != null).ToArray());

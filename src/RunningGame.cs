@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
@@ -19,8 +20,11 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
     {
         game = g;
         notification = null;
-        var me = AccountInformationHolder.Instance.Id;
-        opponent = g.PlayerGuidsSorted.Where(id => id != me).Select(id => g.Players[id]).FirstOrDefault();
+        GameData<Game, Player, Statistics> data;
+        local = GameHolder.Instance.Games.TryGetValue(g.Id, out data) && data.IsLocal;
+        // A local game's own seats are its local ones (none when computers play each other); an online game's, the account's.
+        var mine = local && data.LocalPlayers.Count > 0 ? data.LocalPlayers : new List<Guid> { AccountInformationHolder.Instance.Id };
+        opponent = g.PlayerGuidsSorted.Where(id => id != mine[0]).Select(id => g.Players[id]).FirstOrDefault();
 
         AcceptButton.gameObject.SetActive(false);
         RejectButton.gameObject.SetActive(false);
@@ -31,9 +35,7 @@ public class RunningGame : RunningGameBase<Game, Player, Statistics>
             ProfileManagerBase.GetProfileImage(opponent.ImageUrl).Done(texture => { OpponentRawImage.texture = texture; });
 
         var ended = g.MetaGameInfos.GameEnded;
-        GameData<Game, Player, Statistics> data;
-        local = GameHolder.Instance.Games.TryGetValue(g.Id, out data) && data.IsLocal;
-        var myTurn = !ended && g.AwaitingInputFromPlayers.Contains(me);
+        var myTurn = !ended && g.AwaitingInputFromPlayers.Any(mine.Contains);
         ActionPending.text = ScriptLocalization.Get(ended ? "Game Over" : myTurn ? "Your Turn" : "Waiting");
         ActionPending.color = myTurn ? Color.green : Color.white;
         Turn.text = ScriptLocalization.Get("Round") + " " + g.CurrentRoundIndex;

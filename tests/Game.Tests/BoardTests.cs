@@ -60,20 +60,6 @@ public class BoardTests : Play
         return Shown(name + ".Focus") && EventSystem.current.currentSelectedGameObject == Scene.Find(name);
     }
 
-    /// <summary>The first scene of a controller build: GAME_CONTROLLER=1 is set while it is built, as the start reads it.</summary>
-    static void NewControllerScene()
-    {
-        System.Environment.SetEnvironmentVariable("GAME_CONTROLLER", "1");
-        try
-        {
-            NewScene();
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("GAME_CONTROLLER", null);
-        }
-    }
-
     // A controller build: stick, A, B and bumpers in the menu; A on the ranked button joins the queue and the focus moves
     // to the leave button that takes its place.
     [Fact]
@@ -104,6 +90,9 @@ public class BoardTests : Play
         Assert.Equal(NewGameManager._.ExitRankedGameButton, EventSystem.current.currentSelectedGameObject);
         Do("key JoystickButton0");
         Scene.Wait(1);
+        // The leave button took the account out of the server's queue, and the buttons follow the server.
+        Assert.DoesNotContain(ddNetIdentityManager.Instance.ddNetId, GameServer.Server.State.Queue["bvb"]);
+        Assert.True(NewGameManager._.EnterRankedGameButton.activeSelf);
         Do("key RightBumper");
         Assert.True(Shown("MenuManager.RunningGamesPanel"));
     }
@@ -404,10 +393,12 @@ public class BoardTests : Play
             NewScene();
             System.Console.SetOut(log);
             foreach (var line in new[] { "wait 5", "key Down", "wait 0.2", "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key JoystickButton0", "wait 0.2",
-                "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key RightTrigger", "wait 5" })
+                "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key RightTrigger", "wait 5", "key Down", "wait 0.2", "key JoystickButton0", "wait 1" })
                 Do(line);
             var game = GameHolder.Instance.CurrentGameGuid;
             Assert.Single(GameHolder.Instance.Games[game].AiPlayers);
+            // The keys in the game left the new-game screen's seats as they were.
+            Assert.Null(NewGameManager._.DropHandlers[2].Content);
             foreach (var line in new[] { "key Escape", "wait 0.5", "key JoystickButton0", "wait 5", "key RightBumper", "wait 3", "key XButton", "key JoystickButton1", "wait 0.5" })
                 Do(line);
             Assert.False(OnlinePlayManager._.ReplayToggle.isOn);

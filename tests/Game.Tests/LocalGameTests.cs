@@ -84,6 +84,8 @@ public class LocalGameTests : Play
     public void PlayStaysDisabledWithOneSeat()
     {
         Scene.Wait(5);
+        Do("click BVBNewGameManager.PlayButton");
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
         Do("call BVBNewGameManager.LocalClicked");
         Scene.Wait(1);
         Assert.False(PlayButton.interactable);
@@ -129,7 +131,8 @@ public class LocalGameTests : Play
                 Scene.Wait(3);
                 // A local game is given up in the game, not from the list.
                 Assert.False(Shown("RunningGame.SurrenderButton"));
-                Do("click RunningGame(Clone)");
+                Assert.Equal(data.Data.Players[ai].Name, Text("RunningGame.OppenentName"));
+                Do("click RunningGame(Clone)#1");
                 Scene.Wait(10);
                 data = GameHolder.Instance.GetCurrentGameData();
                 Assert.Equal(new[] { ai }, data.AiPlayers);

@@ -210,17 +210,19 @@ public class OnlineTests : Play
     [Fact]
     public void StartingACustomGameWithAFriendInvitesThem()
     {
+        NewControllerScene();
         OpenRunningGames();
         var friend = AccountOnServer("Friend").Token;
         var friendId = Server.State.Sessions[friend];
         OnServer(friend, "social", "PublishFriendRequest", new FriendInfoSignal(new FriendInfo { ddNetAccountID = ddNetIdentityManager.Instance.ddNetId }));
         OnServer(ServerConnection.Token, "social", "AnswerFriendRequest", new AnswerFriendRequestSignal(true, false, friendId));
-        Do("call BVBNewGameManager.CustomClicked");
-        Scene.Wait(2);
-        Do("click BVBNewGameManager.PlayerContainer/0");
-        Scene.Wait(1);
-        Do("call BVBNewGameManager.PlayClicked");
-        Scene.Wait(1);
+        // A controller build: the right trigger goes back to the play tab, down to the casual game and A opens its screen.
+        foreach (var line in new[] { "key RightTrigger", "wait 0.2", "key Down", "wait 0.2", "key JoystickButton0", "wait 2" })
+            Do(line);
+        Assert.Equal(MenuManager.MenuTab.NewGame3, MenuManager.Instance.Tab);
+        // A goes to the roster, A seats the friend and the right trigger plays.
+        foreach (var line in new[] { "key JoystickButton0", "wait 0.2", "key JoystickButton0", "wait 1", "key RightTrigger", "wait 1" })
+            Do(line);
         var game = Server.State.Games.Values.Single(g => g.InvitedBy == ddNetIdentityManager.Instance.ddNetId);
         Assert.False(game.Started);
         Assert.Equal(new[] { ddNetIdentityManager.Instance.ddNetId, friendId }, game.Players);

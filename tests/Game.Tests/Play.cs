@@ -35,6 +35,20 @@ public abstract class Play : IDisposable
         EngineLoop.Step();
     }
 
+    /// <summary>The first scene of a controller build: GAME_CONTROLLER=1 is set while it is built, as the start reads it.</summary>
+    protected static void NewControllerScene()
+    {
+        Environment.SetEnvironmentVariable("GAME_CONTROLLER", "1");
+        try
+        {
+            NewScene();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_CONTROLLER", null);
+        }
+    }
+
     /// <summary>Runs a typed line as the start does.</summary>
     protected static void Do(string line)
     {
