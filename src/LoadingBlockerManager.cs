@@ -38,6 +38,12 @@ public class LoadingBlockerManager : zfMonoBehaviourSingleton<LoadingBlockerMana
 		ButtonText.text = buttonText ?? string.Empty;
 		bool hasButton = !string.IsNullOrEmpty(buttonText) || action != null;
 		Button.gameObject.SetActive(hasButton && buttonDelay <= 0f);
+		// In a controller build the button takes the focus over the screens' requests (a higher priority; a delayed
+		// button has it once it shows), so A presses it; HideBlock gives the focus back to where it was.
+		if (hasButton && InputTypeHelper.Controller)
+		{
+			FocusManager.Instance.RequestFocus(Button.gameObject, 1);
+		}
 		if (hasButton && buttonDelay > 0f)
 		{
 			Run.After(buttonDelay, () =>
@@ -56,6 +62,10 @@ public class LoadingBlockerManager : zfMonoBehaviourSingleton<LoadingBlockerMana
 		buttonAction = null;
 		gameObject.SetActive(false);
 		Button.gameObject.SetActive(false);
+		if (InputTypeHelper.Controller)
+		{
+			FocusManager.Instance.RevokeAllFocus(gameObject);
+		}
 	}
 
 	public void ButtonClicked()

@@ -10,6 +10,7 @@ using ddNet.Logic.Base.ddNetMessaging;
 using ddNetAccountServices;
 using GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -359,8 +360,8 @@ public class AccountTests : Play
     }
 
     // A controller build with no pointer input: the stick, A, B and the bumpers change the picture, accept a friend
-    // request, find and add a friend, write in a thread, register and accept the privacy prompt, and reset the password
-    // from the login panel, with no exception.
+    // request, find and add a friend (A closes a short search's message block), write in a thread, register and accept
+    // the privacy prompt, and reset the password from the login panel (A closes a wrong code's block), with no exception.
     [Fact]
     public void AControllerWalksTheAccountScreens()
     {
@@ -377,7 +378,10 @@ public class AccountTests : Play
             Walk("key RightBumper", "key LeftBumper", "wait 2", "key Down", A, A, "wait 1", A, A, "wait 1");
             Assert.True(Me().Friends[asker.AccountId].AcceptedSelf);
             var pal = AccountOnServer(NewName("Pal"));
-            Walk("key Down", A, "key Right", A, "type ProfileManager.SearchInputField " + pal.DisplayName, "wait 1", A, "wait 1", A, A, "wait 1");
+            Walk("key Down", A, "key Right", A, "type ProfileManager.SearchInputField ab", "wait 1", A);
+            Assert.False(LoadingBlockerManager.Instance.Shown);
+            Assert.Equal(ProfileManager.Instance.SearchInputField.gameObject, EventSystem.current.currentSelectedGameObject);
+            Walk("type ProfileManager.SearchInputField " + pal.DisplayName, "wait 1", A, "wait 1", A, A, "wait 1");
             Assert.True(Me().Friends[pal.AccountId].AcceptedSelf);
             Walk("key LeftBumper", "wait 1", A, "wait 1", "key Right", "key Down", A, "type ChatThreadsManager.MessageInputField hello", "wait 1");
             Assert.Contains("hello", Lines());
@@ -389,6 +393,9 @@ public class AccountTests : Play
             Walk("key RightBumper", "key LeftBumper", "wait 2", "key Left", A, "key Down", "key Down", "key Down", A, A, "type ResetPasswordManager.EmailTextField1 " + parts[0], "key Right",
                 "type ResetPasswordManager.EmailTextField2 " + parts[1], "key Right", "type ResetPasswordManager.EmailTextField3 " + parts[2], "key Right", A, "wait 1");
             var code = Server.State.Mailbox[email].Last().Split(' ').Last();
+            Walk("type ResetPasswordManager.CodeTextField " + (code == "123456" ? "654321" : "123456"), "type ResetPasswordManager.PasswordTextField new",
+                "type ResetPasswordManager.RepeatTextField new", "key Down", "key Down", "key Down", A, "wait 1", A);
+            Assert.False(LoadingBlockerManager.Instance.Shown);
             Walk("type ResetPasswordManager.CodeTextField " + code, "key Down", "type ResetPasswordManager.PasswordTextField new", "key Down",
                 "type ResetPasswordManager.RepeatTextField new", "key Down", A, "wait 1");
             Assert.True(LoginPanel.Instance.Shown);
