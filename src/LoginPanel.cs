@@ -40,6 +40,12 @@ public class LoginPanel : zfMonoBehaviourSingleton<LoginPanel>
 		zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.SignIn(EmailField.text.Trim(), PasswordField.text).Done(_ =>
 		{
 			Cancel();
+			// In a controller build the closed panel lets go of the focus, and the profile panel takes it.
+			if (InputTypeHelper.Controller)
+			{
+				FocusManager.Instance.RevokeAllFocus(gameObject);
+				zfMonoBehaviourSingleton<ProfileManagerBase>.Instance.ProfilePanel.GetComponent<ControllerSelectable>().RequestFocus();
+			}
 		}).Fail(error =>
 		{
 			_DDNetLibs.Db.LogWarning("Login refused: " + error);

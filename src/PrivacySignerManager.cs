@@ -129,9 +129,11 @@ public class PrivacySignerManager : zfMonoBehaviourSingleton<PrivacySignerManage
 		}
 		Tweener.StartTransition("Exit");
 		
+		// The profile panel, whose register panel opened the prompt, takes the focus back.
 		if (InputTypeHelper.Controller)
 		{
 			FocusManager.Instance.RevokeAllFocus(gameObject);
+			zfMonoBehaviourSingleton<ProfileManagerBase>.Instance.ProfilePanel.GetComponent<ControllerSelectable>().RequestFocus();
 		}
 	}
 

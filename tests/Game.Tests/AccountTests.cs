@@ -361,7 +361,8 @@ public class AccountTests : Play
 
     // A controller build with no pointer input: the stick, A, B and the bumpers change the picture, accept a friend
     // request, find and add a friend (A closes a short search's message block), write in a thread, register and accept
-    // the privacy prompt, and reset the password from the login panel (A closes a wrong code's block), with no exception.
+    // the privacy prompt, reset the password from the login panel (A closes a wrong code's block) and sign in with it,
+    // with no exception; the profile panel has the focus back after the prompt and the sign-in.
     [Fact]
     public void AControllerWalksTheAccountScreens()
     {
@@ -390,7 +391,7 @@ public class AccountTests : Play
                 "key Down", "type RegisterPanel.RepeatField old", "key Down", A, "wait 1", A, "key Down", A, "key Down", A, "key Down", A, "wait 1");
             Assert.True(Server.State.Accounts.Values.Single(a => a.Email == email).PrivacySigned);
             var parts = email.Split('@', '.');
-            Walk("key RightBumper", "key LeftBumper", "wait 2", "key Left", A, "key Down", "key Down", "key Down", A, A, "type ResetPasswordManager.EmailTextField1 " + parts[0], "key Right",
+            Walk("key Left", A, "key Down", "key Down", "key Down", A, A, "type ResetPasswordManager.EmailTextField1 " + parts[0], "key Right",
                 "type ResetPasswordManager.EmailTextField2 " + parts[1], "key Right", "type ResetPasswordManager.EmailTextField3 " + parts[2], "key Right", A, "wait 1");
             var code = Server.State.Mailbox[email].Last().Split(' ').Last();
             Walk("type ResetPasswordManager.CodeTextField " + (code == "123456" ? "654321" : "123456"), "type ResetPasswordManager.PasswordTextField new",
@@ -399,7 +400,9 @@ public class AccountTests : Play
             Walk("type ResetPasswordManager.CodeTextField " + code, "key Down", "type ResetPasswordManager.PasswordTextField new", "key Down",
                 "type ResetPasswordManager.RepeatTextField new", "key Down", A, "wait 1");
             Assert.True(LoginPanel.Instance.Shown);
-            Assert.NotNull(SignIn(email, "new"));
+            Walk("type LoginPanel.EmailField " + email, "type LoginPanel.PasswordField new", "key Up", A, "wait 1");
+            Assert.Equal(email, Me().Email);
+            Assert.Equal(ProfileManager.Instance.ProfilePanel.gameObject, EventSystem.current.currentSelectedGameObject);
             Assert.Empty(EngineLoop.Errors);
         }
         finally
