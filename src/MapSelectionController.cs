@@ -222,6 +222,7 @@ public class MapSelectionController : zfMonoBehaviourSingleton<MapSelectionContr
 
     public void Hide()
     {
+        Active = false;
         selectionTween.StartTransition("Exit", null);
     }
 

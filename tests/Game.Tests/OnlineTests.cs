@@ -14,6 +14,9 @@ using ddNetMessaging.Signals.Admin;
 using ddNet.BaseLogic.Shared;
 using ddNet.BaseLogic.Signals;
 using ddNet.Logic.BVB.AI.Move.BVB_Moves;
+using ddNet.Logic.BVB.BaseData;
+using ddNet.Logic.BVB.Controller;
+using ddNet.Logic.BVB.Model;
 using ddNet.Logic.BVB.Messages.Messages;
 using ddNet.Logic.BVB.Messages.Signals;
 using GameServer;
@@ -205,6 +208,26 @@ public class OnlineTests : Play
         Assert.Empty(MessageManager.Instance.QueuedServerMessages);
         Assert.DoesNotContain(me, served.Game.AwaitingInputFromPlayers);
         Assert.Equal(2, served.TurnSteps.Count);
+
+        // After the rival's castle, this first turn places a stored tile (knowledge or pasture: no bonus action follows) on a
+        // field clicked on the board, takes a worker with the other die and sends both at its end.
+        var castle = MoveGenerator.MapMoves(served.Game, served.Game.Players[served.Game.AwaitingInputFromPlayers.Single()])[0];
+        OnServer(rival, "ddNetGameBVBHub", "EndTurn", new EndTurnSignal { GameId = id, Signals = { new RequestMapChoiceAndPlaceCastleSignal { GameId = id, OptionalMap = castle.Args[0] == 1, CastlefieldId = castle.Args[1] } } });
+        Scene.Wait(20);
+        var tile = BoardData.Tiles.First(t => t.Color >= FieldColor.Knowledge && GameComponentController.PlaceableFields(served.Game.Players[me], t.Id).Any()).Id;
+        var field = GameComponentController.PlaceableFields(served.Game.Players[me], tile)[0];
+        foreach (var player in new[] { served.Game.Players[me], GameHolder.Instance.Games[id].Data.Players[me] }) { player.TileIDsStorage[0] = tile; player.Workers = 6; }
+        Do("call MainGameScreenManager.InitPlaceTile");
+        Do("call InteractionScreenManager.SelectPlayerStorageIndex 0");
+        Do("click MapGenerator/" + MapGenerator.Instance.Fields.Single(f => f.FieldId == field).transform.GetSiblingIndex() + "/0/0");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Do("click InteractionScreenManager.TakeWorkerHighlight");
+        Do("call InteractionScreenManager.Confirm");
+        Scene.Wait(10);
+        Do("call EndTurnButton.EndTurn");
+        Scene.Wait(3);
+        Assert.Equal(tile, served.Game.Players[me].Map.Fields[field].TileId);
     }
 
     [Fact]
