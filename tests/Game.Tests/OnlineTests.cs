@@ -28,12 +28,6 @@ public class OnlineTests : Play
 {
     string rival;
 
-    public OnlineTests()
-    {
-        // The server outlives each test: nobody waits in its queue from an earlier one.
-        lock (Server.State) Server.State.Queue.Clear();
-    }
-
     /// <summary>Opens the running games once the intro is over, which signs in.</summary>
     static void OpenRunningGames()
     {

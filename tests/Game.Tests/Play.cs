@@ -23,6 +23,8 @@ public abstract class Play : IDisposable
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
             Server.Start(port);
         }
+        // The server outlives each test: nobody waits in its queue from an earlier one, whatever the order of the tests.
+        lock (Server.State) Server.State.Queue.Clear();
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
         NewScene();
     }
