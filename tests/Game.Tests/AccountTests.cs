@@ -315,6 +315,7 @@ public class AccountTests : Play
         Assert.False(Shown("ChatThreadInfoObject.NewMessagesIndicator"));
         Assert.Equal(new[] { "hi" }, Lines());
         Do("type ChatThreadsManager.MessageInputField hello");
+        Scene.Wait(0.5f);
         Say(friend, me, "how are you");
         Scene.Wait(1);
         Assert.Equal(new[] { "hi", "hello", "how are you" }, Lines());
