@@ -73,6 +73,7 @@ public class LocalGameTests : Play
         // The local setup turn ends; the AI seat chooses through its AI and the first phase begins.
         Do("call EndTurnButton.EndTurn");
         Scene.Wait(10);
+        WaitFor(() => data.Data.GamePhase == GamePhase.Running);
         var ai = data.Data.Players[data.AiPlayers[0]];
         Assert.NotNull(ai.Map);
         Assert.Single(ai.Map.Fields, f => f != null && f.TileId == 0);
@@ -135,6 +136,7 @@ public class LocalGameTests : Play
                 Do("click RunningGame(Clone)#1");
                 Scene.Wait(10);
                 data = GameHolder.Instance.GetCurrentGameData();
+                WaitFor(() => data.Data.Players[ai].Map != null);
                 Assert.Equal(new[] { ai }, data.AiPlayers);
                 Assert.Equal(new[] { local }, data.LocalPlayers);
                 Assert.Equal(TreeSearchAI.DIFFICULTY_LEVEL.EASY, ((EasyAI)AIHolder.Instance.SelectedAI(data.Data.PlayerGuidsSorted.IndexOf(ai))).DifficultyLevel);

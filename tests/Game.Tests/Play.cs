@@ -57,6 +57,16 @@ public abstract class Play : IDisposable
         Assert.True(Program.Run(line));
     }
 
+    /// <summary>
+    /// Runs the loop until done holds, for up to ten seconds on the wall clock: a computer seat moves on a pool thread,
+    /// which a wait in loop time does not wait for.
+    /// </summary>
+    protected static void WaitFor(Func<bool> done)
+    {
+        for (var until = DateTime.UtcNow.AddSeconds(10); !done() && DateTime.UtcNow < until; System.Threading.Thread.Sleep(10))
+            Scene.Wait(0.1f);
+    }
+
     protected static bool Shown(string name)
     {
         return Scene.Find(name).activeInHierarchy;
