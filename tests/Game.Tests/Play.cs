@@ -57,14 +57,14 @@ public abstract class Play : IDisposable
         Assert.True(Program.Run(line));
     }
 
-    /// <summary>
-    /// Runs the loop until done holds, for up to ten seconds on the wall clock: a computer seat moves on a pool thread,
-    /// which a wait in loop time does not wait for.
-    /// </summary>
+    /// <summary>Runs the loop until done holds, sleeping between frames: a computer seat moves on a pool thread, which loop time does not wait for.</summary>
     protected static void WaitFor(Func<bool> done)
     {
-        for (var until = DateTime.UtcNow.AddSeconds(10); !done() && DateTime.UtcNow < until; System.Threading.Thread.Sleep(10))
+        for (int i = 0; i < 1000 && !done(); i++)
+        {
             Scene.Wait(0.1f);
+            System.Threading.Thread.Sleep(10);
+        }
     }
 
     protected static bool Shown(string name)
