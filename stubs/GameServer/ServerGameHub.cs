@@ -79,7 +79,7 @@ namespace GameServer
                 case "RequestChatThreadForGame":
                     return new ChatThreadSignal { ChatThread = Mine(me, ((GuidSignal)signal).Guid).Chat };
                 case "Statistics":
-                    var stats = s.Account(((GuidSignal)signal).Guid).StatisticsFor(prefix);
+                    var stats = Record(((GuidSignal)signal).Guid, prefix);
                     return new StatisticsReplySignal
                     {
                         GameStatistics = new Statistics
@@ -89,7 +89,7 @@ namespace GameServer
                         }
                     };
                 case "Ranking":
-                    return Ranking(s.Account(((GuidSignal)signal).Guid), prefix);
+                    return Ranking(((GuidSignal)signal).Guid, prefix);
                 case "EndTurn":
                     var endTurn = (EndTurnSignal)signal;
                     var moves = endTurn.Signals.ToList();
@@ -392,12 +392,19 @@ namespace GameServer
             Server.Log("game " + game.Id + " ended");
         }
 
-        private RankingReplySignal Ranking(ServerAccount account, string prefix)
+        /// <summary>An account's record; an id that no account carries (a local game's seat) has played no games, so it has a new record.</summary>
+        private ServerStatistics Record(Guid id, string prefix)
+        {
+            ServerAccount account;
+            return s.Accounts.TryGetValue(id, out account) ? account.StatisticsFor(prefix) : new ServerStatistics();
+        }
+
+        private RankingReplySignal Ranking(Guid id, string prefix)
         {
             var order = s.Accounts.Values.OrderByDescending(a => a.StatisticsFor(prefix).Elo).ThenBy(a => a.DisplayName).ToList();
             var entries = order.Select((a, i) => new RankingEntry { Rank = i + 1, EloScore = a.StatisticsFor(prefix).Elo, DisplayName = a.DisplayName, AccountId = a.Id }).ToList();
-            int mine = order.IndexOf(account);
-            int elo = account.StatisticsFor(prefix).Elo;
+            int mine = order.FindIndex(a => a.Id == id);
+            int elo = Record(id, prefix).Elo;
             return new RankingReplySignal
             {
                 RankingInfo = new RankingInfo

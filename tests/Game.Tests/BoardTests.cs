@@ -348,16 +348,16 @@ public class BoardTests : Play
         Assert.Equal(moved, content.localPosition);
     }
 
-    // A controller build with no pointer input (the stick takes over first): A closes the block that the game's player cards
-    // show ("An error occured"), a game's "back to the menu?" prompt answers to A, the bumpers open the options past the
-    // running list, the stick and A set the language, B goes back, the list shows the saved game.
+    // A controller build with no pointer input (the stick takes over first): a game's "back to the menu?" prompt answers
+    // to A, the bumpers open the options past the running list, the stick and A set the language, B goes back, the list
+    // shows the saved game.
     [Fact]
     public void AControllerGoesFromAGameThroughTheTabsWithoutThePointer()
     {
         NewControllerScene();
         Scene.Wait(5);
         foreach (var line in new[] { "key Down", "call BVBNewGameManager.LocalClicked", "wait 1", "click BVBNewGameManager.PlayerContainer/1", "wait 1",
-            "call BVBNewGameManager.PlayClicked", "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "key JoystickButton0", "key Escape", "wait 0.5", "key JoystickButton0", "wait 5" })
+            "call BVBNewGameManager.PlayClicked", "wait 3", "call MapSelectionController.SelectMap false", "wait 3", "key Escape", "wait 0.5", "key JoystickButton0", "wait 5" })
             Do(line);
         Assert.True(Shown("MenuManager.NewGame1Panel"));
         try
@@ -378,9 +378,9 @@ public class BoardTests : Play
         Assert.Empty(EngineLoop.Errors);
     }
 
-    // A controller build with only gamepad keys: the play tab's local game against the computer (A closes the player cards'
-    // block before Escape), the running list's entry (X the replay toggle, B no surrender for a local game, Y reload, the
-    // stick to the toggle, A opens the game), the store's Buy on a row and Restore below the rows, with no exception.
+    // A controller build with only gamepad keys: the play tab's local game against the computer, the running list's entry
+    // (X the replay toggle, B no surrender for a local game, Y reload, the stick to the toggle, A opens the game), the
+    // store's Buy on a row and Restore below the rows, with no exception.
     [Fact]
     public void AControllerStartsAndOpensALocalGameAndBuysAndRestoresInTheStore()
     {
@@ -393,7 +393,7 @@ public class BoardTests : Play
             NewScene();
             System.Console.SetOut(log);
             foreach (var line in new[] { "wait 5", "key Down", "wait 0.2", "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key JoystickButton0", "wait 0.2",
-                "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key RightTrigger", "wait 5", "key JoystickButton0", "wait 0.2", "key Down", "wait 0.2", "key JoystickButton0", "wait 1" })
+                "key Down", "wait 0.2", "key JoystickButton0", "wait 1", "key RightTrigger", "wait 5", "key Down", "wait 0.2", "key JoystickButton0", "wait 1" })
                 Do(line);
             var game = GameHolder.Instance.CurrentGameGuid;
             Assert.Single(GameHolder.Instance.Games[game].AiPlayers);

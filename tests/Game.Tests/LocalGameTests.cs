@@ -46,6 +46,7 @@ public class LocalGameTests : Play
         Assert.IsType<TreeSearchAI>(AIHolder.Instance.SelectedAI(data.Data.PlayerGuidsSorted.IndexOf(data.AiPlayers[0])).AI);
         Assert.False(Shown("MenuManager"));
         Assert.True(Shown("MainGameScreenManager"));
+        Assert.False(LoadingBlockerManager.Instance.Shown);
         // The depots hold a slot per player; the local player sees the standard map to choose from.
         Assert.True(Shown("DepotComponent.Slots.1"));
         Assert.False(Shown("DepotComponent.Slots.2"));
