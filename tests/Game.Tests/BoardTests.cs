@@ -204,8 +204,8 @@ public class BoardTests : Play
             "call MapSelectionController.Confirm", "wait 3", "call EndTurnButton.EndTurn" })
             Do(line);
         var game = GameHolder.Instance.GetCurrentGameData();
-        for (int i = 0; i < 60 && !GameScreen<bool>("AllowGameAction"); i++)
-            Scene.Wait(1);
+        // The computer seat chooses its castle on a pool thread, which loop time does not wait for.
+        WaitFor(() => GameScreen<bool>("AllowGameAction"));
         Assert.True(GameScreen<bool>("AllowGameAction"), game.Data.GamePhase + " " + game.Data.CurrentPlayer + " " + string.Join(",", game.LocalPlayers) + " " + string.Join("; ", EngineLoop.Errors.Select(e => e.Message)));
         return game;
     }
