@@ -79,7 +79,7 @@ namespace GameServer
                 case "RequestChatThreadForGame":
                     return new ChatThreadSignal { ChatThread = Mine(me, ((GuidSignal)signal).Guid).Chat };
                 case "Statistics":
-                    var stats = Record(((GuidSignal)signal).Guid, prefix);
+                    var stats = StatisticsOf(((GuidSignal)signal).Guid, prefix);
                     return new StatisticsReplySignal
                     {
                         GameStatistics = new Statistics
@@ -393,7 +393,7 @@ namespace GameServer
         }
 
         /// <summary>An account's record; an id that no account carries (a local game's seat) has played no games, so it has a new record.</summary>
-        private ServerStatistics Record(Guid id, string prefix)
+        private ServerStatistics StatisticsOf(Guid id, string prefix)
         {
             ServerAccount account;
             return s.Accounts.TryGetValue(id, out account) ? account.StatisticsFor(prefix) : new ServerStatistics();
@@ -404,7 +404,7 @@ namespace GameServer
             var order = s.Accounts.Values.OrderByDescending(a => a.StatisticsFor(prefix).Elo).ThenBy(a => a.DisplayName).ToList();
             var entries = order.Select((a, i) => new RankingEntry { Rank = i + 1, EloScore = a.StatisticsFor(prefix).Elo, DisplayName = a.DisplayName, AccountId = a.Id }).ToList();
             int mine = order.FindIndex(a => a.Id == id);
-            int elo = Record(id, prefix).Elo;
+            int elo = StatisticsOf(id, prefix).Elo;
             return new RankingReplySignal
             {
                 RankingInfo = new RankingInfo
