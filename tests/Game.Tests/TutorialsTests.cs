@@ -157,6 +157,21 @@ public class TutorialsTests : Play
         Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
     }
 
+    [Fact]
+    public void ATutorialLeftDuringItsStartAnimationStartsBeforeItIsLeft()
+    {
+        Scene.Wait(5);
+        Do("call MenuManager.TutorialClicked");
+        Do("click Tutorial1");
+        Scene.Wait(1);
+        Do("call MainGameScreenManager.ToMainMenuClicked");
+        Scene.Wait(15);
+        // The leave waits for the game's start, so no seat or step of the game runs on into the menu.
+        Assert.True(Shown("MenuManager.NewGame1Panel"));
+        Assert.Equal(Guid.Empty, GameHolder.Instance.CurrentGameGuid);
+        Assert.Equal(0, AIHolder.Instance.transform.childCount);
+    }
+
     /// <summary>A hot-seat game of the local player and a guest, seated on the new-game screen.</summary>
     static Game StartHotSeat()
     {

@@ -40,8 +40,8 @@ namespace Assets.Scripts.Commands
         }
         
         /// <summary>
-        /// Resolve runs even after a rejection; the deferred settles with whichever happens first,
-        /// and the start animations continue asynchronously after it has settled.
+        /// The deferred is resolved by StartTutorial once the game has started after the start
+        /// animations, or rejected when the setup throws.
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
@@ -53,7 +53,6 @@ namespace Assets.Scripts.Commands
             {
                 def.Reject(ex); 
             }
-            def.Resolve();
         }
 
         public string MessageAsString()
