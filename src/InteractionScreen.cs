@@ -342,8 +342,8 @@ public class InteractionScreen : MonoBehaviour
 			}
 		}
 		// The distance here is plain index difference, not ring distance. For depot 0 with
-		// candidates {4, 5}, depot 4 is chosen.
-		if (array[depotindex] == 0)
+		// candidates {4, 5}, depot 4 is chosen. With no candidate the chosen depot is kept.
+		if (array[depotindex] == 0 && list.Count > 0)
 		{
 			int num = list[0];
 			int num2 = Mathf.Abs(list[0] - depotindex);
@@ -422,7 +422,7 @@ public class InteractionScreen : MonoBehaviour
 					list.Add(i);
 				}
 			}
-			if (!list.Contains(depotindex))
+			if (!list.Contains(depotindex) && list.Count > 0)
 			{
 				int num = list[0];
 				int num2 = Mathf.Abs(list[0] - depotindex);
