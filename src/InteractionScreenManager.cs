@@ -1077,8 +1077,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
         Go.to(TakeTileHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.TakeTile ? Vector3.right * 335.0f : Vector3.right * 359.0f));
         Go.to(PlaceTileHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.PlaceTile ? Vector3.right * 335.0f : Vector3.right * 359.0f));
-        // The Take Worker highlight is raised in Default state, not in TakeWorker state.
-        Go.to(TakeWorkerHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.Default ? Vector3.right * 335.0f : Vector3.right * 359.0f));
+        Go.to(TakeWorkerHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.TakeWorker ? Vector3.right * 335.0f : Vector3.right * 359.0f));
         Go.to(SellGoodsHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.SellGoods ? Vector3.right * 335.0f : Vector3.right * 359.0f));
 
         MapGenerator.@_.ShowBanner(state == InteractionState.PlaceTile);
