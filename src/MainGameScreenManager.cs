@@ -1003,6 +1003,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		if (chatShown == false) {
 			ChatTweener.StartTransition("Enter");
 			MenuTweener.StartTransition("Exit");
+			menuShown = false;
 			chatShown = true;
 			zfMonoBehaviourSingleton<GameChatManager>.@_.HideAnims();
 			zfMonoBehaviourSingleton<GameChatManager>.@_.Shown = true;
