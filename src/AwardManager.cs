@@ -225,12 +225,11 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
                     slot.sprite = isBig ? bigAwardSprites[i] : smallAwardSprites[i];
                     awardShadows[slotIndex].sprite = isBig ? bigShadow : smallShadow;
                     awardTexts[slotIndex].text = isBig ? "1" : "2";
-                    // The text is hidden by scale 0 and is not tweened back here.
+                    // The text starts at scale 0 and grows to the 0.27 used in UpdateData.
                     awardTexts[slotIndex].transform.localScale = Vector3.zero;
 
                     SoundManager.Instance.Play("TilePlace");
-                    // The slot shrinks from 2.5 to 0.27, unlike the 2.5 used in UpdateData.
-                    Go.to(slot.transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(0.27f));
+                    Go.to(awardTexts[slotIndex].transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(0.27f));
 
                     slotIndex++;
                 }
