@@ -23,12 +23,22 @@ public class AwardInfo : MonoBehaviour
     [SerializeField]
     private Image banner;
 
+    // Counts the pop-ups, so the delayed steps of an earlier one do nothing once a new one starts.
+    private int shown;
+
     /// <summary>
-    /// Resets to the invisible start state, so ShowInfo can be called again while an earlier pop-up
-    /// is still visible.
+    /// Resets to the invisible start state and stops the earlier pop-up's tweens and delayed steps,
+    /// so ShowInfo can be called again while an earlier pop-up is still visible.
     /// </summary>
     public void Setup()
     {
+        shown++;
+        Go.killAllTweensWithTarget(main);
+        Go.killAllTweensWithTarget(big);
+        Go.killAllTweensWithTarget(big.transform);
+        Go.killAllTweensWithTarget(small);
+        Go.killAllTweensWithTarget(small.transform);
+        Go.killAllTweensWithTarget(banner.GetComponent<RectTransform>());
         main.alpha = 0f;
         big.alpha = 0f;
         big.transform.localScale = Vector3.zero;
@@ -41,6 +51,7 @@ public class AwardInfo : MonoBehaviour
     public void ShowInfo(Sprite setSprite, bool isBig, int playerIndex)
     {
         Setup();
+        int current = shown;
 
         // The index must lie within playerColors. A player id that is not found gives -1, which
         // would throw here.
@@ -66,6 +77,8 @@ public class AwardInfo : MonoBehaviour
         // 0.25D and settles at 1 over 0.5D, and the particles start when the fade-in ends.
         Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.125f, () =>
         {
+            if (current != shown)
+                return;
             Go.to(isBig ? big : small, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.25f, new GoTweenConfig().floatProp("alpha", 1).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
                 fx.Play();
             }));
@@ -78,6 +91,8 @@ public class AwardInfo : MonoBehaviour
         // after AddAward resolves at 2D.
         Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 2f, () =>
         {
+            if (current != shown)
+                return;
             Go.to(main, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration, new GoTweenConfig().floatProp("alpha", 0));
         });
     }
