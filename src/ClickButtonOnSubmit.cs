@@ -21,9 +21,9 @@ public class ClickButtonOnSubmit : MonoBehaviour, ISubmitHandler
 	
 	public void Awake()
 	{
-		// If Button is the same as this Button, clicking invokes onClick again from its own
-		// listener.
-		if (OnClick && GetComponent<UnityEngine.UI.Button>())
+		// A click on this object's own button clicks Button too, unless Button is that same button,
+		// whose onClick would then call itself.
+		if (OnClick && GetComponent<UnityEngine.UI.Button>() && GetComponent<UnityEngine.UI.Button>() != Button)
 		{
 			GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
 				delegate { 
