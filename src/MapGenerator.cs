@@ -25,6 +25,7 @@ public class MapGenerator : zfMonoBehaviourSingleton<MapGenerator>
     public Transform mapMarkerAnim;
 
     bool animMarker;
+    Coroutine markerAnimation;
 
     /// <summary>
     /// Phase offset in the range 0 to under 15 seconds taken from the wall clock, so fields set up
@@ -328,7 +329,10 @@ public class MapGenerator : zfMonoBehaviourSingleton<MapGenerator>
     public void ActivateMarker()
     {
         mapMarker.gameObject.SetActive(true);
-        StartCoroutine(AnimateMarker());
+        // The earlier animation stops, so it cannot hide the marker that is shown again.
+        if (markerAnimation != null)
+            StopCoroutine(markerAnimation);
+        markerAnimation = StartCoroutine(AnimateMarker());
     }
 
     /// <summary>
