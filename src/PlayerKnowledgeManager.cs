@@ -130,9 +130,8 @@ public class PlayerKnowledgeManager : zfMonoBehaviourSingleton<PlayerKnowledgeMa
         var gameData = zfMonoBehaviourSingleton<GameHolderBase<ddNet.Logic.BVB.Model.Game, ddNet.Logic.BVB.Model.Player, ddNet.Logic.BVB.Model.Statistics>>._.GetCurrentGameData().Data;
 
         bool foundMatch = false;
-        // The index is used directly as the renderer slot, so a match at index six or higher has
-        // no renderer.
-        for (int i = 0; i < gameData.Players[playerId].CollectedKnowledge.Count; ++i)
+        // The index is used directly as the renderer slot, so only the six shown entries are searched.
+        for (int i = 0; i < gameData.Players[playerId].CollectedKnowledge.Count && i < 6; ++i)
         {
             if (gameData.Players[playerId].CollectedKnowledge[i] == knowledgeId)
             {
@@ -163,7 +162,7 @@ public class PlayerKnowledgeManager : zfMonoBehaviourSingleton<PlayerKnowledgeMa
             }
         }
 
-        // Resolves at once when the player holds no such knowledge, so callers never wait.
+        // Resolves at once when no shown entry is that knowledge, so callers never wait.
         if (!foundMatch)
         {
             def.Resolve();
