@@ -160,6 +160,18 @@ public class PlayerOrderMarkersManager : zfMonoBehaviourSingleton<PlayerOrderMar
                     {
                         shadows[curGame.PlayerGuidsSorted.IndexOf(track[i][j - 1])].SetActive(true);
                     }
+
+                    // A lower position was passed already: the marker goes onto its top here, and
+                    // the old top there loses its shadow.
+                    if (newPos < i)
+                    {
+                        SoundManager.Instance.Play("TileShuffle");
+                        markers[markerIndex].transform.SetParent(positions[newPos]);
+                        Go.to(markers[markerIndex].transform, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localPosition(new Vector3(0f, track[newPos].Count - 1)));
+                        shadows[markerIndex].SetActive(true);
+                        if (track[newPos].Count > 1)
+                            shadows[curGame.PlayerGuidsSorted.IndexOf(track[newPos][track[newPos].Count - 2])].SetActive(false);
+                    }
                 }
                 else
                 {
