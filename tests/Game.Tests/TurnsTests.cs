@@ -183,6 +183,12 @@ public class TurnsTests : Play
         var die = MapGenerator.Instance.Fields.Single(f => f.FieldId == 16).DiceHolder.GetChild(0).gameObject;
         Assert.True(UnityEngine.EventSystems.EventSystem.Click(die));
         Do("call InteractionScreenManager.Confirm");
+        // Half a movement after the award takes its slot, the slot keeps the size of the others and its text has grown in.
+        for (int i = 0; i < 300 && Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text != "1"; i++)
+            Scene.Wait(UnityEngine.EngineLoop.FrameTime);
+        Scene.Wait(0.6f * ParameterHolder.Instance.GUIMovementDuration);
+        Assert.Equal(2.5f, Scene.Find("AwardManager.awardSlots2").transform.localScale.x, 3);
+        Assert.Equal(0.27f, Scene.Find("AwardManager.awardTexts2").transform.localScale.x, 3);
         Scene.Wait(5);
         Assert.Equal(4, Me.Map.Fields[16].TileId);
         Assert.Equal(-1, Me.TileIDsStorage[0]);
@@ -193,6 +199,18 @@ public class TurnsTests : Play
         Assert.Equal(new[] { FieldColor.Mine }, Me.BigBonuses);
         Assert.Same(AwardManager.Instance.bigAwardSprites[(int)FieldColor.Mine], Scene.Find("AwardManager.awardSlots2").GetComponent<UnityEngine.SpriteRenderer>().sprite);
         Assert.Equal("1", Scene.Find("AwardManager.awardTexts2").GetComponent<TMPro.TextMeshPro>().text);
+    }
+
+    // Two awards in a row: the second pop-up is not faded out by the first one's delayed fade-out.
+    [Fact]
+    public void ASecondAwardPopUpStaysForItsOwnTime()
+    {
+        StartLocalGame(true);
+        MessageManager.Instance.DisplayCompletionBonusEarned(Me.Id, FieldColor.Mine, 1);
+        MessageManager.Instance.DisplayCompletionBonusEarned(Me.Id, FieldColor.Castle, 1);
+        // The first pop-up fades out from 2D to 3D, when the second has begun.
+        Scene.Wait(3.5f * ParameterHolder.Instance.GUIMovementDuration);
+        Assert.Equal(1f, Scene.Find("AwardInfo.main").GetComponent<UnityEngine.CanvasGroup>().alpha);
     }
 
     [Fact]
@@ -283,6 +301,25 @@ public class TurnsTests : Play
         Assert.Equal(1, Current.Data.GoodsDepots[0, 0]);
     }
 
+    // The castle bonus's marker stays when the own board comes back while it still shrinks from viewing another.
+    [Fact]
+    public void TheMarkerStaysWhenTheOwnMapComesBackQuickly()
+    {
+        StartLocalGame(true);
+        Me.Map.PlaceTile(31, 13, 0);
+        PlaceFromStorage(0, 39);
+        Assert.True(Shown("MapGenerator.mapMarker"));
+        var other = Current.Data.Players.Values.First(p => p.Id != Me.Id);
+        Do("click PlayerInfoController.playerInfo.0");
+        for (int i = 0; i < 300 && MapGenerator.Instance.Fields.All(f => f.field != other.Map.Fields[f.FieldId]); i++)
+            Scene.Wait(UnityEngine.EngineLoop.FrameTime);
+        Scene.Wait(0.1f);
+        Do("click BackToMyMapButton");
+        Scene.Wait(3);
+        Assert.Equal(InteractionScreenManager.BonusAction.Castle, InteractionScreenManager.Instance.bonusInteraction);
+        Assert.True(Shown("MapGenerator.mapMarker"));
+    }
+
     [Fact]
     public void TheTurnIsUndoneAndASurrenderedSeatEndsTheGameWhoseEndScreenLeadsBackToTheMenu()
     {
@@ -338,6 +375,21 @@ public class TurnsTests : Play
         Scene.Wait(3);
         Assert.Equal(tile, Me.TileIDsStorage[0]);
         Assert.Equal(0, Me.Silverlings);
+    }
+
+    // The computer seat uses a knowledge past the six shown: the board switches to it and the queue goes on.
+    [Fact]
+    public void AKnowledgePastTheSixShownIsPlayedBack()
+    {
+        StartLocalGame(true);
+        var other = Current.Data.Players.Values.First(p => p.Id != Me.Id);
+        other.CollectedKnowledge.AddRange(new[] { 3, 4, 5, 7, 8, 9, 6 });
+        Me.CollectedKnowledge.Add(6);
+        MessageManager.Instance.DisplayUseKnowledge(other.Id, 6);
+        MessageManager.Instance.DisplayUseKnowledge(Me.Id, 6);
+        Scene.Wait(5);
+        Assert.Empty(UnityEngine.EngineLoop.Errors);
+        Assert.Equal(Me.Id, PlayerInfoController.Instance.currentPlayer);
     }
 
     // Left for the running games while the new round is set up: that display ends before the game is cleared.
