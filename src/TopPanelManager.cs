@@ -220,10 +220,9 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                 }
                 timer.gameObject.SetActive(false);
                 SetVictoryState(false);
-                // The skip button appears two seconds into a calculation; the delayed call runs
-                // even if the state has changed by then.
+                // The skip button appears two seconds into a calculation, if it is still running.
                 ddNet.BaseLogic.Framework.Run.After(2f, new Action(() => {
-                    SetSkipState(true);
+                    if(State == GameState.Calculation) SetSkipState(true);
                 }));
                 break;
         }
