@@ -30,10 +30,13 @@ public class YesNoActionPanelManager : zfMonoBehaviourSingleton<YesNoActionPanel
             currentlyInExclusiveMode = exclusive;
             ContentText.text = content;
             // Each wrapper clears Active and the exclusive flag before the caller's callback runs,
-            // so that callback can open a new prompt straight away.
+            // so that callback can open a new prompt straight away; a prompt opened during the exit
+            // transition (it is then entering) keeps them.
             this.Action1 = () => {
-                Active = false;
-                currentlyInExclusiveMode = false;
+                if (GetComponent<zfUGUITweener>().CurrentTransition == "Exit") {
+                    Active = false;
+                    currentlyInExclusiveMode = false;
+                }
                 // With disableyes the yes button runs the no callback; disableno mirrors this.
                 // Both flags set means each button runs the other side's callback.
                 if (disableyes)
@@ -42,8 +45,10 @@ public class YesNoActionPanelManager : zfMonoBehaviourSingleton<YesNoActionPanel
                     yes();
             };
             this.Action2 = () => {
-                Active = false;
-                currentlyInExclusiveMode = false;
+                if (GetComponent<zfUGUITweener>().CurrentTransition == "Exit") {
+                    Active = false;
+                    currentlyInExclusiveMode = false;
+                }
                 if (disableno)
                     yes();
                 else
@@ -75,8 +80,8 @@ public class YesNoActionPanelManager : zfMonoBehaviourSingleton<YesNoActionPanel
     public void DoAction1()
     {
         // The callback runs only after the exit transition ends, so the panel is already hidden
-        // when the next screen takes over.
-        GetComponent<zfUGUITweener>().StartTransition("Exit", () => { this.Action1(); });
+        // when the next screen takes over; it is the answered prompt's, taken now.
+        GetComponent<zfUGUITweener>().StartTransition("Exit", this.Action1);
         // The exclusive flag is cleared at once rather than when the callback runs, so a new Init
         // can take the panel during the exit transition.
         currentlyInExclusiveMode = false;
@@ -88,7 +93,7 @@ public class YesNoActionPanelManager : zfMonoBehaviourSingleton<YesNoActionPanel
     }
     public void DoAction2()
     {
-        GetComponent<zfUGUITweener>().StartTransition("Exit", () => { Action2(); });
+        GetComponent<zfUGUITweener>().StartTransition("Exit", Action2);
         currentlyInExclusiveMode = false;
 
         if (InputTypeHelper.Controller)

@@ -329,6 +329,33 @@ public class BoardTests : Play
         Assert.True(Application.QuitRequested);
     }
 
+    // A prompt opened while the answered one leaves stays up: the answer runs the answered prompt's callback.
+    [Fact]
+    public void APromptOpenedWhileTheAnsweredOneLeavesStaysUp()
+    {
+        Scene.Wait(5);
+        Do("key Escape");
+        Scene.Wait(0.5f);
+        Do("call YesNoActionPanelManager.DoAction2");
+        Do("call MenuManager.ProfileClicked");
+        Do("call ProfileManager.DeleteProfile");
+        Scene.Wait(1);
+        // The delete prompt's no would have hidden it.
+        Assert.Equal("Enter", YesNoActionPanelManager._.GetComponent<zfUGUITweener>().CurrentTransition);
+        Assert.True(YesNoActionPanelManager._.Active);
+    }
+
+    // The skip button comes in two seconds into a calculation, not after one that ended sooner.
+    [Fact]
+    public void TheSkipButtonStaysOutAfterAShortCalculation()
+    {
+        Scene.Wait(5);
+        Do("call TopPanelManager.ChangeState Calculation");
+        Do("call TopPanelManager.ChangeState InMenu");
+        Scene.Wait(3);
+        Assert.Equal("Exit", TopPanelManager.Instance.SkipButton.GetComponent<zfUGUITweener>().CurrentTransition);
+    }
+
     [Fact]
     public void TheCreditsScrollByThemselvesUntilTheStickTakesOver()
     {
