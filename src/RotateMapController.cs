@@ -43,8 +43,8 @@ public class RotateMapController : zfMonoBehaviourSingleton<RotateMapController>
 
 
     /// <summary>
-    /// Both entries are ignored while MainGameScreenManager disallows animation. Nothing checks
-    /// Rotating here, so a second click starts another coroutine alongside the first.
+    /// Both entries are ignored while MainGameScreenManager disallows animation, which it does
+    /// while Rotating, so a second click during a turn starts no second coroutine.
     /// </summary>
     public void Reset()
     {
