@@ -10,6 +10,7 @@ public class EndTurnButton : zfMonoBehaviourSingleton<EndTurnButton>
     private Button button;
 
     private Guid currentPlayer;
+    private Coroutine pulse;
 
     public bool Active { get; set; }
 
@@ -22,8 +23,10 @@ public class EndTurnButton : zfMonoBehaviourSingleton<EndTurnButton>
         this.button.interactable = true;
 
         this.currentPlayer = playerId;
-        // A new pulse starts on every activation; it stops when Active turns false.
-        StartCoroutine(Pulse());
+        // A new pulse starts on every activation, in place of one still running; it stops when
+        // Active turns false.
+        if (pulse != null) { StopCoroutine(pulse); }
+        pulse = StartCoroutine(Pulse());
     }
 
     public void Deactivate()

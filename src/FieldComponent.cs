@@ -130,6 +130,7 @@ public class FieldComponent : MonoBehaviour
 		tileobj.transform.localEulerAngles = new Vector3(180, tile.transform.localEulerAngles.y * -1, 0);
 
 		tileTransform = tileobj.transform;
+		empty = false;
 
 		var collider = gameObject.AddComponent<BoxCollider>();
 		collider.size = new Vector3(5.6f,1f,3.4f);
