@@ -197,6 +197,17 @@ public class ResetPasswordManager : zfMonoBehaviourSingleton<ResetPasswordManage
                         FocusManager.Instance.RevokeAllFocus(Step2Tweener.gameObject);
                     }
                 }
+            }).Fail(err => {
+                // A transport failure shows its error; confirming it brings step two back as a
+                // rejection does.
+                zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Error");
+                zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(err.ClientError, ScriptLocalization.Get("Ok"), () => {
+                    Shown = true;
+                    Step2Tweener.StartTransition("Enter");
+                    if(InputTypeHelper.Controller) {
+                        FocusManager.Instance.RequestFocus(CodeTextField.gameObject);
+                    }
+                });
             });
         }
     }

@@ -124,6 +124,27 @@ public class AccountTests : Play
         Assert.NotNull(SignIn(email, "old"));
     }
 
+    /// <summary>Runs the action, and the loop for its answers, with the server address on a closed port (no network).</summary>
+    static void Offline(Action action)
+    {
+        var url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Program.FreePort() + "/");
+        try { action(); Scene.Wait(0.5f); }
+        finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", url); }
+    }
+
+    [Fact]
+    public void AResetThatCannotReachTheServerShowsTheErrorAndThenStepTwoAgain()
+    {
+        OpenReset();
+        TypeAddress(NewEmail());
+        TypeCode("123456", "new", "new");
+        Offline(() => Do("call ResetPasswordManager.ResetPassword"));
+        Assert.Equal("The request could not be completed.", LoadingBlockerManager.Instance.MessageText.text);
+        Do("click LoadingBlockerManager.Button");
+        Assert.True(ResetPasswordManager.Instance.Shown);
+    }
+
     // ---- profile, friends, ranking ----
 
     static string NewName(string start)
