@@ -182,7 +182,7 @@ public class SmallProfileIndependent : MonoBehaviour
 			ddNetAccountID = ID,
 			DisplayName = Name.text,
 			AcceptedOther = true,
-			AcceptedSelf = false
+			AcceptedSelf = true
 		});
 	}
 

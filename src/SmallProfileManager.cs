@@ -183,7 +183,7 @@ public abstract class SmallProfileManager: zfMonoBehaviourSingleton<SmallProfile
 			ddNetAccountID = ID,
 			DisplayName = Name.text,
 			AcceptedOther = true,
-			AcceptedSelf = false
+			AcceptedSelf = true
 		});
 	}
 

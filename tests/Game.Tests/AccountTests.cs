@@ -306,6 +306,24 @@ public class AccountTests : Play
         Assert.Contains(Server.State.Accounts[rest].Outbox, m => m.Type == typeof(NotifyFriendRequestAnswer).FullName);
     }
 
+    [Fact]
+    public void ARequestAcceptedOnAPlayersCardIsKeptAcceptedForWhenTheServerCannotBeReached()
+    {
+        var asker = AccountOnServer(NewName("Asker"));
+        OpenProfile();
+        var me = Me().Id;
+        As(asker, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        foreach (var card in new[] { "BVBSmallProfileManager", "SmallProfileIndependent" })
+        {
+            Do("call " + card + ".Init false false " + asker.AccountId + " " + asker.DisplayName + " bvb_1 false false true");
+            Do("call " + card + ".AcceptFriendship");
+            Scene.Wait(0.5f);
+            ddNet.BaseLogic.Profile.FriendInfo kept = null;
+            Offline(() => ProfileRepo.Instance.MyFriends.Done(friends => kept = friends[asker.AccountId]));
+            Assert.True(kept.AcceptedSelf && kept.AcceptedOther);
+        }
+    }
+
     // ---- chat ----
 
     static void Say(SessionInfo from, Guid to, string text)
