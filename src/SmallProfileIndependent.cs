@@ -129,8 +129,8 @@ public class SmallProfileIndependent : MonoBehaviour
 	{
 		SoundManager.Instance.Play("Click");
 
-		// The friend is stored locally as accepted by us only; if the server refuses the request,
-		// it is removed again.
+		// The friend is stored locally as accepted by us only; if the server refuses the request or
+		// cannot be reached, it is removed again.
 		var fi = new FriendInfo
 		{
 			ddNetAccountID = ID, 
@@ -151,7 +151,7 @@ public class SmallProfileIndependent : MonoBehaviour
 			{
 				zfMonoBehaviourSingleton<ProfileRepo>.Instance.RemoveFriend(fi.ddNetAccountID);
 			}
-		});
+		}).Fail(() => zfMonoBehaviourSingleton<ProfileRepo>.Instance.RemoveFriend(fi.ddNetAccountID));
 	}
 
 	public void RemoveFriendClicked()

@@ -134,7 +134,7 @@ public abstract class SmallProfileManager: zfMonoBehaviourSingleton<SmallProfile
 			AcceptedSelf = true
 		};
 		// The friend is added locally as accepted by us only, and removed again if the server
-		// returns false.
+		// returns false or cannot be reached.
 		zfMonoBehaviourSingleton<ProfileRepo>.Instance.AddFriend(fi);
 		Net.Social.PublishFriendRequest(new FriendInfoSignal(fi)).Done(ret=> {
 			if (ret.Value)
@@ -149,7 +149,7 @@ public abstract class SmallProfileManager: zfMonoBehaviourSingleton<SmallProfile
 			{
 				zfMonoBehaviourSingleton<ProfileRepo>.Instance.RemoveFriend(fi.ddNetAccountID);
 			}
-		});
+		}).Fail(() => zfMonoBehaviourSingleton<ProfileRepo>.Instance.RemoveFriend(fi.ddNetAccountID));
 	}
 
 	public void RemoveFriendClicked()
