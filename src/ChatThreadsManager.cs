@@ -464,7 +464,11 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
                                      def.Reject();
                                  }, 0f);
                              }))
-                             .Fail(() => def.Reject());
+                             .Fail(() =>
+                             {
+                                 zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.HideBlock();
+                                 def.Reject();
+                             });
 
         return def.Promise();
     }
