@@ -124,6 +124,27 @@ public class AccountTests : Play
         Assert.NotNull(SignIn(email, "old"));
     }
 
+    /// <summary>Runs the action, and the loop for its answers, with the server address on a closed port (no network).</summary>
+    static void Offline(Action action)
+    {
+        var url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Program.FreePort() + "/");
+        try { action(); Scene.Wait(0.5f); }
+        finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", url); }
+    }
+
+    [Fact]
+    public void AResetThatCannotReachTheServerShowsTheErrorAndThenStepTwoAgain()
+    {
+        OpenReset();
+        TypeAddress(NewEmail());
+        TypeCode("123456", "new", "new");
+        Offline(() => Do("call ResetPasswordManager.ResetPassword"));
+        Assert.Equal("The request could not be completed.", LoadingBlockerManager.Instance.MessageText.text);
+        Do("click LoadingBlockerManager.Button");
+        Assert.True(ResetPasswordManager.Instance.Shown);
+    }
+
     // ---- profile, friends, ranking ----
 
     static string NewName(string start)
@@ -283,6 +304,24 @@ public class AccountTests : Play
         Scene.Wait(0.5f);
         Assert.False(Me().Friends.ContainsKey(rest));
         Assert.Contains(Server.State.Accounts[rest].Outbox, m => m.Type == typeof(NotifyFriendRequestAnswer).FullName);
+    }
+
+    [Fact]
+    public void ARequestAcceptedOnAPlayersCardIsKeptAcceptedForWhenTheServerCannotBeReached()
+    {
+        var asker = AccountOnServer(NewName("Asker"));
+        OpenProfile();
+        var me = Me().Id;
+        As(asker, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        foreach (var card in new[] { "BVBSmallProfileManager", "SmallProfileIndependent" })
+        {
+            Do("call " + card + ".Init false false " + asker.AccountId + " " + asker.DisplayName + " bvb_1 false false true");
+            Do("call " + card + ".AcceptFriendship");
+            Scene.Wait(0.5f);
+            ddNet.BaseLogic.Profile.FriendInfo kept = null;
+            Offline(() => ProfileRepo.Instance.MyFriends.Done(friends => kept = friends[asker.AccountId]));
+            Assert.True(kept.AcceptedSelf && kept.AcceptedOther);
+        }
     }
 
     // ---- chat ----
