@@ -675,14 +675,13 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
                     var instance = TrashMan.spawn(ProfileSmallButtonPrefab.gameObject);
                     if (InputTypeHelper.Controller)
                     {
-                        // Each new result is linked to child 0 before it is parented. So every
-                        // result after the first points up to the first result, and the first
-                        // points down to the newest one.
+                        // Each new result is linked to the previous last child before it is
+                        // parented, so up leads from each result to the next one and down back.
                         if (NewFriendsContent.childCount > 0)
                         {
-                            var firstone = NewFriendsContent.GetChild(0);
-                            firstone.GetComponent<ControllerSelectable>().ReplaceNavigation(instance.GetComponent<ControllerSelectable>(), null, null, null);
-                            instance.GetComponent<ControllerSelectable>().ReplaceNavigation(null, firstone.GetComponent<ControllerSelectable>(), null, null);
+                            var lastOne = NewFriendsContent.GetChild(NewFriendsContent.childCount - 1);
+                            lastOne.GetComponent<ControllerSelectable>().ReplaceNavigation(instance.GetComponent<ControllerSelectable>(), null, null, null);
+                            instance.GetComponent<ControllerSelectable>().ReplaceNavigation(null, lastOne.GetComponent<ControllerSelectable>(), null, null);
                         }
                         instance.GetComponent<ControllerSelectable>().ReplaceNavigation(null, null, lastInstance ? lastInstance : null, SearchInputFieldPanel.GetComponent<ControllerSelectable>());
                         instance.GetComponent<ControllerSelectable>().OnA.RemoveAllListeners();

@@ -412,6 +412,22 @@ public class AccountTests : Play
         }
     }
 
+    // Up and down on a controller walk the search results in turn, the middle one included.
+    [Fact]
+    public void AControllerWalksEachSearchResult()
+    {
+        var name = NewName("Trio");
+        foreach (var end in new[] { "a", "b", "c" }) AccountOnServer(name + end);
+        NewControllerScene();
+        Walk("wait 5", "key Down", "key LeftBumper", "wait 2", "key Down", "key JoystickButton0", "key JoystickButton0",
+            "type ProfileManager.SearchInputField " + name, "wait 1");
+        foreach (var (key, end) in new[] { ("wait 0", "a"), ("key Up", "b"), ("key Up", "c"), ("key Down", "b") })
+        {
+            Walk(key);
+            Assert.Equal(name + end, EventSystem.current.currentSelectedGameObject.GetComponent<ProfileSmallButton>().Name.text);
+        }
+    }
+
     // ---- privacy, achievements, account merge ----
 
     [Fact]
