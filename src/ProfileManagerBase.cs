@@ -177,11 +177,12 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
             PPrefs.SetString("ProfileImage", profile.ProfilePicUrl);
         }
 
-        // Friends arrive asynchronously. If Init runs again before they arrive, entries from both
-        // calls may end up in FriendsContent.
+        // Friends arrive asynchronously. A reply for a profile that is no longer shown, because
+        // Init ran again before it arrived, is dropped.
         ProfileRepo.Instance.Friends(ID).Done(friends =>
         {
-            UpdateFriends(friends.Values.ToList());
+            if (profile.ddNetId == ID)
+                UpdateFriends(friends.Values.ToList());
         });
 
         LoadStatistics();
@@ -192,7 +193,8 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
 
         GetProfileImage(profile.ProfilePicUrl).Done(texture =>
         {
-            ProfileImage.texture = texture;
+            if (profile.ddNetId == ID)
+                ProfileImage.texture = texture;
         });
 
         // Button visibility rules: Add shows for someone else when adding is allowed. Accept and
@@ -214,7 +216,8 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
         var howlongago = ServerTimeHolder.Instance.Time - profile.GamesInfo.LastOnlineGlobalUTC;
         // Under 2 minutes, or the own profile, counts as online. Example: 90 minutes falls past
         // the minutes branch, so TotalHours is 1.5, which Math.Round turns into "2 hours ago".
-        // Math.Round rounds halves to even, so 2.5 shows as 2.
+        // Math.Round rounds halves to even, so 2.5 shows as 2. Offline times show in grey.
+        LastOnlineData.color = new Color(0.5294118f, 0.5294118f, 0.5294118f);
         if (howlongago.TotalMinutes < 2 || isOwn)
         {
             LastOnlineData.color = new Color(0.9647059f, 0.65882355f, 0.105882354f);
@@ -319,9 +322,13 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
         // The old ranking is cleared before the request, so it is never shown while a new one
         // loads.
         RankingManager.Instance.Clear();
+        var id = ID;
         MessageManager.GameHub.Ranking(new GuidSignal(ID))
             .Done(signal =>
             {
+                // A reply for a profile that is no longer shown is dropped.
+                if (id != ID)
+                    return;
                 // Drops the first four characters of the rank name and parses the rest. For
                 // example "abcd3" gives 3. A remainder that is not a plain integer makes Convert
                 // throw here.
@@ -838,9 +845,9 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
             zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.HideBlock();
             if (signal.Done)
             {
-                PPrefs.SetString("ProfileName", newname);
+                PPrefs.SetString("ProfileName", signal.DisplayName);
                 // The server may store a different name than the one asked for. The field then
-                // shows the stored name, and oldname follows it.
+                // shows the stored name, and the saved name and oldname follow it.
                 if (signal.NameChanged)
                 {
                     zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(I2.Loc.ScriptLocalization.Get("NameChangeTakenChanged"), I2.Loc.ScriptLocalization.Get("Ok"), () =>
