@@ -76,18 +76,20 @@ namespace _DDNetSharedScripts.Helpers
 		{
 			var def = new Deferred();
 
-			// On failure of the first call the promise is rejected; on success it is never
-			// resolved.
+			// On failure of the first call the promise is rejected; otherwise it is resolved once the
+			// count is set.
 			MessageManager.GameHub.MyRunningGamesWithMyTurnCount(new EmptySignal()).Done(signal =>
 				{
 					Net.Social.RequestNotificationsThreadForUser(new StringSignal(ddNetIdentityManager.Instance.GamePrefix)).Done(ct =>
 						{
 						int dcCount = ct.ChatThread.ChatMessages.Count(msg => (msg.Notification) != null && msg.Notification.GamePrefix == ddNetIdentityManager.Instance.GamePrefix && msg.Notification.MessageType == "ddNet.BaseLogic.ddNetMessaging.NotifyCustomTwoPlayerGameCreated");
 						BaseManagerHolder.OnlinePlayManager.SetOpenOnlineGames(signal.Integer + dcCount);
+						def.Resolve();
 					}).Fail(() =>
 						{
 						// If notifications fail, only the running game count is used.
 						BaseManagerHolder.OnlinePlayManager.SetOpenOnlineGames(signal.Integer);
+						def.Resolve();
 					});
 				}).Fail(() =>
 				{
