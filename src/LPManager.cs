@@ -42,6 +42,12 @@ public class LPManager : zfMonoBehaviourSingleton<LPManager>
         list.Add(handler);
     }
 
+    public void RemoveListener(Type messageType, EventHandler<LPMessageEventArgs> handler)
+    {
+        List<EventHandler<LPMessageEventArgs>> list;
+        if (listeners.TryGetValue(messageType, out list)) list.Remove(handler);
+    }
+
     /// <summary>Signs in (if needed) and starts the feed; resolves with the session.</summary>
     public Promise<string> Login()
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.Base.ddNetMessaging;
 using UnityEngine;
@@ -34,11 +35,22 @@ public abstract class MatchMakingManagerBase<T, Q, R> : zfMonoBehaviourSingleton
         }
     }
 
+    /// <summary>The listeners registered with the message feed, removed again on disable.</summary>
+    private readonly List<KeyValuePair<Type, EventHandler<LPMessageEventArgs>>> listeners = new List<KeyValuePair<Type, EventHandler<LPMessageEventArgs>>>();
+
     void OnDisable()
     {
-        // Listeners are not removed here, so each disable and enable cycle adds another set, and
-        // messages are then handled more than once.
+        // The listeners are removed, so the next enable registers the one set again.
+        if (LPManager.Instance != null)
+            foreach (var listener in listeners) LPManager.Instance.RemoveListener(listener.Key, listener.Value);
+        listeners.Clear();
         listenersInitialized = false;
+    }
+
+    private void AddListener(Type messageType, EventHandler<LPMessageEventArgs> handler)
+    {
+        listeners.Add(new KeyValuePair<Type, EventHandler<LPMessageEventArgs>>(messageType, handler));
+        LPManager.Instance.AddListener(messageType, handler);
     }
 
     public void JoinMatchMakingQueue()
@@ -59,7 +71,7 @@ public abstract class MatchMakingManagerBase<T, Q, R> : zfMonoBehaviourSingleton
 
     protected void RegisterStreamListeners()
     {
-        LPManager.Instance.AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMakingQueueJoinedStreamMessage),
+        AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMakingQueueJoinedStreamMessage),
             (sender, msg) =>
             {
                 var msgDevolved = msg.Message as ddNet.BaseLogic.ddNetMessaging.MatchMakingQueueJoinedStreamMessage;
@@ -71,7 +83,7 @@ public abstract class MatchMakingManagerBase<T, Q, R> : zfMonoBehaviourSingleton
             }
         );
 
-        LPManager.Instance.AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMakedGameCreatedStreamMessage),
+        AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMakedGameCreatedStreamMessage),
             (sender, msg) =>
             {
                 var msgDevolved =
@@ -85,7 +97,7 @@ public abstract class MatchMakingManagerBase<T, Q, R> : zfMonoBehaviourSingleton
             }
         );
 
-        LPManager.Instance.AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMaking.MatchmakingCanceledStreamMessage),
+        AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMaking.MatchmakingCanceledStreamMessage),
             (sender, msg) =>
             {
                 _DDNetSharedScripts.Helpers.NetHelpers.CheckIfUserIsInRankedQueue(
@@ -94,7 +106,7 @@ public abstract class MatchMakingManagerBase<T, Q, R> : zfMonoBehaviourSingleton
             }
         );
 
-        LPManager.Instance.AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMaking.StartGameStreamMessage),
+        AddListener(typeof(ddNet.BaseLogic.ddNetMessaging.MatchMaking.StartGameStreamMessage),
             (sender, msg) =>
             {
                 var message = (ddNet.BaseLogic.ddNetMessaging.MatchMaking.StartGameStreamMessage) msg.Message;
