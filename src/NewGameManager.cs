@@ -516,7 +516,8 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
             }
             // Every seat is full. Only drag-handler players (not copy-sourced ones such as the
             // guest or AI entries) may replace a seated player, and never the local profile, which
-            // is matched by its saved profile name or the localized "Local Player" fallback.
+            // is matched by its saved profile name, the localized "Local Player" fallback or, in an
+            // online game, the own account's id.
             if (container.GetComponent<PlayerDragHandler>() != null)
             {
                 for (int i = 0; i < DropHandlers.Length; i++)
@@ -525,12 +526,15 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
                     // find slot without local player
                     if (menuPlayers[i] == null ||
                         (menuPlayers[i].Name != PPrefs.GetString("ProfileName", string.Empty)
-                        && menuPlayers[i].Name != I2.Loc.ScriptLocalization.Get("Local Player")))
+                        && menuPlayers[i].Name != I2.Loc.ScriptLocalization.Get("Local Player")
+                        && (menuPlayers[i].FriendInfo == null || menuPlayers[i].FriendInfo.ddNetAccountID != AccountInformationHolder.Instance.Id)))
                     {
                         container.transform.parent = MovementLayerManager.Instance.transform;
                         DropHandlers[index].SwitchContent(container);
+                        moving = true;
                         Go.to(container.transform, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
                         {
+                            moving = false;
                             container.transform.SetParent(DropHandlers[index].transform);
 
                             if (container.GetComponent<PlayerDragHandler>() != null)

@@ -247,6 +247,27 @@ public class OnlineTests : Play
         Assert.Contains(told.Messages, m => m.Type == typeof(NotifyCustomTwoPlayerGameCreated).FullName);
     }
 
+    [Fact]
+    public void WithEverySeatOfACustomGameTakenAFriendClickedReplacesAFriendAndNotTheOwnSeat()
+    {
+        OpenRunningGames();
+        var me = ddNetIdentityManager.Instance.ddNetId;
+        for (int i = 0; i < 4; i++)
+        {
+            var friend = AccountOnServer("Friend").Token;
+            OnServer(friend, "social", "PublishFriendRequest", new FriendInfoSignal(new FriendInfo { ddNetAccountID = me }));
+            OnServer(ServerConnection.Token, "social", "AnswerFriendRequest", new AnswerFriendRequestSignal(true, false, Server.State.Sessions[friend]));
+        }
+        Do("call BVBNewGameManager.CustomClicked");
+        Scene.Wait(2);
+        // Three friends take the free seats, the fourth is clicked with every seat taken.
+        foreach (var line in new[] { "click BVBNewGameManager.PlayerContainer/0", "wait 1", "click BVBNewGameManager.PlayerContainer/0", "wait 1", "click BVBNewGameManager.PlayerContainer/0", "wait 1", "click BVBNewGameManager.PlayerContainer/0", "wait 1" })
+            Do(line);
+        var seated = BVBNewGameManager.Instance.DropHandlers.Select(d => d.Content.GetComponent<MenuPlayer>().FriendInfo.ddNetAccountID).ToList();
+        Assert.Equal(me, seated[0]);
+        Assert.Equal(4, seated.Distinct().Count());
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
