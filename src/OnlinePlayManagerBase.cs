@@ -192,8 +192,9 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
         cgnMyTurnCount = 0;
         cgnOtherTurnCount = 0;
         cgnUnseenEndedCount = 0;
-        // The queues and counts are reset before the new request is made, so the first message of
-        // the new stream starts from empty.
+        cgnFillPhase = NotifyGameType.UnseenEndedGame;
+        // The queues, counts and phase are reset before the new request is made, so the first
+        // message of the new stream starts from empty.
         gamesUnseenEndedToAdd.Clear();
         gamesMyTurnToAdd.Clear();
         gamesOtherTurnToAdd.Clear();
@@ -502,13 +503,12 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
     public void AddSerializedGame(Guid streamId, NotifyGameType type, int myTurnCount, int otherTurnCount, int unseenCount, IBaseGameBase game)
     {
         // When the stream announces no games at all, the wheel is hidden and nothing is queued.
-        // This early return happens only if a loading wheel is assigned.
         if (myTurnCount == 0 && otherTurnCount == 0 && unseenCount == 0)
+        {
             if (LoadingWheel != null)
-            {
                 LoadingWheel.SetActive(false);
-                return;
-            }
+            return;
+        }
         // The message is handled on a thread-pool thread. The queues are concurrent because Update
         // dequeues from the main thread.
         ThreadPool.QueueUserWorkItem(o =>
@@ -526,10 +526,11 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
                         // enqueue their game.
                         if (cgnGuid == Guid.Empty)
                         {
-                            cgnGuid = streamId;
                             cgnMyTurnCount = myTurnCount;
                             cgnOtherTurnCount = otherTurnCount;
                             cgnUnseenEndedCount = unseenCount;
+                            // Set last: Update drains only once the id is set, and then sees the counts.
+                            cgnGuid = streamId;
                         }
                         var g = (T)game;
                         switch (type)
