@@ -23,8 +23,8 @@ public class BVBNewGameManager : NewGameManager
         // saved.
         string curmode = PPrefs.GetString("MapMode", "std");
         SetupDropDown(curmode);
-        // After 0.1 s the dropdown value is set again, replacing what SetupDropDown chose. Here
-        // std maps to 0, random to 1 and choice to 2, the same indices SetCustomMap reads.
+        // After 0.1 s the dropdown value is set again, as SetupDropDown chose it: std maps to 0,
+        // random to 1 and choice to 2, the same indices SetCustomMap reads.
         Run.After(0.1f, () =>
         {
             switch (curmode)
@@ -201,13 +201,13 @@ public class BVBNewGameManager : NewGameManager
         switch (curmode)
         {
             case "std":
-                CustomMapDropdown.value = 1;
+                CustomMapDropdown.value = 0;
                 break;
             case "random":
-                CustomMapDropdown.value = 2;
+                CustomMapDropdown.value = 1;
                 break;
             case "choice":
-                CustomMapDropdown.value = 0;
+                CustomMapDropdown.value = 2;
                 break;
             default:
                 break;
