@@ -15,10 +15,14 @@ public class ProfileManager : ProfileManagerBase
     {
         // Cleared first so old values are not shown while the request is pending.
         StatisticsManager<Statistics>.Instance.Clear();
+        var id = ID;
         MessageManager.GameHub.Statistics(new GuidSignal(ID))
             .Done(
                 (StatisticsReplySignal signal) =>
                 {
+                    // A reply for a profile that is no longer shown is dropped.
+                    if (id != ID)
+                        return;
                     Text EloText = StatisticsManager<Statistics>.Instance.HighestELOText;
                     string Elo = signal.GameStatistics.CurrentELOScore.ToString();
 

@@ -730,7 +730,7 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
     {
         SoundManager.Instance.Play("Click");
         // The friend is added to the local repo at once. It is removed again if the server answers
-        // false.
+        // false or cannot be reached.
         var fi = new FriendInfo
         {
             ddNetAccountID = ID,
@@ -755,7 +755,7 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
             {
                 ProfileRepo.Instance.RemoveFriend(fi.ddNetAccountID);
             }
-        });
+        }).Fail(() => ProfileRepo.Instance.RemoveFriend(fi.ddNetAccountID));
     }
 
     public void RemoveFriendClicked()
