@@ -43,6 +43,7 @@ namespace UnityEngine
         public static void Step()
         {
             OwnThread();
+            s_LoopThread = Thread.CurrentThread.ManagedThreadId;
             Action a;
             // What was posted runs in the new frame: a coroutine that it starts resumes in the next one.
             Time.Advance(FrameTime);
@@ -107,6 +108,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the clock, the feed and all queues (for tests).</summary>
         public static void Reset()
         {
+            s_LoopThread = Thread.CurrentThread.ManagedThreadId;
             foreach (var go in s_GameObjects.ToArray()) if (go.m_Transform.m_Parent == null) DestroyNow(go);
             s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); Errors.Clear();
             Action a; while (s_Posted.TryDequeue(out a)) { }
@@ -119,7 +121,14 @@ namespace UnityEngine
             return s_GameObjects.FindAll(g => !g.m_Destroyed && g.name == name && (includeInactive || g.activeInHierarchy));
         }
         internal static List<Transform> Roots() { return s_GameObjects.Where(g => !g.m_Destroyed && g.m_Transform.m_Parent == null).Select(g => g.m_Transform).ToList(); }
-        internal static void Register(GameObject go) { s_GameObjects.Add(go); }
+        // The thread that runs the loop; as in Unity, objects are made on it alone.
+        static int s_LoopThread;
+        internal static void Register(GameObject go)
+        {
+            if (s_LoopThread != 0 && s_LoopThread != Thread.CurrentThread.ManagedThreadId)
+                throw new InvalidOperationException("Objects can only be created from the main thread (" + go.name + ")");
+            s_GameObjects.Add(go);
+        }
 
         internal static List<Object> FindObjects(Type type, bool includeInactive, bool first)
         {
