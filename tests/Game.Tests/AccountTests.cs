@@ -162,6 +162,13 @@ public class AccountTests : Play
         Scene.Wait(0.2f);
     }
 
+    /// <summary>The other player asks this (signed-in) player to be friends.</summary>
+    static void AsksMe(SessionInfo other)
+    {
+        var me = Me().Id;
+        As(other, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+    }
+
     static ServerAccount Me()
     {
         return Server.State.Accounts[AccountInformationHolder.Instance.Id];
@@ -284,9 +291,8 @@ public class AccountTests : Play
         var first = AccountOnServer(NewName("Ann"));
         var second = AccountOnServer(NewName("Bob"));
         OpenProfile();
-        var me = Me().Id;
         foreach (var other in new[] { first, second })
-            As(other, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+            AsksMe(other);
         Do("call MenuManager.ProfileClicked");
         Scene.Wait(0.5f);
         Do("click ProfileSmallButton(Clone)");
@@ -311,8 +317,7 @@ public class AccountTests : Play
     {
         var asker = AccountOnServer(NewName("Asker"));
         OpenProfile();
-        var me = Me().Id;
-        As(asker, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        AsksMe(asker);
         foreach (var card in new[] { "BVBSmallProfileManager", "SmallProfileIndependent" })
         {
             Do("call " + card + ".Init false false " + asker.AccountId + " " + asker.DisplayName + " bvb_1 false false true");
@@ -369,7 +374,7 @@ public class AccountTests : Play
         var friend = AccountOnServer(NewName("Asker"));
         OpenProfile();
         var me = Me().Id;
-        As(friend, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+        AsksMe(friend);
         Do("call MenuManager.MessagesClicked");
         Scene.Wait(0.5f);
         Do("click ChatThreadInfoObject(Clone)");
@@ -414,8 +419,7 @@ public class AccountTests : Play
             Walk("wait 5", "key Down", "key LeftBumper", "wait 2", A, A, "wait 1", "key Down", "key Right", A, "wait 1", B);
             Assert.Equal("bvb_1", Me().ProfilePicUrl);
             var asker = AccountOnServer(NewName("Asker"));
-            var me = Me().Id;
-            As(asker, () => Assets._DDNetLibs.Net.Net.Social.PublishFriendRequest(new FriendInfoSignal(new ddNet.BaseLogic.Profile.FriendInfo { ddNetAccountID = me })));
+            AsksMe(asker);
             Walk("key RightBumper", "key LeftBumper", "wait 2", "key Down", A, A, "wait 1", A, A, "wait 1");
             Assert.True(Me().Friends[asker.AccountId].AcceptedSelf);
             var pal = AccountOnServer(NewName("Pal"));
