@@ -43,7 +43,6 @@ namespace UnityEngine
         public static void Step()
         {
             OwnThread();
-            s_LoopThread = Thread.CurrentThread.ManagedThreadId;
             Action a;
             // What was posted runs in the new frame: a coroutine that it starts resumes in the next one.
             Time.Advance(FrameTime);
@@ -65,7 +64,7 @@ namespace UnityEngine
                 foreach (var mb in s_Behaviours.ToArray()) if (!mb.m_Destroyed) Send(mb, "OnApplicationQuit");
                 foreach (var t in Roots()) DestroyNow(t.gameObject);
             }
-            s_GameObjects.RemoveAll(g => g.m_Destroyed);
+            lock (s_GameObjects) s_GameObjects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
@@ -108,7 +107,6 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the clock, the feed and all queues (for tests).</summary>
         public static void Reset()
         {
-            s_LoopThread = Thread.CurrentThread.ManagedThreadId;
             foreach (var go in s_GameObjects.ToArray()) if (go.m_Transform.m_Parent == null) DestroyNow(go);
             s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); Errors.Clear();
             Action a; while (s_Posted.TryDequeue(out a)) { }
@@ -120,25 +118,21 @@ namespace UnityEngine
         {
             return s_GameObjects.FindAll(g => !g.m_Destroyed && g.name == name && (includeInactive || g.activeInHierarchy));
         }
-        internal static List<Transform> Roots() { return s_GameObjects.Where(g => !g.m_Destroyed && g.m_Transform.m_Parent == null).Select(g => g.m_Transform).ToList(); }
-        // The thread that runs the loop; as in Unity, objects are made on it alone.
-        static int s_LoopThread;
-        internal static void Register(GameObject go)
-        {
-            if (s_LoopThread != 0 && s_LoopThread != Thread.CurrentThread.ManagedThreadId)
-                throw new InvalidOperationException("Objects can only be created from the main thread (" + go.name + ")");
-            s_GameObjects.Add(go);
-        }
+        internal static List<Transform> Roots() { return Objects().Where(g => !g.m_Destroyed && g.m_Transform.m_Parent == null).Select(g => g.m_Transform).ToList(); }
+        // A computer seat's move, made on a pool thread, can make its AI object there: the list is
+        // changed under a lock and walked as a copy.
+        internal static void Register(GameObject go) { lock (s_GameObjects) s_GameObjects.Add(go); }
+        static GameObject[] Objects() { lock (s_GameObjects) return s_GameObjects.ToArray(); }
 
         internal static List<Object> FindObjects(Type type, bool includeInactive, bool first)
         {
             var r = new List<Object>();
             if (type == typeof(GameObject) || typeof(GameObject).IsAssignableFrom(type))
             {
-                foreach (var g in s_GameObjects) if (!g.m_Destroyed && (includeInactive || g.activeInHierarchy)) { r.Add(g); if (first) break; }
+                foreach (var g in Objects()) if (!g.m_Destroyed && (includeInactive || g.activeInHierarchy)) { r.Add(g); if (first) break; }
                 return r;
             }
-            foreach (var g in s_GameObjects)
+            foreach (var g in Objects())
             {
                 if (g.m_Destroyed || !(includeInactive || g.activeInHierarchy)) continue;
                 foreach (var c in g.m_Components)
