@@ -42,7 +42,7 @@ namespace Assets.Scripts.Commands
                         {
                             try
                             {
-                                AIHolder.Instance.SelectedAI(playernumber).AI.DoChooseMapPlaceCastle(GameHolder.Instance.GetCurrentGameData().Data, MessageManager.Instance, this.PlayerId, Optionalboardid);
+                                AIHolder.Instance.SelectedAI(playernumber).AI.DoChooseMapPlaceCastle(game.Data, MessageManager.Instance, this.PlayerId, Optionalboardid);
                             }
                             catch (Exception e)
                             {
