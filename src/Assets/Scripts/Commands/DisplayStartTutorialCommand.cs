@@ -88,7 +88,7 @@ namespace Assets.Scripts.Commands
             };
 
             // Sets the AI selection for index 1 to 0 before the match starts.
-            Assets.Scripts.AIBehaveRuntime.AIHolderBase<IAIObject<ddNet.Logic.BVB.AI.IBVBAI, ddNet.Logic.BVB.Model.Game>, ddNet.Logic.BVB.AI.IBVBAI, ddNet.Logic.BVB.Model.Game>.Instance.SelectedAIIndex[1] = 0;
+            AIHolder.Instance.SelectedAIIndex[1] = 0;
 
             // Player roles are registered after the game entry exists, since they are added to the
             // lists created there.
@@ -120,10 +120,10 @@ namespace Assets.Scripts.Commands
 
             // Hides the menu (and its extra backgrounds if present) before showing the game
             // screen, so both are never visible together.
-            if ((UnityEngine.Object)((MenuManager)(object)MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds != (UnityEngine.Object)null)
-                ((MenuManager)(object)MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds.SetActive(false);
-            ((Component)MenuScreenManagerBase<Game, Player, Statistics>.Instance).gameObject.SetActive(false);
-            ((Component)MainGameScreenManager.Instance).gameObject.SetActive(true);
+            if (((MenuManager)MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds != null)
+                ((MenuManager)MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds.SetActive(false);
+            MenuScreenManagerBase<Game, Player, Statistics>.Instance.gameObject.SetActive(false);
+            MainGameScreenManager.Instance.gameObject.SetActive(true);
 
             // The tutorial index and a step counter of 0 are set before the screen is initialized.
             MainGameScreenManager.@_.Tutorial = Index;
@@ -131,7 +131,7 @@ namespace Assets.Scripts.Commands
 
             MainGameScreenManager.Instance.InitGameScreen(false, true, gameId).Done(delegate
             {
-                zfTransitionQueueManager.Instance.Play("PlayStart", (System.Action)delegate
+                zfTransitionQueueManager.Instance.Play("PlayStart", delegate
                 {
                     VersusAnimation.@_.Play();
                     MainGameScreenManager.Instance.UpdateHUDInfos(true).Done(delegate
