@@ -1,7 +1,6 @@
 using System;
 using ddNet.BaseLogic.BaseModel;
 using Promises;
-using UnityEngine;
 
 namespace Assets.Scripts.Commands
 {
@@ -68,7 +67,7 @@ namespace Assets.Scripts.Commands
             var data = HoldAsCurrent(game, isLocal);
 
             AdditonalSetup();
-            ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);
+            MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance.gameObject.SetActive(false);
             MainGameScreenManager.Instance.gameObject.SetActive(true);
             MainGameScreenManager.Instance.Tutorial = -1;
             MainGameScreenManager.Instance.InitGameScreen(true, false, game.Id).Done(() =>

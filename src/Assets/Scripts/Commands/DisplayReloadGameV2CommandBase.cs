@@ -6,7 +6,6 @@ using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.Logic.Base.ddNetMessaging;
 using Promises;
-using UnityEngine;
 
 namespace Assets.Scripts.Commands
 {
@@ -97,7 +96,7 @@ namespace Assets.Scripts.Commands
             var data = DisplayReloadGameCommandBase<TGame, TPlayer, TStatistics>.HoldAsCurrent(game, isLocal);
 
             AdditonalSetup();
-            ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);
+            MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance.gameObject.SetActive(false);
             MainGameScreenManager.Instance.gameObject.SetActive(true);
             MainGameScreenManager.Instance.Tutorial = -1;
             MainGameScreenManager.Instance.InitGameScreen(true, false, game.Id).Done(() =>

@@ -1,7 +1,6 @@
 using System;
 using ddNet.BaseLogic.BaseModel;
 using Promises;
-using UnityEngine;
 
 namespace Assets.Scripts.Commands
 {
@@ -56,7 +55,7 @@ namespace Assets.Scripts.Commands
             moves = new ReloadMessageManager { Game = game, Target = MessageManager.Instance };
             Current = this;
 
-            ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);
+            MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance.gameObject.SetActive(false);
             MainGameScreenManager.Instance.gameObject.SetActive(true);
             MainGameScreenManager.Instance.Tutorial = -1;
             MainGameScreenManager.Instance.InitGameScreen(false, false, gameData.Data.Id).Done(() =>

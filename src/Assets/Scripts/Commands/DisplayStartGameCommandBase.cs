@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.MatchMaking;
 using Promises;
-using UnityEngine;
 
 namespace Assets.Scripts.Commands
 {
@@ -73,7 +72,7 @@ namespace Assets.Scripts.Commands
             InitAIs(gameId);
 
             // The menu makes room for the game screen.
-            ((Component)MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance).gameObject.SetActive(false);
+            MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance.gameObject.SetActive(false);
             MainGameScreenManager.Instance.gameObject.SetActive(true);
             MainGameScreenManager.Instance.Tutorial = -1;
             MainGameScreenManager.Instance.InitGameScreen(false, false, gameId).Done(() =>
