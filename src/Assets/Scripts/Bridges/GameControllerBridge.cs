@@ -14,8 +14,7 @@ namespace Assets.Scripts.Bridges
         public static void StartGame(Game game, IMessageManagerBase mm)
         {
             // Starts the game with the backend logic controller and the given message manager.
-            var bgc = new BackendGameLogicController();
-            bgc.StartGame(game, mm);
+            new BackendGameLogicController().StartGame(game, mm);
         }
 
         public static void Surrender(Game data, Guid surrenderid, MessageManager instance) { GameLogicController.Surrender(data, surrenderid, instance); }
