@@ -4,7 +4,6 @@ using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Admin;
 using ddNetMessaging.Signals;
 using ddNetMessaging.Signals.Admin;
-using ddNet.BaseLogic.ddNetMessaging.Signals.Admin;
 
 namespace Assets._DDNetSharedScripts.MessageManagerNamespace
 {
