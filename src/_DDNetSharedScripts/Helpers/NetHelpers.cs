@@ -82,8 +82,8 @@ namespace _DDNetSharedScripts.Helpers
 				{
 					Net.Social.RequestNotificationsThreadForUser(new StringSignal(ddNetIdentityManager.Instance.GamePrefix)).Done(ct =>
 						{
-						int dcCount = ct.ChatThread.ChatMessages.Count(msg => (msg.Notification) != null && msg.Notification.GamePrefix == ddNetIdentityManager.Instance.GamePrefix && msg.Notification.MessageType == "ddNet.BaseLogic.ddNetMessaging.NotifyCustomTwoPlayerGameCreated");
-						BaseManagerHolder.OnlinePlayManager.SetOpenOnlineGames(signal.Integer + dcCount);
+						int customGameCount = ct.ChatThread.ChatMessages.Count(msg => msg.Notification != null && msg.Notification.GamePrefix == ddNetIdentityManager.Instance.GamePrefix && msg.Notification.MessageType == "ddNet.BaseLogic.ddNetMessaging.NotifyCustomTwoPlayerGameCreated");
+						BaseManagerHolder.OnlinePlayManager.SetOpenOnlineGames(signal.Integer + customGameCount);
 						def.Resolve();
 					}).Fail(() =>
 						{
