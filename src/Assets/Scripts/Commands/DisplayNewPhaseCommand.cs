@@ -1,6 +1,7 @@
 using _DDNetLibs;
 using ddNet.Logic.BVB.Controller;
 using ddNet.Logic.BVB.Model;
+using ddNet.Logic.BVB.Shared;
 using Promises;
 using System;
 
@@ -54,8 +55,8 @@ namespace Assets.Scripts.Commands
                     {
                         // Tutorials start with fixed trade goods: type 4 with 2 goods, type 0 with
                         // 1, and an empty third slot marked by type -1.
-                        player.TradegoodsTypes = new int[3];
-                        player.TradegoodsAmounts = new int[3];
+                        player.TradegoodsTypes = new int[GameSize.GoodsSlots];
+                        player.TradegoodsAmounts = new int[GameSize.GoodsSlots];
                         player.TradegoodsTypes[0] = 4;
                         player.TradegoodsAmounts[0] = 2;
                         player.TradegoodsTypes[1] = 0;
