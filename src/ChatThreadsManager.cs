@@ -74,15 +74,13 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
             return;
         }
         
-        string sendString = content;
-        
         // The recipient is the first thread user other than the local account; SetChat reduces
         // Users to the clicked row's ID, so that ID is the one picked.
         var user = currentChatThread.Users.FirstOrDefault(id => id != zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id);
 
         var msg = new ChatThreadMessage
         {
-            Message = sendString,
+            Message = content,
             ChatThreadId = currentChatThread.ChatThreadId,
             Sender = zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id,
             TimeUTC = zfMonoBehaviourSingleton<ServerTimeHolder>.Instance.Time
@@ -501,12 +499,12 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
             // arguments.
             throw new Exception("Sender and Receiver not same size");
         }
-        bool flag = true;
+        bool senderFirst = true;
         for (int i = 0; i < sGuid.Length; i++)
         {
             if (sGuid[i] < rGuid[i])
             {
-                flag = false;
+                senderFirst = false;
                 break;
             }
             if (sGuid[i] > rGuid[i])
@@ -515,7 +513,6 @@ public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
             }
         }
 
-        string chatthreadId = flag ? sGuid + rGuid : rGuid + sGuid;
-        return chatthreadId;
+        return senderFirst ? sGuid + rGuid : rGuid + sGuid;
     }
 }
