@@ -68,11 +68,11 @@ public class ControllerMenuTabManager : zfMonoBehaviourSingleton<ControllerMenuT
 		}
 		// The selected object and its ControllerSelectable are both checked, so X does nothing
 		// when no selectable has focus.
-		if (Input.GetButtonDown("X Button") && (bool)zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject() && (bool)zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject().GetComponent<ControllerSelectable>())
+		if (Input.GetButtonDown("X Button") && zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject() && zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject().GetComponent<ControllerSelectable>())
 		{
 			zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject().GetComponent<ControllerSelectable>().OnX.Invoke();
 		}
-		if (Input.GetButtonDown("Y Button") && (bool)zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject() && (bool)zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject().GetComponent<ControllerSelectable>())
+		if (Input.GetButtonDown("Y Button") && zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject() && zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject().GetComponent<ControllerSelectable>())
 		{
 			zfMonoBehaviourSingleton<InputTypeHelper>.Instance.GetCurrentSelectedGameObject().GetComponent<ControllerSelectable>().OnY.Invoke();
 		}

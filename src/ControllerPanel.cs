@@ -9,7 +9,7 @@ public class ControllerPanel : Selectable
 	private void Update()
 	{
 		// Skipped until the InputTypeHelper exists, keeping the last interactable state.
-		if ((bool)zfMonoBehaviourSingleton<InputTypeHelper>.Instance)
+		if (zfMonoBehaviourSingleton<InputTypeHelper>.Instance)
 		{
 			base.interactable = !zfMonoBehaviourSingleton<InputTypeHelper>.Instance.PointerActive;
 		}

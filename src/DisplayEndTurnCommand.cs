@@ -34,7 +34,7 @@ public class DisplayEndTurnCommand : ICommand
 				// from the player just switched to.
 				GameLogicController.RequestEndTurn(zfMonoBehaviourSingleton<GameHolderBase<Game,Player,Statistics>>.Instance.GetCurrentGameData().Data,
 													PlayerId,
-													(IBVBMessageManager)zfMonoBehaviourSingleton<MessageManager>.Instance);
+													zfMonoBehaviourSingleton<MessageManager>.Instance);
 
 				handler.Resolve();
 
