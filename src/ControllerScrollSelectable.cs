@@ -16,21 +16,19 @@ public class ControllerScrollSelectable : ControllerSelectable
 	{
 		if (EventSystem.current.currentSelectedGameObject == base.gameObject)
 		{
-			float axis = Input.GetAxis("Horizontal");
-			float axis2 = Input.GetAxis("Vertical");
+			float horizontal = Input.GetAxis("Horizontal");
+			float vertical = Input.GetAxis("Vertical");
 			// The 0.2 dead zone ignores stick drift; movement is per frame, so speed depends on
 			// frame rate.
-			if (ScrollRect.horizontal && Math.Abs(axis) > 0.2f)
+			if (ScrollRect.horizontal && Math.Abs(horizontal) > 0.2f)
 			{
-				RectTransform content = ScrollRect.content;
 				// The offset is negated, so pushing right moves the content left and shows what
 				// lies to the right.
-				content.localPosition += new Vector3(0f - axis * Speed.x, 0f);
+				ScrollRect.content.localPosition += new Vector3(0f - horizontal * Speed.x, 0f);
 			}
-			if (ScrollRect.vertical && Math.Abs(axis2) > 0.2f)
+			if (ScrollRect.vertical && Math.Abs(vertical) > 0.2f)
 			{
-				RectTransform content2 = ScrollRect.content;
-				content2.localPosition += new Vector3(0f, 0f - axis2 * Speed.y);
+				ScrollRect.content.localPosition += new Vector3(0f, 0f - vertical * Speed.y);
 			}
 		}
 	}
