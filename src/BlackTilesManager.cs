@@ -55,7 +55,7 @@ public class BlackTilesManager : zfMonoBehaviourSingleton<BlackTilesManager>
     {
         var def = new Deferred();
         var data = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
-        float timer = ParameterHolder._.GUIMovementDuration * 0.5f;
+        float animDuration = ParameterHolder._.GUIMovementDuration * 0.5f;
         for (int i = 0; i < TileIds.Length; ++i)
         {
             // Slots already showing the empty sprite are skipped, so they get no shrink animation.
@@ -75,13 +75,13 @@ public class BlackTilesManager : zfMonoBehaviourSingleton<BlackTilesManager>
             // The loop index is copied so the tween callback refers to this slot, not to the final
             // value of i.
             int index = i;
-            Go.to(animSpriteRenderers[i].transform, timer, new GoTweenConfig().scale(0, false).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
+            Go.to(animSpriteRenderers[i].transform, animDuration, new GoTweenConfig().scale(0, false).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
                 animSpriteRenderers[index].transform.localScale = Vector3.zero;
                 blackTileSpriteRenderers[index].transform.GetChild(0).gameObject.SetActive(false);
             }));            
         }
         
-        Run.After(timer, () => {
+        Run.After(animDuration, () => {
             def.Resolve();
         });
 
