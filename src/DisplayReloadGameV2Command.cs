@@ -41,8 +41,7 @@ public class DisplayReloadGameV2Command : DisplayReloadGameV2CommandBase<Game, P
     protected override Game CreateGameFromAddtionalData(Game game)
     {
         var bvbAdditionalData         = (BVBAdditionalData)game.NetworkGameInfos.AdditionalGameData;
-        var newGame = GameLogicController.CreateNewGame(bvbAdditionalData.GameType, bvbAdditionalData.GameId, bvbAdditionalData.TurnTimeInMinutes, bvbAdditionalData.SortedPlayerNamePairs, bvbAdditionalData.SetupRule, bvbAdditionalData.RandomSeed);
-        return newGame;
+        return GameLogicController.CreateNewGame(bvbAdditionalData.GameType, bvbAdditionalData.GameId, bvbAdditionalData.TurnTimeInMinutes, bvbAdditionalData.SortedPlayerNamePairs, bvbAdditionalData.SetupRule, bvbAdditionalData.RandomSeed);
     }
 
     protected override void StartGame(Game game)

@@ -14,14 +14,13 @@ public class DisplayStartGameCommand : DisplayStartGameCommandBase<Game, Player,
     protected override GameData<Game, Player, Statistics> CreateGameData()
     {
         var bvbAdditionalData = (BVBAdditionalData)additionalGameData;
-        var gameData          = new GameData<Game, Player, Statistics>()
+        return new GameData<Game, Player, Statistics>()
         {
             Data         = GameLogicController.CreateNewGame(gameType, gameId, turntimeminutes, this.PlayerIdNamePics, bvbAdditionalData.SetupRule, bvbAdditionalData.RandomSeed),
             IsLocal      = local,
             AiPlayers    = new List<Guid>(),
             LocalPlayers = new List<Guid>()
         };
-        return gameData;
     }
 
     protected override void InitAIs(Guid gameID) {
