@@ -89,18 +89,18 @@ public class DisplayReloadGameV2Command : DisplayReloadGameV2CommandBase<Game, P
                                     int depotIndex   = -1;
                                     for (var i = 0; i < game.PlayerOrder.Count; i++) {
                                         var player = game.Players[game.PlayerOrder[i]];
-                                        var ints   = new List<int>();
-                                        ints.AddRange(player.Dice);
+                                        var dice   = new List<int>();
+                                        dice.AddRange(player.Dice);
                                         // A third die other than -1 marks the depot choice; if
                                         // several players have one, the last in turn order wins.
-                                        if (ints.Count == 3 && ints[2] != -1) { depotIndex = ints[2]; }
+                                        if (dice.Count == 3 && dice[2] != -1) { depotIndex = dice[2]; }
                                         // Other players roll on their info panels and push the
                                         // shared duration forward; the current player rolls in 3D
                                         // once the earlier rolls finish, and then 2.4 seconds are
                                         // added.
-                                        if (zfMonoBehaviourSingleton<PlayerInfoController>._.currentPlayer != game.PlayerOrder[i]) { zfMonoBehaviourSingleton<PlayerInfoController>._.GetPlayerInfo(game.PlayerOrder[i]).RollDice(ints, ref duration); }
+                                        if (zfMonoBehaviourSingleton<PlayerInfoController>._.currentPlayer != game.PlayerOrder[i]) { zfMonoBehaviourSingleton<PlayerInfoController>._.GetPlayerInfo(game.PlayerOrder[i]).RollDice(dice, ref duration); }
                                         else {
-                                            Run.After(duration, () => zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.RollDice(ints, zfMonoBehaviourSingleton<PlayerInfoController>._.currentPlayer));
+                                            Run.After(duration, () => zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.RollDice(dice, zfMonoBehaviourSingleton<PlayerInfoController>._.currentPlayer));
                                             duration += 2.4f;
                                         }
                                     }
