@@ -145,7 +145,6 @@ public class DepotComponent : MonoBehaviour
 
         TileDepot tileDepot = game.TileDepots[Index];
 
-        List<Vector3> tileSlotPos = GetTileSlotSize(game.Players.Count);
         for (int i = 0; i < 4; i++)
         {
             if (i >= game.Players.Count)
