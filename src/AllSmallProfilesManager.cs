@@ -27,8 +27,8 @@ public class AllSmallProfilesManager : zfMonoBehaviourSingleton<AllSmallProfiles
                 return;
             profiles[profileIndex].gameObject.SetActive(true);
 
-            var GUID = player.Id;
-            bool isown = gameData.LocalPlayers.Contains(GUID);
+            var playerId = player.Id;
+            bool isOwn = gameData.LocalPlayers.Contains(playerId);
 
             // Friend buttons are shown only outside the tutorial. Tutorial cards mark the AI
             // players and show no friend buttons.
@@ -58,12 +58,12 @@ public class AllSmallProfilesManager : zfMonoBehaviourSingleton<AllSmallProfiles
                                player.Id,
                                player.Name,
                                player.ImageUrl,
-                               isown, showAdd, showRequest);
+                               isOwn, showAdd, showRequest);
                        });
             }
             else
             {
-                profiles[profileIndex].Init(gameData.AiPlayers.Contains(GUID), true,
+                profiles[profileIndex].Init(gameData.AiPlayers.Contains(playerId), true,
                     player.Id,
                     player.Name,
                     player.ImageUrl,
