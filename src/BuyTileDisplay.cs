@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using ddNet.Logic.BVB.Shared;
 using Model = ddNet.Logic.BVB.Model;
 
 public class BuyTileDisplay : MonoBehaviour
@@ -42,7 +43,7 @@ public class BuyTileDisplay : MonoBehaviour
         else
             buyTileSelector.SetActive(false);
 
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < GameSize.CentralDepotSlots; i++)
         {
             // Only two slots per player are in use, so with 3 players slots 6 and 7 get the unused
             // sprite.

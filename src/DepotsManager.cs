@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ddNet.Logic.BVB.Model;
+using ddNet.Logic.BVB.Shared;
 using ddNet.BaseLogic;
 using Promises;
 
@@ -65,10 +66,10 @@ public class DepotsManager : zfMonoBehaviourSingleton<DepotsManager>
 	{
 		// Reads a fixed 6 by 6 block of GoodsDepots, so the serialized array must hold at least
 		// six depots.
-		for(int i=0; i<6; i++)
+		for(int i=0; i<GameSize.Depots; i++)
 		{
-			var goods = new int[6];
-			for(int j=0; j<6; j++)
+			var goods = new int[GameSize.GoodsTypes];
+			for(int j=0; j<GameSize.GoodsTypes; j++)
 			{
 				goods[j] = game.GoodsDepots[i,j];
 			}
