@@ -11,7 +11,7 @@ public class ControllerPanel : Selectable
 		// Skipped until the InputTypeHelper exists, keeping the last interactable state.
 		if (zfMonoBehaviourSingleton<InputTypeHelper>.Instance)
 		{
-			base.interactable = !zfMonoBehaviourSingleton<InputTypeHelper>.Instance.PointerActive;
+			interactable = !zfMonoBehaviourSingleton<InputTypeHelper>.Instance.PointerActive;
 		}
 	}
 }

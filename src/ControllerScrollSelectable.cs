@@ -14,7 +14,7 @@ public class ControllerScrollSelectable : ControllerSelectable
 
 	public void Update()
 	{
-		if (EventSystem.current.currentSelectedGameObject == base.gameObject)
+		if (EventSystem.current.currentSelectedGameObject == gameObject)
 		{
 			float horizontal = Input.GetAxis("Horizontal");
 			float vertical = Input.GetAxis("Vertical");
