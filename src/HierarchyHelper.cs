@@ -26,21 +26,21 @@ public static class HierarchyHelper
 		{
 			return false;
 		}
-		var a = GetAllParents(front.transform);
-		var b = GetAllParents(back.transform);
+		var frontChain = GetAllParents(front.transform);
+		var backChain = GetAllParents(back.transform);
 		int i = 0;
-		while (i < a.Length && i < b.Length && a[i] == b[i])
+		while (i < frontChain.Length && i < backChain.Length && frontChain[i] == backChain[i])
 		{
 			i++;
 		}
-		if (i == b.Length)
+		if (i == backChain.Length)
 		{
 			return true;
 		}
-		if (i == a.Length)
+		if (i == frontChain.Length)
 		{
 			return false;
 		}
-		return a[i].GetSiblingIndex() > b[i].GetSiblingIndex();
+		return frontChain[i].GetSiblingIndex() > backChain[i].GetSiblingIndex();
 	}
 }
