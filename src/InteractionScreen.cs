@@ -149,24 +149,24 @@ public class InteractionScreen : MonoBehaviour
 	{
 		// Starts above the largest ring distance of 3, so the first available die always wins at
 		// least once.
-		int num = 4;
+		int closestDistance = 4;
 		for (int i = 0; i < 2; i++)
 		{
 			diceImage[i].GetComponent<Button>().interactable = zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.DiceAvailable[i];
 			if (zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.DiceAvailable[i] && !zfMonoBehaviourSingleton<InteractionScreenManager>._.BuyFromDepot)
 			{
-				int num2 = Mathf.Abs(selectedValue - zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.Dice[i]);
+				int distance = Mathf.Abs(selectedValue - zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.Dice[i]);
 				// Wraps the distance round the ring. For selectedValue 1 and a die showing 6, |1 -
 				// 6| = 5 becomes 6 - 5 = 1.
-				if (num2 > 3)
+				if (distance > 3)
 				{
-					num2 = 6 - num2;
+					distance = 6 - distance;
 				}
 				// The comparison is strict, so on a tie the die with the lower index stays
 				// selected.
-				if (num2 < num)
+				if (distance < closestDistance)
 				{
-					num = num2;
+					closestDistance = distance;
 					zfMonoBehaviourSingleton<InteractionScreenManager>._.ActiveDiceIndex = i;
 					diceSlector.gameObject.SetActive(true);
 					diceSlector.GetComponent<RectTransform>().anchoredPosition = diceImage[i].GetComponent<RectTransform>().anchoredPosition;
@@ -259,9 +259,9 @@ public class InteractionScreen : MonoBehaviour
 		{
 			// Each good in stock overwrites showconfirm, so the last good with a positive amount
 			// decides the result.
-			for (int num = 0; num < 3; num++)
+			for (int i = 0; i < 3; i++)
 			{
-				if (zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.TradegoodsAmounts[num] > 0)
+				if (zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.TradegoodsAmounts[i] > 0)
 				{
 					if (zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.Castle || zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.SellGoods)
 					{
@@ -308,15 +308,15 @@ public class InteractionScreen : MonoBehaviour
 			bonusDisplay.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -88f);
 		}
 		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
-		int[] array = new int[6];
+		int[] goodsAmountPerDepot = new int[6];
 		List<int> list = new List<int>();
 		for (int i = 0; i < 6; i++)
 		{
 			for (int j = 0; j < 6; j++)
 			{
-				array[i] += data.GoodsDepots[i, j];
+				goodsAmountPerDepot[i] += data.GoodsDepots[i, j];
 			}
-			if (array[i] > 0)
+			if (goodsAmountPerDepot[i] > 0)
 			{
 				// Depots form a ring of six, so depot 0 also borders 5, and depot 5 also borders
 				// 0.
@@ -343,22 +343,22 @@ public class InteractionScreen : MonoBehaviour
 		}
 		// The distance here is plain index difference, not ring distance. For depot 0 with
 		// candidates {4, 5}, depot 4 is chosen. With no candidate the chosen depot is kept.
-		if (array[depotindex] == 0 && list.Count > 0)
+		if (goodsAmountPerDepot[depotindex] == 0 && list.Count > 0)
 		{
-			int num = list[0];
-			int num2 = Mathf.Abs(list[0] - depotindex);
+			int closestDepot = list[0];
+			int closestDistance = Mathf.Abs(list[0] - depotindex);
 			if (list.Count > 1)
 			{
 				for (int k = 1; k < list.Count; k++)
 				{
-					if (Mathf.Abs(list[k] - depotindex) < num2)
+					if (Mathf.Abs(list[k] - depotindex) < closestDistance)
 					{
-						num = list[k];
-						num2 = Mathf.Abs(list[k] - depotindex);
+						closestDepot = list[k];
+						closestDistance = Mathf.Abs(list[k] - depotindex);
 					}
 				}
 			}
-			depotindex = num;
+			depotindex = closestDepot;
 		}
 		zfMonoBehaviourSingleton<DepotsManager>._.HighlightBonus(list);
 		zfMonoBehaviourSingleton<InteractionScreenManager>._.ActiveDepotIndex = depotindex;
@@ -409,35 +409,35 @@ public class InteractionScreen : MonoBehaviour
 			List<int> list = new List<int>();
 			for (int i = 0; i < 6; i++)
 			{
-				bool flag = false;
+				bool colorFound = false;
 				for (int j = 0; j < zfMonoBehaviourSingleton<InteractionScreenManager>._.AllowedColors.Count; j++)
 				{
 					if (data.TileDepots[i].HasColor[(int)zfMonoBehaviourSingleton<InteractionScreenManager>._.AllowedColors[j]])
 					{
-						flag = true;
+						colorFound = true;
 					}
 				}
-				if (flag)
+				if (colorFound)
 				{
 					list.Add(i);
 				}
 			}
 			if (!list.Contains(depotindex) && list.Count > 0)
 			{
-				int num = list[0];
-				int num2 = Mathf.Abs(list[0] - depotindex);
+				int closestDepot = list[0];
+				int closestDistance = Mathf.Abs(list[0] - depotindex);
 				if (list.Count > 1)
 				{
 					for (int k = 1; k < list.Count; k++)
 					{
-						if (Mathf.Abs(list[k] - depotindex) < num2)
+						if (Mathf.Abs(list[k] - depotindex) < closestDistance)
 						{
-							num = list[k];
-							num2 = Mathf.Abs(list[k] - depotindex);
+							closestDepot = list[k];
+							closestDistance = Mathf.Abs(list[k] - depotindex);
 						}
 					}
 				}
-				depotindex = num;
+				depotindex = closestDepot;
 			}
 			zfMonoBehaviourSingleton<DepotsManager>._.HighlightBonus(list);
 		}
@@ -459,7 +459,7 @@ public class InteractionScreen : MonoBehaviour
 		{
 			if (zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.HasAvailableDice() || zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.Castle || zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.TakeTile || (zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.CollectedKnowledge.Contains(6) && !zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.UsedSilverlings && zfMonoBehaviourSingleton<MainGameScreenManager>._.ActiveLocalPlayer.Silverlings >= 2))
 			{
-				int num3 = data.TileDepots[depotindex].TileIDs[tileindex];
+				int tileId = data.TileDepots[depotindex].TileIDs[tileindex];
 				if (zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.Castle || zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.TakeTile)
 				{
 					SetWorkerDisplay(0);
@@ -480,7 +480,7 @@ public class InteractionScreen : MonoBehaviour
 				// whether confirming is possible and replaces the earlier result.
 				if (zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction == InteractionScreenManager.BonusAction.TakeTile)
 				{
-					showconfirm = zfMonoBehaviourSingleton<InteractionScreenManager>._.AllowedColors.Contains(data.AllTiles[num3].Color);
+					showconfirm = zfMonoBehaviourSingleton<InteractionScreenManager>._.AllowedColors.Contains(data.AllTiles[tileId].Color);
 				}
 			}
 		}
