@@ -56,10 +56,10 @@ public class HistoryManager : zfMonoBehaviourSingleton<HistoryManager>
 		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, ddNet.Logic.BVB.Model.Player, Statistics>>.Instance.GetCurrentGameData().Data;
 		// Slider position for the latest finished round, assuming five rounds per phase; e.g.
 		// phase 2, round 3 gives 2*5+3-1 = 12.
-		int num = data.CurrentPhaseIndex * 5 + data.CurrentRoundIndex - 1;
-		this.roundSlider.maxValue = (float)num;
-		this.roundSlider.value = (float)num;
-		this.UpdateData(data, num);
+		int lastRound = data.CurrentPhaseIndex * 5 + data.CurrentRoundIndex - 1;
+		this.roundSlider.maxValue = lastRound;
+		this.roundSlider.value = lastRound;
+		this.UpdateData(data, lastRound);
 	}
 
 	public void Hide()
