@@ -24,7 +24,7 @@ public class ExplicitAngularSelection : MonoBehaviour
         }
         for (var i = 0; i < selectables.Length; i++)
         {
-            if ((bool)selectables[i])
+            if (selectables[i])
             {
                 GetComponent<ControllerSelectable>().selections.Add(new ControllerSelectable.AngularSelection(selectables[i], new ControllerSelectable.AngularRange((i - 0.5f) * 360 / selectables.Length + AngularOffset, (i + 0.5f) * 360 / selectables.Length + AngularOffset)));
             }

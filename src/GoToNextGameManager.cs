@@ -89,7 +89,7 @@ public class GoToNextGameManager : zfMonoBehaviourSingleton<GoToNextGameManager>
                         }
                         else
                         {
-                            profileSprite.sprite = Sprite.Create(tuple.Item2, new Rect(0f, 0f, (float)tuple.Item2.width, (float)tuple.Item2.height), new Vector2(0.5f, 0.5f));
+                            profileSprite.sprite = Sprite.Create(tuple.Item2, new Rect(0f, 0f, tuple.Item2.width, tuple.Item2.height), new Vector2(0.5f, 0.5f));
                         }
                     });
 
