@@ -387,7 +387,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             int regionid = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[fieldIndex].RegionId;
             Region region = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Regions[regionid];
 
-            bool invalid = false;
+            bool placementShown = false;
 
             // Guard against both "no slot selected" (-1) and an empty slot (-1), so AllTiles is
             // never indexed with -1.
@@ -401,37 +401,34 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                     // the same building tile or its paired tile.
                     if (tileColor == FieldColor.Building && !MainGameScreenManager.@_.ActiveLocalPlayer.CollectedKnowledge.Contains(1))
                     {
-                        bool adjacent = true;
+                        bool buildingAllowed = true;
                         for (int i = 0; i < region.FieldIds.Count; i++)
                         {
                             if (MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[i]].TileId == tileid
                                 || MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[i]].TileId == (tileid < 14 ? tileid + 8 : tileid - 8))
                             {
-                                adjacent = false;
+                                buildingAllowed = false;
                             }
                         }
-                        if(adjacent)
+                        if(buildingAllowed)
                         {
                             PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex]);
                             ShowPlaceTile(selectedPlayerTileStorageIndex, fieldIndex, true);
-                            // Here "invalid" actually means a placement was shown. When it stays
-                            // false, the storage selection is cleared and the field is shown with
-                            // no tile.
-                            invalid = true;
+                            placementShown = true;
                         }
                     }
                     else
                     {
                         PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex]);
                         ShowPlaceTile(selectedPlayerTileStorageIndex, fieldIndex, true);
-                        invalid = true;
+                        placementShown = true;
                     }
                 }
             }
 
             // This covers a field that is reachable but unusable for the stored tile, or no stored
             // tile at all. The field is still shown as selected with no storage chosen.
-            if(!invalid)
+            if(!placementShown)
             {
                 selectedPlayerTileStorageIndex = -1;
                 ShowPlaceTile(-1, fieldIndex, true);
@@ -892,17 +889,17 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                             {
                                 Region region = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Regions[regionid];
 
-                                bool adjacent = true;
+                                bool buildingAllowed = true;
                                 for (int j = 0; j < region.FieldIds.Count; j++)
                                 {
                                     if (MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[j]].TileId == tileid
                                         || MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[j]].TileId == (tileid < 14 ? tileid + 8 : tileid - 8))
                                     {
-                                        adjacent = false;
+                                        buildingAllowed = false;
                                     }
                                 }
 
-                                if (adjacent)
+                                if (buildingAllowed)
                                 {
                                     validFields.Add(reachable[i]);
                                     validRegiond.Add(regionid);
