@@ -203,7 +203,7 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
             zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.HideBlock();
             zfMonoBehaviourSingleton<ProfileManagerBase>._.LogoutClicked();
         });
-        ((Promise)zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin()).Done(() =>
+        zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done(() =>
         {
             zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(I2.Loc.ScriptLocalization.Get("Login"), "Cancel", () =>
             {

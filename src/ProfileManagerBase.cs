@@ -545,7 +545,7 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
                 SearchInputFieldPanel.GetComponent<ControllerSelectable>().RemoveNavigation(false, false, true, false);
                 foreach (Transform newfriend in NewFriendsContent)
                 {
-                    newfriend.gameObject.GetComponent<ControllerSelectable>().gameObject.GetComponent<ControllerSelectable>().RemoveNavigation(false, false, true, false);
+                    newfriend.gameObject.GetComponent<ControllerSelectable>().RemoveNavigation(false, false, true, false);
                 }
             }
         }

@@ -35,7 +35,7 @@ public class Replay : MonoBehaviour
         
         // Times are shown in UTC using the current culture's short date and time pattern.
         StartTime.text = data.GameStartTime.ToUniversalTime().ToString("g");
-        EndTime.text = data.GameEndTime.ToUniversalTime().ToString("g");;
+        EndTime.text = data.GameEndTime.ToUniversalTime().ToString("g");
 
         // Delete is offered only when this player took part and the profile being viewed is their
         // own.

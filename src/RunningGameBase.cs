@@ -11,7 +11,7 @@ using UnityEngine.UI;
 // ReSharper disable once CheckNamespace
 public abstract class RunningGameBase<T,Q,R> : MonoBehaviour where T: IBaseGame<T,Q,R> where Q: IBasePlayer<Q,R> where R:IGameStatistics
 {
-	public new Text Gametype;
+	public Text Gametype;
 	public RawImage OpponentRawImage;
 	public GameObject Focus;
 	public Text OppenentName;

@@ -221,9 +221,9 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                 timer.gameObject.SetActive(false);
                 SetVictoryState(false);
                 // The skip button appears two seconds into a calculation, if it is still running.
-                ddNet.BaseLogic.Framework.Run.After(2f, new Action(() => {
+                ddNet.BaseLogic.Framework.Run.After(2f, () => {
                     if(State == GameState.Calculation) SetSkipState(true);
-                }));
+                });
                 break;
         }
     }
