@@ -204,13 +204,13 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
         viewPlayerId = viewPlayer;
         // Starts at x = -150 at the target height and tweens only the x onto the screen over half
         // the GUI movement duration.
-        var tween = Go.to(localPlayerInfo.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f,
+        Go.to(localPlayerInfo.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f,
             new GoTweenConfig().vector2Prop("anchoredPosition", targetPos));
     }
 
     public void HideLocalPlayer()
     {
-        var tween = Go.to(localPlayerInfo.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f,
+        Go.to(localPlayerInfo.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f,
             new GoTweenConfig().vector2Prop("anchoredPosition", new Vector2(-150, localPlayerInfo.GetComponent<RectTransform>().anchoredPosition.y)));
     }
 
