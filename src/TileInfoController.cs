@@ -165,16 +165,16 @@ public class TileInfoController : zfMonoBehaviourSingleton<TileInfoController>
             ressourceText.text = num.ToString();
         }
 
-        int num2 = 0;
+        int blackCount = 0;
         for (int i = 0; i < game.BlackTilePool.Count; i++)
         {
             if (game.BlackTilePool[i] == displayIDRight)
             {
-                num2++;
+                blackCount++;
             }
         }
 
-        blackRessourceText.text = num2.ToString();
+        blackRessourceText.text = blackCount.ToString();
 
         // The key passed here includes the knowledge suffix. The info text key below leaves out
         // the animal suffix.
