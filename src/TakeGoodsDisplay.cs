@@ -133,13 +133,13 @@ public class TakeGoodsDisplay : MonoBehaviour {
 
 				// True when the player already holds this type, so it can always be taken; false
 				// means it needs a free slot.
-				bool inQuestion = !goodsInQuestion.Contains(i);
+				bool alreadyHeld = !goodsInQuestion.Contains(i);
 
 				// A new type gets the add marker by default only when free slots cover every new
 				// type in the depot.
-				depotAdd[i].SetActive(inQuestion || takenAmount >= goodsInQuestion.Count);
+				depotAdd[i].SetActive(alreadyHeld || takenAmount >= goodsInQuestion.Count);
 
-				if(!inQuestion) {
+				if(!alreadyHeld) {
 					if(takenAmount > 0) {
 						// With too few free slots, clicking a new type (toIgnore) toggles it in
 						// goodsToTake; any other value, such as -1, just redraws.
