@@ -383,11 +383,11 @@ public abstract partial class OnlinePlayManagerBase<T, Q, R> : zfMonoBehaviourSi
 
         // Files are deleted only after enumeration has finished, so the sequence being enumerated
         // is not changed during the loop.
-        foreach (var rename in todelete)
+        foreach (var file in todelete)
         {
             string newPath = Application.persistentDataPath + "/games/";
 
-            UnifiedIO.File.Delete(newPath + rename);
+            UnifiedIO.File.Delete(newPath + file);
         }
     }
 
