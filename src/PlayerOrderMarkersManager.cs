@@ -77,7 +77,7 @@ public class PlayerOrderMarkersManager : zfMonoBehaviourSingleton<PlayerOrderMar
                 var targetPosition = new Vector3(0f, j);
                 var targetAngles = new Vector3(0, 0f, 40);
 
-                int index0 = i;
+                int position = i;
                 int index = j;
 
                 Run.After(delay, () => {
@@ -96,7 +96,7 @@ public class PlayerOrderMarkersManager : zfMonoBehaviourSingleton<PlayerOrderMar
                             // beneath it in the same position, so only the top shadow remains.
                             for (int p = 0; p < index; p++)
                             {
-                                var prevId = track[index0][p];
+                                var prevId = track[position][p];
 
                                 int prevMarkerIndex = game.PlayerGuidsSorted.IndexOf(prevId);
                                 shadows[prevMarkerIndex].SetActive(false);
