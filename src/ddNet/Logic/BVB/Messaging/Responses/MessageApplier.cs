@@ -13,27 +13,27 @@ namespace ddNet.Logic.BVB.Messaging.Responses
     {
         public static void Apply(Game game, GameMessageBase message, IBVBMessageManager mm)
         {
-            var p = message.PlayerId;
+            var playerId = message.PlayerId;
             if (message is RequestBuyTileMessage buy)
-                GameLogicController.RequestBuyTile(game, p, mm, buy.TileId, buy.PlayerTileStorageIndex, buy.TileStorageIndex, buy.TileSlotIndex);
+                GameLogicController.RequestBuyTile(game, playerId, mm, buy.TileId, buy.PlayerTileStorageIndex, buy.TileStorageIndex, buy.TileSlotIndex);
             else if (message is RequestCompleteIntegerMessage integer)
-                GameLogicController.RequestCompleteInteger(game, p, mm, integer.Integer);
+                GameLogicController.RequestCompleteInteger(game, playerId, mm, integer.Integer);
             else if (message is RequestCompleteIntegerListMessage list)
-                GameLogicController.RequestCompleteIntegerList(game, p, mm, list.List);
+                GameLogicController.RequestCompleteIntegerList(game, playerId, mm, list.List);
             else if (message is RequestMapChoiceAndPlaceCastleMessage castle)
-                GameLogicController.RequestMapChoiceAndPlaceCastle(game, p, mm, castle.OptionalMap, castle.CastlefieldId);
+                GameLogicController.RequestMapChoiceAndPlaceCastle(game, playerId, mm, castle.OptionalMap, castle.CastlefieldId);
             else if (message is RequestPlaceTileMessage place)
-                GameLogicController.RequestPlaceTile(game, p, mm, place.DieIndex, place.PlayerTileStorageIndex, place.TargetFieldId);
+                GameLogicController.RequestPlaceTile(game, playerId, mm, place.DieIndex, place.PlayerTileStorageIndex, place.TargetFieldId);
             else if (message is RequestSellGoodsMessage sell)
-                GameLogicController.RequestSellGoods(game, p, mm, sell.DieIndex, sell.GoodsStorageIndex);
+                GameLogicController.RequestSellGoods(game, playerId, mm, sell.DieIndex, sell.GoodsStorageIndex);
             else if (message is RequestTakeTileMessage take)
-                GameLogicController.RequestTakeTile(game, p, mm, take.DieIndex, take.TileDepotIndex, take.TileId, take.PlayerTileStorageIndex, take.TileSlotIndex);
+                GameLogicController.RequestTakeTile(game, playerId, mm, take.DieIndex, take.TileDepotIndex, take.TileId, take.PlayerTileStorageIndex, take.TileSlotIndex);
             else if (message is RequestTakeWorkerMessage worker)
-                GameLogicController.RequestTakeWorker(game, p, mm, worker.DieIndex);
+                GameLogicController.RequestTakeWorker(game, playerId, mm, worker.DieIndex);
             else if (message is RequestEndTurnMessage)
-                GameLogicController.RequestEndTurn(game, p, mm);
+                GameLogicController.RequestEndTurn(game, playerId, mm);
             else if (message is NotifyAiTakeOverMessage)
-                GameLogicController.AITakeOver(game, p, mm);
+                GameLogicController.AITakeOver(game, playerId, mm);
             else
                 throw new ArgumentException("Not a move: " + message.GetType().Name);
         }
