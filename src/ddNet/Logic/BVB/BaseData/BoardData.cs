@@ -98,7 +98,7 @@ namespace ddNet.Logic.BVB.BaseData
         public static List<int> BlackTilePool()
         {
             var pool = new List<int>();
-            for (int c = 0; c < 6; c++)
+            for (int c = 0; c < GameSize.Colors; c++)
                 pool.AddRange(TilePool((FieldColor)c, true));
             return pool;
         }
