@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The scene's part for the board views, the options and the controller navigation (issue 5): the
+/// The scene's part for the board views, the options and the controller navigation: the
 /// options panel's toggles and buttons with the events a scene wires to them.
 /// </summary>
 public static partial class Scene

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The scene's part for playing turns to the end of a game (issue 4): the game screen's displays, the
+/// The scene's part for playing turns to the end of a game: the game screen's displays, the
 /// map's banner toggle, the yes/no prompt and the end screen. Each list is set only where the scene holds none yet.
 /// </summary>
 public static partial class Scene

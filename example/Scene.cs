@@ -45,7 +45,7 @@ public static partial class Scene
         foreach (var go in Roots) go.SetActive(true);
     }
 
-    // What each part of the scene adds: lists, prefabs and links that its jobs index (Scene.*.cs).
+    // What each part of the scene adds: lists, prefabs and links that its scripts index (Scene.*.cs).
     static partial void ForLocalGame();
     static partial void ForTurns();
     static partial void ForBoard();

@@ -23,7 +23,7 @@ using GameServer;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Online jobs against the server stand-in on loopback; a second client plays the other seat.</summary>
+/// <summary>Online play against the server stand-in on loopback; a second client plays the other seat.</summary>
 public class OnlineTests : Play
 {
     string rival;
