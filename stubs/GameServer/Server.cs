@@ -33,12 +33,12 @@ namespace GameServer
             Console.WriteLine("[Server] " + text);
         }
 
-        private static void Serve(HttpListener l)
+        private static void Serve(HttpListener listener)
         {
-            while (l.IsListening)
+            while (listener.IsListening)
             {
                 HttpListenerContext context;
-                try { context = l.GetContext(); }
+                try { context = listener.GetContext(); }
                 catch (Exception) { return; }
                 try { Answer(context); }
                 catch (Exception e) { Log("request failed: " + e.Message); }

@@ -15,11 +15,11 @@ namespace GameServer
 {
     public class ServerAccountHub
     {
-        private readonly ServerState s;
+        private readonly ServerState state;
 
         public ServerAccountHub(ServerState state)
         {
-            s = state;
+            this.state = state;
         }
 
         public object Handle(string hub, string method, object signal, ServerAccount me, string prefix)
@@ -50,7 +50,7 @@ namespace GameServer
                     return ResetPassword((ResetPasswordApiCommand)signal);
                 case "api.MergeKeySetRequestCommand":
                     me = ServerState.Need(me);
-                    me.MergeKey = new string(Enumerable.Range(0, 8).Select(i => "ABCDEFGHJKLMNPQRSTUVWXYZ23456789"[s.Random.Next(32)]).ToArray());
+                    me.MergeKey = new string(Enumerable.Range(0, 8).Select(i => "ABCDEFGHJKLMNPQRSTUVWXYZ23456789"[state.Random.Next(32)]).ToArray());
                     return new MergeKeySetReply { AccountMergeKeySet = new AccountMergeKeySet { AccountName = me.DisplayName, Key = me.MergeKey } };
             }
             throw new ServerException("Unknown method " + hub + "." + method);
@@ -65,38 +65,38 @@ namespace GameServer
             ServerAccount account;
             if (!string.IsNullOrEmpty(signal.Email))
             {
-                account = s.Accounts.Values.FirstOrDefault(a => string.Equals(a.Email, signal.Email, StringComparison.OrdinalIgnoreCase));
+                account = state.Accounts.Values.FirstOrDefault(a => string.Equals(a.Email, signal.Email, StringComparison.OrdinalIgnoreCase));
                 if (account == null ? !signal.Register : account.Password != signal.Password) throw new ServerException("Wrong e-mail address or password");
             }
             else
             {
-                account = s.Accounts.Values.FirstOrDefault(a => a.UserKey == signal.UserKey && signal.UserKey != null);
+                account = state.Accounts.Values.FirstOrDefault(a => a.UserKey == signal.UserKey && signal.UserKey != null);
             }
             if (account == null)
             {
                 account = new ServerAccount { Email = signal.Email, Password = signal.Password, ProfilePicUrl = signal.ProfilePicUrl };
-                account.DisplayName = s.FreeName(string.IsNullOrWhiteSpace(signal.DisplayName) ? "Player" : signal.DisplayName.Trim(), account.Id);
-                s.Accounts[account.Id] = account;
+                account.DisplayName = state.FreeName(string.IsNullOrWhiteSpace(signal.DisplayName) ? "Player" : signal.DisplayName.Trim(), account.Id);
+                state.Accounts[account.Id] = account;
                 Server.Log("registered " + account.DisplayName + " (" + account.Id + ")");
             }
             if (!string.IsNullOrEmpty(signal.GamePrefix) && !account.Games.Contains(signal.GamePrefix)) account.Games.Add(signal.GamePrefix);
             var token = Guid.NewGuid().ToString("N");
-            s.Sessions[token] = account.Id;
+            state.Sessions[token] = account.Id;
             return new SessionInfo { Token = token, AccountId = account.Id, UserKey = account.UserKey, DisplayName = account.DisplayName };
         }
 
         private ResetPasswordApiReply CreateResetToken(CreatePasswordResetTokenApiCommand command)
         {
-            var account = s.Accounts.Values.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, command.Email, StringComparison.OrdinalIgnoreCase));
+            var account = state.Accounts.Values.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, command.Email, StringComparison.OrdinalIgnoreCase));
             if (account == null) return new ResetPasswordApiReply { Done = false, ResetPasswordError = "No account with this e-mail address." };
-            account.ResetToken = s.Random.Next(100000, 1000000).ToString();
-            s.Mail(account.Email, "Your password reset code: " + account.ResetToken);
+            account.ResetToken = state.Random.Next(100000, 1000000).ToString();
+            state.Mail(account.Email, "Your password reset code: " + account.ResetToken);
             return new ResetPasswordApiReply { Done = true };
         }
 
         private ResetPasswordApiReply ResetPassword(ResetPasswordApiCommand command)
         {
-            var account = s.Accounts.Values.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, command.Email, StringComparison.OrdinalIgnoreCase));
+            var account = state.Accounts.Values.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, command.Email, StringComparison.OrdinalIgnoreCase));
             if (account == null || account.ResetToken == null || account.ResetToken != command.Token)
                 return new ResetPasswordApiReply { Done = false, ResetPasswordError = "The code is not valid." };
             if (string.IsNullOrEmpty(command.NewPassword)) return new ResetPasswordApiReply { Done = false, ResetPasswordError = "The new password is empty." };

@@ -28,11 +28,11 @@ namespace GameServer
         /// <summary>The turn length of ranked games: a day, or the minutes of the setting GAME_TURN_MINUTES (read as each game is made).</summary>
         public static int TurnTimeInMinutes { get { return int.TryParse(Environment.GetEnvironmentVariable("GAME_TURN_MINUTES"), out var minutes) ? minutes : 24 * 60; } }
         private const int EloFactor = 32;
-        private readonly ServerState s;
+        private readonly ServerState state;
 
         public ServerGameHub(ServerState state)
         {
-            s = state;
+            this.state = state;
         }
 
         public object Handle(string method, object signal, ServerAccount me, string prefix)
@@ -74,7 +74,7 @@ namespace GameServer
                     var line = new ChatThreadMessage { ChatThreadId = chatGame.Chat.ChatThreadId, Sender = me.Id, Message = chat.ChatThreadMessage == null ? string.Empty : chat.ChatThreadMessage.Message, TimeUTC = DateTime.UtcNow };
                     chatGame.Chat.ChatMessages.Add(line);
                     foreach (var player in chatGame.Players)
-                        if (player != me.Id) s.Push(player, new NotifyNewGameChatMessage { GameId = chatGame.Id, PlayerId = me.Id, Msg = line });
+                        if (player != me.Id) state.Push(player, new NotifyNewGameChatMessage { GameId = chatGame.Id, PlayerId = me.Id, Msg = line });
                     return new BoolSignal(true);
                 case "RequestChatThreadForGame":
                     return new ChatThreadSignal { ChatThread = Mine(me, ((GuidSignal)signal).Guid).Chat };
@@ -111,13 +111,13 @@ namespace GameServer
 
         private IEnumerable<ServerGame> GamesOf(ServerAccount me)
         {
-            return s.Games.Values.Where(g => g.Started && g.Players.Contains(me.Id));
+            return state.Games.Values.Where(g => g.Started && g.Players.Contains(me.Id));
         }
 
         private ServerGame Mine(ServerAccount me, Guid gameId)
         {
             ServerGame game;
-            if (!s.Games.TryGetValue(gameId, out game) || !game.Players.Contains(me.Id)) throw new ServerException("Unknown game");
+            if (!state.Games.TryGetValue(gameId, out game) || !game.Players.Contains(me.Id)) throw new ServerException("Unknown game");
             return game;
         }
 
@@ -166,7 +166,7 @@ namespace GameServer
         {
             game.TurnSteps.Add(message);
             foreach (var player in game.Players)
-                if (player != from) s.Push(player, message);
+                if (player != from) state.Push(player, message);
         }
 
         /// <summary>Plays the seats the AI has taken over while it is their turn, starts the turn clock of each player whose turn has just begun, and ends the game when the rules did.</summary>
@@ -221,7 +221,7 @@ namespace GameServer
         /// <summary>A game of the sender and the invited players; each of them is told, and it starts when they accept.</summary>
         private GameCommandReplySignal CreateCustomGame(ServerAccount me, string prefix, CustomGameSignal signal)
         {
-            var invited = signal.InvitedPlayers.Distinct().Where(p => p != me.Id).Select(p => s.Account(p)).ToList();
+            var invited = signal.InvitedPlayers.Distinct().Where(p => p != me.Id).Select(p => state.Account(p)).ToList();
             if (invited.Count == 0) throw new ServerException("Nobody is invited");
             var game = Create(prefix, new[] { me.Id }.Concat(invited.Select(a => a.Id)).ToList(), GameType.SimpleCustom);
             game.InvitedBy = me.Id;
@@ -231,9 +231,9 @@ namespace GameServer
             foreach (var account in invited)
             {
                 var note = new NotifyCustomTwoPlayerGameCreated { GameId = game.Id, CreatorID = me.Id, CreatorName = me.DisplayName, CreatorPicture = me.ProfilePicUrl, AdditionalGameData = game.AdditionalData, GamePrefix = prefix };
-                s.Persist(s.NotificationsOf(account.Id), me.Id, note);
-                s.Persist(s.ThreadOf(me.Id, account.Id), me.Id, note);
-                s.Push(account.Id, note);
+                state.Persist(state.NotificationsOf(account.Id), me.Id, note);
+                state.Persist(state.ThreadOf(me.Id, account.Id), me.Id, note);
+                state.Push(account.Id, note);
             }
             Server.Log("custom game " + game.Id + " of " + me.DisplayName + " waits for " + string.Join(", ", invited.Select(a => a.DisplayName)));
             return new GameCommandReplySignal { GameId = game.Id, Success = true };
@@ -242,16 +242,16 @@ namespace GameServer
         private GameCommandReplySignal CustomGameReply(ServerAccount me, CustomGameReplySignal reply)
         {
             ServerGame game;
-            if (!s.Games.TryGetValue(reply.GameId, out game) || game.Started || !game.Players.Contains(me.Id) || game.InvitedBy == me.Id)
+            if (!state.Games.TryGetValue(reply.GameId, out game) || game.Started || !game.Players.Contains(me.Id) || game.InvitedBy == me.Id)
                 return new GameCommandReplySignal { GameId = reply.GameId, Success = false, Error = "No invitation to this game" };
             if (reply.Accept)
             {
                 Start(game);
-                foreach (var player in game.Players) s.Push(player, new StartGameStreamMessage { GameId = game.Id, GamePrefix = game.Prefix });
+                foreach (var player in game.Players) state.Push(player, new StartGameStreamMessage { GameId = game.Id, GamePrefix = game.Prefix });
             }
             else
             {
-                s.Games.Remove(game.Id);
+                state.Games.Remove(game.Id);
             }
             return new GameCommandReplySignal { GameId = game.Id, Success = true };
         }
@@ -262,24 +262,24 @@ namespace GameServer
             me.QueueRequests.TryGetValue(prefix, out requested);
             me.QueueRequests[prefix] = requested + count;
             List<Guid> queue;
-            if (!s.Queue.TryGetValue(prefix, out queue)) s.Queue[prefix] = queue = new List<Guid>();
+            if (!state.Queue.TryGetValue(prefix, out queue)) state.Queue[prefix] = queue = new List<Guid>();
             for (int i = 0; i < count; i++) queue.Add(me.Id);
-            s.Push(me.Id, new MatchMakingQueueJoinedStreamMessage { ServerTime = DateTime.UtcNow, GamePrefix = prefix });
+            state.Push(me.Id, new MatchMakingQueueJoinedStreamMessage { ServerTime = DateTime.UtcNow, GamePrefix = prefix });
             Match(prefix);
         }
 
         private void LeaveQueue(ServerAccount me, string prefix)
         {
             List<Guid> queue;
-            if (s.Queue.TryGetValue(prefix, out queue) && queue.RemoveAll(id => id == me.Id) > 0)
-                s.Push(me.Id, new MatchmakingCanceledStreamMessage { GamePrefix = prefix });
+            if (state.Queue.TryGetValue(prefix, out queue) && queue.RemoveAll(id => id == me.Id) > 0)
+                state.Push(me.Id, new MatchmakingCanceledStreamMessage { GamePrefix = prefix });
             me.QueueRequests[prefix] = 0;
         }
 
         /// <summary>Pairs the two longest waiting accounts of the queue, as long as there are two different ones.</summary>
         private void Match(string prefix)
         {
-            var queue = s.Queue[prefix];
+            var queue = state.Queue[prefix];
             while (true)
             {
                 if (queue.Count == 0) return;
@@ -289,13 +289,13 @@ namespace GameServer
                 var players = new List<Guid> { first, queue[second] };
                 queue.RemoveAt(second);
                 queue.RemoveAt(0);
-                foreach (var id in players) s.Accounts[id].QueueRequests[prefix] = Math.Max(0, s.Accounts[id].QueueRequests[prefix] - 1);
+                foreach (var id in players) state.Accounts[id].QueueRequests[prefix] = Math.Max(0, state.Accounts[id].QueueRequests[prefix] - 1);
                 var game = Create(prefix, players, GameType.ServersideMultiplayer);
                 Start(game);
                 foreach (var id in players)
                 {
-                    s.Push(id, new MatchMakedGameCreatedStreamMessage { GameId = game.Id, GamePrefix = prefix });
-                    s.Push(id, new StartGameStreamMessage { GameId = game.Id, GamePrefix = prefix });
+                    state.Push(id, new MatchMakedGameCreatedStreamMessage { GameId = game.Id, GamePrefix = prefix });
+                    state.Push(id, new StartGameStreamMessage { GameId = game.Id, GamePrefix = prefix });
                 }
             }
         }
@@ -312,16 +312,16 @@ namespace GameServer
                     GameId = id,
                     GameType = type,
                     SetupRule = SetupRule.Random,
-                    RandomSeed = s.Random.Next(),
+                    RandomSeed = state.Random.Next(),
                     TurnTimeInMinutes = TurnTimeInMinutes,
-                    SortedPlayerNamePairs = players.Select(p => new PlayerIdNamePic { Id = p, Name = s.Accounts[p].DisplayName, ImageUrl = s.Accounts[p].ProfilePicUrl }).ToList(),
+                    SortedPlayerNamePairs = players.Select(p => new PlayerIdNamePic { Id = p, Name = state.Accounts[p].DisplayName, ImageUrl = state.Accounts[p].ProfilePicUrl }).ToList(),
                     PlayerDueTimes = new Dictionary<Guid, DateTime>()
                 }
             };
             game.Players.AddRange(players);
             game.Chat.ChatThreadId = id.ToString();
             game.Chat.Users.AddRange(players);
-            s.Games[id] = game;
+            state.Games[id] = game;
             return game;
         }
 
@@ -337,7 +337,7 @@ namespace GameServer
             // Every seat has a turn clock from the start; it is set anew each time the seat's turn begins.
             foreach (var player in game.Players) game.Game.MetaGameInfos.PlayerDueTimes[player] = game.Created.AddMinutes(data.TurnTimeInMinutes);
             AfterMoves(game);
-            Server.Log("game " + game.Id + " started for " + string.Join(", ", game.Players.Select(p => s.Accounts[p].DisplayName)));
+            Server.Log("game " + game.Id + " started for " + string.Join(", ", game.Players.Select(p => state.Accounts[p].DisplayName)));
         }
 
         /// <summary>Results, ratings, achievements and the replay of an ended game.</summary>
@@ -348,11 +348,11 @@ namespace GameServer
             var best = game.Game.Players.Values.Where(p => !p.DroppedOut).Select(p => p.Score).DefaultIfEmpty().Max();
             Func<Guid, bool> wins = p => game.Game.Players.ContainsKey(p) && !game.Game.Players[p].DroppedOut && game.Game.Players[p].Score >= best;
             var ranked = game.AdditionalData.GameType != GameType.Contest;
-            var elo = game.Players.ToDictionary(p => p, p => s.Accounts.ContainsKey(p) ? s.Accounts[p].StatisticsFor(game.Prefix).Elo : 1000);
+            var elo = game.Players.ToDictionary(p => p, p => state.Accounts.ContainsKey(p) ? state.Accounts[p].StatisticsFor(game.Prefix).Elo : 1000);
             foreach (var id in game.Players)
             {
                 ServerAccount account;
-                if (!s.Accounts.TryGetValue(id, out account)) continue;
+                if (!state.Accounts.TryGetValue(id, out account)) continue;
                 var stats = account.StatisticsFor(game.Prefix);
                 bool won = wins(id);
                 if (ranked)
@@ -372,8 +372,8 @@ namespace GameServer
                     stats.FriendlyPlayed++;
                     if (won) stats.FriendlyWon++; else stats.FriendlyLost++;
                 }
-                s.Award(account, game.Prefix, "PlayOnlineGame");
-                if (won) s.Award(account, game.Prefix, "WinOnlineGame");
+                state.Award(account, game.Prefix, "PlayOnlineGame");
+                if (won) state.Award(account, game.Prefix, "WinOnlineGame");
                 account.Replays.Add(game.Id);
             }
             var replay = new GameReplayData
@@ -388,7 +388,7 @@ namespace GameServer
             };
             foreach (var player in game.AdditionalData.SortedPlayerNamePairs)
                 replay.PlayerDict[player.Id] = new GameReplayData.ReplayPlayer { Name = player.Name, ProfilePic = player.ImageUrl };
-            s.Replays[game.Id] = replay;
+            state.Replays[game.Id] = replay;
             Server.Log("game " + game.Id + " ended");
         }
 
@@ -396,12 +396,12 @@ namespace GameServer
         private ServerStatistics StatisticsOf(Guid id, string prefix)
         {
             ServerAccount account;
-            return s.Accounts.TryGetValue(id, out account) ? account.StatisticsFor(prefix) : new ServerStatistics();
+            return state.Accounts.TryGetValue(id, out account) ? account.StatisticsFor(prefix) : new ServerStatistics();
         }
 
         private RankingReplySignal Ranking(Guid id, string prefix)
         {
-            var order = s.Accounts.Values.OrderByDescending(a => a.StatisticsFor(prefix).Elo).ThenBy(a => a.DisplayName).ToList();
+            var order = state.Accounts.Values.OrderByDescending(a => a.StatisticsFor(prefix).Elo).ThenBy(a => a.DisplayName).ToList();
             var entries = order.Select((a, i) => new RankingEntry { Rank = i + 1, EloScore = a.StatisticsFor(prefix).Elo, DisplayName = a.DisplayName, AccountId = a.Id }).ToList();
             int mine = order.FindIndex(a => a.Id == id);
             int elo = StatisticsOf(id, prefix).Elo;

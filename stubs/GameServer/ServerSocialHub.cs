@@ -12,11 +12,11 @@ namespace GameServer
     public class ServerSocialHub
     {
         private const int MaxNameLength = 24;
-        private readonly ServerState s;
+        private readonly ServerState state;
 
         public ServerSocialHub(ServerState state)
         {
-            s = state;
+            this.state = state;
         }
 
         public object Handle(string method, object signal, ServerAccount me, string prefix)
@@ -28,11 +28,11 @@ namespace GameServer
                     if (!string.IsNullOrEmpty(game) && !me.Games.Contains(game)) me.Games.Add(game);
                     return new BoolSignal(true);
                 case "Profile":
-                    return new ProfileReplySignal { Profile = s.Account(((GuidSignal)signal).Guid).Info() };
+                    return new ProfileReplySignal { Profile = state.Account(((GuidSignal)signal).Guid).Info() };
                 case "Friends":
-                    var owner = s.Account(((GuidSignal)signal).Guid);
+                    var owner = state.Account(((GuidSignal)signal).Guid);
                     var friends = new FriendsReplySignal();
-                    foreach (var pair in owner.Friends) friends.Friends.Add(s.FriendInfoOf(s.Account(pair.Key), pair.Value));
+                    foreach (var pair in owner.Friends) friends.Friends.Add(state.FriendInfoOf(state.Account(pair.Key), pair.Value));
                     return friends;
                 case "PublishFriendRequest":
                     return new BoolSignal(PublishFriendRequest(me, ((FriendInfoSignal)signal).FriendInfo.ddNetAccountID, prefix));
@@ -44,7 +44,7 @@ namespace GameServer
                     var text = (((StringSignal)signal).Value ?? string.Empty).Trim();
                     var users = new UsersReplySignal();
                     if (text.Length > 0)
-                        users.Users = s.Accounts.Values.Where(a => a.DisplayName.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+                        users.Users = state.Accounts.Values.Where(a => a.DisplayName.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
                             .OrderBy(a => a.DisplayName).Take(20).Select(a => a.Info()).ToList();
                     return users;
                 case "SetDisplayName":
@@ -60,7 +60,7 @@ namespace GameServer
                 case "MyChatThreadInfosWithFriends":
                     return ChatThreads(me);
                 case "RequestNotificationsThreadForUser":
-                    return new ChatThreadSignal { ChatThread = s.NotificationsOf(me.Id) };
+                    return new ChatThreadSignal { ChatThread = state.NotificationsOf(me.Id) };
                 case "ChatToUser":
                     return ChatToUser(me, (ChatToUserSignal)signal);
                 case "MarkChatThreadRead":
@@ -69,20 +69,20 @@ namespace GameServer
                     return new BoolSignal(true);
                 case "RemovePersistedNotification":
                     var remove = (RemovePersistedNotificationSignal)signal;
-                    int removed = s.Remove(s.NotificationsOf(me.Id), m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
+                    int removed = state.Remove(state.NotificationsOf(me.Id), m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
                     if (remove.CreatorID != Guid.Empty)
-                        removed += s.Remove(s.ThreadOf(me.Id, remove.CreatorID), m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
+                        removed += state.Remove(state.ThreadOf(me.Id, remove.CreatorID), m => m.Notification != null && m.Notification.MessageID == remove.MessageID);
                     return new BoolSignal(removed > 0);
                 case "Replays":
                     var whose = (GuidAndPrefixSignal)signal;
                     var replays = new ReplaysReplySignal();
-                    foreach (var id in s.Account(whose.Guid).Replays)
-                        if (s.Replays.ContainsKey(id) && (whose.GamePrefix == null || s.Games[id].Prefix == whose.GamePrefix)) replays.Replays.Add(s.Replays[id]);
+                    foreach (var id in state.Account(whose.Guid).Replays)
+                        if (state.Replays.ContainsKey(id) && (whose.GamePrefix == null || state.Games[id].Prefix == whose.GamePrefix)) replays.Replays.Add(state.Replays[id]);
                     return replays;
                 case "ConcreteReplay":
                     var replayId = ((GuidSignal)signal).Guid;
-                    if (!s.Replays.ContainsKey(replayId)) throw new ServerException("Unknown replay");
-                    return new ReplayReplySignal { Replay = s.Replays[replayId] };
+                    if (!state.Replays.ContainsKey(replayId)) throw new ServerException("Unknown replay");
+                    return new ReplayReplySignal { Replay = state.Replays[replayId] };
                 case "RemoveReplayFromAccount":
                     return new BoolSignal(me.Replays.Remove(((RemoveReplayFromAccountSignal)signal).ReplayId));
             }
@@ -92,7 +92,7 @@ namespace GameServer
         private bool PublishFriendRequest(ServerAccount me, Guid otherId, string prefix)
         {
             ServerAccount other;
-            if (otherId == me.Id || !s.Accounts.TryGetValue(otherId, out other)) return false;
+            if (otherId == me.Id || !state.Accounts.TryGetValue(otherId, out other)) return false;
             ServerFriendship mine, theirs;
             me.Friends.TryGetValue(otherId, out mine);
             other.Friends.TryGetValue(me.Id, out theirs);
@@ -101,22 +101,22 @@ namespace GameServer
             other.Friends[me.Id] = new ServerFriendship { AcceptedSelf = theirs != null && theirs.AcceptedSelf, AcceptedOther = true };
             if (theirs != null && theirs.AcceptedSelf)
             {
-                s.Push(otherId, new NotifyFriendRequestAnswer { GamePrefix = prefix });
+                state.Push(otherId, new NotifyFriendRequestAnswer { GamePrefix = prefix });
                 return true;
             }
             var request = new NotifyFriendRequest { SenderId = me.Id, SenderName = me.DisplayName, GamePrefix = prefix };
-            var thread = s.ThreadOf(me.Id, otherId);
-            s.Persist(thread, me.Id, request);
+            var thread = state.ThreadOf(me.Id, otherId);
+            state.Persist(thread, me.Id, request);
             me.ReadCounts[thread.ChatThreadId] = thread.ChatMessages.Count;
-            s.Push(otherId, request);
+            state.Push(otherId, request);
             return true;
         }
 
         private bool AnswerFriendRequest(ServerAccount me, AnswerFriendRequestSignal answer)
         {
             ServerAccount other;
-            if (!s.Accounts.TryGetValue(answer.FriendId, out other)) return false;
-            s.Remove(s.ThreadOf(me.Id, other.Id), m => m.Notification is NotifyFriendRequest);
+            if (!state.Accounts.TryGetValue(answer.FriendId, out other)) return false;
+            state.Remove(state.ThreadOf(me.Id, other.Id), m => m.Notification is NotifyFriendRequest);
             if (answer.Accept && !answer.Block)
             {
                 me.Friends[other.Id] = new ServerFriendship { AcceptedSelf = true, AcceptedOther = other.Friends.ContainsKey(me.Id) && other.Friends[me.Id].AcceptedSelf };
@@ -127,7 +127,7 @@ namespace GameServer
                 me.Friends.Remove(other.Id);
                 other.Friends.Remove(me.Id);
             }
-            s.Push(other.Id, new NotifyFriendRequestAnswer());
+            state.Push(other.Id, new NotifyFriendRequestAnswer());
             return true;
         }
 
@@ -135,8 +135,8 @@ namespace GameServer
         {
             bool removed = me.Friends.Remove(otherId);
             ServerAccount other;
-            if (s.Accounts.TryGetValue(otherId, out other)) other.Friends.Remove(me.Id);
-            if (removed) s.Push(otherId, new NotifyRemovedFromFriendList());
+            if (state.Accounts.TryGetValue(otherId, out other)) other.Friends.Remove(me.Id);
+            if (removed) state.Push(otherId, new NotifyRemovedFromFriendList());
             return removed;
         }
 
@@ -152,7 +152,7 @@ namespace GameServer
                     reply.DisplayName = me.DisplayName;
                     return reply;
                 }
-                if (s.FreeName(name, me.Id) != name)
+                if (state.FreeName(name, me.Id) != name)
                 {
                     reply.ErrorCode = "taken";
                     reply.DisplayName = me.DisplayName;
@@ -171,9 +171,9 @@ namespace GameServer
         private void DeleteAccount(ServerAccount me)
         {
             foreach (var other in me.Friends.Keys.ToList()) RemoveFriend(me, other);
-            foreach (var queue in s.Queue.Values) queue.RemoveAll(id => id == me.Id);
-            foreach (var token in s.Sessions.Where(pair => pair.Value == me.Id).Select(pair => pair.Key).ToList()) s.Sessions.Remove(token);
-            s.Accounts.Remove(me.Id);
+            foreach (var queue in state.Queue.Values) queue.RemoveAll(id => id == me.Id);
+            foreach (var token in state.Sessions.Where(pair => pair.Value == me.Id).Select(pair => pair.Key).ToList()) state.Sessions.Remove(token);
+            state.Accounts.Remove(me.Id);
             Server.Log("deleted " + me.DisplayName);
         }
 
@@ -181,16 +181,16 @@ namespace GameServer
         {
             var reply = new ChatThreadWithFriendInfosSignal();
             var others = me.Friends.Keys.ToList();
-            foreach (var thread in s.Threads.Values)
+            foreach (var thread in state.Threads.Values)
                 if (thread.Users.Count == 2 && thread.Users.Contains(me.Id) && thread.ChatMessages.Count > 0)
                 {
                     var other = thread.Users.First(u => u != me.Id);
-                    if (!others.Contains(other) && s.Accounts.ContainsKey(other)) others.Add(other);
+                    if (!others.Contains(other) && state.Accounts.ContainsKey(other)) others.Add(other);
                 }
             foreach (var otherId in others)
             {
-                var other = s.Account(otherId);
-                var thread = s.ThreadOf(me.Id, otherId);
+                var other = state.Account(otherId);
+                var thread = state.ThreadOf(me.Id, otherId);
                 int read;
                 me.ReadCounts.TryGetValue(thread.ChatThreadId, out read);
                 ServerFriendship friendship;
@@ -204,7 +204,7 @@ namespace GameServer
                         MessageCount = thread.ChatMessages.Count,
                         ReadCount = read
                     },
-                    FriendInfo = s.FriendInfoOf(other, friendship),
+                    FriendInfo = state.FriendInfoOf(other, friendship),
                     ChatThread = thread
                 });
             }
@@ -213,12 +213,12 @@ namespace GameServer
 
         private ChatThreadMessageSignal ChatToUser(ServerAccount me, ChatToUserSignal signal)
         {
-            var other = s.Account(signal.UserId);
-            var thread = s.ThreadOf(me.Id, other.Id);
+            var other = state.Account(signal.UserId);
+            var thread = state.ThreadOf(me.Id, other.Id);
             var message = new ChatThreadMessage { ChatThreadId = thread.ChatThreadId, Sender = me.Id, Message = signal.Message == null ? string.Empty : signal.Message.Message, TimeUTC = DateTime.UtcNow };
             thread.ChatMessages.Add(message);
             me.ReadCounts[thread.ChatThreadId] = thread.ChatMessages.Count;
-            s.Push(other.Id, new NotifyNewChatMessage { ChatThreadId = thread.ChatThreadId, Msg = message });
+            state.Push(other.Id, new NotifyNewChatMessage { ChatThreadId = thread.ChatThreadId, Msg = message });
             return new ChatThreadMessageSignal { Message = message };
         }
     }
