@@ -98,7 +98,7 @@ namespace ddNet.Logic.BVB.Controller
         public static int FreeGoodsSlots(Player player)
         {
             int free = 0;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameSize.GoodsSlots; i++)
             {
                 if (player.TradegoodsAmounts[i] <= 0)
                     free++;
@@ -144,7 +144,7 @@ namespace ddNet.Logic.BVB.Controller
 
         static int SlotOf(Player player, int type)
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameSize.GoodsSlots; i++)
             {
                 if (player.TradegoodsAmounts[i] > 0 && player.TradegoodsTypes[i] == type)
                     return i;
@@ -167,7 +167,7 @@ namespace ddNet.Logic.BVB.Controller
                 int slot = SlotOf(player, type);
                 if (slot == -1)
                 {
-                    for (int i = 0; i < 3 && slot == -1; i++)
+                    for (int i = 0; i < GameSize.GoodsSlots && slot == -1; i++)
                     {
                         if (player.TradegoodsAmounts[i] <= 0)
                             slot = i;

@@ -536,7 +536,7 @@ namespace ddNet.Logic.BVB.Controller
                 var player = game.Players[id];
                 int goods = player.TradegoodsAmounts.Sum(), silverlings = player.Silverlings, workers = player.Workers / 2;
                 player.Score += goods + silverlings + workers;
-                player.TradegoodsAmounts = new int[3];
+                player.TradegoodsAmounts = new int[GameSize.GoodsSlots];
                 player.TradegoodsTypes = new[] { -1, -1, -1 };
                 player.Silverlings = 0;
                 player.Workers = 0;

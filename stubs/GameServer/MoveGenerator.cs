@@ -41,7 +41,7 @@ namespace ddNet.Logic.BVB.AI.Move.BVB_Moves
             {
                 Func<int, int> workers = target => d == -1 ? 0 : GameComponentController.DieSteps(player.Dice[d], target);
                 moves.Add(new BVBMove(BVBMove.MoveType.TakeWorker, 0.5f, d));
-                for (int slot = 0; slot < 3; slot++)
+                for (int slot = 0; slot < GameSize.GoodsSlots; slot++)
                 {
                     if (player.TradegoodsAmounts[slot] > 0 && workers(player.TradegoodsTypes[slot]) <= player.Workers)
                         moves.Add(new BVBMove(BVBMove.MoveType.SellGoods, player.TradegoodsAmounts[slot] * 1.5f - workers(player.TradegoodsTypes[slot]) * 0.3f, d, slot));
@@ -116,7 +116,7 @@ namespace ddNet.Logic.BVB.AI.Move.BVB_Moves
 
         public static List<BVBMove> SellGoodsFreelyMoves(Player player)
         {
-            return Enumerable.Range(0, 3).Where(slot => player.TradegoodsAmounts[slot] > 0)
+            return Enumerable.Range(0, GameSize.GoodsSlots).Where(slot => player.TradegoodsAmounts[slot] > 0)
                 .Select(slot => new BVBMove(BVBMove.MoveType.CompleteInteger, player.TradegoodsAmounts[slot], slot)).ToList();
         }
 
