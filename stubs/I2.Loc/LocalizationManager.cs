@@ -57,8 +57,7 @@ namespace I2.Loc
             if (terms != null) return;
             languages = new List<string>();
             terms = new Dictionary<string, string[]>();
-            var text = ReadTable();
-            var rows = ParseCsv(text);
+            var rows = ParseCsv(ReadTable());
             if (rows.Count == 0) return;
             for (int i = 1; i < rows[0].Count; i++) languages.Add(rows[0][i].Trim());
             for (int r = 1; r < rows.Count; r++)
