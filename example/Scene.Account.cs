@@ -9,7 +9,7 @@ public static partial class Scene
 {
     static partial void ForAccount()
     {
-        prefabs = null;
+        accountPrefabs = null;
         // The reset panel moves in and out with its own tweener; step two is a panel of its own.
         var reset = Get<ResetPasswordManager>();
         Need<zfUGUITweener>(reset.gameObject);
@@ -296,17 +296,17 @@ public static partial class Scene
         return Child(parent.gameObject, name).AddComponent<T>();
     }
 
-    static GameObject prefabs;
+    static GameObject accountPrefabs;
 
     /// <summary>A template (a prefab) carrying a new component of that type: active itself, so that its copies are, but kept in an inactive holder.</summary>
     static T Template<T>(string name) where T : Component
     {
-        if (prefabs == null)
+        if (accountPrefabs == null)
         {
-            prefabs = new GameObject("AccountPrefabs");
-            prefabs.SetActive(false);
+            accountPrefabs = new GameObject("AccountPrefabs");
+            accountPrefabs.SetActive(false);
         }
-        return Child<T>(prefabs.transform, name);
+        return Child<T>(accountPrefabs.transform, name);
     }
 
     /// <summary>The object's component of that type, added when it has none.</summary>
