@@ -109,7 +109,7 @@ public static partial class Scene
         if (confirmCastle.GetComponent<zfUGUITweener>() == null) confirmCastle.AddComponent<zfUGUITweener>();
         var end = Get<EndGameScreenController>();
         Fill(end, "playerColors", 4); Fill(end, "playerColors_banner", 4);
-        bool rows = Field<EndGamePlayer[]>(end, "players").Length == 0;
+        bool newRows = Field<EndGamePlayer[]>(end, "players").Length == 0;
         Fill(end, "players", 4);
         foreach (var t in new[] { "topMenuTween", "menuTween", "titleTween", "buttonTween" }) Fill(end, t, 1);
         // The button that leads back from a player's board to the score.
@@ -118,9 +118,8 @@ public static partial class Scene
         foreach (var p in Field<EndGamePlayer[]>(end, "players"))
         {
             Fill(p, "Awards", 6); Fill(p, "AwardText", 6);
-            var row = p;
-            if (rows) p.transform.SetParent(Field<CanvasGroup>(end, "mainWindow").transform, false);
-            if (rows) Field<Button>(p, "ShowMapButton").onClick.AddListener(() => row.ShowPlayerMap());
+            if (newRows) p.transform.SetParent(Field<CanvasGroup>(end, "mainWindow").transform, false);
+            if (newRows) Field<Button>(p, "ShowMapButton").onClick.AddListener(() => p.ShowPlayerMap());
         }
     }
 
