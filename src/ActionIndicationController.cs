@@ -30,7 +30,7 @@ public class ActionIndicationController : zfMonoBehaviourSingleton<ActionIndicat
 
         // In fast-movement mode the animation is skipped and the promise resolves right away, with
         // no sound.
-        if (zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration == zfMonoBehaviourSingleton<OptionsManager>.@_.FastMovementDuration)
+        if (zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration == zfMonoBehaviourSingleton<OptionsManager>._.FastMovementDuration)
         {
             def.Resolve();
             return def.Promise();

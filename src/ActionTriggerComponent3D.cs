@@ -15,19 +15,19 @@ public class ActionTriggerComponent3D : MonoBehaviour, IPointerClickHandler
         switch (interactionType)
         {
             case InteractionState.TakeWorker:
-                zfMonoBehaviourSingleton<MainGameScreenManager>.@_.InitTakeWorker();
+                zfMonoBehaviourSingleton<MainGameScreenManager>._.InitTakeWorker();
                 break;
             case InteractionState.SellGoods:
-                zfMonoBehaviourSingleton<MainGameScreenManager>.@_.InitSellGoods();
+                zfMonoBehaviourSingleton<MainGameScreenManager>._.InitSellGoods();
                 break;
             case InteractionState.TakeTile:
-                zfMonoBehaviourSingleton<MainGameScreenManager>.@_.InitTakeTile();
+                zfMonoBehaviourSingleton<MainGameScreenManager>._.InitTakeTile();
                 break;
             case InteractionState.PlaceTile:
-                zfMonoBehaviourSingleton<MainGameScreenManager>.@_.InitPlaceTile();
+                zfMonoBehaviourSingleton<MainGameScreenManager>._.InitPlaceTile();
                 break;
             case InteractionState.BuyTile:
-                zfMonoBehaviourSingleton<MainGameScreenManager>.@_.InitBuyTile();
+                zfMonoBehaviourSingleton<MainGameScreenManager>._.InitBuyTile();
                 break;
             // States without a start method are ignored.
             default:

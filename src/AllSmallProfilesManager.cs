@@ -13,11 +13,11 @@ public class AllSmallProfilesManager : zfMonoBehaviourSingleton<AllSmallProfiles
 
     public void UpdateData()
     {
-        var gameData = GameHolder.@_.GetCurrentGameData();
+        var gameData = GameHolder._.GetCurrentGameData();
         
         int profileIndex = 0;
 
-        SmallProfileIndependent[] profiles = WideScreenScaleController.@_.IsWideScreen ? WideScreenSmallProfiles : SmallProfiles;
+        SmallProfileIndependent[] profiles = WideScreenScaleController._.IsWideScreen ? WideScreenSmallProfiles : SmallProfiles;
         
         // Players take cards in dictionary order. Players beyond the number of cards are dropped,
         // and the method returns early, so no leftover cards need hiding.

@@ -67,33 +67,33 @@ public class AwardInfo : MonoBehaviour
 
         // Timing is given as a fraction of GUIMovementDuration D. The pop-up fades in over 0.125D,
         // and the banner widens 100→380 over 0.25D and then settles at 250 over 0.5D.
-        Go.to(main, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.125f, new GoTweenConfig().floatProp("alpha", 1));
+        Go.to(main, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.125f, new GoTweenConfig().floatProp("alpha", 1));
 
-        Go.to(banner.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.25f, new GoTweenConfig().vector2Prop("sizeDelta", new Vector2(380, 80)).setEaseType(GoEaseType.CubicInOut).onComplete(c => {
-            Go.to(banner.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().vector2Prop("sizeDelta", new Vector2(250, 80)).setEaseType(GoEaseType.CubicInOut));
+        Go.to(banner.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.25f, new GoTweenConfig().vector2Prop("sizeDelta", new Vector2(380, 80)).setEaseType(GoEaseType.CubicInOut).onComplete(c => {
+            Go.to(banner.GetComponent<RectTransform>(), zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f, new GoTweenConfig().vector2Prop("sizeDelta", new Vector2(250, 80)).setEaseType(GoEaseType.CubicInOut));
         }));
 
         // The badge starts once the fade-in is done. It fades in, overshoots to 1.5 scale over
         // 0.25D and settles at 1 over 0.5D, and the particles start when the fade-in ends.
-        Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.125f, () =>
+        Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.125f, () =>
         {
             if (current != shown)
                 return;
-            Go.to(isBig ? big : small, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.25f, new GoTweenConfig().floatProp("alpha", 1).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
+            Go.to(isBig ? big : small, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.25f, new GoTweenConfig().floatProp("alpha", 1).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
                 fx.Play();
             }));
-            Go.to(isBig ? big.transform : small.transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.25f, new GoTweenConfig().scale(1.5f).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
-                Go.to(isBig ? big.transform : small.transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(1).setEaseType(GoEaseType.CubicInOut));
+            Go.to(isBig ? big.transform : small.transform, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.25f, new GoTweenConfig().scale(1.5f).setEaseType(GoEaseType.CubicInOut).onComplete(a => {
+                Go.to(isBig ? big.transform : small.transform, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(1).setEaseType(GoEaseType.CubicInOut));
             }));
         });
 
         // The fade-out starts at 2D and lasts D. With D=1 the pop-up is gone at 3 s, which is
         // after AddAward resolves at 2D.
-        Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 2f, () =>
+        Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 2f, () =>
         {
             if (current != shown)
                 return;
-            Go.to(main, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration, new GoTweenConfig().floatProp("alpha", 0));
+            Go.to(main, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration, new GoTweenConfig().floatProp("alpha", 0));
         });
     }
 }

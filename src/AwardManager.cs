@@ -116,7 +116,7 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
 
             awardShadows[i].transform.localScale = Vector3.one;
 
-            Go.to(slot.transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(0).onComplete(tween =>
+            Go.to(slot.transform, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(0).onComplete(tween =>
                 {
                     slot.transform.localScale = Vector3.zero;
                 }));
@@ -180,7 +180,7 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
                 awardShadows[index].transform.localScale = Vector3.one;
 
                 // Shadows and texts stay at full size while the slot grows.
-                Go.to(awardSlots[index].transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(2.5f));
+                Go.to(awardSlots[index].transform, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(2.5f));
 
                 index++;
             }
@@ -191,7 +191,7 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
             awardSlots[i].gameObject.SetActive(false);
         }
 
-        Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, () => {
+        Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f, () => {
             def.Resolve();
         });
 
@@ -210,7 +210,7 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
         // The pop-up colour comes from the player's position in PlayerGuidsSorted.
         info.ShowInfo(isBig ? bigAwardSprites[(int)color] : smallAwardSprites[(int)color], isBig, game.PlayerGuidsSorted.IndexOf(playerId));
 
-        Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration, () =>
+        Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration, () =>
         {
             // Recomputes the slot of this colour by counting the earlier colours that still take
             // up a slot. This uses the lists from the last UpdateData or ShowAwards, so one of
@@ -229,7 +229,7 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
                     awardTexts[slotIndex].transform.localScale = Vector3.zero;
 
                     SoundManager.Instance.Play("TilePlace");
-                    Go.to(awardTexts[slotIndex].transform, zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(0.27f));
+                    Go.to(awardTexts[slotIndex].transform, zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 0.5f, new GoTweenConfig().scale(0.27f));
 
                     slotIndex++;
                 }
@@ -239,7 +239,7 @@ public class AwardManager : zfMonoBehaviourSingleton<AwardManager>
 
             for (int i = slotIndex; i < 6; i++)
                 awardSlots[i].gameObject.SetActive(false);
-            Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration, () =>
+            Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration, () =>
             {
                 def.Resolve();
             });

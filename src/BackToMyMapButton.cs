@@ -8,10 +8,10 @@ public class BackToMyMapButton : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData pointerEventData)
     {
-        zfMonoBehaviourSingleton<MapGenerator>.@_.Generate(zfMonoBehaviourSingleton<MainGameScreenManager>.@_.ActivePlayer);
+        zfMonoBehaviourSingleton<MapGenerator>._.Generate(zfMonoBehaviourSingleton<MainGameScreenManager>._.ActivePlayer);
 
         // The marker stays off during a take-goods bonus interaction.
-        if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.bonusInteraction != InteractionScreenManager.BonusAction.TakeGoods)
-            zfMonoBehaviourSingleton<MapGenerator>.@_.ActivateMarker();
+        if (zfMonoBehaviourSingleton<InteractionScreenManager>._.bonusInteraction != InteractionScreenManager.BonusAction.TakeGoods)
+            zfMonoBehaviourSingleton<MapGenerator>._.ActivateMarker();
     }
 }

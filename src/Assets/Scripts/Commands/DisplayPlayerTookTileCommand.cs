@@ -48,7 +48,7 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            var currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
+            var currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
 
             var timedelay = 0f;
 
@@ -56,16 +56,16 @@ namespace Assets.Scripts.Commands
             // then is the removal animated and its duration written into timedelay.
             if (DepotIndex == -1)
             {
-                BlackTilesManager.@_.TakeTile(TileId, TileSlotIndex, ref timedelay);
+                BlackTilesManager._.TakeTile(TileId, TileSlotIndex, ref timedelay);
             }
 
             // Waits for the black tile animation so the switch and storage animation start after
             // it; with no black tile the delay stays 0.
             Run.After(timedelay, () =>
             {
-                PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+                PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                 {
-                    PlayerTileStorageManager.@_.AddTile(Targetslot, TileId).Done(delegate
+                    PlayerTileStorageManager._.AddTile(Targetslot, TileId).Done(delegate
                                     {
                                         def.Resolve();
                                     });

@@ -43,15 +43,15 @@ namespace Assets.Scripts.Commands
         private void DoExecute(Promises.Deferred<Exception> def)
         {
 
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                    {
                        // Only the number of tiles is passed on, not their ids.
-                       MapGenerator.@_.CompleteRegion(RegionId, TileIds.Count).Done(delegate
+                       MapGenerator._.CompleteRegion(RegionId, TileIds.Count).Done(delegate
                                            {
                                                // The phase highlight is refreshed after the region
                                                // animation so it is not overdrawn by it.
-                                               RoundInfoManager.@_.HighlightPhase();
+                                               RoundInfoManager._.HighlightPhase();
                                                def.Resolve();
                                            });
                    });

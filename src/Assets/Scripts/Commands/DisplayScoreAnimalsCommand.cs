@@ -39,10 +39,10 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                    {
-                       MapGenerator.@_.ScoreAnimals(RegionId, AnimalType).Done(delegate
+                       MapGenerator._.ScoreAnimals(RegionId, AnimalType).Done(delegate
                                            {
                                                def.Resolve();
                                            });

@@ -106,7 +106,7 @@ namespace Assets.Scripts.Commands
             {
                 GameHolderBase<Game, Player, Statistics>.Instance.Games[gameId].Data.NetworkGameInfos = new NetworkGameInfos()
                 {
-                    Version = LPManager.@_.CurrentBundleVersion
+                    Version = LPManager._.CurrentBundleVersion
                 };
             }
 
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Commands
 
             currentGameData.Players[aiPlayerId].ImageUrl = "bvb_tut_1";
             currentGameData.Players[aiPlayerId2].ImageUrl = "bvb_tut_2";
-            currentGameData.Players[localPlayerId].ImageUrl = PlayerPrefs.GetString("ProfileImage", ddNetIdentityManager.@_.GamePrefix + "_STD");
+            currentGameData.Players[localPlayerId].ImageUrl = PlayerPrefs.GetString("ProfileImage", ddNetIdentityManager._.GamePrefix + "_STD");
 
             // Hides the menu (and its extra backgrounds if present) before showing the game
             // screen, so both are never visible together.
@@ -126,14 +126,14 @@ namespace Assets.Scripts.Commands
             MainGameScreenManager.Instance.gameObject.SetActive(true);
 
             // The tutorial index and a step counter of 0 are set before the screen is initialized.
-            MainGameScreenManager.@_.Tutorial = Index;
-            MainGameScreenManager.@_.TutorialStep = 0;
+            MainGameScreenManager._.Tutorial = Index;
+            MainGameScreenManager._.TutorialStep = 0;
 
             MainGameScreenManager.Instance.InitGameScreen(false, true, gameId).Done(delegate
             {
                 zfTransitionQueueManager.Instance.Play("PlayStart", delegate
                 {
-                    VersusAnimation.@_.Play();
+                    VersusAnimation._.Play();
                     MainGameScreenManager.Instance.UpdateHUDInfos(true).Done(delegate
                     {
                         // With no turn order yet, it falls back to the first and last player of
@@ -159,8 +159,8 @@ namespace Assets.Scripts.Commands
                             // first move asks for them on a worker thread.
                             foreach (var ai in GameHolderBase<Game, Player, Statistics>.Instance.Games[gameId].AiPlayers) AIHolder.Instance.SelectedAI(currentGameData.PlayerGuidsSorted.IndexOf(ai));
                             Assets.Scripts.Bridges.GameControllerBridge.StartGame(currentGameData, MessageManager.Instance);
-                            MainGameScreenManager.@_.Reloading = false;
-                            MainGameScreenManager.@_.AdvanceTutorial();
+                            MainGameScreenManager._.Reloading = false;
+                            MainGameScreenManager._.AdvanceTutorial();
                             def.Resolve();
                         });
                     });

@@ -45,14 +45,14 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                   {
-                      Player3DSpaceDataManager.@_.UseDice(DieIndex).Done(delegate
+                      Player3DSpaceDataManager._.UseDice(DieIndex).Done(delegate
                                               {
-                                                  ActionIndicationController.@_.PlayAction(InteractionState.TakeTile).Done(delegate
+                                                  ActionIndicationController._.PlayAction(InteractionState.TakeTile).Done(delegate
                                                                       {
-                                                                          DepotsManager.@_.TakeTileFromDepot(TileDepotIndex, TileId, TileSlotIndex).Done(delegate
+                                                                          DepotsManager._.TakeTileFromDepot(TileDepotIndex, TileId, TileSlotIndex).Done(delegate
                                                                                               {
                                                                                                   def.Resolve();
                                                                                               });

@@ -38,12 +38,12 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                  {
-                     Player3DSpaceDataManager.@_.UseDice(DieIndex).Done(delegate
+                     Player3DSpaceDataManager._.UseDice(DieIndex).Done(delegate
                                             {
-                                                ActionIndicationController.@_.PlayAction(InteractionState.TakeWorker).Done(delegate
+                                                ActionIndicationController._.PlayAction(InteractionState.TakeWorker).Done(delegate
                                                                       {
                                                                           def.Resolve();
                                                                       });

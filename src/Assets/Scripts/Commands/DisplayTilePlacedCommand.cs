@@ -48,17 +48,17 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
 
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
              {
-                 Player3DSpaceDataManager.@_.UseDice(DieIndex).Done(delegate
+                 Player3DSpaceDataManager._.UseDice(DieIndex).Done(delegate
                                         {
-                                            ActionIndicationController.@_.PlayAction(InteractionState.PlaceTile).Done(delegate
+                                            ActionIndicationController._.PlayAction(InteractionState.PlaceTile).Done(delegate
                                                               {
-                                                                  PlayerTileStorageManager.@_.RemoveTile(Tilestorageindex).Done(delegate
+                                                                  PlayerTileStorageManager._.RemoveTile(Tilestorageindex).Done(delegate
                                                                  {
-                                                                     MapGenerator.@_.PlaceTile(Targetpos, currentGame.Players[PlayerId], TileId).Done(delegate
+                                                                     MapGenerator._.PlaceTile(Targetpos, currentGame.Players[PlayerId], TileId).Done(delegate
                                                                                               {
                                                                                                   // Reads the field colour from the player's map model
                                                                                                   // at the target position after placement; only
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Commands
                                                                                                   // command resolves straight away.
                                                                                                   if(currentGame.Players[PlayerId].Map.Fields[Targetpos].FieldColor == FieldColor.TanToQuestion)
                                                                                                   {
-                                                                                                      PlayerKnowledgeManager.@_.AddKnowledge(TileId, currentGame.Players[PlayerId]).Done(delegate
+                                                                                                      PlayerKnowledgeManager._.AddKnowledge(TileId, currentGame.Players[PlayerId]).Done(delegate
                                                                                                                                                        {
                                                                                                                                                            def.Resolve();
                                                                                                                                                        });

@@ -41,14 +41,14 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                    {
-                       ActionIndicationController.@_.PlayAction(InteractionState.TakeGoods).Done(delegate
+                       ActionIndicationController._.PlayAction(InteractionState.TakeGoods).Done(delegate
                                               {
-                                                  DepotsManager.@_.TakeGoodsFromDepot(DepotIndex, AddedGoods).Done(delegate
+                                                  DepotsManager._.TakeGoodsFromDepot(DepotIndex, AddedGoods).Done(delegate
                                                                        {
-                                                                           PlayerMarketManager.@_.AddGoods(PlayerId, DepotIndex, AddedGoods).Done(delegate
+                                                                           PlayerMarketManager._.AddGoods(PlayerId, DepotIndex, AddedGoods).Done(delegate
                                                                                               {
                                                                                                   def.Resolve();
                                                                                               });

@@ -37,10 +37,10 @@ namespace Assets.Scripts.Commands
         /// </summary>
         private void DoExecute(Promises.Deferred<Exception> def)
         {
-            Game currentGame = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            PlayerInfoController.@_.SwitchToPlayer(PlayerId, currentGame).Done(delegate
+            Game currentGame = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            PlayerInfoController._.SwitchToPlayer(PlayerId, currentGame).Done(delegate
                   {
-                      PlayerKnowledgeManager.@_.HighlightKnowledge(KnowledgeId, PlayerId).Done(delegate
+                      PlayerKnowledgeManager._.HighlightKnowledge(KnowledgeId, PlayerId).Done(delegate
                                              {
                                                  def.Resolve();
                                              });

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Commands
         {
             // A local game is saved as it ended, so that it is not offered again.
             MainGameScreenManager._.LastStadium = new Game(GameHolder._.GetCurrentGameData().Data);
-            EndGameScreenController.@_.GameOver(Scoreorder).Done(delegate
+            EndGameScreenController._.GameOver(Scoreorder).Done(delegate
                         {
                             def.Resolve();
                         });
