@@ -68,7 +68,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     {
         // Screens with height/width below 0.7 (wider than about 10:7) use the 16:9 layout, unless
         // the wide-screen controller reports wide screen, in which case the 4:3 layout is used.
-        get { return (float)Screen.height / (float)Screen.width < 0.7f && !WideScreenScaleController.@_.IsWideScreen ? interaction169 : interaction43; }
+        get { return (float)Screen.height / (float)Screen.width < 0.7f && !WideScreenScaleController._.IsWideScreen ? interaction169 : interaction43; }
     }
 
     public void BlockMapSelection()
@@ -111,15 +111,15 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
         {      
             // Closing the panel tilts all four action highlights back to the resting 359-degree
             // angle, the same angle SetupInteraction uses for unselected actions.
-            Go.to(TakeTileHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
-            Go.to(PlaceTileHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
-            Go.to(TakeWorkerHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
-            Go.to(SellGoodsHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
+            Go.to(TakeTileHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
+            Go.to(PlaceTileHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
+            Go.to(TakeWorkerHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
+            Go.to(SellGoodsHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(Vector3.right * 359.0f));
 
             storageTweener.StartTransition("Enter");
             tileStorageSelector.SetActive(false);
 
-            DepotsManager.@_.HighlightDepot(-1);
+            DepotsManager._.HighlightDepot(-1);
             InteractionDisplay.Hide();
         }
     }
@@ -130,7 +130,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     /// </summary>
     public void Hide()
     {
-        DepotsManager.@_.HighlightDepot(-1);
+        DepotsManager._.HighlightDepot(-1);
         SetupInteraction(InteractionState.Default);
         HideDisplays();
         selectedFieldIndex = -1;
@@ -149,7 +149,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
         tileStorageSelector.SetActive(false);
         // An empty list with -1 clears all map field highlights.
-        MapGenerator.@_.ActivateFields(new List<int>(), -1);
+        MapGenerator._.ActivateFields(new List<int>(), -1);
         confirm = false;
     }
 
@@ -193,10 +193,10 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     {
         // Tutorial 0 step 22 lets through a tap on good 0 even while game actions are otherwise
         // blocked. The same kind of exception appears in the other Select methods and in Confirm.
-        if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 22 && index == 0)
+        if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 22 && index == 0)
         {
         }
-        else if (!MainGameScreenManager.@_.AllowGameAction)
+        else if (!MainGameScreenManager._.AllowGameAction)
         {
             return;
         }
@@ -204,7 +204,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
         if (interactionState == InteractionState.SellGoods)
         {
             // A good can only be sold if the player holds at least one of it.
-            if (MainGameScreenManager.@_.ActiveLocalPlayer.TradegoodsAmounts[index] <= 0)
+            if (MainGameScreenManager._.ActiveLocalPlayer.TradegoodsAmounts[index] <= 0)
             {
                 return;
             }
@@ -221,11 +221,11 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     {
         // With no pending action, a depot tap opens Take Tile. A pending TakeGoods action, or an
         // already open Take Goods panel, routes the tap to goods instead.
-        if (GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.RoundDescription.ActionToComplete == null)
+        if (GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.RoundDescription.ActionToComplete == null)
         {
             ShowTakeTile(index, -1, true, -1);
         }
-        else if(interactionState == InteractionState.TakeGoods || GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.RoundDescription.ActionToComplete.Type == ActionType.TakeGoods)
+        else if(interactionState == InteractionState.TakeGoods || GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.RoundDescription.ActionToComplete.Type == ActionType.TakeGoods)
         {
             ShowTakeGoods(index, -1);
         }
@@ -237,27 +237,27 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
     public void SelectBuyTile(int index)
     {
-        if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 18)
+        if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 18)
         {
         }
-        else if (!MainGameScreenManager.@_.AllowBuyAction)
+        else if (!MainGameScreenManager._.AllowBuyAction)
         {
             return;
         }
 
-        PlayTileSound(GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.CentralDepot.TileIDs[index]);
+        PlayTileSound(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.CentralDepot.TileIDs[index]);
         ShowBuyTile(index, -1);
     }
 
     public void SelectTile(int index)
     {
-        if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 11 && ActiveDepotIndex == 1 && index == 2)
+        if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 11 && ActiveDepotIndex == 1 && index == 2)
         {
         }
-        else if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 18 && index == 3)
+        else if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 18 && index == 3)
         {
         }
-        else if (!MainGameScreenManager.@_.AllowBuyAction)
+        else if (!MainGameScreenManager._.AllowBuyAction)
         {
             return;
         }
@@ -266,7 +266,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
         {
            // An empty depot slot holds tile id -1. Tapping it does nothing, so no sound is played
            // for a missing tile.
-           if(GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.TileDepots[ActiveDepotIndex].TileIDs[index] == -1)
+           if(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.TileDepots[ActiveDepotIndex].TileIDs[index] == -1)
             {
                 return;
             }
@@ -274,12 +274,12 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
         if (interactionState == InteractionState.TakeTile || bonusInteraction == BonusAction.TakeTile)
         {
-            PlayTileSound(GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.TileDepots[ActiveDepotIndex].TileIDs[index]);
+            PlayTileSound(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.TileDepots[ActiveDepotIndex].TileIDs[index]);
             ShowTakeTile(ActiveDepotIndex, index, false, selectedPlayerTileStorageIndex);
         }
         else if (interactionState == InteractionState.BuyTile)
         {
-            PlayTileSound(GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.CentralDepot.TileIDs[index]);
+            PlayTileSound(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.CentralDepot.TileIDs[index]);
             ShowBuyTile(index, selectedPlayerTileStorageIndex);
         }
     }
@@ -288,20 +288,20 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     {
         // In tutorial 0, tapping slot 0 at steps 8 or 13 advances the tutorial, then goes on with
         // the normal selection.
-        if (MainGameScreenManager.@_.Tutorial == 0
-            && (MainGameScreenManager.@_.TutorialStep == 8
-            || MainGameScreenManager.@_.TutorialStep == 13) && index == 0)
+        if (MainGameScreenManager._.Tutorial == 0
+            && (MainGameScreenManager._.TutorialStep == 8
+            || MainGameScreenManager._.TutorialStep == 13) && index == 0)
         {
-            TutorialManager.@_.AdvanceTutorial();
+            TutorialManager._.AdvanceTutorial();
         }
-        else if (!MainGameScreenManager.@_.AllowBuyAction)
+        else if (!MainGameScreenManager._.AllowBuyAction)
         {
             return;
         }
 
         if (interactionState == InteractionState.TakeTile || interactionState == InteractionState.BuyTile)
         {
-            if (MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[index] == -1) //Empty storage
+            if (MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[index] == -1) //Empty storage
             {
                 if (interactionState == InteractionState.TakeTile)
                 {
@@ -317,16 +317,16 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                 //Find empty
                 for (int i = 0; i < 3; i++)
                 {
-                    if (MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[i] == -1)
+                    if (MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[i] == -1)
                     {
-                        PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[index]);
+                        PlayTileSound(MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[index]);
                         ShowPlaceTile(index, -1, true);
                         return;
                     }
                 }
 
                 //if no empty, pick this storage
-                PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[index]);
+                PlayTileSound(MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[index]);
 
                 if (interactionState == InteractionState.TakeTile)
                 {
@@ -340,24 +340,24 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
         }
         else
         {
-            Db.Log("Select " + index + " " + MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[index]);
-            if (MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[index] == -1)
+            Db.Log("Select " + index + " " + MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[index]);
+            if (MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[index] == -1)
             {
                 // On an empty slot with no open action, this prefers Take Tile when a die or a
                 // Castle/TakeTile bonus allows it, and falls back to Buy Tile only with at least 2
                 // silverlings. Otherwise nothing opens.
-                if (MainGameScreenManager.@_.ActiveLocalPlayer.HasAvailableDice() || bonusInteraction == BonusAction.Castle || bonusInteraction == BonusAction.TakeTile)
+                if (MainGameScreenManager._.ActiveLocalPlayer.HasAvailableDice() || bonusInteraction == BonusAction.Castle || bonusInteraction == BonusAction.TakeTile)
                 {
                     ShowTakeTile(0, -1, true, index);
                 }
-                else if(MainGameScreenManager.@_.ActiveLocalPlayer.Silverlings >= 2)
+                else if(MainGameScreenManager._.ActiveLocalPlayer.Silverlings >= 2)
                 {
                     ShowBuyTile(-1, index);
                 }
             }
             else
             {
-                PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[index]);
+                PlayTileSound(MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[index]);
                 ShowPlaceTile(index, selectedFieldIndex, true);
             }
         }
@@ -365,61 +365,61 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
     public void SelectEmptyField(int fieldIndex)
     {
-        if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 15 && fieldIndex == 17)
+        if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 15 && fieldIndex == 17)
         {
         }
-        else if (MainGameScreenManager.@_.Tutorial == 1 && MainGameScreenManager.@_.TutorialStep == 11 && fieldIndex == 25)
+        else if (MainGameScreenManager._.Tutorial == 1 && MainGameScreenManager._.TutorialStep == 11 && fieldIndex == 25)
         {
             // In tutorial 1 step 11, slot 0 is forced as the tile to place on field 25.
             selectedPlayerTileStorageIndex = 0;
         }
-        else if(!MainGameScreenManager.@_.AllowGameAction)
+        else if(!MainGameScreenManager._.AllowGameAction)
         {
             return;
         }
 
         // Fields that can't be reached are ignored entirely, and the current selection is kept.
-        List<int> reachable = MainGameScreenManager.@_.ActiveLocalPlayer.Map.ReachableFieldIds;
+        List<int> reachable = MainGameScreenManager._.ActiveLocalPlayer.Map.ReachableFieldIds;
 
         if (reachable.Contains(fieldIndex))
         {
-            Game game = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
-            int regionid = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[fieldIndex].RegionId;
-            Region region = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Regions[regionid];
+            Game game = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
+            int regionid = MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[fieldIndex].RegionId;
+            Region region = MainGameScreenManager._.ActiveLocalPlayer.Map.Regions[regionid];
 
             bool placementShown = false;
 
             // Guard against both "no slot selected" (-1) and an empty slot (-1), so AllTiles is
             // never indexed with -1.
-            if (selectedPlayerTileStorageIndex != -1 && MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex] != -1)
+            if (selectedPlayerTileStorageIndex != -1 && MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex] != -1)
             {
-                int tileid = MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex];
+                int tileid = MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex];
                 FieldColor tileColor = game.AllTiles[tileid].Color;
-                if (tileColor == MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[fieldIndex].FieldColor)
+                if (tileColor == MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[fieldIndex].FieldColor)
                 {
                     // Without knowledge 1, a building may not go into a region that already holds
                     // the same building tile or its paired tile.
-                    if (tileColor == FieldColor.Building && !MainGameScreenManager.@_.ActiveLocalPlayer.CollectedKnowledge.Contains(1))
+                    if (tileColor == FieldColor.Building && !MainGameScreenManager._.ActiveLocalPlayer.CollectedKnowledge.Contains(1))
                     {
                         bool buildingAllowed = true;
                         for (int i = 0; i < region.FieldIds.Count; i++)
                         {
-                            if (MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[i]].TileId == tileid
-                                || MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[i]].TileId == (tileid < 14 ? tileid + 8 : tileid - 8))
+                            if (MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[region.FieldIds[i]].TileId == tileid
+                                || MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[region.FieldIds[i]].TileId == (tileid < 14 ? tileid + 8 : tileid - 8))
                             {
                                 buildingAllowed = false;
                             }
                         }
                         if(buildingAllowed)
                         {
-                            PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex]);
+                            PlayTileSound(MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex]);
                             ShowPlaceTile(selectedPlayerTileStorageIndex, fieldIndex, true);
                             placementShown = true;
                         }
                     }
                     else
                     {
-                        PlayTileSound(MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex]);
+                        PlayTileSound(MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[selectedPlayerTileStorageIndex]);
                         ShowPlaceTile(selectedPlayerTileStorageIndex, fieldIndex, true);
                         placementShown = true;
                     }
@@ -438,10 +438,10 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
     public void ChangeDepot(bool next)
     {
-        if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 11 && next && ActiveDepotIndex == 0)
+        if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 11 && next && ActiveDepotIndex == 0)
         {
         }
-        else if (!MainGameScreenManager.@_.AllowDepotAction)
+        else if (!MainGameScreenManager._.AllowDepotAction)
         {
             return;
         }
@@ -467,7 +467,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             }
         }
 
-        Game game = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
+        Game game = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
 
         if (interactionState == InteractionState.TakeTile)
         {
@@ -478,9 +478,9 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                 for (int i = 0; i < 6; i++)
                 {
                     bool colorFound = false;
-                    for(int j = 0; j < InteractionScreenManager.@_.AllowedColors.Count; j++)
+                    for(int j = 0; j < InteractionScreenManager._.AllowedColors.Count; j++)
                     {
-                        if(game.TileDepots[i].HasColor[(int)InteractionScreenManager.@_.AllowedColors[j]])
+                        if(game.TileDepots[i].HasColor[(int)InteractionScreenManager._.AllowedColors[j]])
                         {
                             colorFound = true;
                         }
@@ -630,12 +630,12 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
         // The storage selector is only shown when the player can actually take a tile: a free die,
         // a Castle or TakeTile bonus, or knowledge 6 with unspent silverlings of at least 2.
-        if (MainGameScreenManager.@_.ActiveLocalPlayer.HasAvailableDice() || 
+        if (MainGameScreenManager._.ActiveLocalPlayer.HasAvailableDice() || 
             bonusInteraction == BonusAction.Castle || 
             bonusInteraction == BonusAction.TakeTile || 
-            (MainGameScreenManager.@_.ActiveLocalPlayer.CollectedKnowledge.Contains(6)
-            && !MainGameScreenManager.@_.ActiveLocalPlayer.UsedSilverlings
-            && MainGameScreenManager.@_.ActiveLocalPlayer.Silverlings >= 2))
+            (MainGameScreenManager._.ActiveLocalPlayer.CollectedKnowledge.Contains(6)
+            && !MainGameScreenManager._.ActiveLocalPlayer.UsedSilverlings
+            && MainGameScreenManager._.ActiveLocalPlayer.Silverlings >= 2))
         {
             // With no slot given, the first empty slot of the 3 is used. If all 3 are full, slot 0
             // is used and its tile will be replaced.
@@ -643,7 +643,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    if (MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[i] == -1)
+                    if (MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[i] == -1)
                     {
                         playerstorageindex = i;
                         break;
@@ -677,13 +677,13 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
     public void ChangeDice(int index)
     {
-        if (!MainGameScreenManager.@_.AllowDepotAction)
+        if (!MainGameScreenManager._.AllowDepotAction)
         {
             return;
         }
 
         // Used dice can't be selected. Picking a die also turns off buying from the depot.
-        if (!MainGameScreenManager.@_.ActiveLocalPlayer.DiceAvailable[index])
+        if (!MainGameScreenManager._.ActiveLocalPlayer.DiceAvailable[index])
         {
             return;
         }
@@ -714,31 +714,31 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
     public void Confirm()
     {
-        if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 11 && ActiveDepotIndex == 1 && ActiveTileIndex == 2)
+        if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 11 && ActiveDepotIndex == 1 && ActiveTileIndex == 2)
         {
-            TutorialManager.@_.Hide();
+            TutorialManager._.Hide();
         }
-        else if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 15 && selectedFieldIndex == 17)
+        else if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 15 && selectedFieldIndex == 17)
         {
-            TutorialManager.@_.Hide();
+            TutorialManager._.Hide();
         }
-        else if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 18 && ActiveTileIndex == 3)
+        else if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 18 && ActiveTileIndex == 3)
         {
-            TutorialManager.@_.Hide();
+            TutorialManager._.Hide();
         }
-        else if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 22 && ActiveGoodIndex == 0)
+        else if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 22 && ActiveGoodIndex == 0)
         {
-            TutorialManager.@_.Hide();
+            TutorialManager._.Hide();
         }
-        else if (MainGameScreenManager.@_.Tutorial == 0 && MainGameScreenManager.@_.TutorialStep == 25)
+        else if (MainGameScreenManager._.Tutorial == 0 && MainGameScreenManager._.TutorialStep == 25)
         {
-            TutorialManager.@_.Hide();
+            TutorialManager._.Hide();
         }
-        else if (MainGameScreenManager.@_.Tutorial == 1 && (MainGameScreenManager.@_.TutorialStep == 11 || MainGameScreenManager.@_.TutorialStep == 12))
+        else if (MainGameScreenManager._.Tutorial == 1 && (MainGameScreenManager._.TutorialStep == 11 || MainGameScreenManager._.TutorialStep == 12))
         {
-            TutorialManager.@_.Hide();
+            TutorialManager._.Hide();
         }
-        else if(!MainGameScreenManager.@_.AllowBuyAction)
+        else if(!MainGameScreenManager._.AllowBuyAction)
         {
             return;
         }
@@ -750,10 +750,10 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             return;
         }
 
-        Game game = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
+        Game game = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
         // Input stays blocked until the server answers. It is only released here on the early
         // return below.
-        MainGameScreenManager.@_.BlockInteraction = true;
+        MainGameScreenManager._.BlockInteraction = true;
 
         // Castle bonus actions use no die, so -1 is sent as the die index.
         if (bonusInteraction == BonusAction.Castle)
@@ -764,7 +764,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
         switch (interactionState)
         {
             case InteractionState.TakeWorker:
-                MessageManager.@_.RequestTakeWorker(MainGameScreenManager.@_.ActiveLocalPlayer.Id, ActiveDiceIndex);
+                MessageManager._.RequestTakeWorker(MainGameScreenManager._.ActiveLocalPlayer.Id, ActiveDiceIndex);
                 break;
             case InteractionState.SellGoods:
 
@@ -773,68 +773,68 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                 // requests. The list order is the order the server expects.
                 if (bonusInteraction == BonusAction.SellGoods)
                 {
-                    MessageManager.@_.RequestCompleteInteger(MainGameScreenManager.@_.ActiveLocalPlayer.Id, ActiveGoodIndex);
+                    MessageManager._.RequestCompleteInteger(MainGameScreenManager._.ActiveLocalPlayer.Id, ActiveGoodIndex);
                 }
                 else
                 {
-                    MessageManager.@_.RequestSellGoods(MainGameScreenManager.@_.ActiveLocalPlayer.Id, ActiveDiceIndex, ActiveGoodIndex);
+                    MessageManager._.RequestSellGoods(MainGameScreenManager._.ActiveLocalPlayer.Id, ActiveDiceIndex, ActiveGoodIndex);
                 }
                 break;
             case InteractionState.TakeTile:
                 if (bonusInteraction == BonusAction.TakeTile)
                 {
-                    MessageManager.@_.RequestCompleteIntegerList(MainGameScreenManager.@_.ActiveLocalPlayer.Id, new List<int>() { ActiveDepotIndex, game.TileDepots[ActiveDepotIndex].TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, ActiveTileIndex});
+                    MessageManager._.RequestCompleteIntegerList(MainGameScreenManager._.ActiveLocalPlayer.Id, new List<int>() { ActiveDepotIndex, game.TileDepots[ActiveDepotIndex].TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, ActiveTileIndex});
                 }
                 else if (BuyFromDepot)
                 {
-                    MessageManager.@_.RequestBuyTile(MainGameScreenManager.@_.ActiveLocalPlayer.Id, game.TileDepots[ActiveDepotIndex].TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, ActiveDepotIndex, ActiveTileIndex);
+                    MessageManager._.RequestBuyTile(MainGameScreenManager._.ActiveLocalPlayer.Id, game.TileDepots[ActiveDepotIndex].TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, ActiveDepotIndex, ActiveTileIndex);
                 }
                 else
                 {
-                    MessageManager.@_.RequestTakeTile(MainGameScreenManager.@_.ActiveLocalPlayer.Id, ActiveDiceIndex, ActiveDepotIndex, game.TileDepots[ActiveDepotIndex].TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, ActiveTileIndex);
+                    MessageManager._.RequestTakeTile(MainGameScreenManager._.ActiveLocalPlayer.Id, ActiveDiceIndex, ActiveDepotIndex, game.TileDepots[ActiveDepotIndex].TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, ActiveTileIndex);
                 }
                 break;
             case InteractionState.BuyTile:
                 // -1 as depot index marks a buy from the central depot.
-                MessageManager.@_.RequestBuyTile(MainGameScreenManager.@_.ActiveLocalPlayer.Id, game.CentralDepot.TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, -1, ActiveTileIndex);
+                MessageManager._.RequestBuyTile(MainGameScreenManager._.ActiveLocalPlayer.Id, game.CentralDepot.TileIDs[ActiveTileIndex], selectedPlayerTileStorageIndex, -1, ActiveTileIndex);
                 break;
             case InteractionState.PlaceTile:
                 if (selectedFieldIndex == -1)
                 {
                     Db.LogWarning("FIELD WAS -1");
-                    MainGameScreenManager.@_.BlockInteraction = false;
+                    MainGameScreenManager._.BlockInteraction = false;
                     return;
                 }
                 if (bonusInteraction == BonusAction.PlaceTile)
                 {
                     Db.LogWarning("Place Tile Bonus:  Storage (" + selectedPlayerTileStorageIndex + "), Field (" + selectedFieldIndex + ")");
-                    MessageManager.@_.RequestCompleteIntegerList(MainGameScreenManager.@_.ActiveLocalPlayer.Id, new List<int>() { selectedPlayerTileStorageIndex, selectedFieldIndex });
+                    MessageManager._.RequestCompleteIntegerList(MainGameScreenManager._.ActiveLocalPlayer.Id, new List<int>() { selectedPlayerTileStorageIndex, selectedFieldIndex });
                 }
                 else
                 {
                     Db.LogWarning("Place Tile: Dice (" + ActiveDiceIndex + "), Storage (" + selectedPlayerTileStorageIndex + "), Field (" + selectedFieldIndex + ")");
-                    MessageManager.@_.RequestPlaceTile(MainGameScreenManager.@_.ActiveLocalPlayer.Id, ActiveDiceIndex, selectedPlayerTileStorageIndex, selectedFieldIndex);
+                    MessageManager._.RequestPlaceTile(MainGameScreenManager._.ActiveLocalPlayer.Id, ActiveDiceIndex, selectedPlayerTileStorageIndex, selectedFieldIndex);
                 }
                 break;
             case InteractionState.TakeGoods:
-                MessageManager.@_.RequestCompleteInteger(MainGameScreenManager.@_.ActiveLocalPlayer.Id, ActiveDepotIndex);
+                MessageManager._.RequestCompleteInteger(MainGameScreenManager._.ActiveLocalPlayer.Id, ActiveDepotIndex);
                 break;
         }
 
         SoundManager.Instance.Play("SendAction");
 
-        DepotsManager.@_.HighlightBonus(new List<int>());
+        DepotsManager._.HighlightBonus(new List<int>());
         // Hide runs after the request is sent, so the selections above are read before they are
         // reset.
         Hide();
 
-        MapGenerator.@_.HideMapMarker();
+        MapGenerator._.HideMapMarker();
     }
 
     public void IgnoreGoods(int amountToIgnore)
     {
         // amountToIgnore is not used. The list sent is GoodsToIgnore as set by callers.
-        MessageManager.@_.RequestCompleteIntegerList(MainGameScreenManager.@_.ActiveLocalPlayer.Id, GoodsToIgnore);
+        MessageManager._.RequestCompleteIntegerList(MainGameScreenManager._.ActiveLocalPlayer.Id, GoodsToIgnore);
     }
 
     public void ShowPlaceTile(int playerstorageindex, int fieldIndex, bool setDice)
@@ -848,12 +848,12 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
         SetupInteraction(InteractionState.PlaceTile);
         HideDisplays();
-        DepotsManager.@_.HighlightDepot(-1);
-        Game game = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
+        DepotsManager._.HighlightDepot(-1);
+        Game game = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
 
-        if (MainGameScreenManager.@_.ActiveLocalPlayer.HasAvailableDice() || bonusInteraction == BonusAction.Castle || bonusInteraction == BonusAction.PlaceTile)
+        if (MainGameScreenManager._.ActiveLocalPlayer.HasAvailableDice() || bonusInteraction == BonusAction.Castle || bonusInteraction == BonusAction.PlaceTile)
         {
-            List<int> reachable = MainGameScreenManager.@_.ActiveLocalPlayer.Map.ReachableFieldIds;
+            List<int> reachable = MainGameScreenManager._.ActiveLocalPlayer.Map.ReachableFieldIds;
             List<int> validFields = new List<int>();
 
             if (playerstorageindex == -1)
@@ -862,18 +862,18 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             }
             else
             {
-                int tileid = MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[playerstorageindex];
+                int tileid = MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[playerstorageindex];
                 FieldColor tileColor = game.AllTiles[tileid].Color;
 
                 List<int> validRegiond = new List<int>();
                 List<int> invalidRegions = new List<int>();
                 for (int i = 0; i < reachable.Count; i++)
                 {
-                    if (MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[reachable[i]].FieldColor == tileColor)
+                    if (MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[reachable[i]].FieldColor == tileColor)
                     {
-                        if (tileColor == FieldColor.Building && !MainGameScreenManager.@_.ActiveLocalPlayer.CollectedKnowledge.Contains(1))
+                        if (tileColor == FieldColor.Building && !MainGameScreenManager._.ActiveLocalPlayer.CollectedKnowledge.Contains(1))
                         {
-                            int regionid = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[reachable[i]].RegionId;
+                            int regionid = MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[reachable[i]].RegionId;
 
                             // Results are cached per region, so each region's fields are scanned
                             // only once even when several reachable fields share it.
@@ -887,13 +887,13 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                             }
                             else
                             {
-                                Region region = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Regions[regionid];
+                                Region region = MainGameScreenManager._.ActiveLocalPlayer.Map.Regions[regionid];
 
                                 bool buildingAllowed = true;
                                 for (int j = 0; j < region.FieldIds.Count; j++)
                                 {
-                                    if (MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[j]].TileId == tileid
-                                        || MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[region.FieldIds[j]].TileId == (tileid < 14 ? tileid + 8 : tileid - 8))
+                                    if (MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[region.FieldIds[j]].TileId == tileid
+                                        || MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[region.FieldIds[j]].TileId == (tileid < 14 ? tileid + 8 : tileid - 8))
                                     {
                                         buildingAllowed = false;
                                     }
@@ -939,11 +939,11 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
             if (selectedPlayerTileStorageIndex != -1 && selectedFieldIndex != -1 && validFields.Contains(selectedFieldIndex))
             {
-                if (MainGameScreenManager.@_.ActiveLocalPlayer.HasAvailableDice() || bonusInteraction == BonusAction.Castle || bonusInteraction == BonusAction.PlaceTile)
+                if (MainGameScreenManager._.ActiveLocalPlayer.HasAvailableDice() || bonusInteraction == BonusAction.Castle || bonusInteraction == BonusAction.PlaceTile)
                 {
-                    Field field = MainGameScreenManager.@_.ActiveLocalPlayer.Map.Fields[selectedFieldIndex];
+                    Field field = MainGameScreenManager._.ActiveLocalPlayer.Map.Fields[selectedFieldIndex];
 
-                    MapGenerator.@_.ActivateFields(validFields, fieldIndex);
+                    MapGenerator._.ActivateFields(validFields, fieldIndex);
 
                     dieNumber = field.DieNumber;
 
@@ -961,20 +961,20 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
                     {
                         // This reads Dice[ActiveDiceIndex], so ActiveDiceIndex must point at a
                         // real die whenever no Castle or PlaceTile bonus is active.
-                        int workerreq = GameComponentController.GetPlaceWorkerTileReq(MainGameScreenManager.@_.ActiveLocalPlayer.Dice[ActiveDiceIndex], field.DieNumber, field.FieldColor, MainGameScreenManager.@_.ActiveLocalPlayer);
+                        int workerreq = GameComponentController.GetPlaceWorkerTileReq(MainGameScreenManager._.ActiveLocalPlayer.Dice[ActiveDiceIndex], field.DieNumber, field.FieldColor, MainGameScreenManager._.ActiveLocalPlayer);
 
                         InteractionDisplay.SetWorkerDisplay(workerreq);
-                        enoughWorkers = MainGameScreenManager.@_.ActiveLocalPlayer.Workers >= workerreq;
+                        enoughWorkers = MainGameScreenManager._.ActiveLocalPlayer.Workers >= workerreq;
                     }
                 }
                 else
                 {
-                    MapGenerator.@_.ActivateFields(validFields, fieldIndex);
+                    MapGenerator._.ActivateFields(validFields, fieldIndex);
                 }
             }
             else
             {
-                MapGenerator.@_.ActivateFields(validFields, fieldIndex);
+                MapGenerator._.ActivateFields(validFields, fieldIndex);
             }
 
             showInteraction = true;
@@ -999,7 +999,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     {
         // Buying is never offered during a bonus action, and only once per turn, tracked by
         // UsedSilverlings.
-        if(bonusInteraction != BonusAction.None || MainGameScreenManager.@_.ActiveLocalPlayer.UsedSilverlings)
+        if(bonusInteraction != BonusAction.None || MainGameScreenManager._.ActiveLocalPlayer.UsedSilverlings)
         {
             return;
         }
@@ -1009,13 +1009,13 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
         // Buying needs at least 2 silverlings, the same threshold used in
         // SelectPlayerStorageIndex.
-        if (MainGameScreenManager.@_.ActiveLocalPlayer.Silverlings > 1 && !MainGameScreenManager.@_.ActiveLocalPlayer.UsedSilverlings)
+        if (MainGameScreenManager._.ActiveLocalPlayer.Silverlings > 1 && !MainGameScreenManager._.ActiveLocalPlayer.UsedSilverlings)
         {
             if (playerstorageindex == -1)
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    if (MainGameScreenManager.@_.ActiveLocalPlayer.TileIDsStorage[i] == -1)
+                    if (MainGameScreenManager._.ActiveLocalPlayer.TileIDsStorage[i] == -1)
                     {
                         playerstorageindex = i;
                         break;
@@ -1047,12 +1047,12 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
 
     private bool IsCastleAction()
     {
-        if(GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.RoundDescription.ActionToComplete == null)
+        if(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.RoundDescription.ActionToComplete == null)
         {
             return false;
         }
 
-        return GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.RoundDescription.ActionToComplete.Type == ActionType.IncreaseWorkers;
+        return GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.RoundDescription.ActionToComplete.Type == ActionType.IncreaseWorkers;
     }
 
     private void SetupInteraction(InteractionState state)
@@ -1072,38 +1072,38 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             BuyFromDepot = false;
         }
 
-        Go.to(TakeTileHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.TakeTile ? Vector3.right * 335.0f : Vector3.right * 359.0f));
-        Go.to(PlaceTileHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.PlaceTile ? Vector3.right * 335.0f : Vector3.right * 359.0f));
-        Go.to(TakeWorkerHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.TakeWorker ? Vector3.right * 335.0f : Vector3.right * 359.0f));
-        Go.to(SellGoodsHighlight, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.SellGoods ? Vector3.right * 335.0f : Vector3.right * 359.0f));
+        Go.to(TakeTileHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.TakeTile ? Vector3.right * 335.0f : Vector3.right * 359.0f));
+        Go.to(PlaceTileHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.PlaceTile ? Vector3.right * 335.0f : Vector3.right * 359.0f));
+        Go.to(TakeWorkerHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.TakeWorker ? Vector3.right * 335.0f : Vector3.right * 359.0f));
+        Go.to(SellGoodsHighlight, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().localEulerAngles(state == InteractionState.SellGoods ? Vector3.right * 335.0f : Vector3.right * 359.0f));
 
-        MapGenerator.@_.ShowBanner(state == InteractionState.PlaceTile);
+        MapGenerator._.ShowBanner(state == InteractionState.PlaceTile);
 
         switch (state)
         {
             case InteractionState.BuyTile:
-                CallToActionController.@_.SetCallToAction("C2A_BuyTile");
+                CallToActionController._.SetCallToAction("C2A_BuyTile");
                 break;
             case InteractionState.Default:
                 // In Default state the prompt depends on the turn: on your turn it is "free" for a
                 // pending IncreaseWorkers action and "choose" otherwise; on someone else's turn it
                 // is "wait".
-                CallToActionController.@_.SetCallToAction(GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data.CurrentPlayer == MainGameScreenManager.@_.ActivePlayer.Id ? (IsCastleAction() ? "C2A_Free" : "C2A_Choose") : "C2A_Wait");
+                CallToActionController._.SetCallToAction(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data.CurrentPlayer == MainGameScreenManager._.ActivePlayer.Id ? (IsCastleAction() ? "C2A_Free" : "C2A_Choose") : "C2A_Wait");
                 break;
             case InteractionState.PlaceTile:
-                CallToActionController.@_.SetCallToAction("C2A_PlaceTile");
+                CallToActionController._.SetCallToAction("C2A_PlaceTile");
                 break;
             case InteractionState.SellGoods:
-                CallToActionController.@_.SetCallToAction("C2A_SellGoods");
+                CallToActionController._.SetCallToAction("C2A_SellGoods");
                 break;
             case InteractionState.TakeGoods:
-                CallToActionController.@_.SetCallToAction("C2A_TakeGoods");
+                CallToActionController._.SetCallToAction("C2A_TakeGoods");
                 break;
             case InteractionState.TakeTile:
-                CallToActionController.@_.SetCallToAction(BuyFromDepot ? "C2A_BuyTile" : "C2A_TakeTile");
+                CallToActionController._.SetCallToAction(BuyFromDepot ? "C2A_BuyTile" : "C2A_TakeTile");
                 break;
             case InteractionState.TakeWorker:
-                CallToActionController.@_.SetCallToAction("C2A_TakeWorker");
+                CallToActionController._.SetCallToAction("C2A_TakeWorker");
                 break;
         }
     }
@@ -1126,7 +1126,7 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
     /// </summary>
     public void PlayTileSound(int tileId)
     {
-        Game game = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData().Data;
+        Game game = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
         Tile tile = game.AllTiles[tileId];
 
         switch(tile.Color)
@@ -1209,25 +1209,25 @@ public class InteractionScreenManager : zfMonoBehaviourSingleton<InteractionScre
             case InteractionState.PlaceTile:
                 // Child 0 of the storage tweener is pulsed as the storage area target, and
                 // PulseGlossar uses the same object.
-                TutorialManager.@_.Pulse(new List<Transform>() { PlaceTileHighlight, storageTweener.transform.GetChild(0) });
+                TutorialManager._.Pulse(new List<Transform>() { PlaceTileHighlight, storageTweener.transform.GetChild(0) });
                 break;
             case InteractionState.SellGoods:
-                TutorialManager.@_.Pulse(new List<Transform>() { SellGoodsHighlight, PlayerMarketManager.@_.transform.GetChild(0) });
+                TutorialManager._.Pulse(new List<Transform>() { SellGoodsHighlight, PlayerMarketManager._.transform.GetChild(0) });
                 break;
             case InteractionState.TakeTile:
-                TutorialManager.@_.Pulse(new List<Transform>() { TakeTileHighlight, DepotsManager.@_.GetDepot(0).transform, storageTweener.transform.GetChild(0) });
+                TutorialManager._.Pulse(new List<Transform>() { TakeTileHighlight, DepotsManager._.GetDepot(0).transform, storageTweener.transform.GetChild(0) });
                 break;
             case InteractionState.TakeWorker:
-                TutorialManager.@_.Pulse(new List<Transform>() { TakeWorkerHighlight });
+                TutorialManager._.Pulse(new List<Transform>() { TakeWorkerHighlight });
                 break;
             case InteractionState.Default:
-                TutorialManager.@_.Pulse(new List<Transform>() { PlaceTileHighlight, SellGoodsHighlight, TakeTileHighlight, TakeWorkerHighlight });
+                TutorialManager._.Pulse(new List<Transform>() { PlaceTileHighlight, SellGoodsHighlight, TakeTileHighlight, TakeWorkerHighlight });
                 break;
         }
     }
 
     public void PulseGlossar()
     {
-        TutorialManager.@_.Pulse(new List<Transform>() { GlossarButton, storageTweener.transform.GetChild(0) }); 
+        TutorialManager._.Pulse(new List<Transform>() { GlossarButton, storageTweener.transform.GetChild(0) }); 
     }
 }

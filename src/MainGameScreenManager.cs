@@ -46,17 +46,17 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	public bool AllowGameAction {get{
 			// Game actions need interaction unblocked, the turn not already ending, this client's
 			// turn, and the player's own board in view rather than another player's.
-			return zfMonoBehaviourSingleton<MainGameScreenManager>.@_.BlockInteraction == false &&
-				zfMonoBehaviourSingleton<MainGameScreenManager>.@_.EndTurn == false &&
-				zfMonoBehaviourSingleton<MainGameScreenManager>.@_.MyTurn == true &&
-				zfMonoBehaviourSingleton<PlayerInfoController>.@_.ViewOtherPlayer == false;
+			return zfMonoBehaviourSingleton<MainGameScreenManager>._.BlockInteraction == false &&
+				zfMonoBehaviourSingleton<MainGameScreenManager>._.EndTurn == false &&
+				zfMonoBehaviourSingleton<MainGameScreenManager>._.MyTurn == true &&
+				zfMonoBehaviourSingleton<PlayerInfoController>._.ViewOtherPlayer == false;
 		}}
 	/// <summary>
 	/// Holding knowledge card 6 lets the depot be used under the looser buy rule, which ignores
 	/// EndTurn, so depot actions stay open after the end of the turn has begun.
 	/// </summary>
 	public bool AllowDepotAction {get{
-			if(MainGameScreenManager.@_.ActivePlayer.CollectedKnowledge.Contains(6)) {
+			if(MainGameScreenManager._.ActivePlayer.CollectedKnowledge.Contains(6)) {
 				return AllowBuyAction;
 			} else {
 				return AllowGameAction;
@@ -66,9 +66,9 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		get{
 			// Unlike AllowGameAction this does not check EndTurn, so buying stays possible while a
 			// turn is ending. RevertToLastStadium uses this same gate.
-			return zfMonoBehaviourSingleton<MainGameScreenManager>.@_.BlockInteraction == false &&
-				zfMonoBehaviourSingleton<MainGameScreenManager>.@_.MyTurn == true &&
-				zfMonoBehaviourSingleton<PlayerInfoController>.@_.ViewOtherPlayer == false;
+			return zfMonoBehaviourSingleton<MainGameScreenManager>._.BlockInteraction == false &&
+				zfMonoBehaviourSingleton<MainGameScreenManager>._.MyTurn == true &&
+				zfMonoBehaviourSingleton<PlayerInfoController>._.ViewOtherPlayer == false;
 		}
 	}
 	/// <summary>
@@ -76,9 +76,9 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	/// blocked.
 	/// </summary>
 	public bool AllowAnimation {get{
-			return zfMonoBehaviourSingleton<IrisController>.@_.Animating == false &&
-				zfMonoBehaviourSingleton<RotateMapController>.@_.Rotating == false &&
-				zfMonoBehaviourSingleton<MainGameScreenManager>.@_.BlockInteraction == false;
+			return zfMonoBehaviourSingleton<IrisController>._.Animating == false &&
+				zfMonoBehaviourSingleton<RotateMapController>._.Rotating == false &&
+				zfMonoBehaviourSingleton<MainGameScreenManager>._.BlockInteraction == false;
 		}}
 	public Transform helpOverlayButton;
 
@@ -106,9 +106,9 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	{
 		Deferred Resolved = new Deferred ();
 
-		if (zfMonoBehaviourSingleton<WideScreenScaleController>.@_.IsWideScreen)
+		if (zfMonoBehaviourSingleton<WideScreenScaleController>._.IsWideScreen)
 		{
-			zfMonoBehaviourSingleton<WideScreenScaleController>.@_.ShowMenuOverlay (false);
+			zfMonoBehaviourSingleton<WideScreenScaleController>._.ShowMenuOverlay (false);
 		}
 
 		this.Reloading = Reloading;
@@ -130,17 +130,17 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			SetActiveLocalPlayer(game.Data.Players[game.Data.PlayerGuidsSorted[0]], false, false);
 		}
 			
-		zfMonoBehaviourSingleton<EndTurnButton>.@_.Deactivate();
-		zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide();
+		zfMonoBehaviourSingleton<EndTurnButton>._.Deactivate();
+		zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide();
 
 		// A value of -1 is passed to SetSpeed here. What that value means is defined in
 		// OptionsManager.
-		zfMonoBehaviourSingleton<OptionsManager>.@_.SetSpeed(-1);
+		zfMonoBehaviourSingleton<OptionsManager>._.SetSpeed(-1);
 		
 
 		//chat and profiles
 		if (!game.IsLocal) {
-			zfMonoBehaviourSingleton<AllSmallProfilesManager>.@_.UpdateData (); 
+			zfMonoBehaviourSingleton<AllSmallProfilesManager>._.UpdateData (); 
 
 			if (game.LocalPlayers.Count > 0) {
 				// The chat colour or slot index is the player's position in sorted order, so it
@@ -164,8 +164,8 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 				}
 			});
 		}  else { 
-			zfMonoBehaviourSingleton<AllSmallProfilesManager>.@_.UpdateData ();
-			zfMonoBehaviourSingleton<GameChatManager>.@_.Hide ();
+			zfMonoBehaviourSingleton<AllSmallProfilesManager>._.UpdateData ();
+			zfMonoBehaviourSingleton<GameChatManager>._.Hide ();
 		}
 
 		UpdateHUDInfos (true);
@@ -177,7 +177,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 
 		// The top panel runs the turn timer while a game is on screen; it goes back to the menu
 		// state by itself once the game is left.
-		zfMonoBehaviourSingleton<TopPanelManager>.@_.ChangeState (GameState.InGame);
+		zfMonoBehaviourSingleton<TopPanelManager>._.ChangeState (GameState.InGame);
 
 		Resolved.Resolve ();
 
@@ -195,7 +195,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 
 		Db.LogWarning ("--- SETUP SCENE");
 
-		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData().Data;
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
 
 		// Animation duration counter
 		float animationTime = 0.0f;
@@ -206,31 +206,31 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			// goes to the info panel.
 			if (game.PlayerGuidsSorted [i] == ActivePlayer.Id) 
 			{
-				zfMonoBehaviourSingleton<MapGenerator>.@_.Generate (ActivePlayer);
+				zfMonoBehaviourSingleton<MapGenerator>._.Generate (ActivePlayer);
 
 				// The map is revealed straight away for the simple setup, on a reload, or when
 				// there is no local player to pick a starting position. Otherwise the reveal is
 				// left to the map selection flow.
-				if (game.SetupRule == SetupRule.Simple || Reloading || zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData ().LocalPlayers.Count == 0) {
-					zfMonoBehaviourSingleton<IrisController>.@_.ShowMap (ref animationTime);
+				if (game.SetupRule == SetupRule.Simple || Reloading || zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData ().LocalPlayers.Count == 0) {
+					zfMonoBehaviourSingleton<IrisController>._.ShowMap (ref animationTime);
 				}
 
 				// When loading, silverlings, workers and trade goods are not animated in. They are
 				// expected to come from the HUD refresh instead.
 				if (!load) {
-					zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.ChangeSilverlings (ActivePlayer.Silverlings, ref animationTime);
-					zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.ChangeWorkers (ActivePlayer.Workers, ref animationTime);
+					zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.ChangeSilverlings (ActivePlayer.Silverlings, ref animationTime);
+					zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.ChangeWorkers (ActivePlayer.Workers, ref animationTime);
 
-					zfMonoBehaviourSingleton<PlayerMarketManager>.@_.ShowTradeGoods (ActivePlayer, ref animationTime);
+					zfMonoBehaviourSingleton<PlayerMarketManager>._.ShowTradeGoods (ActivePlayer, ref animationTime);
 				}
 			}
 			else 
 			{
-				zfMonoBehaviourSingleton<PlayerInfoController>.@_.ShowPlayer (game.Players[game.PlayerGuidsSorted[i]], game, ref animationTime);
+				zfMonoBehaviourSingleton<PlayerInfoController>._.ShowPlayer (game.Players[game.PlayerGuidsSorted[i]], game, ref animationTime);
 			}
 		}
 
-		zfMonoBehaviourSingleton<PlayerOrderMarkersManager>.@_.ShowPlayerOrder(game, ref animationTime);
+		zfMonoBehaviourSingleton<PlayerOrderMarkersManager>._.ShowPlayerOrder(game, ref animationTime);
 
 		Run.After (animationTime, () => def.Resolve());
 
@@ -247,62 +247,62 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	{
 		Deferred def = new Deferred ();
 
-		if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData() == null){
+		if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData() == null){
 			def.Resolve ();
 			return def.Promise ();
 		}
 
-		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData().Data;
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
 
 		if (init == true)
 		{
 			// The players are pushed into the info controller before the other components run
 			// Init.
-			zfMonoBehaviourSingleton<PlayerInfoController>.@_.UpdatePlayers(game.Players);
+			zfMonoBehaviourSingleton<PlayerInfoController>._.UpdatePlayers(game.Players);
 
 			Db.LogWarning("--- INIT INFOS");
-			zfMonoBehaviourSingleton<DepotsManager>.@_.Init();
-			zfMonoBehaviourSingleton<RoundInfoManager>.@_.Init();
-			zfMonoBehaviourSingleton<BlackTilesManager>.@_.Init();
-			zfMonoBehaviourSingleton<PlayerMarketManager>.@_.Init();
-			zfMonoBehaviourSingleton<AwardManager>.@_.Init();
-			zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.Init();
-			zfMonoBehaviourSingleton<PlayerOrderMarkersManager>.@_.Init();
+			zfMonoBehaviourSingleton<DepotsManager>._.Init();
+			zfMonoBehaviourSingleton<RoundInfoManager>._.Init();
+			zfMonoBehaviourSingleton<BlackTilesManager>._.Init();
+			zfMonoBehaviourSingleton<PlayerMarketManager>._.Init();
+			zfMonoBehaviourSingleton<AwardManager>._.Init();
+			zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.Init();
+			zfMonoBehaviourSingleton<PlayerOrderMarkersManager>._.Init();
 
 
-			zfMonoBehaviourSingleton<PlayerInfoController>.@_.Init(game);
-			zfMonoBehaviourSingleton<VersusAnimation>.@_.Init();
-			zfMonoBehaviourSingleton<IrisController>.@_.Init();
-			zfMonoBehaviourSingleton<EndGameScreenController>.@_.Init();
-			zfMonoBehaviourSingleton<CallToActionController>.@_.SetCallToAction(string.Empty);
-			zfMonoBehaviourSingleton<MapSelectionController>.@_.Init();
-			zfMonoBehaviourSingleton<TileInfoController>.@_.Init();
-			zfMonoBehaviourSingleton<TutorialManager>.@_.Init();
-			zfMonoBehaviourSingleton<HelpOverlay>.@_.Init();
-			zfMonoBehaviourSingleton<TurnAllertController>.@_.Init();
+			zfMonoBehaviourSingleton<PlayerInfoController>._.Init(game);
+			zfMonoBehaviourSingleton<VersusAnimation>._.Init();
+			zfMonoBehaviourSingleton<IrisController>._.Init();
+			zfMonoBehaviourSingleton<EndGameScreenController>._.Init();
+			zfMonoBehaviourSingleton<CallToActionController>._.SetCallToAction(string.Empty);
+			zfMonoBehaviourSingleton<MapSelectionController>._.Init();
+			zfMonoBehaviourSingleton<TileInfoController>._.Init();
+			zfMonoBehaviourSingleton<TutorialManager>._.Init();
+			zfMonoBehaviourSingleton<HelpOverlay>._.Init();
+			zfMonoBehaviourSingleton<TurnAllertController>._.Init();
 		} else {
 			Db.LogWarning("--- UPDATE INFOS");
-			zfMonoBehaviourSingleton<DepotsManager>.@_.UpdateData(game);
-	        zfMonoBehaviourSingleton<RoundInfoManager>.@_.UpdateData(game);
-	        zfMonoBehaviourSingleton<BlackTilesManager>.@_.UpdateData(game);
-            zfMonoBehaviourSingleton<PlayerOrderMarkersManager>.@_.UpdateData(game);
+			zfMonoBehaviourSingleton<DepotsManager>._.UpdateData(game);
+	        zfMonoBehaviourSingleton<RoundInfoManager>._.UpdateData(game);
+	        zfMonoBehaviourSingleton<BlackTilesManager>._.UpdateData(game);
+            zfMonoBehaviourSingleton<PlayerOrderMarkersManager>._.UpdateData(game);
 
             // Silverlings + Workers Update
-            zfMonoBehaviourSingleton<PlayerInfoController>.@_.UpdateData(game);
+            zfMonoBehaviourSingleton<PlayerInfoController>._.UpdateData(game);
 
             // TradeGoods + Buildings + KnowledgeCards Update
-            zfMonoBehaviourSingleton<PlayerMarketManager>.@_.UpdateData(ActivePlayer);
+            zfMonoBehaviourSingleton<PlayerMarketManager>._.UpdateData(ActivePlayer);
 
             // Awards Update
-            zfMonoBehaviourSingleton<AwardManager>.@_.UpdateData(ActivePlayer, game);
+            zfMonoBehaviourSingleton<AwardManager>._.UpdateData(ActivePlayer, game);
 
-            zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.UpdateData(ActivePlayer, game);
+            zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.UpdateData(ActivePlayer, game);
         }
-		zfMonoBehaviourSingleton<MapGenerator>.@_.Generate (ActivePlayer);
-        zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.UpdateData(ActivePlayer);
-        zfMonoBehaviourSingleton<PlayerKnowledgeManager>.@_.UpdateData(ActivePlayer);
+		zfMonoBehaviourSingleton<MapGenerator>._.Generate (ActivePlayer);
+        zfMonoBehaviourSingleton<PlayerTileStorageManager>._.UpdateData(ActivePlayer);
+        zfMonoBehaviourSingleton<PlayerKnowledgeManager>._.UpdateData(ActivePlayer);
 
-		zfMonoBehaviourSingleton<zfTransitionQueueManager>.@_.Play ("PlayStart");
+		zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play ("PlayStart");
 
 		def.Resolve ();
 
@@ -332,7 +332,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 				if(animate)	{
 					// With animate true the returned promise follows the switch animation. In
 					// every other case the promise is already resolved.
-					return zfMonoBehaviourSingleton<PlayerInfoController>.@_.SwitchToPlayer (player.Id, game.Data, setDice);
+					return zfMonoBehaviourSingleton<PlayerInfoController>._.SwitchToPlayer (player.Id, game.Data, setDice);
 				}
 			} else if (game.LocalPlayers.Count == 0) {
 				// Clearing the field makes ActivePlayer fall back to the backup player, even
@@ -340,7 +340,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 				ActiveLocalPlayer = null;
 
 				if(animate)	{
-					return zfMonoBehaviourSingleton<PlayerInfoController>.@_.SwitchToPlayer (player.Id, game.Data, setDice);
+					return zfMonoBehaviourSingleton<PlayerInfoController>._.SwitchToPlayer (player.Id, game.Data, setDice);
 				}
 			}
 		}
@@ -403,12 +403,12 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		    }
 		}
 
-		zfMonoBehaviourSingleton<YesNoActionPanelManager>.@_.Hide ();
+		zfMonoBehaviourSingleton<YesNoActionPanelManager>._.Hide ();
 
 		// Children are collected first and destroyed afterwards, so the transform's child list is
 		// not changed while it is being enumerated.
 		List<GameObject> toDestroy = new List<GameObject> ();
-		foreach(Transform t in zfMonoBehaviourSingleton<MovementLayerManager>.@_.transform) {
+		foreach(Transform t in zfMonoBehaviourSingleton<MovementLayerManager>._.transform) {
 			toDestroy.Add (t.gameObject);
 		}
 
@@ -421,12 +421,12 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			// clearing of the current game are not seen.
 			UpdateHUDInfos(true);
 			zfMonoBehaviourSingleton<SoundManager>.Instance.StopAllSounds();
-			zfMonoBehaviourSingleton<AIHolderBase<IAIObject<IBVBAI, Game>, IBVBAI, Game>>.@_.ClearAIInstances();
+			zfMonoBehaviourSingleton<AIHolderBase<IAIObject<IBVBAI, Game>, IBVBAI, Game>>._.ClearAIInstances();
 			zfMonoBehaviourSingleton<AchievementsManager>.Instance.UnlockQueuedAchievements(true, true);
 			// After this GetCurrentGameData is expected to return nothing, and the save and HUD
 			// guards depend on that.
 			zfMonoBehaviourSingleton<GameHolderBase<Game,Player,Statistics>>.Instance.CurrentGameGuid = Guid.Empty;
-			zfMonoBehaviourSingleton<MessageManager>.@_.EmptyQueues();
+			zfMonoBehaviourSingleton<MessageManager>._.EmptyQueues();
 
 			if(toRunning == false) {
 				zfMonoBehaviourSingleton<SoundManager>.Instance.StopPlayingGameMusic();
@@ -456,9 +456,9 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		// request and not called from here.
 		zfMonoBehaviourSingleton<MessageManager>.Instance.RequestBackToMenu(true);
 
-		if (zfMonoBehaviourSingleton<WideScreenScaleController>.Instance != null && zfMonoBehaviourSingleton<WideScreenScaleController>.@_.IsWideScreen)
+		if (zfMonoBehaviourSingleton<WideScreenScaleController>.Instance != null && zfMonoBehaviourSingleton<WideScreenScaleController>._.IsWideScreen)
 		{
-			zfMonoBehaviourSingleton<WideScreenScaleController>.@_.ShowMenuOverlay (true);
+			zfMonoBehaviourSingleton<WideScreenScaleController>._.ShowMenuOverlay (true);
 		}
 	}
 
@@ -475,9 +475,9 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 
 		zfMonoBehaviourSingleton<MessageManager>.Instance.RequestBackToMenu(false);
 
-		if (zfMonoBehaviourSingleton<WideScreenScaleController>.Instance != null && zfMonoBehaviourSingleton<WideScreenScaleController>.@_.IsWideScreen)
+		if (zfMonoBehaviourSingleton<WideScreenScaleController>.Instance != null && zfMonoBehaviourSingleton<WideScreenScaleController>._.IsWideScreen)
 		{
-			zfMonoBehaviourSingleton<WideScreenScaleController>.@_.ShowMenuOverlay (true);
+			zfMonoBehaviourSingleton<WideScreenScaleController>._.ShowMenuOverlay (true);
 		}
 	}
 
@@ -492,8 +492,8 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 				ChatTweener.StartTransition ("Exit");
 			}
             chatShown = false;
-			if(zfMonoBehaviourSingleton<GameChatManager>.@_ != null) {
-				zfMonoBehaviourSingleton<GameChatManager>.@_.Shown = false;
+			if(zfMonoBehaviourSingleton<GameChatManager>._ != null) {
+				zfMonoBehaviourSingleton<GameChatManager>._.Shown = false;
 			}
 		} else {
 			menuShown = false;
@@ -545,7 +545,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	/// </summary>
 	public void AdvanceTutorial()
 	{
-		GameData<Game, Player, Statistics> game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData();
+		GameData<Game, Player, Statistics> game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData();
         if (Tutorial == 0)
         {
             switch (TutorialStep)
@@ -554,40 +554,40 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_000", true, false, true, false, 1);
                     // The second panel waits 3.5 GUI movement durations so that the first panel
                     // has finished animating in.
-                    Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 3.5f, delegate
+                    Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 3.5f, delegate
                     {
                         zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_001", false, false, true, true, 1);
                     });
                     break;
                 case 1:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_002", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.PulseDice();
+                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.PulseDice();
                     break;
                 case 2:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_003", false, true, true, false, 1);
-                    zfMonoBehaviourSingleton<RoundInfoManager>.@_.PulseTradeGoods();
+                    zfMonoBehaviourSingleton<RoundInfoManager>._.PulseTradeGoods();
                     break;
                 case 3:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_004", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<RoundInfoManager>.@_.PulsePhaseInfo();
+                    zfMonoBehaviourSingleton<RoundInfoManager>._.PulsePhaseInfo();
                     break;
                 case 4:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_005", false, false, true, true, 1);
                     break;
                 case 5:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_006", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseAction(InteractionState.Default);
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseAction(InteractionState.Default);
                     break;
                 case 6:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_007", false, true, true, false, 1);
-                    zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.PulseStorageAndDepots();
+                    zfMonoBehaviourSingleton<PlayerTileStorageManager>._.PulseStorageAndDepots();
                     break;
                 case 7:
                     // From here the tutorial waits for the player to use the pulsed action.
                     // InitTakeTile moves on past step 8 even while interaction is blocked.
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_008", false, true, false, false, 1);
 
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseAction(InteractionState.TakeTile);
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseAction(InteractionState.TakeTile);
                     BlockInteraction = true;
                     break;
                 case 8:
@@ -595,11 +595,11 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     break;
                 case 9:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_010", false, true, true, false, 1);
-                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.PulseWorker();
+                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.PulseWorker();
                     break;
                 case 10:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_011", true, true, false);
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.GetTakeTiles().Pulse();
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.GetTakeTiles().Pulse();
                     break;
                 case 11:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_012", true, true, true, false, 1);
@@ -608,11 +608,11 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_013", false, true, false, false, 1);
                     BlockInteraction = true;
 
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseAction(InteractionState.PlaceTile);
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseAction(InteractionState.PlaceTile);
                     break;
                 case 13:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_014", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(17);
+                    zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(17);
                     break;
                 case 14:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_015", true, true, false);
@@ -620,7 +620,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                 case 15:
                     BlockInteraction = true;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_016", false, true, true, false, 1);
-                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.PulseSilver();
+                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.PulseSilver();
                     break;
                 case 16:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_017", true, true, true, false, 1);
@@ -635,45 +635,45 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_019", true, true);
                     // ActiveLocalPlayer must be set here. In a tutorial that is not local it would
                     // be null and this would throw.
-                    zfMonoBehaviourSingleton<EndTurnButton>.@_.Activate(ActiveLocalPlayer.Id);
+                    zfMonoBehaviourSingleton<EndTurnButton>._.Activate(ActiveLocalPlayer.Id);
                     break;
                 case 19:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_020", true, true);
                     // Hides itself after 5 seconds with no input, while TutorialStep has already
                     // moved on.
                     Run.After(5, delegate {
-                        zfMonoBehaviourSingleton<TutorialManager>.@_.Hide();
+                        zfMonoBehaviourSingleton<TutorialManager>._.Hide();
                     });
                     break;
                 case 20:
                     BlockInteraction = true;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_021", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<PlayerMarketManager>.@_.PulseTradeGoods();
+                    zfMonoBehaviourSingleton<PlayerMarketManager>._.PulseTradeGoods();
                     break;
                 case 21:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_022", false, true, false, false, 1);
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseAction(InteractionState.SellGoods);
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseAction(InteractionState.SellGoods);
                     break;
                 case 22:
                     BlockInteraction = true;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_023", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<PlayerMarketManager>.@_.PulseSellInfo();
+                    zfMonoBehaviourSingleton<PlayerMarketManager>._.PulseSellInfo();
                     break;
                 case 23:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_024", false, true, true, false, 1);
-                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.PulseScore();
+                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.PulseScore();
                     break;
                 case 24:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_025", true, true, false, false, 1);
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseAction(InteractionState.TakeWorker);
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseAction(InteractionState.TakeWorker);
                     break;
                 case 25:
                     BlockInteraction = true;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_026", true, true);
-                    zfMonoBehaviourSingleton<EndTurnButton>.@_.Activate(ActiveLocalPlayer.Id);
+                    zfMonoBehaviourSingleton<EndTurnButton>._.Activate(ActiveLocalPlayer.Id);
                     break;
                 case 26:
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.EndOfTutorial();
+                    zfMonoBehaviourSingleton<TutorialManager>._.EndOfTutorial();
                     break;
             }
         }
@@ -685,93 +685,93 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                 break;
                 case 1:
                 BlockInteraction = true;
-                zfMonoBehaviourSingleton<TutorialManager>.@_.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_101", true, true, true, false, 1);
+                zfMonoBehaviourSingleton<TutorialManager>._.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_101", true, true, true, false, 1);
                 // The scripted steps take tiles out of the depot data by hand (-1 marks an empty
                 // slot) before the animation, because no server move does it. Depot index, tile id
                 // and slot have to match the scripted board layout.
                 game.Data.TileDepots[4].TileIDs[0] = -1;
-                zfMonoBehaviourSingleton<DepotsManager>.@_.TakeTileFromDepot(4, 4, 0).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.AddTile(0, 4));
-                zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(16);
+                zfMonoBehaviourSingleton<DepotsManager>._.TakeTileFromDepot(4, 4, 0).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>._.AddTile(0, 4));
+                zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(16);
                 break;
                 case 2:
-                zfMonoBehaviourSingleton<MapGenerator>.@_.HideMapMarker();
-                zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.RemoveTile(0).Done(() => {
-                zfMonoBehaviourSingleton<MapGenerator>.@_.PlaceTile(16, ActiveLocalPlayer, 4).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.HideMapMarker();
+                zfMonoBehaviourSingleton<PlayerTileStorageManager>._.RemoveTile(0).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.PlaceTile(16, ActiveLocalPlayer, 4).Done(() => {
                     // The map field is written only after the placing animation finishes, so the
                     // model and the view change together. Later steps rely on these exact fields
                     // (16, 17, 32, 39, 38).
                     ActiveLocalPlayer.Map.Fields[16].TileId = 4;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_102", false, true, true, false, 1); 
-                    zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(17);
+                    zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(17);
                     game.Data.TileDepots[3].TileIDs[1] = -1;
-                    zfMonoBehaviourSingleton<DepotsManager>.@_.TakeTileFromDepot(3, 12, 1).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.AddTile(0, 12));
+                    zfMonoBehaviourSingleton<DepotsManager>._.TakeTileFromDepot(3, 12, 1).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>._.AddTile(0, 12));
                 });
                 }); 
                 break;
                 case 3:
-                zfMonoBehaviourSingleton<TutorialManager>.@_.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_103", false, true, false, false, 1);
-                zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseGlossar();
+                zfMonoBehaviourSingleton<TutorialManager>._.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_103", false, true, false, false, 1);
+                zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseGlossar();
                 break;
                 case 4:
-                zfMonoBehaviourSingleton<MapGenerator>.@_.HideMapMarker();
-                zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.RemoveTile(0).Done(() => {
-                zfMonoBehaviourSingleton<MapGenerator>.@_.PlaceTile(17, ActiveLocalPlayer, 12).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.HideMapMarker();
+                zfMonoBehaviourSingleton<PlayerTileStorageManager>._.RemoveTile(0).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.PlaceTile(17, ActiveLocalPlayer, 12).Done(() => {
                     ActiveLocalPlayer.Map.Fields[17].TileId = 12;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_104", true, true, false, false, 1); 
                     game.Data.TileDepots[0].TileIDs[2] = -1;
-                    zfMonoBehaviourSingleton<DepotsManager>.@_.TakeTileFromDepot(0, 34, 2).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.AddTile(0, 34));
-                    zfMonoBehaviourSingleton<InteractionScreenManager>.@_.PulseGlossar();
-                    zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(32);
+                    zfMonoBehaviourSingleton<DepotsManager>._.TakeTileFromDepot(0, 34, 2).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>._.AddTile(0, 34));
+                    zfMonoBehaviourSingleton<InteractionScreenManager>._.PulseGlossar();
+                    zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(32);
                 });
                 }); 
                 break;
                 case 5:
-                zfMonoBehaviourSingleton<MapGenerator>.@_.HideMapMarker();
+                zfMonoBehaviourSingleton<MapGenerator>._.HideMapMarker();
                 // Knowledge 13 is granted in the data before tile 34 is placed. The comment names
                 // the card.
                 ActiveLocalPlayer.CollectedKnowledge.Add(13); // Long Shot
-                zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.RemoveTile(0).Done(() => {
-                zfMonoBehaviourSingleton<MapGenerator>.@_.PlaceTile(32, ActiveLocalPlayer, 34).Done(() => {
+                zfMonoBehaviourSingleton<PlayerTileStorageManager>._.RemoveTile(0).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.PlaceTile(32, ActiveLocalPlayer, 34).Done(() => {
                     ActiveLocalPlayer.Map.Fields[32].TileId = 34;
-                    zfMonoBehaviourSingleton<PlayerKnowledgeManager>.@_.AddKnowledge(34, ActiveLocalPlayer).Done(() => { 
-                        zfMonoBehaviourSingleton<TutorialManager>.@_.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_105", false, true, true, false, 1); 
+                    zfMonoBehaviourSingleton<PlayerKnowledgeManager>._.AddKnowledge(34, ActiveLocalPlayer).Done(() => { 
+                        zfMonoBehaviourSingleton<TutorialManager>._.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_105", false, true, true, false, 1); 
                         game.Data.TileDepots[1].TileIDs[0] = -1;
-                        zfMonoBehaviourSingleton<DepotsManager>.@_.TakeTileFromDepot(1, 0, 0).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.AddTile(0, 0));
-                        zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(39);
+                        zfMonoBehaviourSingleton<DepotsManager>._.TakeTileFromDepot(1, 0, 0).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>._.AddTile(0, 0));
+                        zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(39);
                     });
                 });
                 });
                 break;
                 case 6:
-                zfMonoBehaviourSingleton<MapGenerator>.@_.HideMapMarker();
-                zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.RemoveTile(0).Done(() => {
-                zfMonoBehaviourSingleton<MapGenerator>.@_.PlaceTile(39, ActiveLocalPlayer, 0).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.HideMapMarker();
+                zfMonoBehaviourSingleton<PlayerTileStorageManager>._.RemoveTile(0).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.PlaceTile(39, ActiveLocalPlayer, 0).Done(() => {
                     ActiveLocalPlayer.Map.Fields[39].TileId = 0;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_106", true, true, true, false, 1); 
 
                     game.Data.TileDepots[5].TileIDs[1] = -1;
-                    zfMonoBehaviourSingleton<DepotsManager>.@_.TakeTileFromDepot(5, 52, 1).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.AddTile(0, 52));
-                    zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(38);
+                    zfMonoBehaviourSingleton<DepotsManager>._.TakeTileFromDepot(5, 52, 1).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>._.AddTile(0, 52));
+                    zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(38);
                 });
                 }); 
                 break;
                 case 7:
-                zfMonoBehaviourSingleton<TutorialManager>.@_.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_107", false, true, true, false, 1);
+                zfMonoBehaviourSingleton<TutorialManager>._.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_107", false, true, true, false, 1);
                 break;
                 case 8:
-                zfMonoBehaviourSingleton<MapGenerator>.@_.HideMapMarker();
-                zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.RemoveTile(0).Done(() => {
-                zfMonoBehaviourSingleton<MapGenerator>.@_.PlaceTile(38, ActiveLocalPlayer, 52).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.HideMapMarker();
+                zfMonoBehaviourSingleton<PlayerTileStorageManager>._.RemoveTile(0).Done(() => {
+                zfMonoBehaviourSingleton<MapGenerator>._.PlaceTile(38, ActiveLocalPlayer, 52).Done(() => {
                     ActiveLocalPlayer.Map.Fields[38].TileId = 52;
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_108", true, true, true, false, 1); 
 
                     game.Data.TileDepots[2].TileIDs[2] = -1;
-                    zfMonoBehaviourSingleton<DepotsManager>.@_.TakeTileFromDepot(2, 2, 2).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>.@_.AddTile(0, 2));
+                    zfMonoBehaviourSingleton<DepotsManager>._.TakeTileFromDepot(2, 2, 2).Done(() => zfMonoBehaviourSingleton<PlayerTileStorageManager>._.AddTile(0, 2));
                     // The storage slot is set at once and not in the AddTile callback, so the data
                     // already holds tile 2 while the animation is still running.
                     ActiveLocalPlayer.TileIDsStorage[0] = 2;
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.Pulse(new List<Transform>(){zfMonoBehaviourSingleton<DepotsManager>.@_.GetDepot(1).transform}, 1, 1.2f);
-                    zfMonoBehaviourSingleton<MapGenerator>.@_.ShowMapmarker(25);
+                    zfMonoBehaviourSingleton<TutorialManager>._.Pulse(new List<Transform>(){zfMonoBehaviourSingleton<DepotsManager>._.GetDepot(1).transform}, 1, 1.2f);
+                    zfMonoBehaviourSingleton<MapGenerator>._.ShowMapmarker(25);
                 });
                 }); 
                 break;
@@ -779,7 +779,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_109", true, true, true, false, 1);
                     // Pulses the first child of the order markers, so that hierarchy order
                     // matters.
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.Pulse(new List<Transform>(){zfMonoBehaviourSingleton<PlayerOrderMarkersManager>.@_.transform.GetChild(0)}, 1, 1.25f);
+                    zfMonoBehaviourSingleton<TutorialManager>._.Pulse(new List<Transform>(){zfMonoBehaviourSingleton<PlayerOrderMarkersManager>._.transform.GetChild(0)}, 1, 1.25f);
                 break;
                 case 10:
                     BlockInteraction = true;
@@ -794,7 +794,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_112", true, true, true, false, 1);
                 break;
                 case 13:
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.EndOfTutorial();
+                    zfMonoBehaviourSingleton<TutorialManager>._.EndOfTutorial();
                 break;
             }
         }
@@ -806,12 +806,12 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                 break;
                 case 1:
                     BlockInteraction = true;
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_201", false, true);
-                    zfMonoBehaviourSingleton<MapGenerator>.@_.PulseBannerInfo();
+                    zfMonoBehaviourSingleton<TutorialManager>._.ShowTutorial(TutorialManager.Corner.BotLeft, "Tutorial_201", false, true);
+                    zfMonoBehaviourSingleton<MapGenerator>._.PulseBannerInfo();
                 break;
                 case 2:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_202", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<RoundInfoManager>.@_.PulsePhaseInfo();
+                    zfMonoBehaviourSingleton<RoundInfoManager>._.PulsePhaseInfo();
                 break;
                 case 3:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_203", false, true, true, false, 1);
@@ -833,7 +833,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                 break;
                 case 9:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_209", false, true);
-                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>.@_.PulseScore();
+                    zfMonoBehaviourSingleton<Player3DSpaceDataManager>._.PulseScore();
                 break;
                 case 10:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_210", true, true, true);
@@ -848,15 +848,15 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.BotRight, "Tutorial_213", false, true, true, false, 1);
                     // The pulse targets the third child of the rotate control, so changing the
                     // child order moves the highlight.
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.Pulse(new List<Transform>(){zfMonoBehaviourSingleton<RotateMapController>.@_.transform.GetChild(2)}, 9f, 11f);
+                    zfMonoBehaviourSingleton<TutorialManager>._.Pulse(new List<Transform>(){zfMonoBehaviourSingleton<RotateMapController>._.transform.GetChild(2)}, 9f, 11f);
                 break;
                 case 14:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_214", true, true, true, false, 1);
-                    zfMonoBehaviourSingleton<TutorialManager>.@_.Pulse(new List<Transform>(){helpOverlayButton}, 1, 1.2f);
+                    zfMonoBehaviourSingleton<TutorialManager>._.Pulse(new List<Transform>(){helpOverlayButton}, 1, 1.2f);
                 break;
                 case 15:
                     zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopRight, "Tutorial_215", false, false, true);
-                    Run.After(zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration * 3.5f, delegate {
+                    Run.After(zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration * 3.5f, delegate {
                         zfMonoBehaviourSingleton<TutorialManager>.Instance.ShowTutorial(TutorialManager.Corner.TopLeft, "Tutorial_216", true, true, true, false, 1);
                     });
                 break;
@@ -870,7 +870,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 
 	public void DisplayEndGame()
 	{
-		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData().Data;
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
 
 		// A player who dropped out scores -1, so they rank below anyone who has a score, including
 		// a score of 0.
@@ -899,7 +899,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			sortedResult.Add (pair.Key);
 		}
 
-		zfMonoBehaviourSingleton<EndGameScreenController>.@_.GameOver (sortedResult);
+		zfMonoBehaviourSingleton<EndGameScreenController>._.GameOver (sortedResult);
 	}
 
 	[ContextMenu("RevertToLastStadium")] 
@@ -910,26 +910,26 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		if(!AllowBuyAction)
 			return;
 
-		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData().Data;
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
 
-		zfMonoBehaviourSingleton<zfTransitionQueueManager>.@_.Play("ToLoadingScreen", delegate {
+		zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("ToLoadingScreen", delegate {
 			// Queued server messages are dropped before the game is swapped, so none of them are
 			// applied to the restored state.
-			zfMonoBehaviourSingleton<MessageManager>.@_.QueuedServerMessages.Clear();
+			zfMonoBehaviourSingleton<MessageManager>._.QueuedServerMessages.Clear();
 			// Builds a new game from LastStadium, leaving the saved snapshot unchanged so the same
 			// state can be restored again.
 			Game newGame = new Game(LastStadium);
 			newGame.Copy = false;
-			zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.Games[newGame.Id].Data = newGame;
-			zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid = newGame.Id;
+			zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.Games[newGame.Id].Data = newGame;
+			zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid = newGame.Id;
 			// When the map choice was still open, the HUD is fully rebuilt and castle placement is
 			// requested again. Otherwise the turn is restarted on the restored state.
-			if(zfMonoBehaviourSingleton<MapSelectionController>.@_.Active) {
+			if(zfMonoBehaviourSingleton<MapSelectionController>._.Active) {
 				UpdateHUDInfos (true).Done (delegate {
 					zfMonoBehaviourSingleton<MessageManager>.Instance.InteractionChooseMapPlaceCastle (
 						newGame.CurrentPlayer, 
-						zfMonoBehaviourSingleton<MapSelectionController>.@_.OptionalBoardId);
-					zfMonoBehaviourSingleton<zfTransitionQueueManager>.@_.Play("PlayStart");
+						zfMonoBehaviourSingleton<MapSelectionController>._.OptionalBoardId);
+					zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("PlayStart");
 				});
 			} else {
 				zfMonoBehaviourSingleton<MessageManager>.Instance.InteractionPlayerTurn (newGame.CurrentPlayer);
@@ -1005,12 +1005,12 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			MenuTweener.StartTransition("Exit");
 			menuShown = false;
 			chatShown = true;
-			zfMonoBehaviourSingleton<GameChatManager>.@_.HideAnims();
-			zfMonoBehaviourSingleton<GameChatManager>.@_.Shown = true;
+			zfMonoBehaviourSingleton<GameChatManager>._.HideAnims();
+			zfMonoBehaviourSingleton<GameChatManager>._.Shown = true;
 		} else {
 			ChatTweener.StartTransition("Exit");
 			chatShown = false;
-			zfMonoBehaviourSingleton<GameChatManager>.@_.Shown = false;
+			zfMonoBehaviourSingleton<GameChatManager>._.Shown = false;
 		}
 	}
 
@@ -1022,8 +1022,8 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	{
 		Deferred def = new Deferred ();
 
-		zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide ();
-		Run.After (zfMonoBehaviourSingleton<ParameterHolder>.@_.GUIMovementDuration, () => def.Resolve());
+		zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide ();
+		Run.After (zfMonoBehaviourSingleton<ParameterHolder>._.GUIMovementDuration, () => def.Resolve());
 
 		return def.Promise ();
 	}
@@ -1049,13 +1049,13 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 
 		// Clicking again closes the panel, but only outside tutorials (Tutorial == -1), so a
 		// tutorial cannot be knocked off its script.
-		if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.interactionState == InteractionState.TakeWorker) {
-			if(zfMonoBehaviourSingleton<MainGameScreenManager>.@_.Tutorial == -1) {
-				zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide ();
+		if (zfMonoBehaviourSingleton<InteractionScreenManager>._.interactionState == InteractionState.TakeWorker) {
+			if(zfMonoBehaviourSingleton<MainGameScreenManager>._.Tutorial == -1) {
+				zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide ();
 			}
 		}
 		else {
-			zfMonoBehaviourSingleton<InteractionScreenManager>.@_.ShowTakeWorker169 ();
+			zfMonoBehaviourSingleton<InteractionScreenManager>._.ShowTakeWorker169 ();
 		}
 	}
 
@@ -1067,13 +1067,13 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			return;
 		}
 
-		if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.interactionState == InteractionState.SellGoods) {
-			if(zfMonoBehaviourSingleton<MainGameScreenManager>.@_.Tutorial == -1) {
-				zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide ();
+		if (zfMonoBehaviourSingleton<InteractionScreenManager>._.interactionState == InteractionState.SellGoods) {
+			if(zfMonoBehaviourSingleton<MainGameScreenManager>._.Tutorial == -1) {
+				zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide ();
 			}
 		}
 		else {
-            zfMonoBehaviourSingleton<InteractionScreenManager>.@_.ShowSellGoods (selectedgood, true);
+            zfMonoBehaviourSingleton<InteractionScreenManager>._.ShowSellGoods (selectedgood, true);
 		}
 	}
 
@@ -1081,17 +1081,17 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	{
 		// Step 8 moves the tutorial on as soon as the tile dialog is opened.
 		if (Tutorial == 0 && TutorialStep == 8) {
-			zfMonoBehaviourSingleton<TutorialManager>.@_.AdvanceTutorial(false);
+			zfMonoBehaviourSingleton<TutorialManager>._.AdvanceTutorial(false);
 		} else if(!AllowDepotAction){
 			return;
 		}
 
-		if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.interactionState == InteractionState.TakeTile) {
-			if (zfMonoBehaviourSingleton<MainGameScreenManager>.@_.Tutorial == -1) {
-				zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide();
+		if (zfMonoBehaviourSingleton<InteractionScreenManager>._.interactionState == InteractionState.TakeTile) {
+			if (zfMonoBehaviourSingleton<MainGameScreenManager>._.Tutorial == -1) {
+				zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide();
 			}
 		} else {
-			zfMonoBehaviourSingleton<InteractionScreenManager>.@_.ShowTakeTile (depotindex, -1, true);
+			zfMonoBehaviourSingleton<InteractionScreenManager>._.ShowTakeTile (depotindex, -1, true);
 		}
 	}
 
@@ -1100,7 +1100,7 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 	/// </summary>
 	public void InitTakeGoods(int depotindex = 0)
 	{
-		zfMonoBehaviourSingleton<InteractionScreenManager>.@_.ShowTakeGoods (depotindex);
+		zfMonoBehaviourSingleton<InteractionScreenManager>._.ShowTakeGoods (depotindex);
 	}
 
 	public void InitPlaceTile()
@@ -1110,11 +1110,11 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 		}
 
 		// The place panel toggles closed even during tutorials, unlike take, sell and worker.
-		if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.interactionState == InteractionState.PlaceTile) {
-			zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide ();
+		if (zfMonoBehaviourSingleton<InteractionScreenManager>._.interactionState == InteractionState.PlaceTile) {
+			zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide ();
 		}
 		else {
-			zfMonoBehaviourSingleton<InteractionScreenManager>.@_.ShowPlaceTile (-1, -1, true);
+			zfMonoBehaviourSingleton<InteractionScreenManager>._.ShowPlaceTile (-1, -1, true);
 		}
 	}
 
@@ -1124,11 +1124,11 @@ class MainGameScreenManager : zfMonoBehaviourSingleton<MainGameScreenManager>
 			return;
 		}
 
-		if (zfMonoBehaviourSingleton<InteractionScreenManager>.@_.interactionState == InteractionState.BuyTile) {
-			zfMonoBehaviourSingleton<InteractionScreenManager>.@_.Hide ();
+		if (zfMonoBehaviourSingleton<InteractionScreenManager>._.interactionState == InteractionState.BuyTile) {
+			zfMonoBehaviourSingleton<InteractionScreenManager>._.Hide ();
 		}
 		else {
-			zfMonoBehaviourSingleton<InteractionScreenManager>.@_.ShowBuyTile (-1, -1);
+			zfMonoBehaviourSingleton<InteractionScreenManager>._.ShowBuyTile (-1, -1);
 		}
 	}
 }
