@@ -164,7 +164,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 
         mode = GameManagerMode.Local;
         var playerone = GameObject.Instantiate(MenuPlayerDragPrefab);
-        playerone.GetComponent<MenuPlayer>().Init(true, false, 0, profileName, null, PPrefs.GetString("ProfileImage", ddNetIdentityManager.@_.GamePrefix + "_STD"));
+        playerone.GetComponent<MenuPlayer>().Init(true, false, 0, profileName, null, PPrefs.GetString("ProfileImage", ddNetIdentityManager._.GamePrefix + "_STD"));
         playerone.transform.SetParent(DropHandlers[0].transform);
         playerone.GetComponent<Button>().onClick.AddListener(() => PlayerClicked(playerone));
         DropHandlers[0].GetComponent<PlayerDropHandler>().Content = playerone;
@@ -185,7 +185,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 		}
 
 		GameObject player = GameObject.Instantiate(MenuPlayerCopyDragPrefab);
-        player.GetComponent<MenuPlayer>().Init(true, false, 0, I2.Loc.ScriptLocalization.Get("Guest"), null, ddNetIdentityManager.@_.GamePrefix + "_STD");
+        player.GetComponent<MenuPlayer>().Init(true, false, 0, I2.Loc.ScriptLocalization.Get("Guest"), null, ddNetIdentityManager._.GamePrefix + "_STD");
         player.transform.SetParent(PlayerContainer);
 
 		player.transform.localPosition = Vector3.zero;
@@ -195,15 +195,15 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 		player.GetComponent<Button>().onClick.AddListener(() => PlayerClicked(player));
 
 
-        for (int i = 0; i < ParameterHolder.@_.AINames.Length; i++)
+        for (int i = 0; i < ParameterHolder._.AINames.Length; i++)
         {
             // AINames and AIDifficulties are paired by index; the loop stops at the shorter array.
-            if (ParameterHolder.@_.AIDifficulties.Length <= i)
+            if (ParameterHolder._.AIDifficulties.Length <= i)
                 break;
             GameObject aiplayer = GameObject.Instantiate(MenuPlayerCopyDragPrefab);
             // The AI level passed to Init is i + 1, so the first AI is level 1 and level 0 stays
             // with human players.
-            aiplayer.GetComponent<MenuPlayer>().Init(true, true, i + 1, ParameterHolder.@_.AINames[i] + " " + I2.Loc.ScriptLocalization.Get(ParameterHolder.@_.AIDifficulties[i]), null, "AI_" + i);
+            aiplayer.GetComponent<MenuPlayer>().Init(true, true, i + 1, ParameterHolder._.AINames[i] + " " + I2.Loc.ScriptLocalization.Get(ParameterHolder._.AIDifficulties[i]), null, "AI_" + i);
             aiplayer.transform.SetParent(PlayerContainer);
 			aiplayer.transform.localPosition = Vector3.zero;
 			aiplayer.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -218,7 +218,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
 			// An AI level is clickable only if an AI prefab exists for it. AI entry i uses prefab
 			// index i + 1; with 3 prefabs, entries 0 and 1 are usable and entry 2 loses its drag
 			// handler so it cannot be seated.
-			if (i + 1 < AIHolderBase<IAIObject<IBVBAI, Game>, IBVBAI, Game>.@_.AIPrefabs.Length)
+			if (i + 1 < AIHolderBase<IAIObject<IBVBAI, Game>, IBVBAI, Game>._.AIPrefabs.Length)
                 aiplayer.GetComponent<Button>().onClick.AddListener(() => PlayerClicked(aiplayer));
             else
             {
@@ -440,7 +440,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
             // destroyed because their source entry never left the roster.
             if (container.GetComponent<PlayerDragHandler>() != null)
             {
-                Go.to(container.transform, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().position(PlayerContainer.position).onComplete(tween =>
+                Go.to(container.transform, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().position(PlayerContainer.position).onComplete(tween =>
                 {
                     container.transform.SetParent(PlayerContainer);
                     container.GetComponent<PlayerDragHandler>().DragTriggerDir = DragTriggerDir.Horizontal;
@@ -474,7 +474,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
                         container.transform.parent = MovementLayerManager.Instance.transform;
                         DropHandlers[index].SwitchContent(container);
                         moving = true;
-                        Go.to(container.transform, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
+                        Go.to(container.transform, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
                         {
                             moving = false;
                             container.transform.SetParent(DropHandlers[index].transform);
@@ -502,7 +502,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
                         DropHandlers[index].SwitchContent(containercopy);
                         moving = true;
 
-                        Go.to(containercopy.transform, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
+                        Go.to(containercopy.transform, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
                         {
                             moving = false;
                             containercopy.transform.SetParent(DropHandlers[index].transform);
@@ -532,7 +532,7 @@ public class NewGameManager : zfMonoBehaviourSingleton<NewGameManager>
                         container.transform.parent = MovementLayerManager.Instance.transform;
                         DropHandlers[index].SwitchContent(container);
                         moving = true;
-                        Go.to(container.transform, ParameterHolder.@_.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
+                        Go.to(container.transform, ParameterHolder._.GUIMovementDuration, new GoTweenConfig().position(DropHandlers[i].transform.position).onComplete(tween =>
                         {
                             moving = false;
                             container.transform.SetParent(DropHandlers[index].transform);

@@ -45,7 +45,7 @@ public class Replay : MonoBehaviour
 
     public void DeleteReplay()
     {
-        Net.Social.RemoveReplayFromAccount(new RemoveReplayFromAccountSignal(zfMonoBehaviourSingleton<ddNetIdentityManager>.@_.GamePrefix, ReplayId)).Done(signal =>
+        Net.Social.RemoveReplayFromAccount(new RemoveReplayFromAccountSignal(zfMonoBehaviourSingleton<ddNetIdentityManager>._.GamePrefix, ReplayId)).Done(signal =>
         {
             // The local list is updated only after the server confirms removal.
             zfMonoBehaviourSingleton<ProfileManagerBase>.Instance.RemoveReplay(ReplayId);

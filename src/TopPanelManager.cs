@@ -87,16 +87,16 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
         if(State == GameState.InGame) {
             // A cleared current game guid means the game was left, so the bar falls back to the
             // menu state.
-            if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid == Guid.Empty) {
+            if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid == Guid.Empty) {
                 ChangeState(GameState.InMenu);
                 return;
-            } else if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid) &&
-                      (zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.RealtimeMultiplayer ||
-                             zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.ServersideMultiplayer)) {
+            } else if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid) &&
+                      (zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.RealtimeMultiplayer ||
+                             zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid].Data.MetaGameInfos.GameType == GameType.ServersideMultiplayer)) {
                 // While the game screen reloads, the PvP branch is skipped and the code below
                 // clears the timer, so stale due times are not shown.
                 if(!zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.Reloading) {
-                    var data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid];
+                    var data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid];
                     Guid? closestAwaitedPlayer;
                     // If the local player is awaited, the timer always counts down their own
                     // deadline, even when an opponent's is earlier.
@@ -135,7 +135,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
 
                     if (remainingTime.TotalMilliseconds < 0) {
                         timer.text = ScriptLocalization.Get("Out of Time");
-                        var gameData = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid];
+                        var gameData = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid];
                         // Victory is offered only when the opponent, not the local player, has run
                         // out of time, the game has not ended, no reload is running, and no claim
                         // was sent recently.
@@ -143,7 +143,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                            !zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.Reloading && !gameData.Data.MetaGameInfos.GameEnded && !HideVictory) {
                             SetVictoryState(true);
                         }
-                    } else if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.NextTurnDueTime == DateTime.MaxValue) {
+                    } else if(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid].Data.MetaGameInfos.NextTurnDueTime == DateTime.MaxValue) {
                         SetVictoryState(false);
                         timer.text = string.Empty;
                     } else {
@@ -156,7 +156,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
                     return;
                 }
             }
-            if(!zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid) || zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.CurrentGameGuid].Data.MetaGameInfos.GameType != GameType.AgainstAi) {
+            if(!zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid) || zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.CurrentGameGuid].Data.MetaGameInfos.GameType != GameType.AgainstAi) {
                 timer.text = string.Empty;
                 SetVictoryState(false);
             }
@@ -251,7 +251,7 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
 
     public void MatchMakerClicked() {
         zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
-        MatchmakingSelectManager.@_.Init(false);
+        MatchmakingSelectManager._.Init(false);
     }
 
     public void SetConnectivityAnimator(bool active) {
@@ -265,12 +265,12 @@ public class TopPanelManager : zfMonoBehaviourSingleton<TopPanelManager> {
     }
 
     public void VictoryClicked() {
-        var gamedata = GameHolderBase<Game, Player, Statistics>.@_.GetCurrentGameData();
+        var gamedata = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData();
         if (gamedata == null) {
             return;
         }
         //request Endgame
-        MessageManager.GameHub.EndGameBecauseOfDueTime(new GuidSignal(GameHolderBase<Game, Player, Statistics>.@_.CurrentGameGuid));
+        MessageManager.GameHub.EndGameBecauseOfDueTime(new GuidSignal(GameHolderBase<Game, Player, Statistics>._.CurrentGameGuid));
         // After a claim the button stays hidden for 120 seconds, giving the server time to end the
         // game before it can be offered again.
         HideVictory = true;
