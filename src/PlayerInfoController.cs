@@ -64,9 +64,9 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
 
     public void UpdateData(Game game)
     {
-        // num counts opponent panels filled, so it lags i by one once the active player has been
-        // passed; backgrounds still use i so each player keeps the same seat background.
-        int num = 0;
+        // panelIndex counts opponent panels filled, so it lags i by one once the active player has
+        // been passed; backgrounds still use i so each player keeps the same seat background.
+        int panelIndex = 0;
 
         currentPlayer = zfMonoBehaviourSingleton<MainGameScreenManager>._.ActivePlayer.Id;
 
@@ -79,9 +79,9 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
 
             if (game.PlayerGuidsSorted[i] != zfMonoBehaviourSingleton<MainGameScreenManager>._.ActivePlayer.Id)
             {
-                playerInfo[num].gameObject.SetActive(true);
-                playerInfo[num].UpdateData(game.Players[game.PlayerGuidsSorted[i]], playerBackground[i], false);
-                ++num;
+                playerInfo[panelIndex].gameObject.SetActive(true);
+                playerInfo[panelIndex].UpdateData(game.Players[game.PlayerGuidsSorted[i]], playerBackground[i], false);
+                ++panelIndex;
             }
             else
             {
@@ -92,7 +92,7 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
 
         // Panels beyond the opponent count stay inactive; playerInfo must hold at least players
         // minus one entries or the loop above throws.
-        for (int i = num; i < playerInfo.Length; ++i)
+        for (int i = panelIndex; i < playerInfo.Length; ++i)
         {
             playerInfo[i].gameObject.SetActive(false);
         }
@@ -145,16 +145,16 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
         // covered.
         zfMonoBehaviourSingleton<IrisController>._.Activate(() =>
         {
-            int num = 0;
+            int panelIndex = 0;
             for (int i = 0; i < game.PlayerGuidsSorted.Count; ++i)
             {
                 if (game.PlayerGuidsSorted[i] != player.Id)
                 {
 
-                    playerInfo[num].gameObject.SetActive(true);
-                    playerInfo[num].UpdateData(storedPlayers != null ? storedPlayers[game.PlayerGuidsSorted[i]] : game.Players[game.PlayerGuidsSorted[i]], playerBackground[i], false);
-                    playerInfo[num].AnimIn();
-                    ++num;
+                    playerInfo[panelIndex].gameObject.SetActive(true);
+                    playerInfo[panelIndex].UpdateData(storedPlayers != null ? storedPlayers[game.PlayerGuidsSorted[i]] : game.Players[game.PlayerGuidsSorted[i]], playerBackground[i], false);
+                    playerInfo[panelIndex].AnimIn();
+                    ++panelIndex;
                 }
                 else
                 {
@@ -236,18 +236,18 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
     public Promise ShowPlayer(Player player, Game game, ref float delay)
     {
         var def = new Deferred();
-        int num = 0;
+        int panelIndex = 0;
 
-        // num follows the same opponent-slot mapping as UpdateData, skipping the active player, so
-        // the matching panel is the one already assigned to this player.
+        // panelIndex follows the same opponent-slot mapping as UpdateData, skipping the active
+        // player, so the matching panel is the one already assigned to this player.
         for (int j = 0; j < game.PlayerGuidsSorted.Count; ++j)
         {
             if (game.PlayerGuidsSorted[j] == player.Id)
             {
-                playerInfo[num].gameObject.SetActive(true);
+                playerInfo[panelIndex].gameObject.SetActive(true);
 
                 // Loop variables are copied so the delayed lambda keeps this iteration's values.
-                int infoIndex = num;
+                int infoIndex = panelIndex;
                 int playerIndex = j;
 
                 Run.After(delay, () =>
@@ -258,7 +258,7 @@ public class PlayerInfoController : zfMonoBehaviourSingleton<PlayerInfoControlle
 
             if (game.PlayerGuidsSorted[j] != zfMonoBehaviourSingleton<MainGameScreenManager>._.ActivePlayer.Id)
             {
-                ++num;
+                ++panelIndex;
             }
         }
 

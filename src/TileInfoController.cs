@@ -98,16 +98,16 @@ public class TileInfoController : zfMonoBehaviourSingleton<TileInfoController>
 
             addTypeColor = addTypeColor + "_" + tile.BuildingType;
 
-            int num = 0;
+            int poolCount = 0;
             for (int i = 0; i < game.BuildingTilePool.Count; i++)
             {
                 if (game.BuildingTilePool[i] == displayIDLeft)
                 {
-                    num++;
+                    poolCount++;
                 }
             }
 
-            ressourceText.text = num.ToString();
+            ressourceText.text = poolCount.ToString();
         }
 
         // ANIMAL
@@ -153,16 +153,16 @@ public class TileInfoController : zfMonoBehaviourSingleton<TileInfoController>
                 addTypeColor = addTypeColor + "_" + tile.KnowledgeType;
             }
 
-            int num = 0;
+            int poolCount = 0;
             for (int i = 0; i < game.KnowledgeTilePool.Count; i++)
             {
                 if (game.KnowledgeTilePool[i] == displayIDLeft)
                 {
-                    num++;
+                    poolCount++;
                 }
             }
 
-            ressourceText.text = num.ToString();
+            ressourceText.text = poolCount.ToString();
         }
 
         int blackCount = 0;
