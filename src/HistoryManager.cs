@@ -52,7 +52,7 @@ public class HistoryManager : zfMonoBehaviourSingleton<HistoryManager>
 			return;
 		}
 		this.Shown = true;
-		base.GetComponent<zfUGUITweener>().StartTransition("Enter", null);
+		GetComponent<zfUGUITweener>().StartTransition("Enter", null);
 		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, ddNet.Logic.BVB.Model.Player, Statistics>>.Instance.GetCurrentGameData().Data;
 		// Slider position for the latest finished round, assuming five rounds per phase; e.g.
 		// phase 2, round 3 gives 2*5+3-1 = 12.
@@ -75,6 +75,6 @@ public class HistoryManager : zfMonoBehaviourSingleton<HistoryManager>
 			return;
 		}
 		this.Shown = false;
-		base.GetComponent<zfUGUITweener>().StartTransition("Exit", null);
+		GetComponent<zfUGUITweener>().StartTransition("Exit", null);
 	}
 }
